@@ -1,0 +1,16 @@
+using Infragistics.Windows.Reporting;
+using Infragistics.Windows.Reporting.QuickPrint;
+using Prism.Events;
+
+namespace RenneBex.Infrastructure
+{
+    /// <summary>
+    /// Carries the preview control itself, so subscribers act on the publisher's instance.
+    /// </summary>
+    public class ProjectPrintPreviewGanttEvent : PubSubEvent<XamReportPreview>
+    {
+    }
+    public class ActivitiesPrintPreviewGanttEvent : PubSubEvent<XamReportPreview>
+    {
+    }
+}

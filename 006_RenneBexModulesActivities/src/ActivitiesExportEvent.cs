@@ -1,0 +1,6 @@
+namespace RenneBex.Modules.Activities
+{
+    public class ActivitiesExportEvent : Prism.Events.PubSubEvent<string>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace RenneBex.Modules.Activities
+{
+  public class ActivityLayoutShortKeyEvent : Prism.Events.PubSubEvent<string>
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace RenneBex.Modules.Activities
+{
+  public class ActivityPrintEvent : Prism.Events.PubSubEvent<string>
+  {
+  }
+}

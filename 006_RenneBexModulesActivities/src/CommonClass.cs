@@ -1,0 +1,32 @@
+namespace RenneBex.Modules.Activities
+{
+    /// <summary>
+    /// Buttons a grouping dialog can report as pressed.
+    /// </summary>
+    public enum GroupbyButtons
+    {
+        Apply,
+        Ok,
+        Cancel,
+        Delete,
+        Default
+    };
+    public enum MsSelectType
+    {
+        Text,
+        Number,
+        Date
+    }
+    /// <summary>
+    /// Buckets for grouping by date; None turns grouping off.
+    /// </summary>
+    public enum GroupInterval
+    {
+        None,
+        Day,
+        Month,
+        Quarter,
+        Week,
+        Year
+    };
+}

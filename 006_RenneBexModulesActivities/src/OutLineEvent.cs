@@ -1,0 +1,9 @@
+namespace RenneBex.Modules.Activities
+{
+    /// <summary>
+    /// The integer payload gives the outline level to show.
+    /// </summary>
+    public class OutlineEvent : Prism.Events.PubSubEvent<int>
+    {
+    }
+}

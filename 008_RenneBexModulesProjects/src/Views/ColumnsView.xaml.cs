@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using RenneBex.Infrastructure;
+using System.Windows.Controls.Primitives;
+using Infragistics.Themes;
+
+namespace RenneBex.Modules.Projects.Views
+{
+    public partial class ColumnsView : ViewBase
+    {
+        /// <summary>
+        /// Column-choice host. Its behaviour comes from the injected ColumnsViewModel and ViewBase.
+        /// </summary>
+        public ColumnsView(ColumnsViewModel viewModel) : base(viewModel)
+        {
+            InitializeComponent();
+        }
+    }
+}
