@@ -1,0 +1,63 @@
+// Stands in for ComponentOne OLAP for WPF: C1.WPF.Olap (C1OlapPanel, C1OlapChart, ChartType, ReportOptions) and
+// C1.Olap (C1OlapEngine, C1OlapFieldList, C1OlapField), compile-only: nothing is computed or drawn. The panel
+// keeps its view definition, the engine its field lists, the chart its settings; the engine's Update/EndUpdate
+// raise the panel's Updated event.
+using System;
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using C1.Olap;
+
+[assembly: XmlnsDefinition("http://schemas.componentone.com/winfx/2006/xaml", "C1.WPF.Olap")]
+
+namespace C1.WPF.Olap
+{
+    public class C1OlapPanel : Control
+    {
+        public C1OlapPanel() { OlapEngine.Updated += () => Updated?.Invoke(this, EventArgs.Empty); }
+        public C1OlapEngine OlapEngine { get; } = new C1OlapEngine();
+        /// <summary>The pivot layout as XML text; the stand-in keeps what it is given.</summary>
+        public string ViewDefinition { get; set; }
+        public event EventHandler Updated;
+    }
+
+    public class C1OlapChart : Control
+    {
+        public ChartType ChartType { get; set; }
+        public object DataSource { get; set; }
+        public string ChartTitle { get; set; }
+    }
+
+    public enum ChartType { Bar, Column, Area, Line, Scatter, Pie }
+
+    public class ReportOptions { }
+}
+
+namespace C1.Olap
+{
+    public class C1OlapEngine
+    {
+        internal event Action Updated;
+        public C1OlapFieldList RowFields { get; } = new C1OlapFieldList();
+        public C1OlapFieldList ColumnFields { get; } = new C1OlapFieldList();
+        public C1OlapFieldList ValueFields { get; } = new C1OlapFieldList();
+        public C1OlapFieldList FilterFields { get; } = new C1OlapFieldList();
+        public void BeginUpdate() { }
+        public void EndUpdate() { Update(); }
+        public void Update() { Updated?.Invoke(); }
+    }
+
+    public class C1OlapField
+    {
+        internal C1OlapField(string name) { Name = name; }
+        public string Name { get; }
+    }
+
+    public class C1OlapFieldList : Collection<C1OlapField>
+    {
+        public void Add(params string[] fieldNames)
+        {
+            foreach (string name in fieldNames) Add(new C1OlapField(name));
+        }
+    }
+}
