@@ -420,9 +420,9 @@ namespace Infragistics.Controls.Schedules
 					if (newParent.IsManual)
 					{
 						var valueType = newParent.ManualStart.Type;
-						if (valueType == ManualValueType.NotSet &&
-							newParent.ManualFinish.Type == ManualValueType.NotSet &&
-							newParent.ManualDuration.Type == ManualValueType.NotSet)
+						if (valueType == ManualValueType.Null &&
+							newParent.ManualFinish.Type == ManualValueType.Null &&
+							newParent.ManualDuration.Type == ManualValueType.Null)
 						{
 							newParent.IsManual = false;
 						}
@@ -1307,7 +1307,7 @@ namespace Infragistics.Controls.Schedules
 				if (ex.Message == null || false == ex.Message.Contains(dateProperty.ToString()))
 					throw;
 
-				var createdHelper = this.CreateDateHelper(dateProperty);
+				var createdHelper = CreateDateHelper(dateProperty);
 
 				if (createdHelper != null)
 				{

@@ -223,18 +223,18 @@ namespace Infragistics.Controls.Schedules
             internal const Int32 UDF06_CODE = 157;
             internal const Int32 UDF07_CODE = 158;
             internal const Int32 UDF08_CODE = 159;
-            internal const Int32 UDF09_CODE = 150;
-            internal const Int32 UDF010_CODE = 151;
+            internal const Int32 UDF09_CODE = 160;
+            internal const Int32 UDF010_CODE = 161;
             /// <summary>
             /// UniqueTaskId and the entries after it continue the numbering from the UDF block.
             /// Before adding a slot, check which numbers are already used.
             /// </summary>
-            internal const Int32 UniqueTaskId = 152;
-            internal const Int32 PredecessorTaskIdList = 153;
-            internal const Int32 ProjectName = 154;
-            internal const Int32 ActualStartModified = 155;
-            internal const Int32 ActualFinishModified = 156;
-            internal const Int32 ProjectFileType = 157;
+            internal const Int32 UniqueTaskId = 162;
+            internal const Int32 PredecessorTaskIdList = 163;
+            internal const Int32 ProjectName = 164;
+            internal const Int32 ActualStartModified = 165;
+            internal const Int32 ActualFinishModified = 166;
+            internal const Int32 ProjectFileType = 167;
         }
         #endregion
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics;
-using Infragistics.Windows.Utilities;
 
 namespace Infragistics.Controls.Schedules
 {
@@ -15,11 +14,6 @@ namespace Infragistics.Controls.Schedules
 
 			internal partial class Info : GanttStoragePropsInfo<ProjectTask>
             {
-                /// <summary>
-                /// Singleton instance.
-                /// </summary>
-                private static Info g_instance;
-
                 /// <summary>
                 /// Singleton instance for <see cref="ProjectTask"/> class.
                 /// </summary>

@@ -345,7 +345,7 @@ namespace Infragistics.Controls.Schedules
 						);
 
 					propStores[StorageProps.BeginEditData] = Props[StorageProps.BeginEditData].CreateStore();
-					propStores[StorageProps.BeginEditData] = Props[StorageProps.BeginEditData_OrigStorage].CreateStore();
+					propStores[StorageProps.BeginEditData_OrigStorage] = Props[StorageProps.BeginEditData_OrigStorage].CreateStore();
 
 					propStores[StorageProps.RefId] = CreateDelegateStore<string>(
 						(i) => i.RefId
@@ -357,12 +357,12 @@ namespace Infragistics.Controls.Schedules
 						, (i, v) => i.ProjectLastUpdated = v
 						);
 
-					propStores[155] = CreateDelegateStore<DateTime?>(
+					propStores[165] = CreateDelegateStore<DateTime?>(
 												(i) => i.ActualStartModified
 												, (i, v) => i.ActualStartModified = v
 												);
 
-					propStores[156] = CreateDelegateStore<DateTime?>(
+					propStores[166] = CreateDelegateStore<DateTime?>(
 												(i) => i.ActualFinishModified
 												, (i, v) => i.ActualFinishModified = v
 												);
@@ -404,17 +404,17 @@ namespace Infragistics.Controls.Schedules
 												, (i, v) => i.UniqueRefID = v
 												);
 
-					propStores[154] = CreateDelegateStore<string>(
+					propStores[164] = CreateDelegateStore<string>(
 												(i) => i.ProjectName
 												, (i, v) => i.ProjectName = v
 												);
 
-					propStores[153] = CreateDelegateStore<string>(
+					propStores[163] = CreateDelegateStore<string>(
 												(i) => i.PredecessorTaskIdList
 												, (i, v) => i.PredecessorTaskIdList = v
 												);
 
-					propStores[152] =
+					propStores[162] =
 						CreateDelegateStore<string>(
 						  (i) => i.UniqueTaskId
 						, (i, v) => i.UniqueTaskId = v
@@ -872,12 +872,12 @@ namespace Infragistics.Controls.Schedules
 												, (i, v) => i.UDF08_CODE = v
 						);
 
-					propStores[150] = CreateDelegateStore<string>(
+					propStores[160] = CreateDelegateStore<string>(
 												(i) => i.UDF09_CODE
 												, (i, v) => i.UDF09_CODE = v
 						);
 
-					propStores[151] = CreateDelegateStore<string>(
+					propStores[161] = CreateDelegateStore<string>(
 												(i) => i.UDF010_CODE
 												, (i, v) => i.UDF010_CODE = v
 						);
@@ -935,7 +935,7 @@ namespace Infragistics.Controls.Schedules
 
 					// This assignment runs after the UDF slots, so slot 157 ends up holding the
 					// ProjectFileType store.
-					propStores[157] = CreateDelegateStore<string>(
+					propStores[167] = CreateDelegateStore<string>(
 							(i) => i.ProjectFileType
 							, (i, v) => i.ProjectFileType = v
 							);
