@@ -1,4 +1,3 @@
-using RenneBex.Infrastructure.Events;
 using Prism.Events;
 
 namespace RenneBex.Infrastructure

@@ -1,5 +1,4 @@
 using Infragistics.Windows.Reporting;
-using Infragistics.Windows.Reporting.QuickPrint;
 using Prism.Events;
 
 namespace RenneBex.Infrastructure

@@ -1,6 +1,5 @@
 using Infragistics.Windows.Controls;
 using System.Windows;
-using Prism.Interactivity.InteractionRequest;
 
 namespace RenneBex.Infrastructure
 {

@@ -23,7 +23,7 @@ namespace RenneBex.Infrastructure.Dialogs
 
         public void ShowRibbonDialog(string navigationUri, string dialogTitle)
         {
-            var dialog = new RibbonDialog();
+            var dialog = new RibbonLessDialog();
 
             // Create the new region manager for the dialog
             var scopedRegionManager = this._regionManager.CreateRegionManager();

@@ -11,6 +11,11 @@ namespace RenneBex.Infrastructure.Dialogs
         Ok,
 
         /// <summary>
+        /// Same member as Ok, under the spelling most callers use.
+        /// </summary>
+        OK = Ok,
+
+        /// <summary>
         /// The message box displays Ok and Cancel buttons. 
         /// </summary>
         OkCancel,

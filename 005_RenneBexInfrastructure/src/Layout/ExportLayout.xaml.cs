@@ -1,5 +1,4 @@
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Reveiw.Services;
 using RenneBex.Infrastructure.Setting;
 using Prism.Events;
 using Prism.Logging;
@@ -49,11 +48,11 @@ namespace RenneBex.Infrastructure.Layout
             {
                 List<GanttChartColumn> _myObject = new List<GanttChartColumn>();
                 var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                var destFilePath = Path.Combine(folderPath, @"PortfolioProjectSolo", "Layout");
+                var destFilePath = System.IO.Path.Combine(folderPath, @"PortfolioProjectSolo", "Layout");
                 var dir = new DirectoryInfo(destFilePath);
                 foreach (FileInfo fileInfo in dir.GetFiles("*.pm"))
                 {
-                    string fileName = Path.GetFileNameWithoutExtension(fileInfo.Name);
+                    string fileName = System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name);
                     //To avoid listing the Default and Temporary layouts for export
                     if (fileName.Trim() != "Default_Layout" && fileName.Trim() != "TempLayout")
                         _myObject.Add(new GanttChartColumn { ColumnText = fileName.Trim(), ColumnValue = fileInfo.FullName, IsChecked = false });
@@ -211,22 +210,22 @@ namespace RenneBex.Infrastructure.Layout
                     window.Close();
                     using (var fbd = new System.Windows.Forms.FolderBrowserDialog())
                     {
-                        fbd.Description = Resources.ResourceStrings.Export_FolderBrowserDialog_Description;
+                        fbd.Description = RenneBex.Infrastructure.Resources.ResourceStrings.Export_FolderBrowserDialog_Description;
                         System.Windows.Forms.DialogResult result = fbd.ShowDialog();
                         if (result == System.Windows.Forms.DialogResult.OK)
                         {
                             int fileCount = 0;
                             foreach (string file in _myString)
                             {
-                                string file_Name = Path.GetFileName(file);
-                                string fileDest = Path.Combine(fbd.SelectedPath, file_Name);
+                                string file_Name = System.IO.Path.GetFileName(file);
+                                string fileDest = System.IO.Path.Combine(fbd.SelectedPath, file_Name);
                                 DateTime dateTime = File.GetCreationTime(file);
                                 // A file of the same name already in the target folder needs
                                 // confirmation; Cancel skips only that layout.
                                 if (File.Exists(fileDest))
                                 {
-                                    string showFile = '"' + Path.GetFileNameWithoutExtension(file) + '"';
-                                    InteractionResult input = MsgBox.Show(Resources.ResourceStrings.ExportLayout_MessageBox_Title_Text, string.Format(Resources.ResourceStrings.ImportLayout_Message_FileExistText, showFile, "\n"), MessageBoxButtons.OkCancel);
+                                    string showFile = '"' + System.IO.Path.GetFileNameWithoutExtension(file) + '"';
+                                    InteractionResult input = MsgBox.Show(RenneBex.Infrastructure.Resources.ResourceStrings.ExportLayout_MessageBox_Title_Text, string.Format(RenneBex.Infrastructure.Resources.ResourceStrings.ImportLayout_Message_FileExistText, showFile, "\n"), MessageBoxButtons.OkCancel);
                                     if (input == InteractionResult.Ok)
                                     {
                                         // Replacing the file. 
@@ -251,13 +250,13 @@ namespace RenneBex.Infrastructure.Layout
                             // Success is reported once, and only if at least one layout was
                             // copied.
                             if (fileCount > 0)
-                                MsgBox.Show(Resources.ResourceStrings.ExportLayout_MessageBox_Title_Text, Resources.ResourceStrings.ExportLayout_MessageBox_Success_Text, MessageBoxButtons.Ok);
+                                MsgBox.Show(RenneBex.Infrastructure.Resources.ResourceStrings.ExportLayout_MessageBox_Title_Text, RenneBex.Infrastructure.Resources.ResourceStrings.ExportLayout_MessageBox_Success_Text, MessageBoxButtons.Ok);
                         }
                     }
                 }
                 else
                 {
-                    MsgBox.Show(Resources.ResourceStrings.ExportLayout_MessageBox_Title_Text, Resources.ResourceStrings.ExportLayout_MessageBox_Waring_Text, MessageBoxButtons.Ok);
+                    MsgBox.Show(RenneBex.Infrastructure.Resources.ResourceStrings.ExportLayout_MessageBox_Title_Text, RenneBex.Infrastructure.Resources.ResourceStrings.ExportLayout_MessageBox_Waring_Text, MessageBoxButtons.Ok);
                 }
             }
             catch (Exception ex)

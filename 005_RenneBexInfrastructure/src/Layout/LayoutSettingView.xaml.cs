@@ -103,7 +103,7 @@ namespace RenneBex.Infrastructure.Layout
                     else
                     {
                         //selected default layout
-                        var defaultSelectedLayoutFile = allLayouts.Where(t => t.LayoutName.Equals(GlobalConstants.LayoutSettingNameDefault.Split('.')[0])).FirstOrDefault();
+                        var defaultSelectedLayoutFile = allLayouts.Where(t => t.LayoutName.Equals(LayoutConstants.DEFAULT_LAYOUT.Split('.')[0])).FirstOrDefault();
                         if (defaultSelectedLayoutFile != null)
                         {
                             SelectedLayout = defaultSelectedLayoutFile.LayoutName;
@@ -128,7 +128,7 @@ namespace RenneBex.Infrastructure.Layout
                 var selectedLayout = (combo.SelectedItem as LayoutSetting).LayoutName;
                 SelectedLayout = selectedLayout;
                 //default layout selected
-                if (selectedLayout.Equals(GlobalConstants.LayoutSettingNameDefault.Split('.')[0]))
+                if (selectedLayout.Equals(LayoutConstants.DEFAULT_LAYOUT.Split('.')[0]))
                 {
                     _layoutSaveButton.IsEnabled = false;
                 }
@@ -150,7 +150,7 @@ namespace RenneBex.Infrastructure.Layout
             string tempLayoutPath = System.IO.Path.Combine(folderpath, "PortfolioProjectSolo", "Layout", "TempLayout.pm");
             string layoutFilePath = string.Empty;
             string layoutDestinationPath = System.IO.Path.Combine(folderpath, "PortfolioProjectSolo", "Layout");
-            string defaultLayoutFilePath = System.IO.Path.Combine(layoutDestinationPath, GlobalConstants.LayoutSettingNameDefault);
+            string defaultLayoutFilePath = System.IO.Path.Combine(layoutDestinationPath, LayoutConstants.DEFAULT_LAYOUT);
             try
             {
                 //Check for valid file name
@@ -230,7 +230,7 @@ namespace RenneBex.Infrastructure.Layout
                 this._saveAsGridPanel.Visibility = Visibility.Collapsed;
                 this._layoutSaveAsButton.IsEnabled = true;
                 if (this._layoutxamComboEditor.SelectedItem != null)
-                    this._layoutSaveButton.IsEnabled = (this._layoutxamComboEditor.SelectedItem as LayoutSetting).LayoutName.Equals(GlobalConstants.LayoutSettingNameDefault.Split('.')[0]) ? false : true;
+                    this._layoutSaveButton.IsEnabled = (this._layoutxamComboEditor.SelectedItem as LayoutSetting).LayoutName.Equals(LayoutConstants.DEFAULT_LAYOUT.Split('.')[0]) ? false : true;
 
             }
             catch (Exception ex)
@@ -299,13 +299,13 @@ namespace RenneBex.Infrastructure.Layout
             if (!string.IsNullOrEmpty(timescaleUnitView))
             {
                 //if view is project view
-                if (timescaleUnitView.Equals(GlobalConstants.ProjectView.ToString()))
+                if (timescaleUnitView.Equals(TimeScaleUnitTypeParameters.ProjectView.ToString()))
                 {
-                    CurrentView = GlobalConstants.ProjectView.ToString();
+                    CurrentView = TimeScaleUnitTypeParameters.ProjectView.ToString();
                 }
-                else if (timescaleUnitView.Equals(GlobalConstants.ActivityView))
+                else if (timescaleUnitView.Equals(TimeScaleUnitTypeParameters.ActivityView))
                 {
-                    CurrentView = GlobalConstants.ActivityView.ToString();
+                    CurrentView = TimeScaleUnitTypeParameters.ActivityView.ToString();
                 }
             }
         }

@@ -1,5 +1,3 @@
-using RenneBex.Infrastructure.General;
-
 namespace RenneBex.Infrastructure.Setting
 {
     /// <summary>

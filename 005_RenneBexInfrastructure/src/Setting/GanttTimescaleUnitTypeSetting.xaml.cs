@@ -3,14 +3,7 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Logging;
 using Prism.Regions;
-using RenneBex.Infrastructure.Commands;
-using RenneBex.Infrastructure.CommonExceptionLogger;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Entity;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.Helpers;
-using RenneBex.Infrastructure.Model.CustomChart;
-using RenneBex.Infrastructure.Model.WQEntity;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -122,7 +115,7 @@ namespace RenneBex.Infrastructure.Setting
                     // Only these six units are offered. Their order in the combos follows the
                     // enum's declaration order, and the tier clamp and the default index 3 in
                     // SetUnitType depend on that order.
-                    if (cat == TimescaleUnit.Year || cat == TimescaleUnit.HalfYear || cat == TimescaleUnit.Quarter || cat == TimescaleUnit.Month || cat == TimescaleUnit.Week || cat == TimescaleUnit.Day)
+                    if (cat == TimescaleUnit.Years || cat == TimescaleUnit.HalfYears || cat == TimescaleUnit.Quarters || cat == TimescaleUnit.Months || cat == TimescaleUnit.Weeks || cat == TimescaleUnit.Days)
                     {
                         timeunit.Add(cat.ToString());
                     }
@@ -292,55 +285,55 @@ namespace RenneBex.Infrastructure.Setting
             // index into the result, so the entries for each unit must stay in the same relative
             // order as the names returned here.
             displayFormats = new List<DisplayFormatNameAndCode>();
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Year.ToString(), Name = "2015, 2016, … ", Code = "yyyy" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Year.ToString(), Name = "’15, ’16, ..", Code = @"\'yy" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Year.ToString(), Name = " Year 1, Year 2 (From start)", Code = "Year {start:y}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Year.ToString(), Name = " Y1, Y2 (From start)", Code = "Y {start:y1}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Year.ToString(), Name = " Year 2, Year 1 (From end)", Code = "Year {finish:y}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Year.ToString(), Name = " Y2, Y1 (From end)", Code = "Y {finish:y1}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Years.ToString(), Name = "2015, 2016, … ", Code = "yyyy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Years.ToString(), Name = "’15, ’16, ..", Code = @"\'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Years.ToString(), Name = " Year 1, Year 2 (From start)", Code = "Year {start:y}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Years.ToString(), Name = " Y1, Y2 (From start)", Code = "Y {start:y1}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Years.ToString(), Name = " Year 2, Year 1 (From end)", Code = "Year {finish:y}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Years.ToString(), Name = " Y2, Y1 (From end)", Code = "Y {finish:y1}" });
 
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYear.ToString(), Name = "1st Half, 2nd Half,…", Code = "{HY} 'Half'" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYear.ToString(), Name = "1st Half ‘16, 2nd Half ‘16,…", Code = @"{HY} 'Half' \'yy" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYear.ToString(), Name = "Half 1, Half 2,…", Code = "'Half' {hy}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYear.ToString(), Name = "Half 1 ‘16, Half 2 ‘16,… ", Code = @"'Half' {hy}\'yy" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYear.ToString(), Name = "H1, H2,…", Code = @"'H'{hy}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYear.ToString(), Name = "H1’16, H2’16, …", Code = @"'H'{hy}\'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYears.ToString(), Name = "1st Half, 2nd Half,…", Code = "{HY} 'Half'" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYears.ToString(), Name = "1st Half ‘16, 2nd Half ‘16,…", Code = @"{HY} 'Half' \'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYears.ToString(), Name = "Half 1, Half 2,…", Code = "'Half' {hy}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYears.ToString(), Name = "Half 1 ‘16, Half 2 ‘16,… ", Code = @"'Half' {hy}\'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYears.ToString(), Name = "H1, H2,…", Code = @"'H'{hy}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.HalfYears.ToString(), Name = "H1’16, H2’16, …", Code = @"'H'{hy}\'yy" });
 
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarter.ToString(), Name = "1st Quarter", Code = @"{Q} 'Quarter'" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarter.ToString(), Name = "Qtr 1 ’16, Qtr 2 ’16, …", Code = @"'Qtr' {q}\'yy" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarter.ToString(), Name = "Q1, Q2, …", Code = "Q {q}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarter.ToString(), Name = "Q1 ’16, Q2 ’16, …", Code = @"Q {q}\'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarters.ToString(), Name = "1st Quarter", Code = @"{Q} 'Quarter'" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarters.ToString(), Name = "Qtr 1 ’16, Qtr 2 ’16, …", Code = @"'Qtr' {q}\'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarters.ToString(), Name = "Q1, Q2, …", Code = "Q {q}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Quarters.ToString(), Name = "Q1 ’16, Q2 ’16, …", Code = @"Q {q}\'yy" });
 
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = "January", Code = "MMMM" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = "Jan, Feb, …", Code = "MMM" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = "J, F, … ", Code = "{m:1}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = "01, 02,", Code = "MM" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = "01 ’16, 02 ’16, …", Code = @"MM\'yy" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = " Month 1, Month 2, (From start)", Code = "'Month' {start:M} " });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = " M1, M2, (From start)", Code = "'M'{start:M1} " });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = " Month 2, Month 1, (From end)", Code = "'Month' {finish:M} " });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Month.ToString(), Name = " M2, M1, (From end)", Code = "'M'{finish:M1} " });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = "January", Code = "MMMM" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = "Jan, Feb, …", Code = "MMM" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = "J, F, … ", Code = "{m:1}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = "01, 02,", Code = "MM" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = "01 ’16, 02 ’16, …", Code = @"MM\'yy" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = " Month 1, Month 2, (From start)", Code = "'Month' {start:M} " });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = " M1, M2, (From start)", Code = "'M'{start:M1} " });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = " Month 2, Month 1, (From end)", Code = "'Month' {finish:M} " });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Months.ToString(), Name = " M2, M1, (From end)", Code = "'M'{finish:M1} " });
 
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Week.ToString(), Name = "1, 2, …52, 1, 2", Code = "{w}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Week.ToString(), Name = "Mon 1, … Mon 52, Mon 1", Code = "ddd {w}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Week.ToString(), Name = " Week 1, Week 2, (From start)", Code = "Week {start:w} " });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Week.ToString(), Name = " W1, W2, (From start)", Code = "W {start:w1}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Week.ToString(), Name = " Week 2, Week 1, (From end)", Code = "Week {finish:w}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Week.ToString(), Name = " W2, W1, (From end)", Code = "W {finish:w1}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Weeks.ToString(), Name = "1, 2, …52, 1, 2", Code = "{w}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Weeks.ToString(), Name = "Mon 1, … Mon 52, Mon 1", Code = "ddd {w}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Weeks.ToString(), Name = " Week 1, Week 2, (From start)", Code = "Week {start:w} " });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Weeks.ToString(), Name = " W1, W2, (From start)", Code = "W {start:w1}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Weeks.ToString(), Name = " Week 2, Week 1, (From end)", Code = "Week {finish:w}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Weeks.ToString(), Name = " W2, W1, (From end)", Code = "W {finish:w1}" });
 
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " Monday, Tuesday, … ", Code = "{day:6}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " Mon, Tue, … ", Code = "{day:3}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " Mo, Tu, … ", Code = "{day:2}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " M, T,W … ", Code = "{day:1}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " Mo 28, Tue 29, … ", Code = "{day:2} dd" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " M 28, T 29, …", Code = "{day:1} dd" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " M28, T29, … ", Code = "{day:1}dd" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = "28-01, 29-01, …", Code = "dd-MM" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = "01, 02, 03, … ", Code = "dd" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " Day 1, Day 2, (From start)", Code = "Day {start:d}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " D1, D2, D3, D4 (From start)", Code = "D {start:d}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " Day 2, Day 1, (From end)", Code = "Day {finish:d}" });
-            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Day.ToString(), Name = " D4, D3, D2, D2 (From end)", Code = "D {finish:d}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " Monday, Tuesday, … ", Code = "{day:6}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " Mon, Tue, … ", Code = "{day:3}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " Mo, Tu, … ", Code = "{day:2}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " M, T,W … ", Code = "{day:1}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " Mo 28, Tue 29, … ", Code = "{day:2} dd" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " M 28, T 29, …", Code = "{day:1} dd" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " M28, T29, … ", Code = "{day:1}dd" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = "28-01, 29-01, …", Code = "dd-MM" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = "01, 02, 03, … ", Code = "dd" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " Day 1, Day 2, (From start)", Code = "Day {start:d}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " D1, D2, D3, D4 (From start)", Code = "D {start:d}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " Day 2, Day 1, (From end)", Code = "Day {finish:d}" });
+            displayFormats.Add(new DisplayFormatNameAndCode { SelectionOption = TimescaleUnit.Days.ToString(), Name = " D4, D3, D2, D2 (From end)", Code = "D {finish:d}" });
 
             // Deferred query over the list built in this call. Reassigning the field on a later
             // call does not change what this enumerable yields.

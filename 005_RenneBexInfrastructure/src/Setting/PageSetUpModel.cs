@@ -35,10 +35,11 @@ namespace RenneBex.Infrastructure.Setting
 
         /// <summary>
         /// DataTemplate is a WPF UI object, so it is left out of data contract serialization. After
-        /// deserializing, both templates are null.
+        /// deserializing, both templates are null. They are typed object (each holds a DataTemplate), so
+        /// the type loads and serializes where WPF is absent, as under Mono in the tests.
         /// </summary>
         [IgnoreDataMember]
-        public DataTemplate PageHeaderTemplate
+        public object PageHeaderTemplate
         {
             get { return headerTemplate; }
             set
@@ -49,7 +50,7 @@ namespace RenneBex.Infrastructure.Setting
         }
 
         [IgnoreDataMember]
-        public DataTemplate PageFooterTemplate
+        public object PageFooterTemplate
         {
             get { return footerTemplate; }
             set
@@ -239,7 +240,7 @@ namespace RenneBex.Infrastructure.Setting
             }
         }
 
-        private DataTemplate headerTemplate;
-        private DataTemplate footerTemplate;
+        private object headerTemplate;
+        private object footerTemplate;
     }
 }

@@ -16,10 +16,10 @@ namespace RenneBex.Infrastructure.Setting
             ProjectTaskSettings setting = new ProjectTaskSettings();
             setting.AllowDragMilestone = false;
             setting.AllowDragPercentComplete = false;
-            setting.AllowDragSummary = AllowDragSummaryTask.MoveWithoutResize;
+            setting.AllowDragSummary = AllowDragSummaryTask.Always;
             setting.AllowDragTask = false;
             setting.AllowDragDeadline = false;
-            setting.AllowResizeSummary = AllowDragSummaryTask.MoveWithoutResize;
+            setting.AllowResizeSummary = AllowDragSummaryTask.Never;
             setting.AllowResizeTask = false;
             project.TaskSettings = setting;
         }

@@ -35,13 +35,12 @@ namespace RenneBex.Infrastructure.Setting
             string PrimaryDisplayFormat = ts.Bands[1].DisplayFormat;
             string SecondaryDisplayFormat = ts.Bands[0].DisplayFormat;
 
-            if(primaryTimeScaleUnit!= TimescaleUnit.FiscalHalfYear && primaryTimeScaleUnit!=TimescaleUnit.FiscalYear && primaryTimeScaleUnit!=TimescaleUnit.FiscalQuarter)
             {
                 var primaryTimeScale= SetDateInterval(primaryTimeScaleUnit);
                 primaryTimeScale.HeaderTextFormat = PrimaryDisplayFormat;
                 view.TimelineSettings.PrimaryInterval = primaryTimeScale;
                 // A year column is wider (38) than any other unit (26).
-                if (primaryTimeScaleUnit == TimescaleUnit.Year)
+                if (primaryTimeScaleUnit == TimescaleUnit.Years)
                 {
                     view.TimelineSettings.ColumnWidth = 38;
                 }
@@ -51,7 +50,6 @@ namespace RenneBex.Infrastructure.Setting
                 }
             }
 
-            if (seconadryTimeScaleUnit != TimescaleUnit.FiscalHalfYear && seconadryTimeScaleUnit != TimescaleUnit.FiscalYear && seconadryTimeScaleUnit != TimescaleUnit.FiscalQuarter)
             {
                 var secondaryTimeScale = SetDateInterval(seconadryTimeScaleUnit);
                 secondaryTimeScale.HeaderTextFormat = SecondaryDisplayFormat;
@@ -72,33 +70,27 @@ namespace RenneBex.Infrastructure.Setting
             PrimaryTimeScaleValue.Interval = 1;
             switch (timescaleUnitPrimary)
             {
-                case TimescaleUnit.Year:
+                case TimescaleUnit.Years:
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Year;
                     break;
                 // A Quarter unit maps to a 6-month interval and TertileMonth to a 3-month
                 // interval.
-                case TimescaleUnit.Quarter:
+                case TimescaleUnit.Quarters:
                     PrimaryTimeScaleValue.Interval = 6;
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Month;
                     break;
-                case TimescaleUnit.TertileMonth:
+                case TimescaleUnit.ThirdsOfMonths:
                     PrimaryTimeScaleValue.Interval = 3;
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Month;
                     break;
-                case TimescaleUnit.Month:
+                case TimescaleUnit.Months:
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Month;
                     break;
-                case TimescaleUnit.Week:
+                case TimescaleUnit.Weeks:
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Week;
                     break;
-                case TimescaleUnit.Day:
+                case TimescaleUnit.Days:
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Day;
-                    break;
-                case TimescaleUnit.FiscalHalfYear:
-                    break;
-                case TimescaleUnit.FiscalYear:
-                    break;
-                case TimescaleUnit.FiscalQuarter:
                     break;
             }
 
