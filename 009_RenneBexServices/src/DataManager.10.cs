@@ -10,14 +10,8 @@ using System.Windows;
 using RenneBex.Business.DashboardModels;
 using RenneBex.Business.DBModels;
 using Newtonsoft.Json;
-using RenneBex.Business.GraphModels;
 using System.Data.Entity;
-using RenneBex.Business.Models;
-using RenneBex.Business.ReportModels;
-using RenneBex.Business.ReportModelSets;
 using Prism.Logging;
-using TaskPredecessorTable = RenneBex.Business.DashboardModels.TaskPredecessorTable;
-using TaskSuccessorTable = RenneBex.Business.DashboardModels.TaskSuccessorTable;
 
 namespace RenneBex.Services
 {
@@ -500,6 +494,7 @@ namespace RenneBex.Services
             }
         }
 
+#if UNUSED_OTHER_SCHEMA // uncalled; singular tables and task members of another version: left out of the build
         /// <summary>
         /// Writes the project to share DB.
         /// </summary>
@@ -962,7 +957,7 @@ namespace RenneBex.Services
                                                 using (SQLiteCommand cmd = conn.CreateCommand())
                                                 {
                                                     cmd.CommandText = sqlCmdUDF;
-                                                    setUDFCommandParams(cmd, udfPP);
+                                                    setUdfCommandParams(cmd, udfPP);
 
                                                     cmd.ExecuteNonQuery();
                                                 }
@@ -1002,6 +997,7 @@ namespace RenneBex.Services
                 }
             }
         }
+#endif
         #endregion
     }
 }

@@ -15,16 +15,12 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using Aspose.Tasks;
 using Microsoft.Practices.EnterpriseLibrary.Common;
-using RenneBex.Business.Files;
 using SQLite.CodeFirst;
 using System.Data.SqlTypes;
 using Aspose.Tasks.Saving;
 using System.Linq.Expressions;
-using RenneBex.Infrastructure.Files;
-using ProjectSummary = RenneBex.Business.Projects.ProjectSummary;
 using RenneBex.Infrastructure;
 using Prism.Logging;
-using RenneBex.Repositories;
 using System.Runtime.Caching;
 
 namespace RenneBex.Services
@@ -111,7 +107,7 @@ namespace RenneBex.Services
                                                 };
                                                 _successors.Add(_newSucc);
                                             }
-                                            else if (_item.Key.Equals(PredSucTypes.Resources))
+                                            else if (_item.Key.Equals(PredSucTypes.Resource))
                                             {
                                                 // Under both shapes, the resource and activity-code
                                                 // entries are lists, and each element becomes its
@@ -123,7 +119,7 @@ namespace RenneBex.Services
                                                     _resources.Add(_myTable);
                                                 }
                                             }
-                                            else if (_item.Key.Equals(PredSucTypes.UDFActivityCode))
+                                            else if (_item.Key.Equals(PredSucTypes.Udf))
                                             {
                                                 var _myModel = _item.Value as List<UDFActivityCodeModel>;
                                                 foreach (var h in _myModel)

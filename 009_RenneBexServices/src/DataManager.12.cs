@@ -1,18 +1,13 @@
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using RenneBex.Business.DBModels;
-using RenneBex.Business.DomainModels;
-using RenneBex.Business.EFDBContext;
-using RenneBex.Business.Services;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Linq;
-using RenneBex.Infrastructure.Logging;
 using Prism.Logging;
 using MySql.Data.MySqlClient;
-using RenneBex.Business.Events;
 
 namespace RenneBex.Services
 {
@@ -576,6 +571,7 @@ namespace RenneBex.Services
         }
 
 
+#if UNUSED_OTHER_SCHEMA // uncalled; rennebex_* MySQL tables and ProjectModel members of another version: left out of the build
         /// <summary>
         /// Save List of projects with their tasks, predecessors, successsor, resource
         /// </summary>
@@ -964,6 +960,7 @@ namespace RenneBex.Services
                 _logger.Log(e.ToString(), Category.Exception, Priority.High);
             }
         }
+#endif
 
         #endregion
 

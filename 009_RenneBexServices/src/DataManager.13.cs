@@ -1,5 +1,4 @@
 using RenneBex.Business;
-using RenneBex.Business.Utility;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
 using Prism.Logging;

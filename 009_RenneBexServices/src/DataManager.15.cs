@@ -32,17 +32,17 @@ namespace RenneBex.Services
                     string query = string.Empty;
                     string filePath1 = string.Empty;
                     string conStr = string.Empty;
-                    if (projItem.ProjectType == ProjectTypes.PortfolioLocal)
+                    if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                     {
                         filePath1 = projItem.SQLitePath;
                         query = "SELECT * FROM Projects WHERE FilePath = @FilePath";
                     }
-                    else if (projItem.ProjectType == ProjectTypes.P6 || projItem.ProjectType == ProjectTypes.MSProject)
+                    else if (projItem.ProjectType == ProjectTypes.XER || projItem.ProjectType == ProjectTypes.MPP)
                     {
                         filePath1 = projItem.Path;
                         query = "SELECT * FROM Projects WHERE FilePath = @FilePath";
                     }
-                    else if (projItem.ProjectType == ProjectTypes.PortReptLocal)
+                    else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                     {
                         SqlServer connectionModel = projItem.MSSQlServer;
                         // The lookup compares this text for exact equality with the stored

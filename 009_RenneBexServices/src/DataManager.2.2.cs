@@ -13,19 +13,14 @@ using System.Threading.Tasks;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using RenneBex;
-using RenneBex.Business.Booking;
 using RenneBex.Business.DBModels;
-using RenneBex.Business.Events;
 using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Business.Reports;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Constants;
 using Prism.Events;
 using Prism.Logging;
 using SQLite.CodeFirst;
 using System.Data.Common;
-using RenneBex.Infrastructure.Events.Project;
 
 namespace RenneBex.Services
 {
@@ -119,7 +114,7 @@ namespace RenneBex.Services
                 List<SuccessorTable> successors = model.Successors;
                 List<ResourceTable> resources = model.Resources;
 
-                using (MySqlConnection conn = new MySqlConnection(@"server=enterprise-db.example;user id=<db-user>;password=<db-password>;persistsecurityinfo=True;database=PPEnterpriseDB"))
+                using (MySqlConnection conn = new MySqlConnection(PortfolioUser.EnterpriseConnectionString))
                 {
                     await conn.OpenAsync();
                     using (MySqlTransaction myTrans = conn.BeginTransaction())
@@ -275,6 +270,7 @@ namespace RenneBex.Services
 
 
 
+#if UNUSED_OTHER_SCHEMA // uncalled; reads ProjectModel.Calendar and column ordinals of another version: left out of the build
         /// <summary>
         /// Loads all projects that are not deleted from the MySQL database referred by connection asynchronously
         /// </summary>
@@ -350,6 +346,7 @@ namespace RenneBex.Services
             }
             return null;
         }
+#endif
 
     }
 }

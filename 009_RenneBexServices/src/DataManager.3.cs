@@ -154,7 +154,6 @@ namespace RenneBex.Services
                         // lists its setter in the second switch will receive.
                         switch (projectItem.ProjectType)
                         {
-                            case ProjectTypes.MPPXML:
                             case ProjectTypes.MPP:
                             case ProjectTypes.XER:
                                 lstPredForMpp = new List<PredecessorSuccessorModel>();
@@ -210,7 +209,6 @@ namespace RenneBex.Services
 
                             switch (projectItem.ProjectType)
                             {
-                                case ProjectTypes.MPPXML:
                                 case ProjectTypes.MPP:
                                 case ProjectTypes.XER:
                                     foreach (DataRow row in predecessorTable.Rows)
@@ -248,8 +246,8 @@ namespace RenneBex.Services
                                 // Only SQLite and SQL fill lstPred and lstSucc. Any other type
                                 // that falls into the default branch of the first switch keeps
                                 // these lists empty but not null.
-                                case ProjectTypes.SQLite:
-                                case ProjectTypes.SQL:
+                                case ProjectTypes.P6_SQLite:
+                                case ProjectTypes.P6_MSSQL:
                                     foreach (DataRow row in predecessorTable.Rows)
                                     {
                                         PredSuccessorModel predForSQLite = new PredSuccessorModel();
@@ -306,7 +304,6 @@ namespace RenneBex.Services
                 // decides between an empty result and an empty dictionary from the catch.
                 switch (projectItem.ProjectType)
                 {
-                    case ProjectTypes.MPPXML:
                     case ProjectTypes.MPP:
                     case ProjectTypes.XER:
                         SetPredecessorSuccessorForMPP(lstPredForMpp, lstSuccForMpp, lstResources, lstUDFActivityCodes, tasks, leafTasksExtensions);
@@ -319,8 +316,8 @@ namespace RenneBex.Services
 
                 // The two lists are index-aligned: entry i in the extended list was built from the
                 // same row as entry i in the task list.
-                dicTasks.Add(TaskTypes.CentralDBTask, leafTasks);
-                dicTasks.Add(TaskTypes.CentralDBTaskExtended, leafTasksExtensions);
+                dicTasks.Add(TaskTypes.ProjectTask, leafTasks);
+                dicTasks.Add(TaskTypes.ExtendedProjectTask, leafTasksExtensions);
             }
             catch (Exception ex)
             {

@@ -5,11 +5,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneBex.Business.DBModels;
+using ProjectTable = RenneBex.Business.DBModels.ProjectTable;
 using Prism.Logging;
 using System.Data.SQLite;
 using RenneBex.Business.Projects;
 using System.Data;
-using Prism.Mvvm;
 using System.Data.Common;
 
 namespace RenneBex.Services
@@ -300,10 +300,6 @@ namespace RenneBex.Services
                 centralDB.Database.Initialize(true);
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
-        }
-
-        private async void CreateOrganizerAndUsers()
-        {
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using RenneBex.Infrastructure.Logging.Filter;
 using Prism.Events;
 using RenneBex.Business.Projects;
 using Prism.Logging;
@@ -10,30 +9,20 @@ using Infragistics.Controls.Schedules;
 using System.Data.SqlClient;
 using System.Data;
 using System.Windows;
-using Models = RenneBex.Business.Model;
 using System.Data.Entity;
-using RenneBex.Business.Model;
-using RenneBex.Business.Services;
 using System.Runtime.Caching;
 using RenneBex.Infrastructure;
-using RenneBex.Business.Projects.Resources.Helpers;
-using RenneBex.Business.Account;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
 using RenneBex.Business.DBModels;
-using RenneBex.Business.Projects.UDF;
-using RenneBex.Data;
-using RenneBex.Services.Logging;
-using RenneBex.Business.Helpers;
+using ProjectTable = RenneBex.Business.DBModels.ProjectTable;
 using System.Windows.Controls;
 using System.Web.UI;
 using Button = System.Windows.Controls.Button;
 using System.Data.SQLite;
 using MySql.Data.MySqlClient;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Business.Security;
-using RenneBex.Business.MemoryMapped;
 using System.Timers;
 using System.IO.MemoryMappedFiles;
 
@@ -47,7 +36,7 @@ namespace RenneBex.Services
     {
         /// <summary>
         /// Loads one project's tasks from the local store and returns them under
-        /// TaskTypes.TaskTable (all ProjectTask rows) and TaskTypes.ExtendedTask (matching
+        /// TaskTypes.ProjectTask (all ProjectTask rows) and TaskTypes.ExtendedProjectTask (matching
         /// ExtendedProjectTask rows). Any exception is logged and an empty dictionary is returned,
         /// so callers must handle a missing key.
         /// </summary>
@@ -144,7 +133,7 @@ namespace RenneBex.Services
 
                                     foreach (DataRow resItem in resDatatable.Rows)
                                     {
-                                        var model = this.GetResourceFromResourceTable(resItem);
+                                        var model = GetResourceFromResourceTable(resItem);
                                         resourceList.Add(model);
                                     }
 
@@ -164,8 +153,8 @@ namespace RenneBex.Services
                 // cache filled while reading tasks.
                 this.SetPredecessorSuccessorForSQLiteSQLEnterprise(predecessorList, successorList, resourceList, udfList, filteredLeafCollection, extendedTaskList, projectItem.NodeId);
 
-                retVal.Add(TaskTypes.TaskTable, leafCollection);
-                retVal.Add(TaskTypes.ExtendedTask, extendedTaskList);
+                retVal.Add(TaskTypes.ProjectTask, leafCollection);
+                retVal.Add(TaskTypes.ExtendedProjectTask, extendedTaskList);
 
             }
 
@@ -714,7 +703,7 @@ namespace RenneBex.Services
         {
             try
             {
-                using (MySqlConnection conn = new MySqlConnection(model.Database.Connection.ConnectionString))
+                using (MySqlConnection conn = new MySqlConnection(PortfolioUser.EnterpriseConnectionString))
                 {
                     conn.Open();
 

@@ -9,21 +9,13 @@ using System.Data.SQLite;
 using SQLite.CodeFirst;
 using MySql.Data.Types;
 using MySql.Data.MySqlClient;
-using RenneBex.Infrastructure.Extensions;
-using RenneBex.Model;
-using RenneBex.Infrastructure.DBLookup;
-using RenneBex.Infrastructure.Utils;
 using RenneBex.Business;
-using RenneBex.Business.DTO;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Net.Http.Headers;
 
 using RenneBex.Business.DBModels;
 
-using RenneBex.Data;
-using RenneBex.Data.DAOs;
-using RenneBex.Data.Entities;
 using TableRow = System.Data.DataRow;
 
 

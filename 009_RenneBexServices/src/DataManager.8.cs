@@ -15,9 +15,6 @@ using RenneBex.Business.WebApiModels;
 using Newtonsoft.Json;
 using System.Net.NetworkInformation;
 using System.Net.Http;
-using RenneBex.Business.ProjectsModel;
-using RenneBex.Business.UserManagementModel;
-using RenneBex.Services.Helpers;
 using System.Data;
 using System.Data.SQLite;
 using System.Data.SqlClient;
@@ -26,8 +23,6 @@ using System.Threading.Tasks;
 using Aspose.Tasks;
 using RenneBex.Business.DBModels;
 using MySql.Data.MySqlClient;
-using RenneBex.Business.Logger;
-using RenneBex.Business.Enums;
 using System.Runtime.Caching;
 
 namespace RenneBex.Services
@@ -49,7 +44,7 @@ namespace RenneBex.Services
             {
                 List<int> projIds = new List<int>();
                 List<string> parentProjIds = new List<string>();
-                using (MySqlConnection conn = new MySqlConnection("server=pplanner-db.example;user id=admin;password=<password>;persistsecurityinfo=True;database=PPEnterpriseDB"))
+                using (MySqlConnection conn = new MySqlConnection(PortfolioUser.EnterpriseConnectionString))
                 {
                     conn.Open();
                     string getProjIdsForUserId = string.Format("SELECT ProjId FROM organizeruserprojectrels WHERE UserId = {0}", userId);
@@ -134,7 +129,7 @@ namespace RenneBex.Services
                                 ParentProjIds = dataReader["parent_project_ids"].ToString(),
                                 ProjectType = (ProjectTypes)Enum.Parse(typeof(ProjectTypes), dataReader["ProjectType"].ToString())
                             };
-                            if (projItem.ProjectType == ProjectTypes.SQLServer)
+                            if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                             {
                                 string connectionString = dataReader["connectionstring"].ToString();
                                 // The parts are read by position: 0 is the server, 1 the database,
@@ -151,7 +146,7 @@ namespace RenneBex.Services
                                     Password = connectionObjects[4].Split('=').LastOrDefault()
                                 };
                             }
-                            else if (projItem.ProjectType == ProjectTypes.SQLite)
+                            else if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                             {
                                 projItem.SQLitePath = dataReader["FilePath"].ToString();
                             }
@@ -204,7 +199,7 @@ namespace RenneBex.Services
                     // the new type and connection string.
                     string update = "update Projects set ProjectType='MySQL', connectionstring=@connectionstring where Id=@Id";
                     MySqlCommand cmd2 = new MySqlCommand(update, conn);
-                    cmd2.Parameters.AddWithValue("@connectionstring", projItem.connectionstring);
+                    cmd2.Parameters.AddWithValue("@connectionstring", connection);
                     cmd2.Parameters.AddWithValue("@Id", projItem.Proj_Id);
                     cmd2.ExecuteNonQuery();
                     // Rows are read in descending parent_id order, which is also the order in
@@ -258,7 +253,7 @@ namespace RenneBex.Services
                             projitem.NodeId = dataReader["NodeId"].ToString();
                             // This branch follows the type of the projItem argument, not the row
                             // just read, so every row takes the same branch.
-                            if (projItem.ProjectType == ProjectTypes.SQLServer)
+                            if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                             {
                                 string connectionString = dataReader["connectionstring"].ToString();
                                 string[] connectionObjects = connectionString.Split(';');
@@ -270,7 +265,7 @@ namespace RenneBex.Services
                                     Password = connectionObjects[4].Split('=').LastOrDefault()
                                 };
                             }
-                            else if (projItem.ProjectType == ProjectTypes.SQLite)
+                            else if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                             {
                                 projitem.SQLitePath = dataReader["FilePath"].ToString();
                             }
@@ -280,7 +275,7 @@ namespace RenneBex.Services
                             }
                             // A new client is made for each row.
                             HttpClient client = new HttpClient();
-                            client.BaseAddress = new Uri("http://pplanner-webapi.example/");
+                            client.BaseAddress = new Uri(PortfolioUser.ClientWebApiUri);
                             client.DefaultRequestHeaders.Accept.Clear();
                             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                             var response = await client.PostAsJsonAsync("api/Projects", projitem);
@@ -327,7 +322,7 @@ namespace RenneBex.Services
                 string PredQuery = "SELECT * FROM Taskpredecessors WHERE ProjectID = @NodeId";
                 string SuccQuery = "SELECT * FROM Tasksuccessors WHERE ProjectID = @NodeId";
                 string resourceData = "SELECT * FROM Taskresources WHERE ProjectID = @NodeId";
-                using (MySqlConnection conn = new MySqlConnection("server=pplanner-db.example;user id=admin;password=<password>;persistsecurityinfo=True;database=PPEnterpriseDB"))
+                using (MySqlConnection conn = new MySqlConnection(PortfolioUser.EnterpriseConnectionString))
                 {
                     conn.Open();
                     MySqlCommand cmd = new MySqlCommand(taskDataQuery, conn);

@@ -7,7 +7,6 @@ using RenneBex.Business.DashboardModels;
 using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Models;
 using Prism.Logging;
 using System;
 using System.Collections.Concurrent;
@@ -120,8 +119,8 @@ namespace RenneBex.Services
             // unfiltered, so it still holds rows the filtered task list leaves out.
             SetPredecessorSuccessorForSQLiteSQLEnterprise(allPredecessors,
             allSuccessors, allResources, null, filteredProjectTasks, extendedProjectTasks, projItem.UniqueNodeId);
-            tasksResult.Add(TaskTypes.ProjectTasks, ProjectTasks);
-            tasksResult.Add(TaskTypes.ExtendedProjectTasks, extendedProjectTasks);
+            tasksResult.Add(TaskTypes.ProjectTask, ProjectTasks);
+            tasksResult.Add(TaskTypes.ExtendedProjectTask, extendedProjectTasks);
 
             return tasksResult;
         }

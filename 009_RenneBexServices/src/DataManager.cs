@@ -6,18 +6,9 @@ using Newtonsoft.Json;
 using Prism.Logging;
 using RenneBex.Business;
 using RenneBex.Business.DBModels;
-using RenneBex.Business.Enums;
-using RenneBex.Business.Events;
 using RenneBex.Business.Projects;
-using RenneBex.Business.Utils;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Common;
-using RenneBex.Common.Utils;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Business;
-using RenneBex.Infrastructure.MapperCache;
-using RenneBex.Infrastructure.Services;
-using RenneBex.Services.ExportToXmlService;
 using SQLite.CodeFirst;
 using System;
 using System.Collections;
@@ -139,10 +130,7 @@ namespace RenneBex.Services
 
                 using (var context = new ImportDBContext())
                 {
-                    if (!TransferImportContextError(context))
-                    {
-                        return;
-                    }
+                    CheckDatabaseError(context);
                     string cnnString = context.Database.Connection.ConnectionString;
                     using (SQLiteConnection conn = new SQLiteConnection(cnnString))
                     {
@@ -156,7 +144,7 @@ namespace RenneBex.Services
                                     SQLiteCommand cmdD = conn.CreateCommand();
                                     string projGUIDs = addProjGuidParams(cmdD, activityProjGUIDs);
 
-                                    if (activityList.First().Tag.ToString() == ProjectTypes.P6.ToString())
+                                    if (activityList.First().ProjectFileType != ProjectTypes.MPP.ToString())
                                     {
                                         cmdD.CommandText = "Delete from [TaskTables] where ProjGUID IN (" + projGUIDs + ") AND ProjectFlagNode == 'N'";
                                     }
@@ -234,10 +222,7 @@ namespace RenneBex.Services
                 // upsert
                 using (var context = new ImportDBContext())
                 {
-                    if (!TransferImportContextError(context))
-                    {
-                        return;
-                    }
+                    CheckDatabaseError(context);
                     string cnnString = context.Database.Connection.ConnectionString;
                     using (SQLiteConnection conn = new SQLiteConnection(cnnString))
                     {
@@ -353,7 +338,7 @@ namespace RenneBex.Services
                                     {
                                         string projGUIDs = addProjGuidParams(cmd, activityProjGUIDs);
 
-                                        if (projectType == ProjectTypes.P6.ToString())
+                                        if (projectType != ProjectTypes.MPP.ToString())
                                         {
                                             cmd.CommandText = "Delete from [TaskTables] where ProjGUID IN (" + projGUIDs + ") AND ProjectFlagNode == 'N'";
                                         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Infragistics.Controls.Schedules;
 using RenneBex.Business.Projects;
 using RenneBex.Business.DBModels;
+using ProjectTable = RenneBex.Business.DBModels.ProjectTable;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Business.DashboardModels;
 

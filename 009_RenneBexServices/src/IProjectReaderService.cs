@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Infragistics.Controls.Schedules;
 using RenneBex.Business.DBModels;
+using ProjectTable = RenneBex.Business.DBModels.ProjectTable;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 
@@ -153,6 +154,7 @@ namespace RenneBex.Services
         /// <returns>Returns project id.</returns>
         int GetNewlyAddedProjectId(ProjectsItem projItem);
 
+#if UNUSED_MISSING_APISERVICE // implemented on ApiService, which exists nowhere; called by nothing
         /// <summary>
         /// Validates the file path and check for the database project.
         /// </summary>
@@ -160,6 +162,7 @@ namespace RenneBex.Services
         /// <param name="path">Gets the file path.</param>
         /// <returns>Returns either success or failure messag.</returns>
         Task<string> GetProjects(bool IsSQLite, string path);
+#endif
 
         /// <summary>
         /// Gets the last modified date for ptr folder project.

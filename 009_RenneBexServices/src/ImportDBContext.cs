@@ -17,7 +17,7 @@ namespace RenneBex.Services
         #region v7.0 released code
         public DbSet<Predecessor> Predecessors { get; set; }
         public DbSet<Successors> Successors { get; set; }
-        public DbSet<Resources> Resources { get; set; }
+        public DbSet<RenneBex.Business.DBModels.Resources> Resources { get; set; }
         #endregion
         public DbSet<TaskTable> Tasks { get; set; }
         public DbSet<PredecessorTable> TaskPredecessors { get; set; }

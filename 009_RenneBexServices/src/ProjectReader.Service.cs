@@ -64,7 +64,7 @@ namespace RenneBex.Services
                 extendedTask.ParentWBS = ppTask.ParentWBS = asposeTask.ParentTask.Get<System.Int32>(Tsk.Id);
             }
 
-            extendedTask.ProjectFileType = ppTask.ProjectFileType = ProjectTypes.MSP.ToString();
+            extendedTask.ProjectFileType = ppTask.ProjectFileType = ProjectTypes.MPP.ToString();
             extendedTask.ProjectName = ppTask.ProjectName = Path.GetFileNameWithoutExtension(projItem.Path);
             extendedTask.TaskId = ppTask.TaskId = asposeTask.Get<System.Int32>(Tsk.Id);
             extendedTask.WBSCode = ppTask.WBSCode = asposeTask.Get<System.String>(Tsk.WBS);
@@ -139,7 +139,7 @@ namespace RenneBex.Services
                 {
                     extendedTask.PrimaryConstraint_Type = ppTask.PrimaryConstraint_Type = "Start No Earlier Than";
                 }
-                else if (ppTask.PrimaryConstraint_Type == AsposePrimaryConstraintType.StartNoLaterThan.ToString())
+                else if (ppTask.PrimaryConstraint_Type == AsposePrimaryConstraintType.StartLaterThan.ToString())
                 {
                     extendedTask.PrimaryConstraint_Type = ppTask.PrimaryConstraint_Type = "Start Later Than";
                 }

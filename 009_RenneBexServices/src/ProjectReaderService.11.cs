@@ -189,7 +189,7 @@ namespace RenneBex.Services
                             // node. Activity rows further down keep the raw flag instead.
                             task.ProjectFlagNode = taskRow["PROJ_NODE_FLAG"].ToString() == "Y" ? "P" : "F";
                             GetDate(baselineDataTable, task);
-                            task.ProjectFileType = ProjectTypes.ProjectPlannerSQL.ToString();
+                            task.ProjectFileType = ProjectTypes.DB_Project.ToString();
                             task.ProjGUID = project.NodeId;
                             projectTasks.Add(task);
                            
@@ -369,7 +369,7 @@ namespace RenneBex.Services
                             // FilePath holds the connection string, since these tasks come from a
                             // database rather than a file.
                             taskdata.FilePath = project.ConnectionString;
-                            taskdata.ProjectFileType = ProjectTypes.ProjectPlannerSQL.ToString();
+                            taskdata.ProjectFileType = ProjectTypes.DB_Project.ToString();
                             projectTasks.Add(taskdata);
                         }
 

@@ -2,12 +2,9 @@ using Aspose.Tasks;
 using Newtonsoft.Json;
 using Prism.Logging;
 using RenneBex.Business.DBModels;
-using RenneBex.Business.Global;
 using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Common;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.GasTask;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -390,6 +387,7 @@ namespace RenneBex.Services
             return dataTableCollection;
         }
 
+#if UNUSED_MISSING_APISERVICE // uncalled; ApiService and AppConstants exist nowhere: left out of the build
         public async Task<string> LoadModelProjectAsync(string filepath)
         {
             return await GetProjects(true, filepath);
@@ -407,6 +405,7 @@ namespace RenneBex.Services
             var response = await ApiService.GetResponse(AppConstants.TODELETE_LoadProjects, path);
             return response;
         }
+#endif
 
 
         public KeyValuePair<string, Dictionary<string, DateTime>> GetLastModifiedDateForProjects(ProjectsItem projItem)
@@ -416,7 +415,7 @@ namespace RenneBex.Services
 
             // SQLite results are keyed by the file path, MSP results by the connection string; any
             // other project type returns an empty dictionary under an empty key.
-            if (projItem.ProjectType == ProjectTypes.SQLite)
+            if (projItem.ProjectType == ProjectTypes.P6_SQLite)
             {
                 // The bare path is wrapped into a connection string here, and the caller gets the
                 // plain path back as the key.
@@ -425,7 +424,7 @@ namespace RenneBex.Services
 
                 return new KeyValuePair<string, Dictionary<string, DateTime>>(projItem.SQLitePath, lastModifiedProjects);
             }
-            else if (projItem.ProjectType == ProjectTypes.MSP)
+            else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 proj_id = GetConnectionStringSQL(projItem);
                 lastModifiedProjects = GetLastModifiedDateForSqlProjects(proj_id);

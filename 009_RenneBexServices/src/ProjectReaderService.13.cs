@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using RenneBex.Infrastructure;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Services.Report.Imports;
 
 namespace RenneBex.Services
 {
@@ -31,11 +30,11 @@ namespace RenneBex.Services
                     // SQLite.
                     if (IsSQLite)
                     {
-                        projectModels = projectModels.Where(t => t.Project_Id.StartsWith(path)).ToList();
+                        projectModels = projectModels.Where(t => t.Project_ID.StartsWith(path)).ToList();
                     }
                     else
                     {
-                        projectModels = projectModels.Where(t => t.Project_Id.Contains(path)).ToList();
+                        projectModels = projectModels.Where(t => t.Project_ID.Contains(path)).ToList();
                     }
 
                     var validIds = projectModels.Select(t => t.Parent_Project_Ids).ToList();

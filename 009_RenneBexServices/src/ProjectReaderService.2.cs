@@ -7,7 +7,6 @@ using Infragistics.Controls.Schedules;
 using System.Data.SQLite;
 
 using RenneBex.Business.Projects;
-using RenneBex.Business.SystemAdmin;
 using RenneBex.Infrastructure;
 
 namespace RenneBex.Services
@@ -150,7 +149,7 @@ namespace RenneBex.Services
                                     projectWBSExtendedTask.ActualStartModified = projectWbsTask.ActualStartModified;
                                     projectWBSExtendedTask.ActualFinishModified = projectWbsTask.ActualFinishModified;
 
-                                    projectWBSExtendedTask.ProjectFileType = projectWbsTask.ProjectFileType = ProjectTypes.SQLITE.ToString();
+                                    projectWBSExtendedTask.ProjectFileType = projectWbsTask.ProjectFileType = ProjectTypes.P6_SQLite.ToString();
                                     projectWBSExtendedTask.ProjGUID = projectWbsTask.ProjGUID = projectItem.UniqueNodeId;
                                     projectWBSExtendedTask.UniqueRefID = projectWbsTask.UniqueRefID = projectItem.UniqueReferenceId;
                                     int projectSeq = row["SEQ_NUM"] == DBNull.Value ? 0 : Convert.ToInt32(row["SEQ_NUM"]);
@@ -340,7 +339,7 @@ namespace RenneBex.Services
                                     // Notes holds the connection string so that later code can
                                     // find the file again.
                                     extendedTask.Notes = task.Notes = connectString;
-                                    extendedTask.ProjectFileType = task.ProjectFileType = ProjectTypes.SQLITE.ToString();
+                                    extendedTask.ProjectFileType = task.ProjectFileType = ProjectTypes.P6_SQLite.ToString();
 
                                     tasks.Add(task);
                                     activityData.Add(extendedTask);
@@ -445,9 +444,9 @@ namespace RenneBex.Services
                                             projectData = new Dictionary<PredSucTypes, object>();
                                         }
 
-                                        if (!projectData.ContainsKey(PredSucTypes.PREDECESSOR))
+                                        if (!projectData.ContainsKey(PredSucTypes.Predecessor))
                                         {
-                                            projectData.Add(PredSucTypes.PREDECESSOR, predModel);
+                                            projectData.Add(PredSucTypes.Predecessor, predModel);
                                         }
 
                                         activity.DataItem = projectData;
@@ -523,9 +522,9 @@ namespace RenneBex.Services
                                         {
                                             projectData = new Dictionary<PredSucTypes, object>();
                                         }
-                                        if (!projectData.ContainsKey(PredSucTypes.SUCCESSOR))
+                                        if (!projectData.ContainsKey(PredSucTypes.Successor))
                                         {
-                                            projectData.Add(PredSucTypes.SUCCESSOR, succModel);
+                                            projectData.Add(PredSucTypes.Successor, succModel);
                                         }
                                         activity.DataItem = projectData;
                                         if (taskDictionary2.ContainsKey(activity.TaskId))
@@ -597,9 +596,9 @@ namespace RenneBex.Services
                                             // The resource list is kept only if none is stored
                                             // yet, and the ExtendedProjectTask copy is updated
                                             // only in that case.
-                                            if (!projectData.ContainsKey(PredSucTypes.RESOURCE))
+                                            if (!projectData.ContainsKey(PredSucTypes.Resource))
                                             {
-                                                projectData.Add(PredSucTypes.RESOURCE, resources);
+                                                projectData.Add(PredSucTypes.Resource, resources);
 
                                                 if (taskDictionary2.ContainsKey(resActivity.TaskId))
                                                 {
@@ -649,9 +648,9 @@ namespace RenneBex.Services
                                                 projectData = new Dictionary<PredSucTypes, object>();
                                             }
 
-                                            if (!projectData.ContainsKey(PredSucTypes.RESOURCE))
+                                            if (!projectData.ContainsKey(PredSucTypes.Resource))
                                             {
-                                                projectData.Add(PredSucTypes.RESOURCE, resources);
+                                                projectData.Add(PredSucTypes.Resource, resources);
                                                 if (taskDictionary2.ContainsKey(resActivity.TaskId))
                                                 {
                                                     taskDictionary2[resActivity.TaskId].DataItem = projectData;
@@ -685,14 +684,14 @@ namespace RenneBex.Services
                                             projectData = new Dictionary<PredSucTypes, object>();
                                         }
                                         List<UDFActivityCodeModel> udfActivityCodes;
-                                        if (!projectData.ContainsKey(PredSucTypes.UDF))
+                                        if (!projectData.ContainsKey(PredSucTypes.Udf))
                                         {
                                             udfActivityCodes = new List<UDFActivityCodeModel>();
-                                            projectData.Add(PredSucTypes.UDF, udfActivityCodes);
+                                            projectData.Add(PredSucTypes.Udf, udfActivityCodes);
                                         }
                                         else
                                         {
-                                            udfActivityCodes = projectData[PredSucTypes.UDF] as List<UDFActivityCodeModel>;
+                                            udfActivityCodes = projectData[PredSucTypes.Udf] as List<UDFActivityCodeModel>;
                                         }
 
                                         udfActivityCodes.Add(udfModel);
@@ -719,8 +718,8 @@ namespace RenneBex.Services
             tasks.AddRange(wbsTasks);
             activityData.AddRange(wbsData);
 
-            dataItems.Add(TaskTypes.INFRAGISTIC, tasks);
-            dataItems.Add(TaskTypes.PORTFOLIO, activityData);
+            dataItems.Add(TaskTypes.ProjectTask, tasks);
+            dataItems.Add(TaskTypes.ExtendedProjectTask, activityData);
 
             return dataItems;
         }

@@ -287,11 +287,11 @@ namespace RenneBex.Services
             {
                 // Codes with no label here are returned unchanged; only null or empty input gives
                 // an empty string.
-                if (StatusCode == ActivityStatus.Active.ToString())
+                if (StatusCode == ActivityStatus.TK_Active.ToString())
                     StatusCode = "In Progress"; //Active
-                else if (StatusCode == ActivityStatus.Completed.ToString())
+                else if (StatusCode == ActivityStatus.TK_Complete.ToString())
                     StatusCode = "Completed";
-                else if (StatusCode == ActivityStatus.NotStarted.ToString())
+                else if (StatusCode == ActivityStatus.TK_NotStart.ToString())
                     StatusCode = "Not Started";
 
                 status = StatusCode;
@@ -307,15 +307,15 @@ namespace RenneBex.Services
 
             if (!string.IsNullOrEmpty(TaskType))
             {
-                if (TaskType == ActivityType.FinishMilestone.ToString())
+                if (TaskType == ActivityType.TT_FinMile.ToString())
                     TaskType = "Finish Milestone";
-                else if (TaskType == ActivityType.StartMilestone.ToString())
+                else if (TaskType == ActivityType.TT_Mile.ToString())
                     TaskType = "Start Milestone";
-                else if (TaskType == ActivityType.RD.ToString())
+                else if (TaskType == ActivityType.TT_Rsrc.ToString())
                     TaskType = "Resource Dependent";
-                else if (TaskType == ActivityType.TD.ToString())
+                else if (TaskType == ActivityType.TT_Task.ToString())
                     TaskType = "Task Dependent";
-                else if (TaskType == ActivityType.iWBSSummary.ToString())
+                else if (TaskType == ActivityType.TT_WBS.ToString())
                     TaskType = "WBS Summary";
 
                 type = TaskType;
@@ -374,9 +374,9 @@ namespace RenneBex.Services
 
             if (!string.IsNullOrEmpty(Durationtype))
             {
-                if (Durationtype == DurationType.FixedDrtnUnt.ToString())
+                if (Durationtype == DurationType.DT_FixedDrtn.ToString())
                     Durationtype = "Fixed Duration and Units/Time";
-                else if (Durationtype == DurationType.FixedUnitperTime.ToString())
+                else if (Durationtype == DurationType.DT_FixedRate.ToString())
                     Durationtype = "Fixed Units/Time";
 
                 type = Durationtype;
@@ -394,11 +394,11 @@ namespace RenneBex.Services
             {
                 // As written, FinishOn is shown as "As Late As Possible" and StartOn as "Start On
                 // or After"; codes not listed pass through unchanged.
-                if (PrimaryType == PrimaryConstraintType.FinishOn.ToString())
+                if (PrimaryType == PrimaryConstraintType.CS_ALAP.ToString())
                     PrimaryType = "As Late As Possible";
-                else if (PrimaryType == PrimaryConstraintType.StartOn.ToString())
+                else if (PrimaryType == PrimaryConstraintType.CS_MSOA.ToString())
                     PrimaryType = "Start On or After";
-                else if (PrimaryType == PrimaryConstraintType.StartOnOrBefore.ToString())
+                else if (PrimaryType == PrimaryConstraintType.CS_MSOB.ToString())
                     PrimaryType = "Start On or Before";
 
                 type = PrimaryType;
@@ -431,11 +431,11 @@ namespace RenneBex.Services
         {
             if (!string.IsNullOrEmpty(percentType))
             {
-                if (percentType == ActivityPercentType.TDu.ToString())
+                if (percentType == ActivityPercentType.CP_Drtn.ToString())
                     percentType = "Duration";
-                else if (percentType == ActivityPercentType.TDp.ToString())
+                else if (percentType == ActivityPercentType.CP_Phys.ToString())
                     percentType = "Physical";
-                else if (percentType == ActivityPercentType.TDq.ToString())
+                else if (percentType == ActivityPercentType.CP_Units.ToString())
                     percentType = "Units";
 
             }
@@ -531,18 +531,18 @@ namespace RenneBex.Services
             switch (link)
             {
                 case "FF":
-                    return ProjectTaskLinkType.FinishFinish;
+                    return ProjectTaskLinkType.FinishToFinish;
                 case "FS":
-                    return ProjectTaskLinkType.FinishStart;
+                    return ProjectTaskLinkType.FinishToStart;
                 case "SF":
-                    return ProjectTaskLinkType.StartFinish;
+                    return ProjectTaskLinkType.StartToFinish;
                 case "SS":
-                    return ProjectTaskLinkType.StartStart;
+                    return ProjectTaskLinkType.StartToStart;
 
                 default:
                     // Any code other than the four two-letter ones, including null, falls back to
                     // finish-to-start rather than failing.
-                    return ProjectTaskLinkType.FinishStart;
+                    return ProjectTaskLinkType.FinishToStart;
             }
 
         }

@@ -5,7 +5,6 @@ using System.Windows;
 using Infragistics.Controls.Schedules;
 using System.Data;
 using System.Data.SqlClient;
-using RenneBex.Business.Constants;
 using RenneBex.Business.Projects;
 using Aspose.Tasks;
 using RenneBex.Infrastructure;
@@ -213,7 +212,7 @@ namespace RenneBex.Services
                                                 pExtTask.ActivityFinishDate = pTask.ActivityFinishDate;
                                                 pExtTask.ActualStartModified = pTask.ActualStartModified;
                                                 pExtTask.ActualFinishModified = pTask.ActualFinishModified;
-                                                pExtTask.ProjectFileType = pTask.ProjectFileType = ProjectTypes.PP6.ToString();
+                                                pExtTask.ProjectFileType = pTask.ProjectFileType = ProjectTypes.P6_MSSQL.ToString();
                                                 pExtTask.ProjGUID = pTask.ProjGUID = projectItem.UniqueNodeId;
                                                 // For WBS nodes, ProjID holds the WBS sequence
                                                 // number, with null read as 0; it is not a project
@@ -394,7 +393,7 @@ namespace RenneBex.Services
 
                                                 pExtTask.ProjGUID = pTask.ProjGUID = projectItem.UniqueNodeId;
                                                 pExtTask.Notes = pTask.Notes = connString;
-                                                pExtTask.ProjectFileType = pTask.ProjectFileType = ProjectTypes.PP6.ToString();
+                                                pExtTask.ProjectFileType = pTask.ProjectFileType = ProjectTypes.P6_MSSQL.ToString();
                                                 taskList.Add(pTask);
 
                                                 infoTaskList.Add(pExtTask);
@@ -528,9 +527,9 @@ namespace RenneBex.Services
                                                         // Only the first model stored for a section is kept;
                                                         // a later row for the same task and section is
                                                         // ignored.
-                                                        if (!details.ContainsKey(PredSucTypes.PREDECESSOR))
+                                                        if (!details.ContainsKey(PredSucTypes.Predecessor))
                                                         {
-                                                            details.Add(PredSucTypes.PREDECESSOR, predSucModel);
+                                                            details.Add(PredSucTypes.Predecessor, predSucModel);
                                                         }
 
                                                         // Writing back is needed when the dictionary was
@@ -627,9 +626,9 @@ namespace RenneBex.Services
                                                     {
                                                         details = new Dictionary<PredSucTypes, object>();
                                                     }
-                                                    if (!details.ContainsKey(PredSucTypes.SUCCESSOR))
+                                                    if (!details.ContainsKey(PredSucTypes.Successor))
                                                     {
-                                                        details.Add(PredSucTypes.SUCCESSOR, predSucModel);
+                                                        details.Add(PredSucTypes.Successor, predSucModel);
                                                     }
                                                     // Stores the dictionary, which may be new, and
                                                     // mirrors it and SuccessorList onto the extended
@@ -730,9 +729,9 @@ namespace RenneBex.Services
                                                     // extended task's text and DataItem are copied only
                                                     // then, so names from later rows reach the scheduler
                                                     // task alone.
-                                                    if (!details.ContainsKey(PredSucTypes.RESOURCES))
+                                                    if (!details.ContainsKey(PredSucTypes.Resource))
                                                     {
-                                                        details.Add(PredSucTypes.RESOURCES, list);
+                                                        details.Add(PredSucTypes.Resource, list);
                                                         if (ExtendedTasks.ContainsKey(taskReference.TaskId))
                                                         {
                                                             // The extended task shares the same dictionary
@@ -787,16 +786,16 @@ namespace RenneBex.Services
                                                     // TASKACTV row, so a task can carry several codes.
                                                     // The list is created on first use and then appended
                                                     // to.
-                                                    if (!details.ContainsKey(PredSucTypes.UDF))
+                                                    if (!details.ContainsKey(PredSucTypes.Udf))
                                                     {
                                                         List<UDFActivityCodeModel> list = new List<UDFActivityCodeModel>();
-                                                        details.Add(PredSucTypes.UDF, list);
+                                                        details.Add(PredSucTypes.Udf, list);
 
                                                     }
                                                     // The cast relies on the UDF entry always being the
                                                     // list created at 622; nothing else stores under
                                                     // this key.
-                                                    var listUdf = details[PredSucTypes.UDF] as List<UDFActivityCodeModel>;
+                                                    var listUdf = details[PredSucTypes.Udf] as List<UDFActivityCodeModel>;
                                                     listUdf.Add(udf);
                                                     // When the dictionary is created here, only the
                                                     // scheduler task receives it; the extended task's
@@ -821,8 +820,8 @@ namespace RenneBex.Services
             infoTaskList.AddRange(infoProjectNodes.ToList());
             // The keys are added once to a new dictionary, so both are always present, even if the
             // lists are empty after a failure.
-            dict.Add(TaskTypes.SchedulerTasks, taskList);
-            dict.Add(TaskTypes.ExtendedTasks, infoTaskList);
+            dict.Add(TaskTypes.ProjectTask, taskList);
+            dict.Add(TaskTypes.ExtendedProjectTask, infoTaskList);
             return dict;
         }
     }

@@ -4,15 +4,9 @@ using System.Threading.Tasks;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using Aspose.Tasks;
-using CalendarItem = RenneBex.Business.Projects.CalendarItem;
-using DayItem = RenneBex.Business.Projects.DayItem;
-using MilestonesItem = RenneBex.Business.Projects.MilestonesItem;
 using ProjectsItem = RenneBex.Business.Projects.ProjectsItem;
-using RenneBex.Services.Enums;
 using System.Data.SqlClient;
-using RenneBex.Services.DAL;
 using RenneBex.Business;
-using RenneBex.DAL;
 
 namespace RenneBex.Services
 {
@@ -102,7 +96,7 @@ namespace RenneBex.Services
                 {
                     activityItem.Primary_Constraint_Type = "Start No Earlier Than";
                 }
-                else if (activityItem.Primary_Constraint_Type == AsposePrimaryConstraintType.StartNoLaterThan.ToString())
+                else if (activityItem.Primary_Constraint_Type == AsposePrimaryConstraintType.StartLaterThan.ToString())
                 {
                     activityItem.Primary_Constraint_Type = "Start Later Than";
                 }

@@ -15,6 +15,7 @@ namespace RenneBex.Services
     using Resources;
     using SQLite.CodeFirst;
     using DataTable = System.Data.DataTable;
+    using Project = Aspose.Tasks.Project;
 
     #endregion
 

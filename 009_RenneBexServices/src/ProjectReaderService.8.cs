@@ -8,7 +8,7 @@ using RenneBex.Infrastructure;
 
 namespace RenneBex.Services
 {
-    public class ProjectReaderService : IProjectReaderService
+    public partial class ProjectReaderService : IProjectReaderService
     {
         public ProjectsItem GetXerProjectDataToProjectItem(String filepath)
         {

@@ -2,14 +2,8 @@ using Aspose.Tasks;
 using Aspose.Tasks.Saving;
 using Infragistics.Controls.Schedules;
 using Newtonsoft.Json;
-using RenneBex.Business.Common;
-using RenneBex.Business.Dashboard;
 using RenneBex.Business.Projects;
-using RenneBex.Business.Resources;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Common;
-using RenneBex.Data;
-using RenneBex.Infrastructure.Interface;
 using Prism.Logging;
 using System;
 using System.Collections.Generic;
@@ -23,6 +17,7 @@ using System.Runtime.Caching;
 using System.Threading.Tasks;
 using FileMode = System.IO.FileMode;
 using Task = System.Threading.Tasks.Task;
+using Project = Aspose.Tasks.Project;
 
 namespace RenneBex.Services
 {

@@ -65,19 +65,19 @@ namespace RenneBex.Services
                 root = new ObservableCollection<ProjectsItem>();
                 ProjectsItem projectsRoot = new ProjectsItem();
                 projectsRoot.Caption = "Projects";
-                projectsRoot.NodeType = NodeTypes.Root;
-                projectsRoot.ProjectType = ProjectTypes.Unknown;
+                projectsRoot.NodeType = NodeTypes.Projects;
+                projectsRoot.ProjectType = ProjectTypes.None;
                 projectsRoot.NodeId = Guid.NewGuid().ToString();
                 ProjectsItem file = new ProjectsItem();
                 file.Caption = "Open";
-                file.NodeType = NodeTypes.ProjectFiles;
-                file.ProjectType = ProjectTypes.Unknown;
+                file.NodeType = NodeTypes.Open;
+                file.ProjectType = ProjectTypes.None;
                 file.NodeId = Guid.NewGuid().ToString();
                 projectsRoot.Children.Add(file);
                 ProjectsItem fileRoot = new ProjectsItem();
                 fileRoot.Caption = "Files";
-                fileRoot.NodeType = NodeTypes.FilesRoot;
-                fileRoot.ProjectType = ProjectTypes.Unknown;
+                fileRoot.NodeType = NodeTypes.Files;
+                fileRoot.ProjectType = ProjectTypes.None;
                 fileRoot.NodeId = Guid.NewGuid().ToString();
                 // The order matters to anything that reads the root by position: the projects root
                 // is always at index 0 and the files root at index 1 in a rebuilt tree.
@@ -207,7 +207,7 @@ namespace RenneBex.Services
                 // The two page setup checks are separate ifs and stand apart from the else-if
                 // chain below. A page setup type matches none of the later branches, so exactly
                 // one key is written per call.
-                if (type == Types.Activity_page_Setup)
+                if (type == Types.ActivitiesPageSetUpIndex)
                 {
                     // Remove followed by Add replaces the entry; Add alone would throw on an
                     // existing key.
@@ -221,7 +221,7 @@ namespace RenneBex.Services
                     Settings.Add("ACTIVITY_SETTING_PAGE_SETUP", settingModel);
                 }
 
-                if (type == Types.Project_page_Setup)
+                if (type == Types.ProjectPageSetUpIndex)
                 {
                     if (Settings.ContainsKey("PROJECT_SETTING_PAGE_SETUP"))
                     {
@@ -317,7 +317,7 @@ namespace RenneBex.Services
                     Settings.Add("ACTIVITY_GROUPBY_SETTING", settingModel);
                 }
 
-                else if (type == Types.PredecessorClmnSetting)
+                else if (type == Types.Predecessor)
                 {
                     if (Settings.ContainsKey("Predecessor Column Setting"))
                     {
@@ -326,7 +326,7 @@ namespace RenneBex.Services
                     settingModel.SettingData = GanttChartColumns;
                     Settings.Add("Predecessor Column Setting", settingModel);
                 }
-                else if (type == Types.SuccessorClmnSetting)
+                else if (type == Types.Successor)
                 {
                     if (Settings.ContainsKey("Successor Column Setting"))
                     {
@@ -335,7 +335,7 @@ namespace RenneBex.Services
                     settingModel.SettingData = GanttChartColumns;
                     Settings.Add("Successor Column Setting", settingModel);
                 }
-                else if (type == Types.ResourcesColumnSetting)
+                else if (type == Types.Resources)
                 {
                     if (Settings.ContainsKey("Resources Column Setting"))
                     {
@@ -346,7 +346,7 @@ namespace RenneBex.Services
                 }
 
                 //save order column index
-                else if (type == Types.ProjectOrder)
+                else if (type == Types.ProjectOrderIndex)
                 {
                     if (Settings.ContainsKey("ProjectOrder"))
                     {
@@ -357,7 +357,7 @@ namespace RenneBex.Services
                     settingModel.ColunmOrderSetting = ColunmOrderIndex;
                     Settings.Add("ProjectOrder", settingModel);
                 }
-                else if (type == Types.ActivityOrder)
+                else if (type == Types.ActivityOrderIndex)
                 {
                     if (Settings.ContainsKey("ActivityOrder"))
                     {
@@ -366,7 +366,7 @@ namespace RenneBex.Services
                     settingModel.ColunmOrderSetting = ColunmOrderIndex;
                     Settings.Add("ActivityOrder", settingModel);
                 }
-                else if (type == Types.PredecessorOrder)
+                else if (type == Types.PredecessorOrderIndex)
                 {
                     if (Settings.ContainsKey("PredecessorOrder"))
                     {
@@ -375,7 +375,7 @@ namespace RenneBex.Services
                     settingModel.ColunmOrderSetting = ColunmOrderIndex;
                     Settings.Add("PredecessorOrder", settingModel);
                 }
-                else if (type == Types.SuccessorOrder)
+                else if (type == Types.SuccessorOrderIndex)
                 {
                     if (Settings.ContainsKey("SuccessorOrder"))
                     {
@@ -384,7 +384,7 @@ namespace RenneBex.Services
                     settingModel.ColunmOrderSetting = ColunmOrderIndex;
                     Settings.Add("SuccessorOrder", settingModel);
                 }
-                else if (type == Types.ResourcesrOrder)
+                else if (type == Types.ResourcesOrderIndex)
                 {
                     if (Settings.ContainsKey("ResourcesrOrder"))
                     {
@@ -394,7 +394,7 @@ namespace RenneBex.Services
                     Settings.Add("ResourcesrOrder", settingModel);
                 }
 
-                else if (type == Types.ProjectFILTER)
+                else if (type == Types.ProjectFilter)
                 {
                     if (Settings.ContainsKey("PROJECT_FILTER_SETTING"))
                     {
@@ -405,7 +405,7 @@ namespace RenneBex.Services
                     settingModel.FilterSetting = ColumnsFilter;
                     Settings.Add("PROJECT_FILTER_SETTING", settingModel);
                 }
-                else if (type == Types.ActivityFILTER)
+                else if (type == Types.ActivityFilter)
                 {
                     if (Settings.ContainsKey("ACTIVITY_FILTER_SETTING"))
                     {
@@ -520,22 +520,22 @@ namespace RenneBex.Services
                         settingModel = Settings.Where(ee => ee.Key == "ACTIVITY_GROUPBY_SETTING").FirstOrDefault().Value;
                         GroupBySetting = settingModel.GroupByModel;
                     }
-                    else if (type == Types.PredecessorClmnSetting)
+                    else if (type == Types.Predecessor)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "Predecessor Column Setting").FirstOrDefault().Value;
                         GanttChartColumns = settingModel.SettingData;
                     }
-                    else if (type == Types.SuccessorClmnSetting)
+                    else if (type == Types.Successor)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "Successor Column Setting").FirstOrDefault().Value;
                         GanttChartColumns = settingModel.SettingData;
                     }
-                    else if (type == Types.ResourcesColumnSetting)
+                    else if (type == Types.Resources)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "Resources Column Setting").FirstOrDefault().Value;
                         GanttChartColumns = settingModel.SettingData;
                     }
-                    else if (type == Types.ProjectOrder)
+                    else if (type == Types.ProjectOrderIndex)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "ProjectOrder").FirstOrDefault().Value;
                         // A missing order entry clears ColunmOrderIndex to null rather than
@@ -549,7 +549,7 @@ namespace RenneBex.Services
                             ColunmOrderIndex = null;
                         }
                     }
-                    else if (type == Types.ActivityOrder)
+                    else if (type == Types.ActivityOrderIndex)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "ActivityOrder").FirstOrDefault().Value;
                         if (settingModel != null)
@@ -561,7 +561,7 @@ namespace RenneBex.Services
                             ColunmOrderIndex = null;
                         }
                     }
-                    else if (type == Types.PredecessorOrder)
+                    else if (type == Types.PredecessorOrderIndex)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "PredecessorOrder").FirstOrDefault().Value;
                         if (settingModel != null)
@@ -573,7 +573,7 @@ namespace RenneBex.Services
                             ColunmOrderIndex = null;
                         }
                     }
-                    else if (type == Types.SuccessorOrder)
+                    else if (type == Types.SuccessorOrderIndex)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "SuccessorOrder").FirstOrDefault().Value;
                         if (settingModel != null)
@@ -585,7 +585,7 @@ namespace RenneBex.Services
                             ColunmOrderIndex = null;
                         }
                     }
-                    else if (type == Types.ResourcesrOrder)
+                    else if (type == Types.ResourcesOrderIndex)
                     {
                         settingModel = Settings.Where(ee => ee.Key == "ResourcesrOrder").FirstOrDefault().Value;
                         if (settingModel != null)
@@ -597,7 +597,7 @@ namespace RenneBex.Services
                             ColunmOrderIndex = null;
                         }
                     }
-                    else if (type == Types.Project_page_Setup)//Project Page Setup
+                    else if (type == Types.ProjectPageSetUpIndex)//Project Page Setup
                     {
                         settingModel = Settings.Where(ee => ee.Key == "PROJECT_SETTING_PAGE_SETUP").FirstOrDefault().Value;
                         if (settingModel != null)
@@ -609,7 +609,7 @@ namespace RenneBex.Services
                             PageSetUpModel = null;
                         }
                     }
-                    else if (type == Types.Activity_page_Setup)//Activity Page Setup
+                    else if (type == Types.ActivitiesPageSetUpIndex)//Activity Page Setup
                     {
                         settingModel = Settings.Where(ee => ee.Key == "ACTIVITY_SETTING_PAGE_SETUP").FirstOrDefault().Value;
                         if (settingModel != null)
@@ -621,7 +621,7 @@ namespace RenneBex.Services
                             PageSetUpModel = null;
                         }
                     }
-                    else if (type == Types.ProjectFILTER)
+                    else if (type == Types.ProjectFilter)
                     {
                         // The filter is cleared first, so a missing entry leaves null and not the
                         // previous type's filter.
@@ -632,7 +632,7 @@ namespace RenneBex.Services
                             ColumnsFilter = settingModel.FilterSetting;
                         }
                     }
-                    else if (type == Types.ActivityFILTER)
+                    else if (type == Types.ActivityFilter)
                     {
                         ColumnsFilter = null;
                         settingModel = Settings.Where(ee => ee.Key == "ACTIVITY_FILTER_SETTING").FirstOrDefault().Value;

@@ -194,7 +194,7 @@ namespace RenneBex.Services
                 var activityCodes = udfList.Where(x => x.TaskId == activity.TaskId).ToList();
                 if (activityCodes != null && activityCodes.Count > 0)
                 {
-                    dictionary.Add(PredSucTypes.UDF, activityCodes);
+                    dictionary.Add(PredSucTypes.Udf, activityCodes);
                 }
 
                 activity.DataItem = dictionary;

@@ -24,6 +24,16 @@ namespace RenneBex.Services
             // Registers provider services under "System.Data.SQLite" so Entity Framework can
             // generate SQL for connections that name this provider.
             this.SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)System.Data.SQLite.EF6.SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
+            // This build of SQLiteConnection does not hand Entity Framework its provider factory.
+            this.SetProviderFactoryResolver(new ProviderFactoryResolver());
+        }
+
+        private class ProviderFactoryResolver : System.Data.Entity.Infrastructure.IDbProviderFactoryResolver
+        {
+            public System.Data.Common.DbProviderFactory ResolveProviderFactory(System.Data.Common.DbConnection connection)
+            {
+                return connection is System.Data.SQLite.SQLiteConnection ? System.Data.SQLite.SQLiteFactory.Instance : System.Data.Common.DbProviderFactories.GetFactory(connection);
+            }
         }
 
     }

@@ -8,11 +8,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Net;
-using RenneBex.Business.UserAdministration;
 using RenneBex.Business.WebApiModels;
 using Newtonsoft.Json;
-using Version = RenneBex.Business.Versions.Version;
-using UserStatus = RenneBex.Business.Versions.UserStatus;
 #endregion
 
 namespace RenneBex.Services
