@@ -43,7 +43,7 @@ namespace RenneBex.Modules.Projects
                     LicenseUpdater.LicenseCode = cryptoLicense.LicenseCode = licenseCode;
                     cryptoLicense.HostAssembly = Assembly.GetEntryAssembly();
                     LicenseUpdater.MachineCode = cryptoLicense.GetLocalMachineCodeAsString();
-                    LicenseUpdater.RemainingUsageDays = cryptoLicense.RemainingUsageDays;
+                    LicenseUpdater.RemainingUsageDays = (short)cryptoLicense.RemainingUsageDays;
                     LicenseUpdater.HasMachineCode = cryptoLicense.HasMachineCode;
                     if (cryptoLicense.Status == LicenseStatus.IssueDateInvalid || cryptoLicense.Status == LicenseStatus.Expired)
                     {
@@ -147,7 +147,7 @@ namespace RenneBex.Modules.Projects
         private static async Task<string> UpgradeUserLicense(string title, string DisplayText, string DisplayText1)
         {
             var result = MsgBox.Show(title, DisplayText, DisplayText1, LicenseUpdater.MachineCode, MessageBoxButtons.OK);
-            if (result == InteractionResult.OK && LicenseUpdater.hasClickedToUpgradeLicense)
+            if (result == InteractionResult.Ok && LicenseUpdater.hasClickedToUpgradeLicense)
             {
                 var model = new LicenseModel
                 {
@@ -175,14 +175,14 @@ namespace RenneBex.Modules.Projects
         {
             var email = PortfolioUser.Email;
             var result = MsgBox.Show(title, DisplayText, DisplayText1, LicenseUpdater.MachineCode, MessageBoxButtons.OK);
-            if (result == InteractionResult.OK && LicenseUpdater.hasClickedToUpgradeLicense)
+            if (result == InteractionResult.Ok && LicenseUpdater.hasClickedToUpgradeLicense)
             {
                 // This shared address gets an email prompt; cancelling the prompt keeps it, while
                 // confirming with an empty email aborts the request.
                 if (PortfolioUser.Email == "trial@vendor.example")
                 {
                     var res = MsgBox.ShowEmailView("Confirm Email", "Please enter an Email.", MessageBoxButtons.OK);
-                    if (res == InteractionResult.OK)
+                    if (res == InteractionResult.Ok)
                     {
                         if (!string.IsNullOrEmpty(LicenseUpdater.Email))
                         {

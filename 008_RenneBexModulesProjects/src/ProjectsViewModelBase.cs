@@ -15,10 +15,7 @@ using System.Linq;
 using System.Security.Authentication.ExtendedProtection;
 using System.Windows;
 using System.Collections.Generic;
-using RenneBex.Infrastructure.Constants;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Business.Settings;
-using RenneBex.Infrastructure.Model;
 
 namespace RenneBex.Modules.Projects
 {
@@ -245,15 +242,15 @@ namespace RenneBex.Modules.Projects
         }
         #endregion
 
-        private bool IsPortfolioExist()
+        protected bool IsPortfolioExist()
         {
             foreach (ProjectsItem pi in ProjectsService.ProjectRoot)
             {
-                if (pi.NodeType == NodeTypes.Portfolio)
+                if (pi.NodeType == NodeTypes.Folder)
                 {
                     // A portfolio counts only if it has at least one child whose NodeType is not
                     // Project. A portfolio holding only project nodes does not qualify.
-                    int t = pi.Children.Where(ee => ee.NodeType != NodeTypes.Project).ToList().Count();
+                    int t = pi.Children.Where(ee => ee.NodeType != NodeTypes.File).ToList().Count();
                     if (t > 0)
                     {
                         return true;
@@ -267,17 +264,17 @@ namespace RenneBex.Modules.Projects
         {
             // The three settings lookups share GetGanttChartColumns and differ only in the Types
             // key passed.
-            return ProjectsService.GetGanttChartColumns(Types.TimescaleUnitSettingViewParameter);
+            return ProjectsService.GetGanttChartColumns(Types.ProjectUnitType);
         }
 
         public Dictionary<string, string> GetUnitTypeDisplayFormat()
         {
-            return ProjectsService.GetGanttChartColumns(Types.TimescaleDisplayFormatSettingViewParameter);
+            return ProjectsService.GetGanttChartColumns(Types.ProjectUnitDisplayFormat);
         }
 
         public Dictionary<string, string> GetDateFormat()
         {
-            return ProjectsService.GetGanttChartColumns(Types.DateFormatViewParameter);
+            return ProjectsService.GetGanttChartColumns(Types.ProjectDateFormat);
         }
     }
 }

@@ -19,13 +19,9 @@ using System.Windows.Input;
 using Prism.Events;
 using Prism.Logging;
 # region Used namespaces
-using RenneBex.Modules.Projects.DialogBoxes;
-using RenneBex.Modules.Projects.Framework;
 using RenneBex.Modules.Projects.Ribbons;
 using RenneBex.Modules.Projects.Resources;
-using RenneBex.Modules.Projects.ViewModels;
 using RenneBex.Modules.Projects.Views;
-using RenneBex.ViewModels.TimeLine;
 #endregion
 
 namespace RenneBex.Modules.Projects.Menus
@@ -99,7 +95,7 @@ namespace RenneBex.Modules.Projects.Menus
         private void HideRibbonItem(RenneBex.Services.Role role)
         {
             ProjectsGroupViewModel viewModel = DataContext as ProjectsGroupViewModel;
-            if (role == Role.Viewer)
+            if (role == Role.OrganizerUser)
             {
                 foreach (IRibbonTabItem ribbonItem in _ribbonList)
                 {
@@ -192,7 +188,7 @@ namespace RenneBex.Modules.Projects.Menus
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.Opened:
+                                case RenneBex.Business.Projects.NodeTypes.Open:
                                     // Reading the condition, CloseButtonTool is disabled only when
                                     // navItemCount is 0. With one or more opened children it stays
                                     // enabled, because close acts on the Opened root's contents.
@@ -207,19 +203,19 @@ namespace RenneBex.Modules.Projects.Menus
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.Subscribed: //Subscribed
+                                case RenneBex.Business.Projects.NodeTypes.Files: //Subscribed
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.Portfolio:
+                                case RenneBex.Business.Projects.NodeTypes.Folder:
                                     // Portfolios whose ProjectType is Subscribed, Enterprise or
                                     // Organizer never get CreatePortfolioButtonTool. Only the
                                     // remaining portfolio types may create nested portfolios.
-                                    if ((projItem.ProjectType == ProjectTypes.Subscribed) || (projItem.ProjectType == ProjectTypes.Enterprise) || (projItem.ProjectType == ProjectTypes.Organizer))
+                                    if ((projItem.ProjectType == ProjectTypes.DB_Project) || (projItem.ProjectType == ProjectTypes.P6_SQLite) || (projItem.ProjectType == ProjectTypes.P6_MSSQL))
                                     {
-                                        if (projItem.StatusType == StatusTypes.Outdated)
+                                        if (projItem.StatusType == StatusTypes.OutDated)
                                         {
                                             if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool"  && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                                 buttonTool.IsEnabled = false;
@@ -244,8 +240,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.EnterpriseOrganizer:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.File_SQLite:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool"  && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -261,8 +257,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OrganizerGroup:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Folder_MSSQL:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -278,8 +274,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.Project:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.File:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -295,8 +291,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.EnterpriseOrganizerGroup:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Folder_SQLite:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -312,8 +308,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.Organizer:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.File_MSSQL:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -329,8 +325,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.SubscribedPortfolio:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Files_Folder:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -345,8 +341,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.SubscribedEnterpriseOrganizer:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Files_SQLite_File:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -361,8 +357,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.SubscribedOrganizerGroup:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Files_MSSQL_Folder:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -377,8 +373,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.SubscribedProject:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Files_File:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -393,8 +389,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.SubscribedEnterpriseOrganizerGroup:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Files_SQLite_Folder:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -409,8 +405,8 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.SubscribedOrganizer:
-                                    if (projItem.StatusType == StatusTypes.Outdated)
+                                case RenneBex.Business.Projects.NodeTypes.Files_MSSQL_File:
+                                    if (projItem.StatusType == StatusTypes.OutDated)
                                     {
                                         if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "DeleteButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                             buttonTool.IsEnabled = false;
@@ -425,37 +421,37 @@ namespace RenneBex.Modules.Projects.Menus
                                             buttonTool.IsEnabled = true;
                                     }
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OpenedProject:
+                                case RenneBex.Business.Projects.NodeTypes.Open_File:
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "CloseButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OpenedPortfolio:
+                                case RenneBex.Business.Projects.NodeTypes.Open_Folder:
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "CloseButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OpenedEnterpriseOrganizer:
+                                case RenneBex.Business.Projects.NodeTypes.Open_SQLite_File:
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "CloseButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OpenedOrganizer:
+                                case RenneBex.Business.Projects.NodeTypes.Open_MSSQL_File:
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "CloseButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OpenedEnterpriseOrganizerGroup:
+                                case RenneBex.Business.Projects.NodeTypes.Open_SQLite_Folder:
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "CloseButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
                                         buttonTool.IsEnabled = true;
                                     break;
-                                case RenneBex.Business.Projects.NodeTypes.OpenedOrganizerGroup:
+                                case RenneBex.Business.Projects.NodeTypes.Open_MSSQL_Folder:
                                     if (buttonTool.Id != "loadButtonTool" && buttonTool.Id != "CloseButtonTool" && buttonTool.Id != "PrintPortfolioButtonTool" && buttonTool.Id != "ExportToExcelButtonTool" && buttonTool.Id != "TimescaleUnitsButtonTool" && buttonTool.Id != "LayoutSettingButtonTool" && buttonTool.Id != "PrintPreviewButtonTool" && buttonTool.Id != "PageSetupButtonTool")
                                         buttonTool.IsEnabled = false;
                                     else
@@ -512,7 +508,7 @@ namespace RenneBex.Modules.Projects.Menus
         void _xamDataTree_Loaded(object sender, RoutedEventArgs e)
         {
             _xamDataTree.Loaded -= _xamDataTree_Loaded;
-            var matchingNode = RenneBex.Infrastructure.Prism.XamDataTreeSelectedUnselectedItemBehavior.FindTreeNodeFromDataItem(_xamDataTree, _selectedItem);
+            var matchingNode = XamDataTreeSelectedUnselectedItemBehavior.FindTreeNodeFromDataItem(_xamDataTree, _selectedItem);
             if (matchingNode != null)
             {
                 matchingNode.IsSelected = true;
@@ -544,7 +540,7 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         NavigationItem navItems = node.Data as NavigationItem;
                         ProjectsItem navProjItem = navItems.DataItem as ProjectsItem;
-                        if (navProjItem.NodeType == NodeTypes.Projects || navProjItem.NodeType == NodeTypes.Subscribed)
+                        if (navProjItem.NodeType == NodeTypes.Projects || navProjItem.NodeType == NodeTypes.Files)
                         {
                             foreach (XamDataTreeNode node1 in node.Nodes)
                             {
@@ -616,7 +612,7 @@ namespace RenneBex.Modules.Projects.Menus
             var projItem = navItem.DataItem as ProjectsItem;
             // For an opened project, only its own .sqlite-independent file path is checked, and
             // only when that path is non-empty.
-            if (projItem.NodeType == NodeTypes.OpenedProject)
+            if (projItem.NodeType == NodeTypes.Open_File)
             {
                 if (!string.IsNullOrEmpty(projItem.Path))
                 {
@@ -625,11 +621,11 @@ namespace RenneBex.Modules.Projects.Menus
                         navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png";
                         navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png";
                         navItem.ToolTip = ResourceStrings.BrokenConnection_Text;
-                        projItem.StatusType = StatusTypes.GlobalIssues;
+                        projItem.StatusType = StatusTypes.ConnectionBroken;
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.OpenedEnterpriseOrganizerGroup || projItem.NodeType == NodeTypes.OpenedEnterpriseOrganizer || (projItem.NodeType == NodeTypes.OpenedPortfolio && projItem.ProjectType == ProjectTypes.Enterprise))
+            else if (projItem.NodeType == NodeTypes.Open_SQLite_Folder || projItem.NodeType == NodeTypes.Open_SQLite_File || (projItem.NodeType == NodeTypes.Open_Folder && projItem.ProjectType == ProjectTypes.P6_SQLite))
             {
                 if (!string.IsNullOrEmpty(projItem.SQLitePath))
                 {
@@ -645,7 +641,7 @@ namespace RenneBex.Modules.Projects.Menus
                             _rootSQLiteNode.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png";
                             _rootSQLiteNode.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png";
                             _rootSQLiteNode.ToolTip = ResourceStrings.BrokenConnection_Text;
-                            projItems.StatusType = StatusTypes.GlobalIssues;
+                            projItems.StatusType = StatusTypes.ConnectionBroken;
                             if (_rootSQLiteNode.Items.Count > 0)
                             {
                                 TraverseSQLiteNavItemsUnderOpen(_rootSQLiteNode.Items, "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png");
@@ -654,7 +650,7 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.OpenedOrganizerGroup || projItem.NodeType == NodeTypes.OpenedOrganizer || (projItem.NodeType == NodeTypes.OpenedPortfolio && projItem.ProjectType == ProjectTypes.Organizer))
+            else if (projItem.NodeType == NodeTypes.Open_MSSQL_Folder || projItem.NodeType == NodeTypes.Open_MSSQL_File || (projItem.NodeType == NodeTypes.Open_Folder && projItem.ProjectType == ProjectTypes.P6_MSSQL))
             {
                 // Organizer sources are checked by the view model rather than by a file path.
                 // False means the source was not found.
@@ -667,7 +663,7 @@ namespace RenneBex.Modules.Projects.Menus
                         _rootSQLiteNode.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png";
                         _rootSQLiteNode.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png";
                         _rootSQLiteNode.ToolTip = ResourceStrings.BrokenConnection_Text;
-                        projItems.StatusType = StatusTypes.GlobalIssues;
+                        projItems.StatusType = StatusTypes.ConnectionBroken;
                         if (_rootSQLiteNode.Items.Count > 0)
                         {
                             TraverseSQLiteNavItemsUnderOpen(_rootSQLiteNode.Items, "/RenneBex.Modules.Projects;component/Images/broken_connection_16x16.png");
@@ -688,9 +684,9 @@ namespace RenneBex.Modules.Projects.Menus
             // Outdated. Outdated then restricts the ribbon and drag/drop for that node and,
             // through the traversal, for every descendant that shares the source.
             var projItem = navItem.DataItem as ProjectsItem;
-            if (projItem.NodeType == NodeTypes.Portfolio)
+            if (projItem.NodeType == NodeTypes.Folder)
             {
-                if (projItem.ProjectType == ProjectTypes.Enterprise)
+                if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
                     if (!string.IsNullOrEmpty(projItem.SQLitePath))
                     {
@@ -698,7 +694,7 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                             navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                            projItem.StatusType = StatusTypes.Outdated;
+                            projItem.StatusType = StatusTypes.OutDated;
                             if (navItem.Items.Count > 0)
                             {
                                 TraverseSQLiteNavItems(navItem.Items, navItem.CollapsedImagePath, projItem.StatusType, viewModel);
@@ -706,9 +702,9 @@ namespace RenneBex.Modules.Projects.Menus
                         }
                     }
                 }
-                else if (projItem.ProjectType == ProjectTypes.Subscribed)
+                else if (projItem.ProjectType == ProjectTypes.DB_Project)
                 {
-                    if (projItem.ProjectType == ProjectTypes.Subscribed)
+                    if (projItem.ProjectType == ProjectTypes.DB_Project)
                     {
                         if (!string.IsNullOrEmpty(projItem.Path))
                         {
@@ -720,7 +716,7 @@ namespace RenneBex.Modules.Projects.Menus
                             {
                                 navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                                 navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                                projItem.StatusType = StatusTypes.Outdated;
+                                projItem.StatusType = StatusTypes.OutDated;
                             }
                         }
                     }
@@ -731,12 +727,12 @@ namespace RenneBex.Modules.Projects.Menus
                         SetMissingIconForPortFolio(navItems, viewModel);
                     }
                 }
-                else if (projItem.ProjectType == ProjectTypes.Organizer)
+                else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     // Expected to set StatusType to Outdated when the organizer source is missing.
                     // The icon change depends on that side effect.
                     viewModel.CheckForMissingSQL(projItem);
-                    if (projItem.StatusType == StatusTypes.Outdated)
+                    if (projItem.StatusType == StatusTypes.OutDated)
                     {
                         navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                         navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
@@ -756,7 +752,7 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.Project)
+            else if (projItem.NodeType == NodeTypes.File)
             {
                 if (!string.IsNullOrEmpty(projItem.Path))
                 {
@@ -764,11 +760,11 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                         navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                        projItem.StatusType = StatusTypes.Outdated;
+                        projItem.StatusType = StatusTypes.OutDated;
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.EnterpriseOrganizer || projItem.NodeType == NodeTypes.EnterpriseOrganizerGroup)
+            else if (projItem.NodeType == NodeTypes.File_SQLite || projItem.NodeType == NodeTypes.Folder_SQLite)
             {
                 // Enterprise organizers share their portfolio's SQLite file, so the status is read
                 // and set on the nearest enclosing portfolio of the same ProjectType, and the
@@ -783,7 +779,7 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             _rootSQLiteNode.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                             _rootSQLiteNode.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                            projItems.StatusType = StatusTypes.Outdated;
+                            projItems.StatusType = StatusTypes.OutDated;
                             if (_rootSQLiteNode.Items.Count > 0)
                             {
                                 TraverseSQLiteNavItems(_rootSQLiteNode.Items, _rootSQLiteNode.CollapsedImagePath, projItems.StatusType, viewModel);
@@ -792,14 +788,14 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.OrganizerGroup || projItem.NodeType == NodeTypes.Organizer)
+            else if (projItem.NodeType == NodeTypes.Folder_MSSQL || projItem.NodeType == NodeTypes.File_MSSQL)
             {
                 GetRootNodeForSQLite(viewModel, navItem);
                 if (_rootSQLiteNode != null)
                 {
                     var projItems = _rootSQLiteNode.DataItem as ProjectsItem;
                     viewModel.CheckForMissingSQL(projItems);
-                    if (projItems.StatusType == StatusTypes.Outdated)
+                    if (projItems.StatusType == StatusTypes.OutDated)
                     {
                         _rootSQLiteNode.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                         _rootSQLiteNode.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
@@ -821,9 +817,9 @@ namespace RenneBex.Modules.Projects.Menus
             // apply to subscribed portfolios and file checks to subscribed projects and enterprise
             // sources.
             var projItem = navItem.DataItem as ProjectsItem;
-            if (projItem.NodeType == NodeTypes.SubscribedPortfolio)
+            if (projItem.NodeType == NodeTypes.Files_Folder)
             {
-                if (projItem.ProjectType == ProjectTypes.Enterprise)
+                if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
                     if (!string.IsNullOrEmpty(projItem.SQLitePath))
                     {
@@ -831,7 +827,7 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                             navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                            projItem.StatusType = StatusTypes.Outdated;
+                            projItem.StatusType = StatusTypes.OutDated;
                             if (navItem.Items.Count > 0)
                             {
                                 TraverseSQLiteNavItems(navItem.Items, navItem.CollapsedImagePath, projItem.StatusType, viewModel);
@@ -839,9 +835,9 @@ namespace RenneBex.Modules.Projects.Menus
                         }
                     }
                 }
-                else if (projItem.ProjectType == ProjectTypes.Subscribed)
+                else if (projItem.ProjectType == ProjectTypes.DB_Project)
                 {
-                    if (projItem.ProjectType == ProjectTypes.Subscribed)
+                    if (projItem.ProjectType == ProjectTypes.DB_Project)
                     {
                         if (!string.IsNullOrEmpty(projItem.Path))
                         {
@@ -849,7 +845,7 @@ namespace RenneBex.Modules.Projects.Menus
                             {
                                 navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                                 navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                                projItem.StatusType = StatusTypes.Outdated;
+                                projItem.StatusType = StatusTypes.OutDated;
                             }
                         }
                     }
@@ -858,10 +854,10 @@ namespace RenneBex.Modules.Projects.Menus
                         SetMissingIconBeforeRelaunch(navItems, viewModel);
                     }
                 }
-                else if (projItem.ProjectType == ProjectTypes.Organizer)
+                else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     viewModel.CheckForMissingSQL(projItem);
-                    if (projItem.StatusType == StatusTypes.Outdated)
+                    if (projItem.StatusType == StatusTypes.OutDated)
                     {
                         navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                         navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
@@ -872,7 +868,7 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.SubscribedProject)
+            else if (projItem.NodeType == NodeTypes.Files_File)
             {
                 if (!string.IsNullOrEmpty(projItem.Path))
                 {
@@ -880,11 +876,11 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         navItem.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                         navItem.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                        projItem.StatusType = StatusTypes.Outdated;
+                        projItem.StatusType = StatusTypes.OutDated;
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.SubscribedEnterpriseOrganizer || projItem.NodeType == NodeTypes.SubscribedEnterpriseOrganizerGroup)
+            else if (projItem.NodeType == NodeTypes.Files_SQLite_File || projItem.NodeType == NodeTypes.Files_SQLite_Folder)
             {
                 GetRootNodeForSQLite(viewModel, navItem);
                 if (_rootSQLiteNode != null)
@@ -896,7 +892,7 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             _rootSQLiteNode.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                             _rootSQLiteNode.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
-                            projItems.StatusType = StatusTypes.Outdated;
+                            projItems.StatusType = StatusTypes.OutDated;
                             if (_rootSQLiteNode.Items.Count > 0)
                             {
                                 TraverseSQLiteNavItems(_rootSQLiteNode.Items, _rootSQLiteNode.CollapsedImagePath, projItems.StatusType, viewModel);
@@ -905,14 +901,14 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.SubscribedOrganizerGroup || projItem.NodeType == NodeTypes.SubscribedOrganizer)
+            else if (projItem.NodeType == NodeTypes.Files_MSSQL_Folder || projItem.NodeType == NodeTypes.Files_MSSQL_File)
             {
                 GetRootNodeForSQLite(viewModel, navItem);
                 if (_rootSQLiteNode != null)
                 {
                     var projItems = _rootSQLiteNode.DataItem as ProjectsItem;
                     viewModel.CheckForMissingSQL(projItems);
-                    if (projItems.StatusType == StatusTypes.Outdated)
+                    if (projItems.StatusType == StatusTypes.OutDated)
                     {
                         _rootSQLiteNode.CollapsedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                         _rootSQLiteNode.ExpandedImagePath = "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
@@ -933,13 +929,13 @@ namespace RenneBex.Modules.Projects.Menus
         private void SetMissingIcon(NavigationItem navItem, ProjectsGroupViewModel viewModel)
         {
             var projItem = navItem.DataItem as ProjectsItem;
-            if (projItem.NodeType == NodeTypes.SubscribedPortfolio || projItem.NodeType == NodeTypes.SubscribedProject)
+            if (projItem.NodeType == NodeTypes.Files_Folder || projItem.NodeType == NodeTypes.Files_File)
             {
                 navItem.CollapsedImagePath = viewModel.GetCollapsedIconImagePath(projItem);
                 navItem.ExpandedImagePath = viewModel.GetExpandedIconImagePath(projItem);
                 // Only an Outdated enterprise item cascades its own icon to its descendants. Any
                 // other item lets each child resolve its own icon.
-                if (projItem.StatusType == StatusTypes.Outdated && projItem.ProjectType == ProjectTypes.Enterprise)
+                if (projItem.StatusType == StatusTypes.OutDated && projItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
                     if (navItem.Items.Count > 0)
                     {
@@ -955,7 +951,7 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-            else if (projItem.NodeType == NodeTypes.SubscribedEnterpriseOrganizer || projItem.NodeType == NodeTypes.SubscribedEnterpriseOrganizerGroup)
+            else if (projItem.NodeType == NodeTypes.Files_SQLite_File || projItem.NodeType == NodeTypes.Files_SQLite_Folder)
             {
                 GetRootNodeForSQLite(viewModel, navItem);
                 if (_rootSQLiteNode != null)
@@ -986,7 +982,7 @@ namespace RenneBex.Modules.Projects.Menus
                 var projItems = viewModel.ParentNavigationItem.DataItem as ProjectsItem;
                 if (projItems.ProjectType == projItem.ProjectType)
                 {
-                    if (projItems.NodeType == NodeTypes.SubscribedPortfolio || projItems.NodeType == NodeTypes.Portfolio)
+                    if (projItems.NodeType == NodeTypes.Files_Folder || projItems.NodeType == NodeTypes.Folder)
                     {
                         _rootSQLiteNode = viewModel.ParentNavigationItem;
                         return;
@@ -1011,7 +1007,7 @@ namespace RenneBex.Modules.Projects.Menus
             foreach (var nav in navItems)
             {
                 var navSubProjItem = nav.DataItem as ProjectsItem;
-                navSubProjItem.StatusType = StatusTypes.Outdated;
+                navSubProjItem.StatusType = StatusTypes.OutDated;
                 nav.CollapsedImagePath = iconPath;
                 nav.ExpandedImagePath = iconPath;
                 if (nav.Items.Count > 0)
@@ -1036,7 +1032,7 @@ namespace RenneBex.Modules.Projects.Menus
                 var projItems = viewModel.ParentNavigationItem.DataItem as ProjectsItem;
                 if (projItems.ProjectType == projItem.ProjectType)
                 {
-                    if (projItems.NodeType == NodeTypes.Opened || projItems.NodeType == NodeTypes.OpenedPortfolio)
+                    if (projItems.NodeType == NodeTypes.Open || projItems.NodeType == NodeTypes.Open_Folder)
                     {
                         return;
                     }
@@ -1062,7 +1058,7 @@ namespace RenneBex.Modules.Projects.Menus
                 nav.CollapsedImagePath = iconPath;
                 nav.ExpandedImagePath = iconPath;
                 nav.ToolTip = ResourceStrings.BrokenConnection_Text;
-                navSubProjItem.StatusType = StatusTypes.GlobalIssues;
+                navSubProjItem.StatusType = StatusTypes.ConnectionBroken;
                 if (nav.Items.Count > 0)
                 {
                     TraverseSQLiteNavItemsUnderOpen(nav.Items, iconPath);
@@ -1194,8 +1190,8 @@ namespace RenneBex.Modules.Projects.Menus
                         viewModel.CurrentNavigationItem = _selectedItem as NavigationItem;
                         // Drag and drop flags are recomputed on the item itself, not just on the
                         // tree node, so they hold if the tree regenerates the node.
-                        viewModel.CurrentNavigationItem.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.DragProperty, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
-                        viewModel.CurrentNavigationItem.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.DropProperty, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
+                        viewModel.CurrentNavigationItem.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.Draggable, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
+                        viewModel.CurrentNavigationItem.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.DropTarget, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
                         _currentNode.IsDraggable = viewModel.CurrentNavigationItem.IsDraggable;
                         _currentNode.IsDropTarget = viewModel.CurrentNavigationItem.IsDropTarget;
                         viewModel.CurrentXamTreeNode = _currentNode;
@@ -1431,7 +1427,7 @@ namespace RenneBex.Modules.Projects.Menus
                     var destNode = cell.Node;
                     if (destNode != null && sourceNode != null)
                     {
-                        var updateFlag = await (DataContext as ProjectsGroupViewModel).CheckForOutdatedFile(sourceNode.Data as NavigationItem);
+                        var updateFlag = await (DataContext as ProjectsGroupViewModel).OnFilesClickEnterprise(sourceNode.Data as NavigationItem);
                         bool isDeleted = updateFlag;
                         srcNavItem = sourceNode.Data as NavigationItem; 
                         if (isDeleted)
@@ -1494,8 +1490,8 @@ namespace RenneBex.Modules.Projects.Menus
                 return;
             var navItem = sourceNode.Data as NavigationItem;
             var projItem = navItem.DataItem as ProjectsItem;
-            sourceNode.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DragProperty, projItem.StatusType);
-            sourceNode.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DropProperty, projItem.StatusType);
+            sourceNode.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.Draggable, projItem.StatusType);
+            sourceNode.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DropTarget, projItem.StatusType);
             (DataContext as ProjectsGroupViewModel).PropertyChangedOnUI();
         }
 
@@ -1516,7 +1512,7 @@ namespace RenneBex.Modules.Projects.Menus
                 if (viewModel.CurrentNavigationItem != null)
                 {
                     NavigationItem srcNavItem = viewModel.CurrentNavigationItem;
-                    var updateFlag = await (DataContext as ProjectsGroupViewModel).CheckForOutdatedFile(viewModel.CurrentNavigationItem);
+                    var updateFlag = await (DataContext as ProjectsGroupViewModel).OnFilesClickEnterprise(viewModel.CurrentNavigationItem);
                     if (updateFlag)
                     {
                         var tmpNavItem = srcNavItem.DataItem as ProjectsItem;
@@ -1561,7 +1557,7 @@ namespace RenneBex.Modules.Projects.Menus
             var cell = e.DragDropEventArgs.DragSource as XamDataTreeNodeControl;
             var navItem = (cell.Node.Data as NavigationItem);
             var projItem = navItem.DataItem as ProjectsItem;
-            if (!(DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DragProperty, projItem.StatusType))
+            if (!(DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.Draggable, projItem.StatusType))
                 e.Cancel = true;
 
             // When the node's rules forbid dragging, e.Cancel is set, yet the code still goes on
@@ -1584,8 +1580,8 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     NavigationItem navItem = (node.Data as NavigationItem);
                     ProjectsItem projItem = navItem.DataItem as ProjectsItem;
-                    node.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DragProperty, projItem.StatusType);
-                    node.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DropProperty, projItem.StatusType);
+                    node.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.Draggable, projItem.StatusType);
+                    node.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.DropTarget, projItem.StatusType);
                 }
             }
         }

@@ -24,7 +24,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             // Only Asta (file on disk) and SQL Server projects are checked. Every other type
             // reports false.
-            if (selectedProjectItem.ProjectType == ProjectTypes.Asta)
+            if (selectedProjectItem.ProjectType == ProjectTypes.P6_SQLite)
             {
                 if (File.Exists(selectedProjectItem.SQLitePath))
                     return true;
@@ -32,7 +32,7 @@ namespace RenneBex.Modules.Projects.Menus
                     return false;
             }
 
-            if (selectedProjectItem.ProjectType == ProjectTypes.MSSQLServer)
+            if (selectedProjectItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 if (CheckForMissingSQLUnderOpen(selectedProjectItem))
                     return true;
@@ -66,6 +66,7 @@ namespace RenneBex.Modules.Projects.Menus
             return ProjectService.IsLayoutFilesExists();
         }
 
+#if OTHER_VERSION // Left out of the build (README): called by nothing, needs types and members that exist nowhere.
         private async Task SaveProjects(ProjectsItem filesItemProjectsItem)
         {
             var readOnlyProject = false;
@@ -97,7 +98,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // depend on eachProject, so it has the same result on every pass.
                     if (filesItemProjectsItem.IsReadOnly && con != null && !string.IsNullOrEmpty(con.Password))
                         readOnlyProject = true;                    
-                    var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(ProjectTypes.Enterprise, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag,nodeId: eachProject.NodeId,isReadOnly: readOnlyProject);
+                    var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(ProjectTypes.P6_SQLite, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag,nodeId: eachProject.NodeId,isReadOnly: readOnlyProject);
                     // The string "-1" stands for "no parent". Any other value is taken as a
                     // comma-separated list of ancestor ids.
                     if (eachProject.ParentProjIds != "-1")
@@ -156,63 +157,7 @@ namespace RenneBex.Modules.Projects.Menus
                     MsgBox.Show(Config.MessageBox_Information_Title, responseMessage.message, MessageBoxButtons.OK);
             }
         }
-
-        private async Task GetUpdatedProjectsList(List<ProjectModel> projectList, List<ProjectModel> existingProjectList, List<ProjectModel> updatedProjectsList, ProjectTypes projType)
-        {
-            var mppProjectList = Config.SourceProjectsAll_File;
-            ProjectsItem parentProject = null;
-            if (projectList != null)
-            {
-                foreach (var eachProject in projectList)
-                {
-                    // Records are matched on Proj_Id alone. A match takes over the stored ID and
-                    // NodeId, and WBS is set to the same NodeId.
-                    var project = existingProjectList.Where(t => t.Proj_Id == eachProject.Proj_Id).FirstOrDefault();
-                    if (project != null)
-                    {
-                        eachProject.ID = project.ID;
-                        eachProject.NodeId = project.NodeId;
-                        eachProject.WBS = eachProject.NodeId;
-                        eachProject.UpdatedBy = PortfolioUser.UserName;
-                        eachProject.UpdatedOn = DateTime.Now;
-                        updatedProjectsList.Add(eachProject);
-                        var MPPEachProject = mppProjectList.Where(p => p.UniqueReferenceId == project.ID.ToString()).FirstOrDefault();
-                        if(MPPEachProject != null)
-                            MPPEachProject.NodeId = project.NodeId;
-                        // First() is not guarded. If no Projs entry has this NodeId, this line
-                        // throws NullReferenceException. The assignment writes back the value it
-                        // was matched on.
-                        SourceLocationsViewModel.Projs.Where(n => n.NodeId == eachProject.NodeId).FirstOrDefault().NodeId = eachProject.NodeId;
-                        // Removing the match means each stored record can be paired only once, and
-                        // whatever stays in the list was not in the incoming set.
-                        existingProjectList.Remove(project);
-                    }
-                    else
-                    {
-                        var item = await ProjectService.GetProject(eachProject.NodeId);
-                        if(item == null)
-                        {
-                            // Only new projects whose ProjectFlag is 0 or 32 are added. Any other
-                            // flag value is skipped silently.
-                            if (eachProject.ProjectFlag == 0 || eachProject.ProjectFlag == 32)
-                            {
-                                eachProject.ID = ProjectService.GetNodeId(eachProject.NodeId);
-                                eachProject.WBS = eachProject.NodeId;
-                                eachProject.FilePath = eachProject.FilePath.Trim();
-                                eachProject.CreatedBy = PortfolioUser.UserName;
-                                eachProject.CreatedOn = DateTime.Now;
-
-                                var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(projType, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId);                                
-                                mppProjectList.Add(nodeItem);
-                                SourceLocationsViewModel.Projs.Add(ProjectTemplateCreator.ToProjsObject(nodeItem));
-                                updatedProjectsList.Add(eachProject);
-                            }
-                        }
-                       
-                    }
-                }
-            }
-        }
+#endif
 
         private void GetSQLUpdatedProjectList(List<ProjectModel> projectList, List<ProjectModel> existingProjectList, List<ProjectModel> updatedProjectsList)
         {
@@ -274,6 +219,7 @@ namespace RenneBex.Modules.Projects.Menus
             return Task.FromResult(existingProjectList);
         }
 
+#if OTHER_VERSION // Left out of the build (README): called by nothing, needs types and members that exist nowhere.
         private async Task SaveServerP6(ProjectsItem filesItemProjectsItem)
         {
             var readOnlyProject = false;
@@ -298,7 +244,7 @@ namespace RenneBex.Modules.Projects.Menus
                     var con = filesItemProjectsItem.ProjectConnectionParameters.FirstOrDefault(c => c.ConnectionIdentifier == filesItemProjectsItem.Proj_Id.ToString());
                     if (filesItemProjectsItem.IsReadOnly && con != null && !string.IsNullOrEmpty(con.Password))
                         readOnlyProject = true;
-                    var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(ProjectTypes.Enterprise, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId, isReadOnly: readOnlyProject);
+                    var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(ProjectTypes.P6_SQLite, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId, isReadOnly: readOnlyProject);
                     if (eachProject.ParentProjIds != "-1")
                     {
                         var parentList = eachProject.ParentProjIds.Split(new[] { ',' }).ToList();
@@ -339,12 +285,13 @@ namespace RenneBex.Modules.Projects.Menus
                     MsgBox.Show(Config.MessageBox_Information_Title, responseMessage.message, MessageBoxButtons.OK);
             }
         }
+#endif
 
         /// <summary>
         /// Adds the item first and then its children, depth first. Each child receives its direct
         /// parent's Proj_Id, and the root receives null.
         /// </summary>
-        private void CreateProjectList(ProjectsItem projItem, List<ProjectModel> projectList, int? parentProjId)
+        private void CreateProjectList(ProjectsItem projItem, List<ProjectModel> projectList, int? parentProjId = null)
         {
             var projModel = GetProjectModel(projItem, parentProjId);
             projectList.Add(projModel);
@@ -354,16 +301,16 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
-        private ProjectModel GetProjectModel(ProjectsItem projItem, int? parentProjId)
+        private ProjectModel GetProjectModel(ProjectsItem projItem, int? parentProjId = null)
         {
             var proj = new ProjectModel();
             // Default is stored the same way as Mpp. Other file types, such as MPX, get no
             // FilePath.
-            if (projItem.ProjectType == ProjectTypes.Mpp || projItem.ProjectType == ProjectTypes.Default)
+            if (projItem.ProjectType == ProjectTypes.MPP || projItem.ProjectType == ProjectTypes.MPP)
                 proj.FilePath = projItem.Path;
-            else if (projItem.ProjectType == ProjectTypes.Asta)
+            else if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                 proj.FilePath = projItem.SQLitePath;
-            if (projItem.ProjectType == ProjectTypes.MSSQLServer)
+            if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 proj.ConnectionString = _projectReader.GetConnectionStringSQL(projItem);
             proj.ProjectType = projItem.ProjectType.ToString();
             proj.CreatedBy = PortfolioUser.UserName;
@@ -460,7 +407,7 @@ namespace RenneBex.Modules.Projects.Menus
 
             // Enum.Parse throws if the stored type name is not a ProjectTypes member.
             proj.ProjectType = (ProjectTypes)Enum.Parse(typeof(ProjectTypes), eachProject.ProjectType);
-            if (proj.ProjectType == ProjectTypes.MSSQLServer)
+            if (proj.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 var connStr = eachProject.ConnectionString;
                 var connSplit = connStr.Split(';');
@@ -476,11 +423,11 @@ namespace RenneBex.Modules.Projects.Menus
                 sqlserver.Password = connSplit[4].Split('=').LastOrDefault();
                 proj.MSSQlServer = sqlserver;
             }
-            else if (proj.ProjectType == ProjectTypes.Asta)
+            else if (proj.ProjectType == ProjectTypes.P6_SQLite)
             {
                 proj.SQLitePath = eachProject.FilePath;
             }
-            else if (proj.ProjectType == ProjectTypes.Mpp)
+            else if (proj.ProjectType == ProjectTypes.MPP)
             {
                 proj.Path = eachProject.FilePath;
             }
@@ -490,7 +437,7 @@ namespace RenneBex.Modules.Projects.Menus
 
         private void CheckIfEnterpriseProjectOutdatedMissing(ProjectsItem item)
         {
-            if (item.ProjectType == ProjectTypes.Asta)
+            if (item.ProjectType == ProjectTypes.P6_SQLite)
             {
 
                 if (!string.IsNullOrEmpty(item.SQLitePath) && File.Exists(item.SQLitePath))
@@ -503,7 +450,7 @@ namespace RenneBex.Modules.Projects.Menus
                         var sqliteLastWriteDate = _projectReader.GetLastModifiedTimeSQLite(item);
                         if (sqliteLastWriteDate != item.LastUpdated)
                         {
-                            item.StatusType = StatusTypes.Outdated;
+                            item.StatusType = StatusTypes.OutDated;
                             if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                             {
                                 FileOutdatedDict.Add(item.UniqueReferenceId, item.StatusType);
@@ -511,7 +458,7 @@ namespace RenneBex.Modules.Projects.Menus
                         }
                         else
                         {
-                            item.StatusType = StatusTypes.None;
+                            item.StatusType = StatusTypes.Current;
                             return;
                         }
                     }
@@ -520,16 +467,16 @@ namespace RenneBex.Modules.Projects.Menus
                         // Proj_Id 0 means the whole database. For read-only users the file's write
                         // time is compared. Admins skip that check and instead look for newly
                         // added projects.
-                        if (PortfolioUser.UserRole == Role.ReadOnly)
+                        if (PortfolioUser.UserRole == Role.OrganizerUser)
                         {
                             var latestmodifieddate = File.GetLastWriteTime(item.SQLitePath);
                             if (latestmodifieddate != item.LastUpdated)
                             {
-                                item.StatusType = StatusTypes.Outdated;
+                                item.StatusType = StatusTypes.OutDated;
                             }
                         }
 
-                        if (PortfolioUser.UserRole == Role.Admin)
+                        if (PortfolioUser.UserRole == Role.Organizer)
                         {
                             CheckIfNewProjectAdded(item);                            
                             return;
@@ -544,7 +491,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
             // File-based types are checked once per UniqueReferenceId. Later calls reuse the
             // cached status, so a file that changes after the first check is not seen again.
-            if (item.ProjectType == ProjectTypes.Mpp || item.ProjectType == ProjectTypes.Default || item.ProjectType == ProjectTypes.MPX)
+            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP)
             {
                 if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                 {
@@ -557,11 +504,11 @@ namespace RenneBex.Modules.Projects.Menus
                         var latestmodifieddate = File.GetLastWriteTime(item.Path);
                         if (latestmodifieddate != item.LastUpdated)
                         {
-                            item.StatusType = StatusTypes.Outdated;
+                            item.StatusType = StatusTypes.OutDated;
                         }
                         else
                         {
-                            item.StatusType = StatusTypes.None;
+                            item.StatusType = StatusTypes.Current;
                         }
                     }
                     else
@@ -581,9 +528,9 @@ namespace RenneBex.Modules.Projects.Menus
 
             // The status is reset to None first, so an empty or invalid connection string leaves
             // the project marked as having no problem.
-            if (item.ProjectType == ProjectTypes.MSSQLServer)
+            if (item.ProjectType == ProjectTypes.P6_MSSQL)
             {
-                item.StatusType = StatusTypes.None;
+                item.StatusType = StatusTypes.Current;
                 var connectionStrSQL = _projectReader.GetConnectionStringSQL(item);
                 if (!string.IsNullOrEmpty(connectionStrSQL))
                 {
@@ -602,7 +549,7 @@ namespace RenneBex.Modules.Projects.Menus
                             var sqlServerLastUpdatedDate = _projectReader.GetLastModifiedTimeSQL(item);
                             if (sqlServerLastUpdatedDate != item.LastUpdated)
                             {
-                                item.StatusType = StatusTypes.Outdated;
+                                item.StatusType = StatusTypes.OutDated;
                                 if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                                 {
                                     FileOutdatedDict.Add(item.UniqueReferenceId, item.StatusType);
@@ -611,16 +558,16 @@ namespace RenneBex.Modules.Projects.Menus
                         }
                         else
                         {
-                            if (PortfolioUser.UserRole == Role.ReadOnly)
+                            if (PortfolioUser.UserRole == Role.OrganizerUser)
                             {
                                 var latestmodifieddate = _projectReader.GetLastModifiedTimeSQL(item);
                                 if (latestmodifieddate != item.LastUpdated)
                                 {
-                                    item.StatusType = StatusTypes.Outdated;
+                                    item.StatusType = StatusTypes.OutDated;
                                 }
                             }
 
-                            if (PortfolioUser.UserRole == Role.Admin)
+                            if (PortfolioUser.UserRole == Role.Organizer)
                             {
                                 CheckIfNewProjectAdded(item);
                             }
@@ -632,7 +579,7 @@ namespace RenneBex.Modules.Projects.Menus
 
         private void GetLastModifiedDateAndCheckForOutdated(ProjectsItem item)
         {
-            if (item.ProjectType == ProjectTypes.Asta)
+            if (item.ProjectType == ProjectTypes.P6_SQLite)
             {
                 if (!string.IsNullOrEmpty(item.SQLitePath) && File.Exists(item.SQLitePath))
                 {
@@ -659,7 +606,7 @@ namespace RenneBex.Modules.Projects.Menus
                             }
                             else
                             {
-                                item.StatusType = StatusTypes.None;
+                                item.StatusType = StatusTypes.Current;
                             }
                         }
                         else
@@ -674,7 +621,7 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         // For roles other than Admin and ReadOnly, the date check is skipped and
                         // the project counts as current.
-                        if (PortfolioUser.UserRole == Role.Admin || PortfolioUser.UserRole == Role.ReadOnly)
+                        if (PortfolioUser.UserRole == Role.Organizer || PortfolioUser.UserRole == Role.OrganizerUser)
                         {
                             var sqliteLastWriteDate = _projectReader.GetLastModifiedTimeSQLite(item);
                             if (sqliteLastWriteDate != item.LastUpdated)
@@ -684,12 +631,12 @@ namespace RenneBex.Modules.Projects.Menus
                             }
                             else
                             {
-                                item.StatusType = StatusTypes.None;
+                                item.StatusType = StatusTypes.Current;
                             }
                         }
                         else
                         {
-                            item.StatusType = StatusTypes.None;
+                            item.StatusType = StatusTypes.Current;
                         }
                     }
                 }
@@ -700,7 +647,7 @@ namespace RenneBex.Modules.Projects.Menus
                 }
             }
 
-            if (item.ProjectType == ProjectTypes.Mpp || item.ProjectType == ProjectTypes.Default || item.ProjectType == ProjectTypes.MPX)
+            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP)
             {
                 if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                 {
@@ -710,11 +657,11 @@ namespace RenneBex.Modules.Projects.Menus
                         var latestmodifieddate = File.GetLastWriteTime(item.Path);
                         if (latestmodifieddate != item.LastUpdated)
                         {
-                            item.StatusType = StatusTypes.Outdated;
+                            item.StatusType = StatusTypes.OutDated;
                         }
                         else
                         {
-                            item.StatusType = StatusTypes.None;
+                            item.StatusType = StatusTypes.Current;
                         }
                     }
                     else
@@ -732,9 +679,9 @@ namespace RenneBex.Modules.Projects.Menus
                 }
             }
 
-            if (item.ProjectType == ProjectTypes.MSSQLServer)
+            if (item.ProjectType == ProjectTypes.P6_MSSQL)
             {
-                item.StatusType = StatusTypes.None;
+                item.StatusType = StatusTypes.Current;
                 var connectionStrSQL = _projectReader.GetConnectionStringSQL(item);
                 if (!string.IsNullOrEmpty(connectionStrSQL))
                 {
@@ -769,7 +716,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 }
                                 else
                                 {
-                                    item.StatusType = StatusTypes.None;
+                                    item.StatusType = StatusTypes.Current;
                                 }
                             }
                             else
@@ -780,7 +727,7 @@ namespace RenneBex.Modules.Projects.Menus
                         }
                         else
                         {
-                            if (PortfolioUser.UserRole == Role.Admin || PortfolioUser.UserRole == Role.ReadOnly)
+                            if (PortfolioUser.UserRole == Role.Organizer || PortfolioUser.UserRole == Role.OrganizerUser)
                             {
                                 var latestmodifieddate = _projectReader.GetLastModifiedTimeSQL(item);
                                 if (latestmodifieddate != item.LastUpdated)
@@ -790,12 +737,12 @@ namespace RenneBex.Modules.Projects.Menus
                                 }
                                 else
                                 {
-                                    item.StatusType = StatusTypes.None;
+                                    item.StatusType = StatusTypes.Current;
                                 }
                             }
                             else
                             {
-                                item.StatusType = StatusTypes.None;
+                                item.StatusType = StatusTypes.Current;
                             }
                         }
                        
@@ -811,7 +758,7 @@ namespace RenneBex.Modules.Projects.Menus
         /// </summary>
         private void SetNavItemOutdated(ProjectsItem item)
         {
-            item.StatusType = StatusTypes.Outdated;
+            item.StatusType = StatusTypes.OutDated;
             if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
             {
                 FileOutdatedDict.Add(item.UniqueReferenceId, item.StatusType);

@@ -31,7 +31,7 @@ namespace RenneBex.Modules.Projects.Menus
                 NodeType = eachProjItem.NodeType,
                 ProjectType = eachProjItem.ProjectType,
                 Path = eachProjItem.Path,
-                StatusType = StatusTypes.Normal,
+                StatusType = StatusTypes.Current,
                 Proj_Id = 0,
                 LastUpdated = lastModifiedTime,
                 SQLitePath = eachProjItem.SQLitePath
@@ -47,8 +47,8 @@ namespace RenneBex.Modules.Projects.Menus
                 NavigationPath = "ProjectsView",
                 DataItem = newProjItem,
                 ToolTip = newProjItem.Path,
-                IsDraggable = GetDragDropPropertyValues(newProjItem.NodeType, DragDropType.Drag, newProjItem.StatusType),
-                IsDropTarget = GetDragDropPropertyValues(newProjItem.NodeType, DragDropType.Drop, newProjItem.StatusType),
+                IsDraggable = GetDragDropPropertyValues(newProjItem.NodeType, DragDropType.Draggable, newProjItem.StatusType),
+                IsDropTarget = GetDragDropPropertyValues(newProjItem.NodeType, DragDropType.DropTarget, newProjItem.StatusType),
             };
 
             // The root is registered under the source node's Proj_Id before the file is read, so
@@ -59,7 +59,7 @@ namespace RenneBex.Modules.Projects.Menus
                 ReloadedNavItems.Add(eachProjItem.Proj_Id.ToString(), sqlLiteNavItem);
                 ReloadedProjItems.Add(eachProjItem.Proj_Id.ToString(), newProjItem);
             }
-            var newNodeType = NodeTypes.SqlLiteSubdataFile;
+            var newNodeType = NodeTypes.Files_SQLite_Folder;
 
 
             tableData = _projectReader.GetSqlLiteTableData(eachFile.FullName);
@@ -94,25 +94,25 @@ namespace RenneBex.Modules.Projects.Menus
                 if (tableData.Where(t => t.Parent_WBS == eachParent.Wbs_Project_Id).Count() == 0)
                 {
 
-                    if (eachProjItem.NodeType == NodeTypes.MSProject)
+                    if (eachProjItem.NodeType == NodeTypes.Files_Folder)
                     {
-                        newNodeType = NodeTypes.MSProjectSubdataFileNoChildren;
+                        newNodeType = NodeTypes.Files_File;
                     }
                     else
                     {
-                        newNodeType = NodeTypes.SqlLiteSubdataFileNoChildren;
+                        newNodeType = NodeTypes.Files_SQLite_File;
                     }
                 }
                 else
                 {
-                    if (eachProjItem.NodeType == NodeTypes.MSProject)
+                    if (eachProjItem.NodeType == NodeTypes.Files_Folder)
                     {
-                        newNodeType = NodeTypes.MSProjectSubdataFile;
+                        newNodeType = NodeTypes.Files_Folder;
 
                     }
                     else
                     {
-                        newNodeType = NodeTypes.SqlLiteSubdataFile;
+                        newNodeType = NodeTypes.Files_SQLite_Folder;
 
                     }
 
@@ -120,13 +120,13 @@ namespace RenneBex.Modules.Projects.Menus
                 parentProjItem = GetProjectItemsEnterprise(newNodeType, eachParent);
                 // Only admins fill in a missing UniqueNodeId. For other roles an empty id stays
                 // empty.
-                if (PortfolioUser.UserRole == Role.Admin)
+                if (PortfolioUser.UserRole == Role.Organizer)
                 {
                     parentProjItem.UniqueNodeId = string.IsNullOrEmpty(parentProjItem.UniqueNodeId) ? Guid.NewGuid().ToString() : parentProjItem.UniqueNodeId;
                 }
                 // The type copied from the row is overwritten, so every direct child of the file
                 // counts as a SQLite child file, whatever its source type.
-                parentProjItem.ProjectType = ProjectTypes.SQLiteDataChildFile;
+                parentProjItem.ProjectType = ProjectTypes.P6_SQLite;
                 newProjItem.Children.Add(parentProjItem);
                 projectsItem = new NavigationItem
                 {
@@ -138,8 +138,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = parentProjItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(parentProjItem.NodeType, DragDropType.Drag, parentProjItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(parentProjItem.NodeType, DragDropType.Drop, parentProjItem.StatusType),
+                    IsDraggable = GetDragDropPropertyValues(parentProjItem.NodeType, DragDropType.Draggable, parentProjItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(parentProjItem.NodeType, DragDropType.DropTarget, parentProjItem.StatusType),
                 };
                 sqlLiteNavItem.Items.Add(projectsItem);
 
@@ -171,7 +171,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 UniqueNodeId = eachParent.UniqueNodeId,
                 NodeId = Guid.NewGuid().ToString(),
-                Caption = eachParent.ProjectType == ProjectTypes.EnterpriseTask ? eachParent.Caption : eachParent.Project_Name,
+                Caption = eachParent.ProjectType == ProjectTypes.DB_Project ? eachParent.Caption : eachParent.Project_Name,
                 NodeType = parentNodeType,
                 ProjectType = eachParent.ProjectType,
                 Path = eachParent.Path,
@@ -226,7 +226,7 @@ namespace RenneBex.Modules.Projects.Menus
             // Non-task items take their caption from their own Project_Name, not from eachParent.
             // The field values already on newProjItem are left alone, and only the type and
             // location fields come from eachParent.
-            if (eachParent.ProjectType != ProjectTypes.EnterpriseTask)
+            if (eachParent.ProjectType != ProjectTypes.DB_Project)
             {
                 newProjItem.Caption = newProjItem.Project_Name;
             }
@@ -248,8 +248,8 @@ namespace RenneBex.Modules.Projects.Menus
             navItem.DataItem = projItem;
             // An empty path gives no tooltip rather than an empty one.
             navItem.ToolTip = String.IsNullOrEmpty(projItem.Path) ? null : projItem.Path;
-            navItem.IsDraggable = GetDragDropPropertyValues(projItem.NodeType, DragDropType.Drag, projItem.StatusType);
-            navItem.IsDropTarget = GetDragDropPropertyValues(projItem.NodeType, DragDropType.Drop, projItem.StatusType);
+            navItem.IsDraggable = GetDragDropPropertyValues(projItem.NodeType, DragDropType.Draggable, projItem.StatusType);
+            navItem.IsDropTarget = GetDragDropPropertyValues(projItem.NodeType, DragDropType.DropTarget, projItem.StatusType);
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace RenneBex.Modules.Projects.Menus
         /// </summary>
         private void UpdateProjectsItemEnterprise(ProjectsItem reloadedProjItem, ProjectsItem projectItem, bool IsReload, bool IsUnderFiles)
         {
-            if (PortfolioUser.UserRole == Role.Admin)
+            if (PortfolioUser.UserRole == Role.Organizer)
             {
                 if (IsReload)
                 {
@@ -270,7 +270,7 @@ namespace RenneBex.Modules.Projects.Menus
             projectItem.Caption = reloadedProjItem.Caption;
             projectItem.Path = GetProjectPath(reloadedProjItem);
             projectItem.RefId = reloadedProjItem.NodeId;
-            projectItem.StatusType = StatusTypes.Normal;
+            projectItem.StatusType = StatusTypes.Current;
             projectItem.LastUpdated = GetLastModifiedTime(reloadedProjItem);
             projectItem.Wbs_Project_Id = reloadedProjItem.Wbs_Project_Id;
             projectItem.Proj_Id = reloadedProjItem.Proj_Id;
@@ -361,7 +361,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // The node is removed from both the navigation tree and the parent's Children,
                     // so the two stay in step.
                     CurrentProjItem.Children.Remove(item.DataItem as ProjectsItem);
-                    if (PortfolioUser.UserRole == Role.Admin)
+                    if (PortfolioUser.UserRole == Role.Organizer)
                     {
                         // If the removed project is the one currently open, it is flagged as
                         // deleted instead of being closed here.
@@ -421,7 +421,7 @@ namespace RenneBex.Modules.Projects.Menus
                     ParentNavigationItem.Items.Remove(item);
                     CurrentProjItem.Children.Remove(item.DataItem as ProjectsItem);
                 }
-                if (PortfolioUser.UserRole == Role.Admin)
+                if (PortfolioUser.UserRole == Role.Organizer)
                 {
                     var navItem = CurrentNavigationItem.DataItem as ProjectsItem;
                     if (navItem.Proj_Id == (item.DataItem as ProjectsItem).Proj_Id)
@@ -447,7 +447,7 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     // Only file-backed types are checked for a lock. SqlServer and SQLite child
                     // nodes are never skipped here.
-                    if (eachProjItem.ProjectType == ProjectTypes.SQLiteDataParentFile || eachProjItem.ProjectType == ProjectTypes.MSProjectFile || eachProjItem.ProjectType == ProjectTypes.EnterpriseTask)
+                    if (eachProjItem.ProjectType == ProjectTypes.P6_SQLite || eachProjItem.ProjectType == ProjectTypes.MPP || eachProjItem.ProjectType == ProjectTypes.DB_Project)
                     {
                         FileInfo eachFile = new FileInfo(eachProjItem.Path);
                         if (IsFileLocked(eachFile))
@@ -459,7 +459,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // and project ids.
                     if (IsReloadAll)
                     {
-                        if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.ReadOnly)
+                        if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.OutDated)
                         {
                             outdatedNavItemsUnderPortfolioFolder.Add(eachNavItem);
                         }
@@ -468,16 +468,16 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         // A Proj_Id of 0 on a SqlServer or SQLite child marks a root-level node.
                         // These go to a separate list from the ordinary matches.
-                        if (eachProjItem.Proj_Id == 0 && (eachProjItem.ProjectType == ProjectTypes.SqlServer || eachProjItem.ProjectType == ProjectTypes.SQLiteDataChildFile))
+                        if (eachProjItem.Proj_Id == 0 && (eachProjItem.ProjectType == ProjectTypes.P6_MSSQL || eachProjItem.ProjectType == ProjectTypes.P6_SQLite))
                         {
-                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.ReadOnly)
+                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.OutDated)
                             {
                                 outdatedPortfolioRootNavItems.Add(eachNavItem);
                             }
                         }
                         else if (eachProjItem.UniqueNodeId == projItem.UniqueNodeId || eachProjItem.Proj_Id == projItem.Proj_Id)
                         {
-                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.ReadOnly)
+                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.OutDated)
                             {
                                 outdatedNavItemsUnderPortfolioFolder.Add(eachNavItem);
                             }
@@ -499,7 +499,7 @@ namespace RenneBex.Modules.Projects.Menus
                 var eachProjItem = eachNavItem.DataItem as ProjectsItem;
                 if (eachProjItem.ProjectType == projItem.ProjectType)
                 {
-                    if (eachProjItem.ProjectType == ProjectTypes.SQLiteDataParentFile || eachProjItem.ProjectType == ProjectTypes.MSProjectFile || eachProjItem.ProjectType == ProjectTypes.EnterpriseTask)
+                    if (eachProjItem.ProjectType == ProjectTypes.P6_SQLite || eachProjItem.ProjectType == ProjectTypes.MPP || eachProjItem.ProjectType == ProjectTypes.DB_Project)
                     {
                         FileInfo eachFile = new FileInfo(eachProjItem.Path);
                         if (IsFileLocked(eachFile))
@@ -510,23 +510,23 @@ namespace RenneBex.Modules.Projects.Menus
 
                     if (IsRelaodAll)
                     {
-                        if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.ReadOnly)
+                        if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.OutDated)
                         {
                             outdatedNavItemsUnderOpen.Add(eachNavItem);
                         }
                     }
                     else
                     {
-                        if (eachProjItem.Proj_Id == 0 && (eachProjItem.ProjectType == ProjectTypes.SqlServer || eachProjItem.ProjectType == ProjectTypes.SQLiteDataChildFile))
+                        if (eachProjItem.Proj_Id == 0 && (eachProjItem.ProjectType == ProjectTypes.P6_MSSQL || eachProjItem.ProjectType == ProjectTypes.P6_SQLite))
                         {
-                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.ReadOnly)
+                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.OutDated)
                             {
                                 outdatedOpenRootNavItems.Add(eachNavItem);
                             }
                         }
                         else if (eachProjItem.UniqueNodeId == projItem.UniqueNodeId || eachProjItem.Proj_Id == projItem.Proj_Id)
                         {
-                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.ReadOnly)
+                            if (eachProjItem.UniqueReferenceId == projItem.UniqueReferenceId && eachProjItem.StatusType == StatusTypes.OutDated)
                             {
                                 outdatedNavItemsUnderOpen.Add(eachNavItem);
                             }
@@ -548,19 +548,19 @@ namespace RenneBex.Modules.Projects.Menus
             ProjectsItem selectedProjItem = NavItem.DataItem as ProjectsItem;
 
             // A null projItem.SQLitePath here would throw rather than fail to match.
-            if (projItem.ProjectType == ProjectTypes.SQLiteDataChildFile && projItem.SQLitePath.Equals(selectedProjItem.SQLitePath, StringComparison.OrdinalIgnoreCase)
-                && selectedProjItem.StatusType == StatusTypes.ReadOnly)
+            if (projItem.ProjectType == ProjectTypes.P6_SQLite && projItem.SQLitePath.Equals(selectedProjItem.SQLitePath, StringComparison.OrdinalIgnoreCase)
+                && selectedProjItem.StatusType == StatusTypes.OutDated)
             {
                 outdatedNavItems.Add(NavItem);
                 return;
             }
 
-            else if (projItem.ProjectType == ProjectTypes.SqlServer)
+            else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 string newReferenceId = _projectReader.GetConnectionStringSQL(projItem);
                 string existingReferenceId = _projectReader.GetConnectionStringSQL(selectedProjItem);
                 if (newReferenceId.Equals(existingReferenceId, StringComparison.OrdinalIgnoreCase)
-                    && selectedProjItem.StatusType == StatusTypes.ReadOnly)
+                    && selectedProjItem.StatusType == StatusTypes.OutDated)
                 {
                     outdatedNavItems.Add(NavItem);
                 }

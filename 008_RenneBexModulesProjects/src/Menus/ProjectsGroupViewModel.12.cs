@@ -10,23 +10,16 @@ using Microsoft.Practices.Unity;
 using RenneBex.Services;
 using RenneBex.Business;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Events;
 using RenneBex.Infrastructure.Dialogs;
 using RenneBex.Business.Projects;
 using Prism.Events;
-using RenneBex.Business.User;
 using System.Linq;
 using System.Security.Cryptography;
-using RenneBex.Modules.Projects.Helpers;
 using System.Windows.Controls;
 using Prism.Logging;
-using RenneBex.Business.Portfolio;
 using RenneBex.Infrastructure.Setting;
 using Infragistics.Documents.Excel;
-using RenneBex.Business.ProjectAttributes;
-using RenneBex.Business.WhatIfAnalysis;
 using RenneBex.Business.WebApiModels;
-using RenneBex.Modules.Projects.Controls;
 using RenneBex.Modules.Projects.Views;
 
 namespace RenneBex.Modules.Projects.Menus
@@ -89,9 +82,9 @@ namespace RenneBex.Modules.Projects.Menus
                 // Every node in the tree is expected to carry a ProjectsItem. A different DataItem
                 // type fails with a NullReferenceException on the next line.
                 var secondLevelProjItem = navItem.DataItem as ProjectsItem;
-                if (secondLevelProjItem.ProjectType == ProjectTypes.TEAMMATE || secondLevelProjItem.ProjectType == ProjectTypes.PRIMAVERA_SQLDB)
+                if (secondLevelProjItem.ProjectType == ProjectTypes.DB_Project || secondLevelProjItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
-                    if (secondLevelProjItem.UniqueNodeId == projItem.UniqueNodeId && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OUTDATED)
+                    if (secondLevelProjItem.UniqueNodeId == projItem.UniqueNodeId && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderFiles.Add(navItem);
                         if (IsReloadAll)
@@ -102,14 +95,14 @@ namespace RenneBex.Modules.Projects.Menus
                             continue;
                         }
                     }
-                    else if (!IsReloadAll && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OUTDATED)
+                    else if (!IsReloadAll && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItems.Add(navItem);
                     }
                 }
-                else if (secondLevelProjItem.ProjectType == ProjectTypes.MPPFILE ||
+                else if (secondLevelProjItem.ProjectType == ProjectTypes.MPP ||
                          secondLevelProjItem.ProjectType == ProjectTypes.XER ||
-                            secondLevelProjItem.ProjectType == ProjectTypes.EXCEL_FILES)
+                            secondLevelProjItem.ProjectType == ProjectTypes.Excel)
                 {
                     var fileInfo = new FileInfo(secondLevelProjItem.Path);
 
@@ -120,7 +113,7 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         MsgBox.Show(Resources.ResourceStrings.Message_Reading_File, Resources.ResourceStrings.Message_File_Being_Used_By_Another, MessageBoxButtons.OK);
                     }
-                    else if (secondLevelProjItem.UniqueNodeId == projItem.UniqueNodeId && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OUTDATED)
+                    else if (secondLevelProjItem.UniqueNodeId == projItem.UniqueNodeId && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderFiles.Add(navItem);
                     }
@@ -130,165 +123,6 @@ namespace RenneBex.Modules.Projects.Menus
                 // file items that matched or were locked.
                 GetOutdatedNavItemsUnderFilesEnterprise(navItem.Items, projItem, outdatedNavItemsUnderFiles, outdatedNavItems, IsReloadAll);
             }
-        }
-
-        /// <summary>
-        /// Reloads the outdated items related to navItem across both the portfolio root tree and
-        /// the Files tree. Returns false only when the service returns no projects. Once a
-        /// non-empty list comes back it returns true, whether or not any item was reloaded.
-        /// </summary>
-        private async Task<bool> ReloadOutdatedNavItemEnterprise(NavigationItem navItem)
-        {
-            var isReloaded = false;
-
-            // The remote call runs on a pool thread. Note that ReloadAfterAddToPortfolio waits on
-            // this whole method with a blocking Result.
-            var existingProjectList = await Task.Run(() =>
-            {
-                return ProjectViewsServive.GetProjects(AppSettings.IndegeneousPfUrl, PortfolioUser.Authorization, true, true);
-            });
-
-            if(existingProjectList != null && existingProjectList.Count > 0)
-            {
-                var projItems = new List<ProjectsItem>();
-                var portfolioRootNavItem = GetPortfolioRootNavItem();
-                var filesNavItems = GetFilesNavItem();
-
-                // Both calls fill the same projItems list through ref. The portfolio root items
-                // therefore come first and the Files items after them.
-                var sss = GetProjectItemsEnterprise(portfolioRootNavItem, ref projItems, false);
-                var sessionProjectTreeItems = GetProjectItemsEnterprise(filesNavItems, ref projItems, false);
-                List<NavigationItem> outdatedNavItemsUnderFiles = new List<NavigationItem>();
-                List<NavigationItem> outdatedNavItems = new List<NavigationItem>();
-                var projItem = navItem.DataItem as ProjectsItem;
-                var updatedPortfolioRootProjItems = new List<ProjectsItem>();
-
-                GetOutdatedNavItemsUnderFilesEnterprise(portfolioRootNavItem.Items, projItem, outdatedNavItemsUnderFiles, outdatedNavItems, false);
-                GetOutdatedNavItemsUnderFilesEnterprise(filesNavItems.Items, projItem, outdatedNavItemsUnderFiles, outdatedNavItems, false);
-                // Only items already loaded to the portfolio get their data read again below.
-                // Other outdated items are refreshed only through UpdateNavItems.
-                var outdatedPortfolioRootNavItems = outdatedNavItems.Where(item => (item.DataItem as ProjectsItem).NodeType == NodeTypes.LOADEDTO_PORTFOLIO).ToList();
-
-                var updatedProjectList = new List<ProjectModel>();
-                var deletedProjectList = new List<ProjectModel>(); 
-                if (outdatedNavItems != null && outdatedNavItems.Count > 0)
-                {
-                    // UpdateNavItems deletes each item's stored tasks before it refreshes the
-                    // node, so it has to run before the data is read again.
-                    UpdateNavItems(existingProjectList, outdatedNavItems, updatedProjectList, deletedProjectList);
-                }
-
-                if(outdatedNavItemsUnderFiles != null && outdatedNavItemsUnderFiles.Count > 0)
-                {
-                    UpdateNavItemsUnderFiles(existingProjectList, outdatedNavItemsUnderFiles, updatedProjectList, deletedProjectList); 
-                }
-
-                if (outdatedPortfolioRootNavItems != null && outdatedPortfolioRootNavItems.Count > 0)
-                {
-                    foreach (var outdatedNavItem in outdatedPortfolioRootNavItems)
-                    {
-                        var projectItem = outdatedNavItem.DataItem as ProjectsItem;
-                        // ProjectId has to be set on the shared reader before each Get call,
-                        // because the reader uses it as the current project.
-                        _projectReader.ProjectId = projectItem.Proj_Id.ToString();
-                        if (projectItem.ProjectType == ProjectTypes.TEAMMATE)
-                        {
-                            // The SQLite path comes from the item being reloaded, not from
-                            // projectItem. Every TEAMMATE item in this loop therefore reads from
-                            // that one database.
-                            var xerProjsItems = _projectReader.GetSqlLiteTableData(projItem.SQLitePath);
-
-                            if (xerProjsItems != null && xerProjsItems.Count > 0)
-                            {
-                                // FirstOrDefault can return null when the project is no longer in
-                                // the source. That null is passed on to GetProjectItemsEnterprise.
-                                var filterProjItem = xerProjsItems.Where(t => t.Proj_Id == projectItem.Proj_Id).FirstOrDefault();
-                                var xerProjItem = GetProjectItemsEnterprise(filterProjItem, projectItem);
-                                updatedPortfolioRootProjItems.Add(xerProjItem);
-
-                                // ReloadedProjItems is keyed by the Proj_Id text. The first reload
-                                // of an id is kept and later ones for the same id are ignored.
-                                if (!ReloadedProjItems.ContainsKey(xerProjItem.Proj_Id.ToString()))
-                                {
-                                    ReloadedProjItems.Add(xerProjItem.Proj_Id.ToString(), xerProjItem);
-                                }
-                            }
-                        }
-                        else if (projectItem.ProjectType == ProjectTypes.PRIMAVERA_SQLDB)
-                        {
-                            var primaveraProjsItems = _projectReader.GetPrimaveraSqlDBProjectHierarchy(projectItem.MSSQlServer);
-                            if (primaveraProjsItems != null && primaveraProjsItems.Count > 0)
-                            {
-                                var filterProjItem = primaveraProjsItems.Where(t => t.Proj_Id == projectItem.Proj_Id).FirstOrDefault();
-                                var primaveraProjItem = GetProjectItemsEnterprise(filterProjItem, projectItem);
-                                updatedPortfolioRootProjItems.Add(primaveraProjItem);
-
-                                if (!ReloadedProjItems.ContainsKey(primaveraProjItem.Proj_Id.ToString()))
-                                {
-                                    ReloadedProjItems.Add(primaveraProjItem.Proj_Id.ToString(), primaveraProjItem);
-                                }
-                            }
-                        }
-                        else if (projectItem.ProjectType == ProjectTypes.MPPFILE)
-                        {
-                            var mppProjItem = _projectReader.GetMPPProjectDataToProjectItem(projectItem.Path);
-
-                            if (mppProjItem != null)
-                            {
-                                var updtedProjItem = GetProjectItemsEnterprise(mppProjItem, projectItem);
-                                updatedPortfolioRootProjItems.Add(updtedProjItem);
-
-                                if (!ReloadedProjItems.ContainsKey(updtedProjItem.Proj_Id.ToString()))
-                                {
-                                    ReloadedProjItems.Add(updtedProjItem.Proj_Id.ToString(), updtedProjItem);
-                                }
-                            }
-                        }
-                        else if (projectItem.ProjectType == ProjectTypes.XER)
-                        {
-                            var xerProjItem = _projectReader.GetXerProjectDataToProjectItem(projectItem.Path);
-
-                            if (xerProjItem != null)
-                            {
-                                var updtedProjItem = GetProjectItemsEnterprise(xerProjItem, projectItem);
-                                updatedPortfolioRootProjItems.Add(updtedProjItem);
-
-                                if (!ReloadedProjItems.ContainsKey(updtedProjItem.Proj_Id.ToString()))
-                                {
-                                    ReloadedProjItems.Add(updtedProjItem.Proj_Id.ToString(), updtedProjItem);
-                                }
-                            }
-                        }
-                        else if (projectItem.ProjectType == ProjectTypes.EXCEL_FILES)
-                        {
-
-                            // Result blocks this thread until the spreadsheet import finishes.
-                            var excelFilesItem = AddExcelFiles(projectItem.Path).Result;
-
-                            if (excelFilesItem != null)
-                            {
-                                var excelFilesDataItem = excelFilesItem.DataItem as ProjectsItem;
-
-                                if (excelFilesDataItem != null)
-                                {
-                                    var updtedProjItem = GetProjectItemsEnterprise(excelFilesDataItem, projectItem);
-                                    updatedPortfolioRootProjItems.Add(updtedProjItem);
-
-                                    if (!ReloadedProjItems.ContainsKey(updtedProjItem.Proj_Id.ToString()))
-                                    {
-                                        ReloadedProjItems.Add(updtedProjItem.Proj_Id.ToString(), updtedProjItem);
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
-
-                return true; 
-            }
-
-
-            return isReloaded;
         }
 
         /// <summary>
@@ -304,9 +138,9 @@ namespace RenneBex.Modules.Projects.Menus
             foreach (var item in outdatedPortfolioRootNavItems)
             {
                 var projItem = item.DataItem as ProjectsItem;
-                if (projItem.NodeType != NodeTypes.NOTLOADED &&
-                   projItem.NodeType != NodeTypes.LOADEDTO_PORTFOLIO &&
-                   projItem.NodeType != NodeTypes.ERROR_OCCURED)
+                if (projItem.NodeType != NodeTypes.Files_File &&
+                   projItem.NodeType != NodeTypes.File &&
+                   projItem.NodeType != NodeTypes.Open_File)
                 {
                     isRootChanged = true;
                     break;
@@ -319,7 +153,7 @@ namespace RenneBex.Modules.Projects.Menus
                 foreach (var item in outdatedPortfolioRootNavItems)
                 {
                     var projItem = item.DataItem as ProjectsItem;
-                    projItem.StatusType = StatusTypes.EMPTY; //Changed to Empty
+                    projItem.StatusType = StatusTypes.Current; //Changed to Empty
                     projItem.LastUpdated = GetLastModifiedTime(projItem);
                     // The icons are worked out from the status, so they must be set after
                     // StatusType changes.
@@ -366,7 +200,7 @@ namespace RenneBex.Modules.Projects.Menus
                 if (!updatedProjItems.Any(t => t.Proj_Id == outdatedProjItem.Proj_Id))
                 {
 
-                    if (outdatedProjItem.ProjectType == ProjectTypes.TEAMMATE)
+                    if (outdatedProjItem.ProjectType == ProjectTypes.DB_Project)
                     {
                         _projectReader.ProjectId = outdatedProjItem.Proj_Id.ToString();
                         // The SQLite path is taken from the projItem parameter, not from the
@@ -383,7 +217,7 @@ namespace RenneBex.Modules.Projects.Menus
                             }
                         }
                     }
-                    else if (outdatedProjItem.ProjectType == ProjectTypes.PRIMAVERA_SQLDB)
+                    else if (outdatedProjItem.ProjectType == ProjectTypes.P6_MSSQL)
                     {
                         _projectReader.ProjectId = outdatedProjItem.Proj_Id.ToString();
                         var primaveraProjects = _projectReader.GetPrimaveraSqlDBProjectHierarchy(outdatedProjItem.MSSQlServer);
@@ -398,7 +232,7 @@ namespace RenneBex.Modules.Projects.Menus
                             }
                         }
                     }
-                    else if (outdatedProjItem.ProjectType == ProjectTypes.MPPFILE)
+                    else if (outdatedProjItem.ProjectType == ProjectTypes.MPP)
                     {
                         var MPPProjItem = _projectReader.GetMPPProjectDataToProjectItem(outdatedProjItem.Path);
 
@@ -426,7 +260,7 @@ namespace RenneBex.Modules.Projects.Menus
                             }
                         }
                     }
-                    else if (outdatedProjItem.ProjectType == ProjectTypes.EXCEL_FILES)
+                    else if (outdatedProjItem.ProjectType == ProjectTypes.Excel)
                     {
 
                         // Result blocks until the spreadsheet import completes.
@@ -503,7 +337,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // The item's stored tasks are removed before the node is refreshed, so the refresh
                 // starts from an empty task set for that UniqueNodeId.
-                var result = dataManager.DeleteTasks(projItem.UniqueNodeId);
+                dataManager.DeleteTasks(projItem.UniqueNodeId);
 
                 UpdateNodeAfterRefreshEnterprise(outdateditem, existingProjectList, updatedProjectList, deletedProjectList);
             }
@@ -515,7 +349,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 var projItem = outdateditem.DataItem as ProjectsItem;
 
-                var result = dataManager.DeleteTasks(projItem.UniqueNodeId);
+                dataManager.DeleteTasks(projItem.UniqueNodeId);
 
                 UpdateNodeAfterRefreshEnterprise(outdateditem, IsReload);
             }
@@ -530,7 +364,7 @@ namespace RenneBex.Modules.Projects.Menus
             foreach (var navItem in navItems)
             {
                 var projItem = navItem.DataItem as ProjectsItem;
-                if (projItem.StatusType == StatusTypes.OUTDATED)
+                if (projItem.StatusType == StatusTypes.OutDated)
                 {
                     return true; 
                 }
@@ -554,7 +388,7 @@ namespace RenneBex.Modules.Projects.Menus
 
             var projectList = await Task.Run(() =>
             {
-                return ProjectViewsServive.GetProjects(AppSettings.IndegeneousPfUrl, PortfolioUser.Authorization);
+                return GetProjects(projItem);
             });
 
             if (projectList != null && projectList.Count > 0)
@@ -570,7 +404,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             // Viewers keep their current UniqueNodeId. For other roles, items with no matching
             // Proj_Id in existingProjectList are also left unchanged.
-            if(PortfolioUser.UserRole != Role.Viewer)
+            if(PortfolioUser.UserRole != Role.OrganizerUser)
             {
                 foreach (var eachProjItem in projItems)
                 {
@@ -582,15 +416,6 @@ namespace RenneBex.Modules.Projects.Menus
                     }
                 }
             }
-        }
-
-        private async Task<List<ProjectModel>> GetProjects(ProjectsItem projItem)
-        {
-            var projectList = await Task.Run(() =>
-            {
-                return ProjectViewsServive.GetProjects(AppSettings.IndegeneousPfUrl, PortfolioUser.Authorization);
-            });
-            return projectList;
         }
 
         private string GetProjectIdCollection(ProjectsItem projItem)
@@ -616,8 +441,8 @@ namespace RenneBex.Modules.Projects.Menus
         public Dictionary<string, string> GetColumnFromSetting()
         {
             Dictionary<string, string> columns = new Dictionary<string, string>();
-            Dictionary<string, string> EnterprisePredefinedColumns = ProjectService.GetGanttChartColumns(Types.Enterprise);
-            var setting = ProjectService.GetGanttChartColumns(Types.Application);
+            Dictionary<string, string> EnterprisePredefinedColumns = ProjectService.GetGanttChartColumns(Types.Project);
+            var setting = ProjectService.GetGanttChartColumns(Types.Project);
 
             if (ProjectService.ColunmOrderIndex != null)
             {

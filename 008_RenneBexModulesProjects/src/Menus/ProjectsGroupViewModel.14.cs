@@ -118,7 +118,7 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     var name = Path.GetFileName(new Uri(url).LocalPath);
                     var filepath = Path.Combine(tempPath, name);
-                    await DeleteProjectfromFiles(filepath);
+                    await WhenDeleteWebLoadedItem(filepath);
                 }
             }
         }
@@ -190,9 +190,9 @@ namespace RenneBex.Modules.Projects.Menus
                 ProjectsItem projItem = (ProjectsItem)eachNavItem.DataItem;
                 // Structural node types such as base, portfolio, timeline and resource nodes stay
                 // in the tree; only the other nodes are detached from their parent.
-                if((projItem.NodeType !=  NodeTypes.Base) && (projItem.NodeType != NodeTypes.Portfolio) &&
-                        (projItem.NodeType != NodeTypes.Portfolios) &&  (projItem.NodeType != NodeTypes.Timeline) &&
-                         (projItem.NodeType != NodeTypes.Timelines) &&  (projItem.NodeType !=  NodeTypes.Resource))
+                if((projItem.NodeType !=  NodeTypes.Projects) && (projItem.NodeType != NodeTypes.Folder) &&
+                        (projItem.NodeType != NodeTypes.Projects) &&  (projItem.NodeType != NodeTypes.Open) &&
+                         (projItem.NodeType != NodeTypes.Files) &&  (projItem.NodeType !=  NodeTypes.Open))
                 { 
                     // ParentNavigationItem is set as a side effect of this call and read on the
                     // next line.
@@ -223,9 +223,9 @@ namespace RenneBex.Modules.Projects.Menus
         private async void OpenTreeviewItem(NavigationItem item)
         {
             ProjectsItem projItem = item.DataItem as ProjectsItem;
-            if (projItem.StatusType != StatusTypes.Outdated)
+            if (projItem.StatusType != StatusTypes.OutDated)
             {
-                var checkWebProjIsOutdated = await CheckForOutdatedFile(item);
+                var checkWebProjIsOutdated = await OnFilesClickEnterprise(item);
                 if (checkWebProjIsOutdated)
                 {
                     // When the web copy is outdated, the sibling with the same caption under the
@@ -236,13 +236,13 @@ namespace RenneBex.Modules.Projects.Menus
                         var foundItem = ParentNavigationItem.Items.Where(t => t.Caption == item.Caption).FirstOrDefault();
                         if (foundItem != null)
                         {
-                            CreateNavigationItemForOpen(foundItem, null);
+                            MoveInsideNavigationOpenItem(foundItem, null);
                         }
                     }
                 }
                 else
                 {
-                    CreateNavigationItemForOpen(item, null); 
+                    MoveInsideNavigationOpenItem(item, null); 
                 }
 
             }

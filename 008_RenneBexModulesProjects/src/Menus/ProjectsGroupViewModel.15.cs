@@ -9,22 +9,9 @@ using Prism.Regions;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Security;
 using RenneBex.Services;
-using RenneBex.Services.Account;
-using RenneBex.Services.DataModels;
-using RenneBex.Services.Enterprise;
-using RenneBex.Services.Projects;
-using RenneBex.Services.SharedProject.CheckIn;
-using RenneBex.Services.SharedProject.CheckOut;
-using RenneBex.Services.SharedProject.GetData;
-using RenneBex.Services.SharedProject.Import;
-using RenneBex.Services.SharedProject.Publish;
 using RenneBex.Modules.Projects.Resources;
 using System.IO;
-using RenneBex.Services.Activities;
-using RenneBex.Infrastructure.Reporting.Xml;
-using RenneBex.Infrastructure.Reporting.Pdf;
 using Infragistics.Controls.Schedules;
 
 
@@ -80,9 +67,9 @@ namespace RenneBex.Modules.Projects.Menus
                         // contents are cleared first, so the folder replaces them instead of
                         // adding to them. This runs before the duplicate check below, so those
                         // contents are already gone if the caption turns out to be a duplicate.
-                        if (oldProjItem.NodeType == NodeTypes.ProjectFolder || oldProjItem.NodeType == NodeTypes.SharedProjectFolder
-                            || oldProjItem.NodeType == NodeTypes.ProjectFolderCheckedIn || oldProjItem.NodeType == NodeTypes.ProjectFolderCheckedOut
-                            || oldProjItem.NodeType == NodeTypes.ProjectFolderSynchronized || oldProjItem.NodeType == NodeTypes.ProjectFolder_OLD)
+                        if (oldProjItem.NodeType == NodeTypes.Folder || oldProjItem.NodeType == NodeTypes.Folder_SQLite
+                            || oldProjItem.NodeType == NodeTypes.Files_SQLite_Folder || oldProjItem.NodeType == NodeTypes.Files_MSSQL_Folder
+                            || oldProjItem.NodeType == NodeTypes.Files_Folder || oldProjItem.NodeType == NodeTypes.Open_Folder)
                         {
                             DeleteNodesUnderOpenNavItem(string.Empty);
                         }
@@ -227,15 +214,15 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             switch (projItem.NodeType)
                             {
-                                case NodeTypes.Project:
-                                case NodeTypes.SharedProject:
-                                case NodeTypes.SynchronizedProject:
-                                case NodeTypes.ProjectCheckedIn:
-                                case NodeTypes.ProjectCheckedOut:
-                                case NodeTypes.SharedProject_CheckedOut:
-                                case NodeTypes.SharedProject_CheckedIn:
-                                case NodeTypes.SharedProject_Publish:
-                                case NodeTypes.SharedProject_Synchronized:
+                                case NodeTypes.File:
+                                case NodeTypes.Open_File:
+                                case NodeTypes.File_SQLite:
+                                case NodeTypes.Open_SQLite_File:
+                                case NodeTypes.File_MSSQL:
+                                case NodeTypes.Open_MSSQL_File:
+                                case NodeTypes.Files_File:
+                                case NodeTypes.Files_SQLite_File:
+                                case NodeTypes.Files_MSSQL_File:
                                     {
                                         // The busy flag is cleared before the modal message box.
                                         // Otherwise the busy indicator would stay up while the
@@ -245,15 +232,15 @@ namespace RenneBex.Modules.Projects.Menus
                                         break;
                                     }
 
-                                case NodeTypes.ProjectFolder:
-                                case NodeTypes.ProjectFolder_OLD:
-                                case NodeTypes.SharedProjectFolder:
-                                case NodeTypes.SynchronizedProjectFolder:
-                                case NodeTypes.SharedProjectFolderCheckedIn:
-                                case NodeTypes.SharedProjectFolderCheckedOut:
-                                case NodeTypes.ProjectFolderSynchronized:
-                                case NodeTypes.ProjectFolderCheckedIn:
-                                case NodeTypes.ProjectFolderCheckedOut:
+                                case NodeTypes.Folder:
+                                case NodeTypes.Open_Folder:
+                                case NodeTypes.Folder_SQLite:
+                                case NodeTypes.Open_SQLite_Folder:
+                                case NodeTypes.Folder_MSSQL:
+                                case NodeTypes.Open_MSSQL_Folder:
+                                case NodeTypes.Files_Folder:
+                                case NodeTypes.Files_SQLite_Folder:
+                                case NodeTypes.Files_MSSQL_Folder:
                                     {
                                         StateManager.IsBusy = false;
                                         MsgBox.Show(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text, MessageBoxButtons.OK);
@@ -289,30 +276,30 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             switch (projItem.NodeType)
                             {
-                                case NodeTypes.Project:
-                                case NodeTypes.SynchronizedProject:
-                                case NodeTypes.SharedProject:
-                                case NodeTypes.SharedProject_Publish:
-                                case NodeTypes.SharedProject_Synchronized:
-                                case NodeTypes.SharedProject_CheckedOut:
-                                case NodeTypes.SharedProject_CheckedIn:
-                                case NodeTypes.ProjectCheckedIn:
-                                case NodeTypes.ProjectCheckedOut:
+                                case NodeTypes.File:
+                                case NodeTypes.File_SQLite:
+                                case NodeTypes.Open_File:
+                                case NodeTypes.Files_SQLite_File:
+                                case NodeTypes.Files_MSSQL_File:
+                                case NodeTypes.Open_MSSQL_File:
+                                case NodeTypes.Files_File:
+                                case NodeTypes.Open_SQLite_File:
+                                case NodeTypes.File_MSSQL:
                                     {
                                         StateManager.IsBusy = false;
                                         MsgBox.Show(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text, MessageBoxButtons.OK);
                                         break;
                                     }
 
-                                case NodeTypes.ProjectFolder:
-                                case NodeTypes.ProjectFolder_OLD:
-                                case NodeTypes.SynchronizedProjectFolder:
-                                case NodeTypes.SharedProjectFolder:
-                                case NodeTypes.SharedProjectFolderCheckedIn:
-                                case NodeTypes.SharedProjectFolderCheckedOut:
-                                case NodeTypes.ProjectFolderSynchronized:
-                                case NodeTypes.ProjectFolderCheckedIn:
-                                case NodeTypes.ProjectFolderCheckedOut:
+                                case NodeTypes.Folder:
+                                case NodeTypes.Open_Folder:
+                                case NodeTypes.Open_SQLite_Folder:
+                                case NodeTypes.Folder_SQLite:
+                                case NodeTypes.Folder_MSSQL:
+                                case NodeTypes.Open_MSSQL_Folder:
+                                case NodeTypes.Files_Folder:
+                                case NodeTypes.Files_SQLite_Folder:
+                                case NodeTypes.Files_MSSQL_Folder:
                                     {
                                         StateManager.IsBusy = false;
                                         MsgBox.Show(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text, MessageBoxButtons.OK);
@@ -365,12 +352,12 @@ namespace RenneBex.Modules.Projects.Menus
 
                     // A project with status Exists is left alone. The early return also skips
                     // expanding the portfolio node.
-                    if (projItem.StatusType == StatusTypes.Exists)
+                    if (projItem.StatusType == StatusTypes.Missing)
                     {
                         //If project already exist, nothing is added.
                         return;
                     }
-                    else if (projItem.StatusType == StatusTypes.Modified)//Check if the project is modified.
+                    else if (projItem.StatusType == StatusTypes.OutDated)//Check if the project is modified.
                     {
                         //If project is modified, then give user option to save or discard the modification.
                         var result = MsgBox.Show(ResourceStrings.MessageBoxFileModified_Title, ResourceStrings.MessageBoxFileModified_Message_Text, MessageBoxButtons.YesNo);
@@ -381,7 +368,7 @@ namespace RenneBex.Modules.Projects.Menus
                             // then reloads the outdated enterprise data and clears the search
                             // filter. Choosing No creates the item without these steps.
                             ProjectService.IsFileModified = true;
-                            CreateNavigationItemForPortfolio(item, navItem);
+                            MoveInsideNavigationOpenItem(item, navItem);
 
                             await ReloadOutdatedNavItemEnterprise(item);
 
@@ -389,13 +376,13 @@ namespace RenneBex.Modules.Projects.Menus
                         }
                         else
                         {
-                            CreateNavigationItemForPortfolio(item, navItem);
+                            MoveInsideNavigationOpenItem(item, navItem);
                         }
                     }
                     else
                     {
                         //For new project, call a method to create the Nav Item.
-                        CreateNavigationItemForPortfolio(item, navItem);
+                        MoveInsideNavigationOpenItem(item, navItem);
                     }
 
                     // Expands the portfolio so the newly added project is visible. If

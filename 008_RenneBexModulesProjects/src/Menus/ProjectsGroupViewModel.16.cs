@@ -14,7 +14,7 @@ namespace RenneBex.Modules.Projects.Menus
 {
     public partial class ProjectsGroupViewModel : ProjectsViewModelBase
     {
-        private async Task<bool> OnFilesClickEnterprise(NavigationItem navItem)
+        public async Task<bool> OnFilesClickEnterprise(NavigationItem navItem)
         {
             // The busy state is turned on before the prompt and turned off only after any reload
             // has finished.
@@ -24,15 +24,15 @@ namespace RenneBex.Modules.Projects.Menus
             var isClickedOnSource = false;
             // Resource, cost, program, benefit and utilization nodes, and their groupings, never
             // show the modified-file prompt and never reload. For them this method returns false.
-            if (projItem.NodeType != NodeTypes.EVMResource
-                && projItem.NodeType != NodeTypes.ProjectCost
-                && projItem.NodeType != NodeTypes.ProgramInGroup
-                && projItem.NodeType != NodeTypes.Benefits
-                && projItem.NodeType != NodeTypes.UtilizationResource
-                && projItem.NodeType != NodeTypes.EVMResourceGrouping
-                && projItem.NodeType != NodeTypes.UtilizationResourceGrouping)
+            if (projItem.NodeType != NodeTypes.Projects
+                && projItem.NodeType != NodeTypes.Files
+                && projItem.NodeType != NodeTypes.Open
+                && projItem.NodeType != NodeTypes.Projects
+                && projItem.NodeType != NodeTypes.Files
+                && projItem.NodeType != NodeTypes.Open
+                && projItem.NodeType != NodeTypes.Open)
             {
-                if (projItem.StatusType == StatusTypes.Modified)
+                if (projItem.StatusType == StatusTypes.OutDated)
                 {
                     // A reload happens only when the node is marked modified and the user answers
                     // Yes. Any other answer leaves the node as it is.
@@ -69,6 +69,7 @@ namespace RenneBex.Modules.Projects.Menus
             SearchText = string.Empty;
         }
 
+#if OTHER_VERSION // Left out of the build (README): called by nothing, needs types and members that exist nowhere.
         private async Task Sync(string filePath, string extension, ProjectsItem filesItemProjectsItem, ProjectTypes projType)
         {
             // The returned string is used as the enterprise connection string. An empty result
@@ -94,6 +95,7 @@ namespace RenneBex.Modules.Projects.Menus
                 filesItemProjectsItem.Children.FirstOrDefault().ProjectType);
             await output;
         }
+#endif
 
         public async Task GetUpdatedProjectsList(List<ProjectModel> existingProjectList,
             List<ProjectModel> updatedProjectsList, List<ProjectModel> projectList, ProjectTypes projType)
@@ -104,7 +106,7 @@ namespace RenneBex.Modules.Projects.Menus
 
             // Only MySql uses the SQL variant. Every other project type goes through the SQLite
             // variant.
-            if (projType == ProjectTypes.MySql)
+            if (projType == ProjectTypes.P6_MSSQL)
             {
                 GetSQLUpdatedProjectList(projectList, existingProjectList, updatedProjectsList);
             }
@@ -142,6 +144,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
+#if OTHER_VERSION // Left out of the build (README): called by nothing, needs types and members that exist nowhere.
         private async Task Sync(string filePath, string extension, ProjectsItem filesItemProjectsItem)
         {
             try
@@ -177,6 +180,7 @@ namespace RenneBex.Modules.Projects.Menus
                 _logger.Log(e.ToString(), Category.Exception, Priority.High);
             }
         }
+#endif
 
         private async Task<List<ProjectModel>> GetProjectsFromMySQL(ProjectsItem projItem)
         {

@@ -1,10 +1,7 @@
 using CefSharp;
-using RenneBex.Business.Export;
 using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
-using RenneBex.Modules.Projects.Export;
-using RenneBex.Modules.Projects.TreeLevels;
 using RenneBex.Services;
 using Prism.Logging;
 using System;
@@ -72,8 +69,8 @@ namespace RenneBex.Modules.Projects.Menus
                 // to match, so the whole subtree is reloaded instead of one project.
                 if (projItem.Proj_Id == 0)
                 {
-                    if (projItem.ProjectType == ProjectTypes.Folder ||
-                     projItem.ProjectType == ProjectTypes.Project)
+                    if (projItem.ProjectType == ProjectTypes.P6_SQLite ||
+                     projItem.ProjectType == ProjectTypes.P6_MSSQL)
                     {
 
                         isReloadAll = true;
@@ -89,8 +86,8 @@ namespace RenneBex.Modules.Projects.Menus
                 // root folder and later gained more nodes.
                 if (modifiedProjnavigationItemList.Count == 0)
                 {
-                    if (projItem.ProjectType == ProjectTypes.Folder ||
-                                 projItem.ProjectType == ProjectTypes.Project)
+                    if (projItem.ProjectType == ProjectTypes.P6_SQLite ||
+                                 projItem.ProjectType == ProjectTypes.P6_MSSQL)
                     {
                         isReloadAll = true;
 
@@ -131,7 +128,7 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     var portFolioItem = item.DataItem as ProjectsItem;
                     //filter gantt packages
-                    if (portFolioItem.NodeType != NodeTypes.GanttPackage)
+                    if (portFolioItem.NodeType != NodeTypes.Open)
                     {
                         portFolioItemsToProcess.Add(item); //process only project and portfolio folder
                     }
@@ -178,14 +175,14 @@ namespace RenneBex.Modules.Projects.Menus
                         // StatusType is set, because they depend on it.
                         if (rootProjItem.IsNewProjectAdded)
                         {
-                            rootProjItem.StatusType = StatusTypes.None;
+                            rootProjItem.StatusType = StatusTypes.Current;
                             root.ExpandedImagePath = GetExpandedIconImagePath(rootProjItem);
                             root.CollapsedImagePath = GetCollapsedIconImagePath(rootProjItem);
                         }
                         else
                         {
                             rootProjItem.LastUpdated = GetLastModifiedTime(rootProjItem);
-                            rootProjItem.StatusType = StatusTypes.Modified;
+                            rootProjItem.StatusType = StatusTypes.OutDated;
                             root.ExpandedImagePath = GetExpandedIconImagePath(rootProjItem);
                             root.CollapsedImagePath = GetCollapsedIconImagePath(rootProjItem);
                         }
@@ -196,7 +193,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 //indvidual reload and live
 
-                if (PortfolioUser.UserRole == Role.LicensedUser)
+                if (PortfolioUser.UserRole == Role.User)
                 {
                     //2.update  any open tree 
 
@@ -255,7 +252,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 //Note:Not required to update file paths in coviewer since they will not be affected.
 
-                if (PortfolioUser.UserRole == Role.CISOfficer)
+                if (PortfolioUser.UserRole == Role.Organizer)
                 {
 
                     //get all projects from ReloadedProjItems from Files section-nodes that are on root /visible level (from 0)
@@ -331,10 +328,10 @@ namespace RenneBex.Modules.Projects.Menus
         {
             // Only CISAdministrator queries the web service. Every other role gets an empty
             // string.
-            if (PortfolioUser.UserRole == Role.CISAdministrator)
+            if (PortfolioUser.UserRole == Role.Organizer)
             {
-                if (projItem.ProjectType == ProjectTypes.Folder ||
-                projItem.ProjectType == ProjectTypes.Project)
+                if (projItem.ProjectType == ProjectTypes.P6_SQLite ||
+                projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     List<ProjectModel> allProjectList = await GetProjects(projItem);
                     // A null or empty list from the service also falls through to the empty
@@ -371,13 +368,13 @@ namespace RenneBex.Modules.Projects.Menus
                 // The ProjectType field is matched to the enum name with a case-sensitive Equals,
                 // so the service must send exactly that name. Anything that is not a Project is
                 // filtered as a Folder.
-                if (projItem.ProjectType == ProjectTypes.Project)
+                if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
-                    projList = projList.Where(t => t.ProjectType.Equals(ProjectTypes.Project.ToString())).ToList();
+                    projList = projList.Where(t => t.ProjectType.Equals(ProjectTypes.P6_MSSQL.ToString())).ToList();
                 }
                 else
                 {
-                    projList = projList.Where(t => t.ProjectType.Equals(ProjectTypes.Folder.ToString())).ToList();
+                    projList = projList.Where(t => t.ProjectType.Equals(ProjectTypes.P6_SQLite.ToString())).ToList();
                 }
             }
 

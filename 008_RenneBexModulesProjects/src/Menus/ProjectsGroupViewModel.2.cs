@@ -14,7 +14,6 @@ using RenneBex.Business;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.UserConfiguration.EstimatingViewConfiguration;
 using RenneBex.Modules.Projects.Views;
 using RenneBex.Services;
 using Infragistics.Documents.Excel;
@@ -270,7 +269,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 projItem.Scheduled_Finish_Date = Convert.ToDateTime(row.Cells[columnList["Finish"]].Value);
                             }
 
-                            projItem.ProjectType = ProjectTypes.ExcelGantt;
+                            projItem.ProjectType = ProjectTypes.Excel;
                             // Each spreadsheet import gets new identifiers. Unlike the MPP and XER
                             // paths, nothing here looks them up from earlier imports of the same
                             // path.
@@ -278,8 +277,8 @@ namespace RenneBex.Modules.Projects.Menus
                             projItem.UniqueReferenceId = Guid.NewGuid().ToString();
                             projItem.Caption = Path.GetFileName(filepath);
                             projItem.Path = Path.GetFullPath(filepath);
-                            projItem.StatusType = StatusTypes.Initial;
-                            projItem.NodeType = NodeTypes.Project;
+                            projItem.StatusType = StatusTypes.Current;
+                            projItem.NodeType = NodeTypes.Files_File;
                             // If the file time cannot be read, FileInfo reports DateTime.MinValue.
                             // In that case LastUpdated is stored as null instead of that
                             // placeholder date.
@@ -343,10 +342,10 @@ namespace RenneBex.Modules.Projects.Menus
             NavigationItem srcItem = null;
             int srcItemIndex;
             //find source folder
-            string from = _prefs.HomeNavigationItemId;
+            string from = HomeNavigationItemId;
             // The home navigation node is the source project. Its children receive the imported
             // items.
-            NavigationItem files = FindNodeByNodeId(NavigationTree.Items, from, out srcItem, out srcItemIndex);
+            NavigationItem files = FindNodeByNodeId(Items, from, out srcItem, out srcItemIndex);
             ProjectsItem srcProjectItem = srcItem.DataItem as ProjectsItem;
             
             // When no home node is found, the new folder item is placed at the top of the tree and
@@ -359,9 +358,9 @@ namespace RenneBex.Modules.Projects.Menus
                     filesItem = await AddFilesFolder();    // add a default Files folder
                 if (filesItem != null)
                 {
-                    ProjectsItem prjDataItem = srcProjectItem.Clone() as ProjectsItem;
+                    ProjectsItem prjDataItem = GetProjItem(srcProjectItem);
                     filesItem.DataItem = prjDataItem;
-                    NavigationTree.Items.Insert(0, filesItem);  // add "Files" folder in the first place
+                    Items.Insert(0, filesItem);  // add "Files" folder in the first place
                     files = filesItem;
                 }
             }
@@ -375,11 +374,8 @@ namespace RenneBex.Modules.Projects.Menus
             }
 
             // update project node
-            if (_dataType.Name == "RenneBexDataType")
-            {
-                // update Project node before saving data
-                UpdateProjectNavigationItem(filesItem, filesItemProjectsItem, files, srcProjectItem);
-            }
+            // update Project node before saving data
+            UpdateProjectNavigationItem(filesItem, filesItemProjectsItem, files, srcProjectItem);
 
         }
 
@@ -404,7 +400,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 foreach (ProjectConfigurationViewModel.FileSystemItem item in fsItems)
                 {
-                    if (item.Type == RenneBex.Infrastructure.EntryType.Folder)
+                    if (item.Type == ProjectConfigurationViewModel.FileSystemItemType.Folder)
                     {
                         var folderItem = CreateMPPFolderItem(item);
                         projItem.Children.Add(folderItem.DataItem as ProjectsItem);
@@ -452,8 +448,8 @@ namespace RenneBex.Modules.Projects.Menus
             NavigationItem srcItem;
             int srcItemIndex;
             //find source folder
-            string from = _prefs.HomeNavigationItemId;
-            NavigationItem files = FindNodeByNodeId(NavigationTree.Items, from, out srcItem, out srcItemIndex);
+            string from = HomeNavigationItemId;
+            NavigationItem files = FindNodeByNodeId(Items, from, out srcItem, out srcItemIndex);
             ProjectsItem srcProjectItem = srcItem.DataItem as ProjectsItem;
           
             if (files == null)
@@ -463,9 +459,9 @@ namespace RenneBex.Modules.Projects.Menus
                     filesItem = await AddFilesFolder();    // add a default Files folder
                 if (filesItem != null)
                 {
-                    ProjectsItem prjDataItem = srcProjectItem.Clone() as ProjectsItem;
+                    ProjectsItem prjDataItem = GetProjItem(srcProjectItem);
                     filesItem.DataItem = prjDataItem;
-                    NavigationTree.Items.Insert(0, filesItem);  // add "Files" folder in the first place
+                    Items.Insert(0, filesItem);  // add "Files" folder in the first place
                     files = filesItem;
                 }
             }
@@ -497,7 +493,7 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     foreach (ProjectConfigurationViewModel.FileSystemItem item in fsItems)
                     {
-                        if (item.Type == RenneBex.Infrastructure.EntryType.Folder)
+                        if (item.Type == ProjectConfigurationViewModel.FileSystemItemType.Folder)
                         {
                             // Folder
                             var folderItem = CreateXERFolderItem(item);
@@ -544,21 +540,21 @@ namespace RenneBex.Modules.Projects.Menus
             GetUniqueIdentifiers(item.Path);
         
             NavigationItem fileItem = null;
-            ProjectTypes projType = ProjectTypes.Unknown;
+            ProjectTypes projType = ProjectTypes.None;
             FileInfo finfo = new FileInfo(item.Path);
-            NodeTypes nodeType = NodeTypes.Project;
+            NodeTypes nodeType = NodeTypes.Files_File;
             // Inside a selected portfolio, the item becomes a portfolio project instead of a plain
             // project.
             if (_selectedPortfolioNodeID != null)
             {
-                nodeType = NodeTypes.PortfolioProject;
+                nodeType = NodeTypes.File;
             }
 
             projType = ProjectTypes.XER;
             projItem.NodeType = nodeType;
             projItem.ProjectType = projType;
             projItem.Path = item.Path;
-            projItem.StatusType = StatusTypes.Initial;
+            projItem.StatusType = StatusTypes.Current;
             projItem.Caption = item.Name;
             // NodeId is new on every load, while UniqueNodeId and UniqueReferenceId stay stable
             // for each path through the identifier store.
@@ -584,21 +580,21 @@ namespace RenneBex.Modules.Projects.Menus
             NavigationItem folderItem = null;
             try
             {
-                NodeTypes nodeType = NodeTypes.NavigationFolder;
-                NodeTypes navType = NodeTypes.Project;
+                NodeTypes nodeType = NodeTypes.Files_Folder;
+                NodeTypes navType = NodeTypes.Files_File;
                 if (_selectedPortfolioNodeID != null)
                 {
-                    nodeType = NodeTypes.PortfolioNavigationFolder;
-                    navType = NodeTypes.PortfolioProject;
+                    nodeType = NodeTypes.Folder;
+                    navType = NodeTypes.File;
                 }
 
                 var projItem = new ProjectsItem
                 {
                     Caption = item.Name,
                     NodeType = nodeType,
-                    ProjectType = ProjectTypes.Unknown,
+                    ProjectType = ProjectTypes.None,
                     Path = item.Path,
-                    StatusType = StatusTypes.Initial,
+                    StatusType = StatusTypes.Current,
                 };
 
                 projItem.UniqueNodeId = String.IsNullOrEmpty(projItem.UniqueNodeId) ?
@@ -637,7 +633,7 @@ namespace RenneBex.Modules.Projects.Menus
                             projFileItem.NodeType = navType;
                             projFileItem.ProjectType = ProjectTypes.XER;
                             projFileItem.Path = file.FullName;
-                            projFileItem.StatusType = StatusTypes.Initial;
+                            projFileItem.StatusType = StatusTypes.Current;
                             projFileItem.Caption = file.Name;
                             projItem.Children.Add(projFileItem);
                             projFileItem.UniqueNodeId = String.IsNullOrEmpty(UniqueNodeId) ?
@@ -682,8 +678,8 @@ namespace RenneBex.Modules.Projects.Menus
             NavigationItem srcItem;
             int srcItemIndex;
             //find source folder
-            string from = _prefs.HomeNavigationItemId;
-            NavigationItem files = FindNodeByNodeId(NavigationTree.Items, from, out srcItem, out srcItemIndex);
+            string from = HomeNavigationItemId;
+            NavigationItem files = FindNodeByNodeId(Items, from, out srcItem, out srcItemIndex);
             if (files == null)
             {
                 // no folder exists in the Project node
@@ -691,7 +687,7 @@ namespace RenneBex.Modules.Projects.Menus
                     filesItem = await AddFilesFolder();    // add a default Files folder
                 if (filesItem != null)
                 {
-                    NavigationTree.Items.Insert(0, filesItem);  // add "Files" folder in the first place
+                    Items.Insert(0, filesItem);  // add "Files" folder in the first place
                     files = filesItem;
                 }
             }
@@ -708,7 +704,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 foreach (ProjectConfigurationViewModel.FileSystemItem item in fsItems)
                 {
-                    if (item.Type == RenneBex.Infrastructure.EntryType.Folder)
+                    if (item.Type == ProjectConfigurationViewModel.FileSystemItemType.Folder)
                     {
                         var folderItem = CreateSQLiteFolderItem(item);
                         // A null item ends the whole loop, so the remaining selected entries are
@@ -742,19 +738,19 @@ namespace RenneBex.Modules.Projects.Menus
 
             bool isFileXER = false;
             NavigationItem fileItem = null;
-            ProjectTypes projType = ProjectTypes.Unknown;
+            ProjectTypes projType = ProjectTypes.None;
             FileInfo finfo = new FileInfo(item.Path);
-            NodeTypes nodeType = NodeTypes.Project;
+            NodeTypes nodeType = NodeTypes.Files_File;
             if (_selectedPortfolioNodeID != null)
             {
-                nodeType = NodeTypes.PortfolioProject;
+                nodeType = NodeTypes.File;
             }
 
             // .mpp and .xml files are Microsoft Project formats. Any other extension stays Unknown
             // unless it is .xer.
             if (finfo.Extension.ToLower().Equals(".mpp") || finfo.Extension.ToLower().Equals(".xml"))
             {
-                projType = ProjectTypes.MSProjectFileFormat;
+                projType = ProjectTypes.MPP;
             }
 
             if (finfo.Extension.ToLower().Equals(".xer"))
@@ -766,7 +762,7 @@ namespace RenneBex.Modules.Projects.Menus
             projItem.NodeType = nodeType;
             projItem.ProjectType = projType;
             projItem.Path = item.Path;
-            projItem.StatusType = StatusTypes.Initial;
+            projItem.StatusType = StatusTypes.Current;
             projItem.Caption = item.Name;
             projItem.NodeId = Guid.NewGuid().ToString();
             projItem.UniqueNodeId = string.IsNullOrEmpty(UniqueNodeId) ? Guid.NewGuid().ToString() : UniqueNodeId;

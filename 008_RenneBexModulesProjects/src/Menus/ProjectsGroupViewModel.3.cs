@@ -13,7 +13,6 @@ using System.Linq ;
 using Infragistics.Controls.Menus ;
 using RenneBex.Services;
 using System.Windows;
-using RenneBex.Modules.Projects.Helpers ;
 #endregion
 
 namespace RenneBex.Modules.Projects.Menus
@@ -29,14 +28,14 @@ namespace RenneBex.Modules.Projects.Menus
             try
             {
 
-                var parentNodeType = NodeTypes.FOLDER_NODE;
-                var childNodeType = NodeTypes.PROJECT_NODE;
+                var parentNodeType = NodeTypes.Files_Folder;
+                var childNodeType = NodeTypes.Files_File;
                 // Inside a selected portfolio, the folder and its files use the portfolio node
                 // types, which drive the icons and drag-and-drop rules.
                 if (_selectedPortfolioNodeID != null)
                 {
-                    parentNodeType = NodeTypes.PORTFOLIOFOLDER_NODE;
-                    childNodeType = NodeTypes.PORTFOLIOPROJECT_NODE;
+                    parentNodeType = NodeTypes.Folder;
+                    childNodeType = NodeTypes.File;
                 }
 
                 ProjectsItem folderRoot = new ProjectsItem()
@@ -45,7 +44,7 @@ namespace RenneBex.Modules.Projects.Menus
                     NodeType = parentNodeType,
                     ProjectType = ProjectTypes.MPP,
                     Path = item.Path,
-                    StatusType = StatusTypes.NONE
+                    StatusType = StatusTypes.Current
                 };
                 // Keeps an existing id and otherwise assigns a new Guid, so the folder item never
                 // has an empty UniqueNodeId.
@@ -93,7 +92,7 @@ namespace RenneBex.Modules.Projects.Menus
                             projItem.NodeType = childNodeType;
                             projItem.ProjectType = ProjectTypes.MPP;
                             projItem.Path = file.FullName;
-                            projItem.StatusType = StatusTypes.NONE;
+                            projItem.StatusType = StatusTypes.Current;
                             projItem.Caption = file.Name;
                             folderRoot.Children.Add(projItem);
 
@@ -127,9 +126,9 @@ namespace RenneBex.Modules.Projects.Menus
                         if (projItem != null)
                         {
                             projItem.NodeType = childNodeType;
-                            projItem.ProjectType = ProjectTypes.P6;
+                            projItem.ProjectType = ProjectTypes.XER;
                             projItem.Path = file.FullName;
-                            projItem.StatusType = StatusTypes.NONE;
+                            projItem.StatusType = StatusTypes.Current;
                             projItem.Caption = file.Name;
                             folderRoot.Children.Add(projItem);
 
@@ -174,20 +173,20 @@ namespace RenneBex.Modules.Projects.Menus
             GetUniqueIdentifiers(item.Path);
             List<ProjectsItem> projItems = new List<ProjectsItem>();
             NavigationItem folderItem = null;
-            ProjectTypes projectType = ProjectTypes.GPM;
+            ProjectTypes projectType = ProjectTypes.P6_SQLite;
 
             FileInfo file = new FileInfo(item.Path);
 
-            var childNodeType = NodeTypes.FOLDER_NODE;
+            var childNodeType = NodeTypes.Files_SQLite_Folder;
             if (_selectedPortfolioNodeID != null)
             {
-                childNodeType = NodeTypes.PORTFOLIOFOLDER_NODE;
+                childNodeType = NodeTypes.Folder_SQLite;
             }
 
             // A .db or .sqlite file is typed PRIMAVERA. Any other extension keeps the GPM default.
             if (file.Extension.ToLower().Equals(".db") || file.Extension.ToLower().Equals(".sqlite"))
             {
-                projectType = ProjectTypes.PRIMAVERA;
+                projectType = ProjectTypes.P6_SQLite;
             }
 
             ProjectsItem projRoot = new ProjectsItem()
@@ -197,7 +196,7 @@ namespace RenneBex.Modules.Projects.Menus
                 NodeType = childNodeType,
                 ProjectType = projectType,
                 Path = item.Path,
-                StatusType = StatusTypes.NONE,
+                StatusType = StatusTypes.Current,
                 SQLitePath = item.Path
             };
             projRoot.LastUpdated = _projectReader.GetLastModifiedTimeSQLite(projRoot);
@@ -214,11 +213,11 @@ namespace RenneBex.Modules.Projects.Menus
                 NavigationPath = "ProjectsView",
                 DataItem = projRoot,
                 ToolTip = projRoot.Path,
-                IsDraggable = GetDragDropPropertyValues(projRoot.NodeType, DragDropType.DRAGGABLE, projRoot.StatusType),
-                IsDropTarget = GetDragDropPropertyValues(projRoot.NodeType, DragDropType.DROPTARGET, projRoot.StatusType)
+                IsDraggable = GetDragDropPropertyValues(projRoot.NodeType, DragDropType.Draggable, projRoot.StatusType),
+                IsDropTarget = GetDragDropPropertyValues(projRoot.NodeType, DragDropType.DropTarget, projRoot.StatusType)
             };
 
-            var rootNodeType = NodeTypes.FOLDER_NODE;            
+            var rootNodeType = NodeTypes.Files_SQLite_Folder;            
 
             projItems = _projectReader.GetSqlLiteTableData(file.FullName);
             // An empty table gives no node at all, not an empty folder node.
@@ -248,20 +247,20 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     if (_selectedPortfolioNodeID != null)
                     {
-                        rootNodeType = NodeTypes.PORTFOLIOPROJECTS_CHILD;
+                        rootNodeType = NodeTypes.File_SQLite;
                     }
                     else
                     {
-                        rootNodeType = NodeTypes.PROJECTS_CHILD;
+                        rootNodeType = NodeTypes.Files_SQLite_File;
                     }
                 }
                 else if (_selectedPortfolioNodeID != null)
                 {
-                    rootNodeType = NodeTypes.PORTFOLIOFORK_NODE;
+                    rootNodeType = NodeTypes.Folder_SQLite;
                 }
                 else
                 {
-                    rootNodeType = NodeTypes.SUBPROJECTS_NODE;
+                    rootNodeType = NodeTypes.Files_SQLite_Folder;
                 }
 
                 childRootItem = GetProjectItems(rootNodeType, eachParent);
@@ -279,8 +278,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = childRootItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(childRootItem.NodeType, DragDropType.DRAGGABLE, childRootItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(childRootItem.NodeType, DragDropType.DROPTARGET, childRootItem.StatusType)
+                    IsDraggable = GetDragDropPropertyValues(childRootItem.NodeType, DragDropType.Draggable, childRootItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(childRootItem.NodeType, DragDropType.DropTarget, childRootItem.StatusType)
                 };
                 folderItem.Items.Add(parentNav);
 
@@ -393,7 +392,7 @@ namespace RenneBex.Modules.Projects.Menus
                 NodeId = System.Guid.NewGuid().ToString(),
                 Caption = eachParent.Project_Name,
                 NodeType = parentNodeType,
-                ProjectType = ProjectTypes.PRIMAVERA,
+                ProjectType = ProjectTypes.P6_SQLite,
                 Path = string.Empty,
                 //WP
                 Wbs_Project_Id = eachParent.Wbs_Project_Id,

@@ -1,16 +1,9 @@
 using Prism.Logging;
 using Microsoft.Practices.Unity;
-using RenneBex.Business.Configuration;
-using RenneBex.Business.Filter;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
-using RenneBex.Modules.Common;
-using RenneBex.Modules.Projects.Components;
-using RenneBex.Modules.Projects.Events;
-using RenneBex.Modules.Projects.Services;
 using RenneBex.Modules.Projects.Views;
 using RenneBex.Services;
-using RenneBex.Views;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +28,7 @@ namespace RenneBex.Modules.Projects.Menus
             // WBS id is not nested under itself.
             var childColl = projectItemcollection.Where(t => t.Parent_WBS == projItem.Wbs_Project_Id).ToList<ProjectsItem>();
             childColl = childColl.Where(t => t.Proj_Id != projItem.Proj_Id).ToList();
-            NodeTypes nodeType = NodeTypes.RootFolder;
+            NodeTypes nodeType = NodeTypes.Files_SQLite_Folder;
 
             // A node with no children is shown as a file unless its ProjectFlag is "N"; such a
             // node keeps its folder icon even when empty.
@@ -43,7 +36,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 // A selected portfolio switches every node type to its portfolio variant, which
                 // changes the icons and drag-drop rules picked below.
-                nodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioFile : NodeTypes.File;
+                nodeType = _selectedPortfolioNodeID != null ? NodeTypes.File_SQLite : NodeTypes.Files_SQLite_File;
                 projItem.NodeType = nodeType;
                 navItem.ExpandedImagePath = GetExpandedIconImagePath(projItem);
                 navItem.CollapsedImagePath = GetCollapsedIconImagePath(projItem);
@@ -56,11 +49,11 @@ namespace RenneBex.Modules.Projects.Menus
                 // folder.
                 if (projectItemcollection.Where(t => t.Parent_WBS == item.Wbs_Project_Id).Count() == 0 && item.ProjectFlag != "N")
                 {
-                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioFile : NodeTypes.File;
+                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.File_SQLite : NodeTypes.Files_SQLite_File;
                 }
                 else
                 {
-                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioFolder : NodeTypes.Folder;
+                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.Folder_SQLite : NodeTypes.Files_SQLite_Folder;
                 }
                 var childItem = GetProjectItems(nodeType, item);
                 projItem.Children.Add(childItem);
@@ -78,8 +71,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = childItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(childItem.NodeType, DragDropType.IsDraggable, childItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(childItem.NodeType, DragDropType.IsDropTarget, childItem.StatusType)
+                    IsDraggable = GetDragDropPropertyValues(childItem.NodeType, DragDropType.Draggable, childItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(childItem.NodeType, DragDropType.DropTarget, childItem.StatusType)
                 };
 
                 navItem.Items.Add(itemIndex);
@@ -100,19 +93,19 @@ namespace RenneBex.Modules.Projects.Menus
 
             var childColl = projectItemcollection.Where(t => t.Parent_WBS == projItem.Wbs_Project_Id).ToList<ProjectsItem>();
 
-            NodeTypes nodeType = NodeTypes.RootFolder;
+            NodeTypes nodeType = NodeTypes.Files_MSSQL_Folder;
             foreach (var item in childColl)
             {
                 if (projectItemcollection.Where(t => t.Parent_WBS == item.Wbs_Project_Id).Count() == 0 && item.ProjectFlag != "N")
                 {
-                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioMSSQLFile : NodeTypes.MSSQLFile;
+                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.File_MSSQL : NodeTypes.Files_MSSQL_File;
                 }
                 else
                 {
-                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioMSSQLFolder : NodeTypes.MSSQLFolder;
+                    nodeType = _selectedPortfolioNodeID != null ? NodeTypes.Folder_MSSQL : NodeTypes.Files_MSSQL_Folder;
                 }
                 var childItem = GetProjectItems(nodeType, item);
-                childItem.ProjectType = ProjectTypes.MSSQL;
+                childItem.ProjectType = ProjectTypes.P6_MSSQL;
                 childItem.UniqueNodeId = string.IsNullOrEmpty(childItem.UniqueNodeId) ? Guid.NewGuid().ToString() : childItem.UniqueNodeId;
                 childItem.LastUpdated = this.GetLastModifiedDateForLoadProjectData(childItem);
                 // All nodes from one server share the reference id of the server folder, copied
@@ -131,8 +124,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = childItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(childItem.NodeType, DragDropType.IsDraggable, childItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(childItem.NodeType, DragDropType.IsDropTarget, childItem.StatusType)
+                    IsDraggable = GetDragDropPropertyValues(childItem.NodeType, DragDropType.Draggable, childItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(childItem.NodeType, DragDropType.DropTarget, childItem.StatusType)
                 };
 
                 navItem.Items.Add(itemIndex);
@@ -153,10 +146,10 @@ namespace RenneBex.Modules.Projects.Menus
         {
             NavigationItem parentFolderItem = null;
 
-            NodeTypes nodeType = NodeTypes.RootFolder;
+            NodeTypes nodeType = NodeTypes.Files_SQLite_Folder;
             if (this._selectedPortfolioNodeID != null)
             {
-                nodeType = NodeTypes.PortFolioRootFolder;
+                nodeType = NodeTypes.Folder_SQLite;
             }
 
             var newItem = new ProjectsItem()
@@ -180,8 +173,8 @@ namespace RenneBex.Modules.Projects.Menus
                 NavigationPath = "ProjectsView",
                 DataItem = newItem,
                 ToolTip = newItem.Path,
-                IsDraggable = GetDragDropPropertyValues(newItem.NodeType, DragDropType.IsDraggable, newItem.StatusType),
-                IsDropTarget = GetDragDropPropertyValues(newItem.NodeType, DragDropType.IsDropTarget, newItem.StatusType)
+                IsDraggable = GetDragDropPropertyValues(newItem.NodeType, DragDropType.Draggable, newItem.StatusType),
+                IsDropTarget = GetDragDropPropertyValues(newItem.NodeType, DragDropType.DropTarget, newItem.StatusType)
             };
 
             DirectoryInfo directoryInfo = new DirectoryInfo(item.Path);
@@ -212,9 +205,9 @@ namespace RenneBex.Modules.Projects.Menus
                         NodeId = Guid.NewGuid().ToString(),
                         Caption = file.Name,
                         NodeType = nodeType,
-                        ProjectType = ProjectTypes.SQLite,
+                        ProjectType = ProjectTypes.P6_SQLite,
                         Path = file.FullName,
-                        StatusType = StatusTypes.None,
+                        StatusType = StatusTypes.Current,
                         SQLitePath = file.FullName
                     };
 
@@ -234,12 +227,12 @@ namespace RenneBex.Modules.Projects.Menus
                         NavigationPath = "ProjectsView",
                         DataItem = fileitem,
                         ToolTip = fileitem.Path,
-                        IsDraggable = GetDragDropPropertyValues(fileitem.NodeType, DragDropType.IsDraggable, fileitem.StatusType),
-                        IsDropTarget = GetDragDropPropertyValues(fileitem.NodeType, DragDropType.IsDropTarget, fileitem.StatusType)
+                        IsDraggable = GetDragDropPropertyValues(fileitem.NodeType, DragDropType.Draggable, fileitem.StatusType),
+                        IsDropTarget = GetDragDropPropertyValues(fileitem.NodeType, DragDropType.DropTarget, fileitem.StatusType)
                     };
                     parentFolderItem.Items.Add(files);
 
-                    NodeTypes childNodeType = NodeTypes.RootFolder;
+                    NodeTypes childNodeType = NodeTypes.Files_SQLite_Folder;
                     // Rows are read only after the file node is already attached, so the early
                     // return below leaves a partial file node in the discarded tree.
                     var result = this._projectReader.GetSqlLiteTableData(file.FullName);
@@ -269,11 +262,11 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         if (result.Where(t => t.Parent_WBS == eachParent.Wbs_Project_Id).Count() == 0)
                         {
-                            childNodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioFile : NodeTypes.File;
+                            childNodeType = _selectedPortfolioNodeID != null ? NodeTypes.File_SQLite : NodeTypes.Files_SQLite_File;
                         }
                         else
                         {
-                            childNodeType = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioFolder : NodeTypes.Folder;
+                            childNodeType = _selectedPortfolioNodeID != null ? NodeTypes.Folder_SQLite : NodeTypes.Files_SQLite_Folder;
                         }
                         var nodeitem = GetProjectItems(childNodeType, eachParent);
                         nodeitem.UniqueNodeId = string.IsNullOrEmpty(nodeitem.UniqueNodeId) ? Guid.NewGuid().ToString() : nodeitem.UniqueNodeId;
@@ -290,8 +283,8 @@ namespace RenneBex.Modules.Projects.Menus
                             NavigationPath = "ProjectsView",
                             DataItem = nodeitem,
                             ToolTip = null,
-                            IsDraggable = GetDragDropPropertyValues(nodeitem.NodeType, DragDropType.IsDraggable, nodeitem.StatusType),
-                            IsDropTarget = GetDragDropPropertyValues(nodeitem.NodeType, DragDropType.IsDropTarget, nodeitem.StatusType)
+                            IsDraggable = GetDragDropPropertyValues(nodeitem.NodeType, DragDropType.Draggable, nodeitem.StatusType),
+                            IsDropTarget = GetDragDropPropertyValues(nodeitem.NodeType, DragDropType.DropTarget, nodeitem.StatusType)
                         };
 
                         files.Items.Add(nodeItem);
@@ -359,20 +352,20 @@ namespace RenneBex.Modules.Projects.Menus
                 // from new GUIDs.
                 this.UniqueNodeId = UniqueRefId = String.Empty;
 
-                NodeTypes nodeType = NodeTypes.RootFolder;
+                NodeTypes nodeType = NodeTypes.Files_MSSQL_Folder;
                 if (this._selectedPortfolioNodeID != null)
                 {
-                    nodeType = NodeTypes.PortFolioRootFolder;
+                    nodeType = NodeTypes.Folder_MSSQL;
                 }
 
                 var newItem = new ProjectsItem()
                 {
                     Caption = "MSSQL-" + mSQlServer.Server + "-" + mSQlServer.Database,
                     NodeType = nodeType,
-                    ProjectType = ProjectTypes.MSSQL,
+                    ProjectType = ProjectTypes.P6_MSSQL,
                     MSSQlServer = mSQlServer,
                     UniqueNodeId = Guid.NewGuid().ToString(),
-                    StatusType = StatusTypes.None,
+                    StatusType = StatusTypes.Current,
                     NodeId = Guid.NewGuid().ToString()
                 };
 
@@ -392,7 +385,7 @@ namespace RenneBex.Modules.Projects.Menus
                     UniqueNodeID = Guid.NewGuid().ToString(),
                 };
 
-                NodeTypes nodeType2 = NodeTypes.MSSQLFolder;
+                NodeTypes nodeType2 = NodeTypes.Files_MSSQL_Folder;
 
                 #region Logic
                 // Reached only when the list is non-empty, since an empty list has already failed
@@ -415,14 +408,14 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     if (projectItemsCollection.Where(t => t.Parent_WBS == eachParent.Wbs_Project_Id).Count() == 0)
                     {
-                        nodeType2 = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioMSSQLFile : NodeTypes.MSSQLFile;
+                        nodeType2 = _selectedPortfolioNodeID != null ? NodeTypes.File_MSSQL : NodeTypes.Files_MSSQL_File;
                     }
                     else
                     {
-                        nodeType2 = _selectedPortfolioNodeID != null ? NodeTypes.PortFolioMSSQLFolder : NodeTypes.MSSQLFolder;
+                        nodeType2 = _selectedPortfolioNodeID != null ? NodeTypes.Folder_MSSQL : NodeTypes.Files_MSSQL_Folder;
                     }
                     var item = GetProjectItems(nodeType2, eachParent);
-                    item.ProjectType = ProjectTypes.MSSQL;
+                    item.ProjectType = ProjectTypes.P6_MSSQL;
                     item.MSSQlServer = mSQlServer;
                     item.UniqueNodeId = string.IsNullOrEmpty(item.UniqueNodeId) ? Guid.NewGuid().ToString() : item.UniqueNodeId;
                     item.UniqueReferenceId = newItem.UniqueReferenceId;
@@ -440,8 +433,8 @@ namespace RenneBex.Modules.Projects.Menus
                         NavigationPath = "ProjectsView",
                         DataItem = item,
                         ToolTip = null,
-                        IsDraggable = GetDragDropPropertyValues(item.NodeType, DragDropType.IsDraggable, item.StatusType),
-                        IsDropTarget = GetDragDropPropertyValues(item.NodeType, DragDropType.IsDropTarget, item.StatusType)
+                        IsDraggable = GetDragDropPropertyValues(item.NodeType, DragDropType.Draggable, item.StatusType),
+                        IsDropTarget = GetDragDropPropertyValues(item.NodeType, DragDropType.DropTarget, item.StatusType)
                     };
 
                     parentFolderItem.Items.Add(itemIndex);
@@ -511,7 +504,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Activities are never opened by dragging. A dragged item without a ProjectsItem
                 // throws here and is logged.
-                if ((dragItem.DataItem as ProjectsItem).NodeType == NodeTypes.Activity)
+                if ((dragItem.DataItem as ProjectsItem).NodeType == NodeTypes.Open)
                 {
                     return;
                 }
@@ -521,28 +514,28 @@ namespace RenneBex.Modules.Projects.Menus
                 var dropProjectItem = dropItem.DataItem as ProjectsItem;
                 var dragProjectItem = dragItem.DataItem as ProjectsItem;
 
-                bool isDropTarget = GetDragDropPropertyValues(dropProjectItem.NodeType, DragDropType.IsDropTarget, dropProjectItem.StatusType);
+                bool isDropTarget = GetDragDropPropertyValues(dropProjectItem.NodeType, DragDropType.DropTarget, dropProjectItem.StatusType);
 
                 if (isDropTarget)
                 {
                     // Dropping on an activity or a favourite entry opens the project without a
                     // parent target; other drop targets become the parent of the opened node.
-                    if (dropProjectItem.NodeType == NodeTypes.Activity ||
-                         dropProjectItem.NodeType == NodeTypes.FavoriteMSSQLProjectFile ||
-                         dropProjectItem.NodeType == NodeTypes.FavoritePortFolioFile ||
-                         dropProjectItem.NodeType == NodeTypes.FavoriteProjectFile)
+                    if (dropProjectItem.NodeType == NodeTypes.Open ||
+                         dropProjectItem.NodeType == NodeTypes.File_MSSQL ||
+                         dropProjectItem.NodeType == NodeTypes.File_SQLite ||
+                         dropProjectItem.NodeType == NodeTypes.File)
                     {
                         // An item already open is not opened again.
-                        if (dragProjectItem.StatusType != StatusTypes.IsOpen)
+                        if (dragProjectItem.StatusType != StatusTypes.ConnectionBroken)
                         {
-                            this.CreateNavigationItemForOpen(dragItem, null);
+                            this.MoveInsideNavigationOpenItem(dragItem, null);
                         }
                     }
                     else
                     {
-                        if (dragProjectItem.StatusType != StatusTypes.IsOpen)
+                        if (dragProjectItem.StatusType != StatusTypes.ConnectionBroken)
                         {
-                            this.CreateNavigationItemForOpen(dragItem, dropItem);
+                            this.MoveInsideNavigationOpenItem(dragItem, dropItem);
                         }
                     }
                 }
@@ -564,18 +557,18 @@ namespace RenneBex.Modules.Projects.Menus
                     // Double-click opens only items that are not portfolio, favourite or activity
                     // nodes and are not already open. A source without a ProjectsItem throws and
                     // is logged.
-                    if (item.NodeType != NodeTypes.PortFolioProjectFolder &&
-                      item.NodeType != NodeTypes.Activity &&
-                      item.NodeType != NodeTypes.FavoriteProjectFile &&
-                      item.NodeType != NodeTypes.FavoritePortFolio &&
-                      item.NodeType != NodeTypes.PortFolio &&
-                      item.NodeType != NodeTypes.PortFolioProjectFile &&
-                      item.NodeType != NodeTypes.Favorite &&
-                      item.NodeType != NodeTypes.FavoriteMSSQLProjectFile &&
-                      item.NodeType != NodeTypes.FavoritePortFolioFile &&
-                      item.StatusType != StatusTypes.IsOpen)
+                    if (item.NodeType != NodeTypes.Folder &&
+                      item.NodeType != NodeTypes.Open &&
+                      item.NodeType != NodeTypes.File &&
+                      item.NodeType != NodeTypes.Folder_SQLite &&
+                      item.NodeType != NodeTypes.Projects &&
+                      item.NodeType != NodeTypes.File_SQLite &&
+                      item.NodeType != NodeTypes.Files &&
+                      item.NodeType != NodeTypes.File_MSSQL &&
+                      item.NodeType != NodeTypes.File_SQLite &&
+                      item.StatusType != StatusTypes.ConnectionBroken)
                     {
-                        this.CreateNavigationItemForOpen((NavigationItem)sourceNode, null);
+                        this.MoveInsideNavigationOpenItem((NavigationItem)sourceNode, null);
                     }
                 }
             }

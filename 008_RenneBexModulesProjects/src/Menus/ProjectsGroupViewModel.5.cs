@@ -3,10 +3,8 @@ namespace RenneBex.Modules.Projects.Menus
     using Prism.Commands;
     using Prism.Events;
     using Prism.Logging;
-    using Prism.Mvvm;
     using Prism.Regions;
     using RenneBex.Business.Projects;
-    using RenneBex.Business.SQLite;
     using RenneBex.Infrastructure;
     using RenneBex.Infrastructure.Resources;
     using RenneBex.Services;
@@ -41,7 +39,7 @@ namespace RenneBex.Modules.Projects.Menus
                 parentProjItem.Children.Remove(projItem);
             }
 
-            if (projItem.ProjectType == ProjectTypes.SQLITE)
+            if (projItem.ProjectType == ProjectTypes.P6_SQLite)
             {
                 tempNavItem = CreateSQLiteNavItem(eachNavItem);
 
@@ -54,7 +52,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 tempNavItem = CreateMPPNavItem(eachNavItem);
             }
-            else if (projItem.ProjectType == ProjectTypes.MSSQL)
+            else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 tempNavItem = CreateSQLNavItem(eachNavItem);
 
@@ -86,7 +84,7 @@ namespace RenneBex.Modules.Projects.Menus
 
             ProjectsItem tempItem = tempNavItem.DataItem as ProjectsItem;
 
-            if (projItem.ProjectType == ProjectTypes.SQLITE || projItem.ProjectType == ProjectTypes.MSSQL)
+            if (projItem.ProjectType == ProjectTypes.P6_SQLite || projItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 // ReloadedNavItems is keyed by Proj_Id as a string, and the first node registered
                 // for an id wins. CreateSQLiteNavItemAfterRefresh later looks nodes up by this key
@@ -129,7 +127,7 @@ namespace RenneBex.Modules.Projects.Menus
             tempProjectsItem.NodeType = projItem.NodeType;
             tempProjectsItem.ProjectType = projItem.ProjectType;
             tempProjectsItem.Path = projItem.Path;
-            tempProjectsItem.StatusType = StatusTypes.None;
+            tempProjectsItem.StatusType = StatusTypes.Current;
             // An exported schedule takes its caption from the current file name, while the desktop
             // schedule branch keeps the caption the node already had.
             tempProjectsItem.Caption = reader.Name;
@@ -172,7 +170,7 @@ namespace RenneBex.Modules.Projects.Menus
                 Caption = "MSSQL-" + mssqlServer.Server + "-" + mssqlServer.Database,
                 NodeType = projItem.NodeType,
                 ProjectType = projItem.ProjectType,
-                StatusType = StatusTypes.None,
+                StatusType = StatusTypes.Current,
                 MSSQlServer = mssqlServer
             };
 
@@ -189,13 +187,13 @@ namespace RenneBex.Modules.Projects.Menus
                 NavigationPath = "ProjectsView",
                 DataItem = tempProject,
                 ToolTip = null,
-                IsDraggable = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.SOURCE, tempProject.StatusType),
-                IsDropTarget = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.TARGET, tempProject.StatusType)
+                IsDraggable = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.Draggable, tempProject.StatusType),
+                IsDropTarget = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.DropTarget, tempProject.StatusType)
             };
 
             //Step 3: If NodeType is Project then we handle the creation of root nodes
 
-            NodeTypes nodeType = NodeTypes.Project;
+            NodeTypes nodeType = NodeTypes.Files_File;
 
                             projList = _projectReader.GetPrimaveraSqlDBProjectHierarchy(projItem.MSSQlServer);
 
@@ -228,11 +226,11 @@ namespace RenneBex.Modules.Projects.Menus
                     // A row that no other row names as its Parent_WBS becomes a last-node folder
                     // type. The group node type decides between the MSSQL and plain folder
                     // variants.
-                    nodeType = (projItem.NodeType == NodeTypes.MSSQL_GROUP) ? NodeTypes.Y_MSSQL_FOLDER_LAST_NODE : NodeTypes.Y_FOLDER_LAST_NODE;
+                    nodeType = (projItem.NodeType == NodeTypes.Files_MSSQL_Folder) ? NodeTypes.Files_MSSQL_File : NodeTypes.File_MSSQL;
                 }
                 else
                 {
-                    nodeType = (projItem.NodeType == NodeTypes.MSSQL_GROUP) ? NodeTypes.Y_MSSQL_FOLDER : NodeTypes.Y_FOLDER;
+                    nodeType = (projItem.NodeType == NodeTypes.Files_MSSQL_Folder) ? NodeTypes.Files_MSSQL_Folder : NodeTypes.Folder_MSSQL;
                 }
 
                 child = GetProjectItems(nodeType, eachParent);
@@ -242,7 +240,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // Every top-level child shares the root's UniqueReferenceId, which ties it to this
                 // server root.
                 child.UniqueReferenceId = tempProject.UniqueReferenceId;
-                child.ProjectType = ProjectTypes.MSSQL;
+                child.ProjectType = ProjectTypes.P6_MSSQL;
                 // The child's update time comes from the original node, not from the temporary
                 // root read at line 165.
                 child.LastUpdated = GetLastModifiedDateForLoadProjectData(projItem);
@@ -263,8 +261,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = child,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(child.NodeType, DragDropType.SOURCE, child.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(child.NodeType, DragDropType.TARGET, child.StatusType)
+                    IsDraggable = GetDragDropPropertyValues(child.NodeType, DragDropType.Draggable, child.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(child.NodeType, DragDropType.DropTarget, child.StatusType)
                 };
 
                 //Step 3d: Add it to the root node
@@ -295,7 +293,7 @@ namespace RenneBex.Modules.Projects.Menus
             tempProjectsItem.NodeType = projItem.NodeType;
             tempProjectsItem.ProjectType = projItem.ProjectType;
             tempProjectsItem.Path = projItem.Path;
-            tempProjectsItem.StatusType = StatusTypes.None;
+            tempProjectsItem.StatusType = StatusTypes.Current;
             tempProjectsItem.Caption = projItem.Caption;
             tempProjectsItem.NodeId = Guid.NewGuid().ToString();
 
@@ -336,7 +334,7 @@ namespace RenneBex.Modules.Projects.Menus
                 NodeType = projItem.NodeType,
                 ProjectType = projItem.ProjectType,
                 Path = projItem.Path,
-                StatusType = StatusTypes.None,
+                StatusType = StatusTypes.Current,
                 SQLitePath = projItem.SQLitePath
             };
 
@@ -351,12 +349,12 @@ namespace RenneBex.Modules.Projects.Menus
                 NavigationPath = "ProjectsView",
                 DataItem = tempProject,
                 ToolTip = tempProject.Path,
-                IsDraggable = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.SOURCE, tempProject.StatusType),
-                IsDropTarget = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.TARGET, tempProject.StatusType)
+                IsDraggable = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.Draggable, tempProject.StatusType),
+                IsDropTarget = GetDragDropPropertyValues(tempProject.NodeType, DragDropType.DropTarget, tempProject.StatusType)
             };
 
             //Step 3: If NodeType is Project then we handle the creation of root nodes
-            NodeTypes nodeType = NodeTypes.Project;
+            NodeTypes nodeType = NodeTypes.Files_File;
 
             projList = _projectReader.GetSqlLiteTableData(dbFileInfo.FullName);
 
@@ -382,11 +380,11 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     // Leaf or branch is decided by whether any row points to this one as its
                     // parent. The SQLite group node type picks the non-X folder variants.
-                    nodeType = (projItem.NodeType == NodeTypes.SQLITE_GROUP) ? NodeTypes.FOLDER_LAST_NODE : NodeTypes.X_FOLDER_LAST_NODE;
+                    nodeType = (projItem.NodeType == NodeTypes.Files_SQLite_Folder) ? NodeTypes.Files_SQLite_File : NodeTypes.File_SQLite;
                 }
                 else
                 {
-                    nodeType = (projItem.NodeType == NodeTypes.SQLITE_GROUP) ? NodeTypes.FOLDER : NodeTypes.X_FOLDER;
+                    nodeType = (projItem.NodeType == NodeTypes.Files_SQLite_Folder) ? NodeTypes.Files_SQLite_Folder : NodeTypes.Folder_SQLite;
                 }
 
                 child = GetProjectItems(nodeType, eachParent);
@@ -407,8 +405,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = child,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(child.NodeType, DragDropType.SOURCE, child.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(child.NodeType, DragDropType.TARGET, child.StatusType)
+                    IsDraggable = GetDragDropPropertyValues(child.NodeType, DragDropType.Draggable, child.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(child.NodeType, DragDropType.DropTarget, child.StatusType)
                 };
 
                 //Step 3d: Add it to the root node
@@ -540,7 +538,7 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     ProjectsItem tempItem = eachNavItem.DataItem as ProjectsItem;
 
-                    if (tempItem.NodeType != NodeTypes.PROJECT_GROUP)
+                    if (tempItem.NodeType != NodeTypes.Open)
                     {
                         portFolioItems.Add(eachNavItem);
                     }
@@ -562,7 +560,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 #region Under Open
 
-                if (projItem.ProjectType == ProjectTypes.SQLITE || projItem.ProjectType == ProjectTypes.MSSQL)
+                if (projItem.ProjectType == ProjectTypes.P6_SQLite || projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     // For database refreshes, only the first reloaded entry is expanded, and its
                     // descendants are added to the dictionary so nested copies can be found too.
@@ -579,7 +577,7 @@ namespace RenneBex.Modules.Projects.Menus
                     ProjectsItem tempProjItem = eachNavItem.DataItem as ProjectsItem;
                     dataManager.DeleteTasks(tempProjItem.UniqueNodeId);
 
-                    if (tempProjItem.ProjectType == ProjectTypes.SQLITE || tempProjItem.ProjectType == ProjectTypes.MSSQL)
+                    if (tempProjItem.ProjectType == ProjectTypes.P6_SQLite || tempProjItem.ProjectType == ProjectTypes.P6_MSSQL)
                     {
                         // The false argument marks the Open view; the portfolio loop below passes
                         // true.
@@ -599,7 +597,7 @@ namespace RenneBex.Modules.Projects.Menus
                     ProjectsItem tempProjItem = eachNavItem.DataItem as ProjectsItem;
                     dataManager.DeleteTasks(tempProjItem.UniqueNodeId);
 
-                    if (tempProjItem.ProjectType == ProjectTypes.SQLITE || tempProjItem.ProjectType == ProjectTypes.MSSQL)
+                    if (tempProjItem.ProjectType == ProjectTypes.P6_SQLite || tempProjItem.ProjectType == ProjectTypes.P6_MSSQL)
                     {
                         UpdateSQLiteNavItemAfterRefresh(eachNavItem, true, navItem);
                     }
@@ -664,8 +662,8 @@ namespace RenneBex.Modules.Projects.Menus
                     DataItem = newCreatedItem,
                     ToolTip = string.IsNullOrEmpty(newCreatedItem.Path) ? null : newCreatedItem.Path,
                     RefId = newParentItem.NodeId,
-                    IsDraggable = GetDragDropPropertyValues(newCreatedItem.NodeType, DragDropType.SOURCE, newCreatedItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(newCreatedItem.NodeType, DragDropType.TARGET, newCreatedItem.StatusType)
+                    IsDraggable = GetDragDropPropertyValues(newCreatedItem.NodeType, DragDropType.Draggable, newCreatedItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(newCreatedItem.NodeType, DragDropType.DropTarget, newCreatedItem.StatusType)
 
                 };
 

@@ -95,8 +95,8 @@ namespace RenneBex.Modules.Projects.Menus
             navItem.RefId = reloadedNavItem.NodeId;
             // Drag and drop flags are computed after NodeType and StatusType were refreshed, so
             // they follow the new state.
-            navItem.IsDraggable = GetDragDropPropertyValues(projItem.NodeType, DragDropType.Drag, projItem.StatusType);
-            navItem.IsDropTarget = GetDragDropPropertyValues(projItem.NodeType, DragDropType.Drop, projItem.StatusType);
+            navItem.IsDraggable = GetDragDropPropertyValues(projItem.NodeType, DragDropType.Draggable, projItem.StatusType);
+            navItem.IsDropTarget = GetDragDropPropertyValues(projItem.NodeType, DragDropType.DropTarget, projItem.StatusType);
         }
 
         private void UpdateProjectsItem(ProjectsItem reloadedProjItem, ProjectsItem projectItem, bool IsFolderNode)
@@ -118,7 +118,7 @@ namespace RenneBex.Modules.Projects.Menus
             projectItem.RefId = reloadedProjItem.NodeId;
             // A refreshed item is always marked Success, so it no longer matches the Outdated
             // filters used by the GetOutdatedNavItems searches.
-            projectItem.StatusType = StatusTypes.Success;
+            projectItem.StatusType = StatusTypes.Current;
             projectItem.LastUpdated = reloadedProjItem.LastUpdated;
 
             projectItem.Wbs_Project_Id = reloadedProjItem.Wbs_Project_Id;
@@ -188,30 +188,30 @@ namespace RenneBex.Modules.Projects.Menus
                 // All four project types use the same match on UniqueReferenceId and Outdated
                 // status. Nodes of other types are not collected, but their children are still
                 // searched.
-                if (dataItem.ProjectType == ProjectTypes.Local)
+                if (dataItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderPortfolioFolder.Add(item);
                     }
                 }
-                else if (dataItem.ProjectType == ProjectTypes.Database)
+                else if (dataItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderPortfolioFolder.Add(item);
                     }
                 }
-                else if (dataItem.ProjectType == ProjectTypes.Remote)
+                else if (dataItem.ProjectType == ProjectTypes.XER)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderPortfolioFolder.Add(item);
                     }
                 }
-                else if (dataItem.ProjectType == ProjectTypes.LocalMPP)
+                else if (dataItem.ProjectType == ProjectTypes.MPP)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderPortfolioFolder.Add(item);
                     }
@@ -229,16 +229,16 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 ProjectsItem dataItem = item.DataItem as ProjectsItem;
 
-                if (dataItem.ProjectType == ProjectTypes.Local)
+                if (dataItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderOpen.Add(item);
                     }
                 }
-                else if (dataItem.ProjectType == ProjectTypes.Database)
+                else if (dataItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderOpen.Add(item);
                     }
@@ -246,17 +246,17 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // A project type holds one value, so at most one of these branches collects a
                 // node.
-                if (dataItem.ProjectType == ProjectTypes.Remote)
+                if (dataItem.ProjectType == ProjectTypes.XER)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderOpen.Add(item);
                     }
                 }
 
-                if (dataItem.ProjectType == ProjectTypes.LocalMPP)
+                if (dataItem.ProjectType == ProjectTypes.MPP)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderOpen.Add(item);
                     }
@@ -274,17 +274,17 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Under Files, Local and Remote sources are collected only for WBS nodes. Database
                 // and LocalMPP sources are collected only for File nodes.
-                if (dataItem.ProjectType == ProjectTypes.Local)
+                if (dataItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.NodeType == NodeTypes.WBS && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.NodeType == NodeTypes.Files_SQLite_Folder && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderFiles.Add(item);
                     }
                 }
 
-                if (dataItem.ProjectType == ProjectTypes.Database || dataItem.ProjectType == ProjectTypes.LocalMPP)
+                if (dataItem.ProjectType == ProjectTypes.P6_MSSQL || dataItem.ProjectType == ProjectTypes.MPP)
                 {
-                    if (dataItem.NodeType == NodeTypes.File)
+                    if (dataItem.NodeType == NodeTypes.Files_File)
                     {
                         // The node's Path is expected to hold a usable file path, since FileInfo
                         // is built from it directly.
@@ -298,16 +298,16 @@ namespace RenneBex.Modules.Projects.Menus
                             // several locked files give several dialogs.
                             MsgBox.Show(ResourceStrings.Message_Reading_File, ResourceStrings.Message_File_Being_Used_By_Another, Infrastructure.Dialogs.MessageBoxButtons.OK);
                         }
-                        else if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.Outdated)
+                        else if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                         {
                             outdatedNavItemsUnderFiles.Add(item);
                         }
                     }
                 }
 
-                if (dataItem.ProjectType == ProjectTypes.Remote)
+                if (dataItem.ProjectType == ProjectTypes.XER)
                 {
-                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.NodeType == NodeTypes.WBS && dataItem.StatusType == StatusTypes.Outdated)
+                    if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.NodeType == NodeTypes.Files_File && dataItem.StatusType == StatusTypes.OutDated)
                     {
                         outdatedNavItemsUnderFiles.Add(item);
                     }

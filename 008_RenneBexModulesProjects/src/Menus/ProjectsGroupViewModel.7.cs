@@ -18,19 +18,19 @@ namespace RenneBex.Modules.Projects.Menus
        /// <returns></returns>
         public string GetCollapsedIconImagePath(ProjectsItem item)
         {
-            if (item.NodeType == NodeTypes.Root)
+            if (item.NodeType == NodeTypes.Projects)
             {
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            if (item.NodeType == NodeTypes.Premium)
+            if (item.NodeType == NodeTypes.Files)
             {
                 return "/RenneBex.Modules.Projects;component/Images/Files_tree_icon.png";
             }
-            if (item.NodeType == NodeTypes.Free)
+            if (item.NodeType == NodeTypes.Open)
             {
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            if (item.NodeType == NodeTypes.PremiumFolder || item.NodeType == NodeTypes.PremiumFolderRoot)
+            if (item.NodeType == NodeTypes.Files_Folder || item.NodeType == NodeTypes.Folder)
             {
                 // Missing is checked before Outdated, so an item can only show one of the two
                 // states, and Missing takes priority.
@@ -38,19 +38,19 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                 }
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            else if (item.NodeType == NodeTypes.FreeFolder || item.NodeType == NodeTypes.FreeFolderRoot)
+            else if (item.NodeType == NodeTypes.Files_SQLite_Folder || item.NodeType == NodeTypes.Folder_SQLite)
             {
                 if (item.StatusType == StatusTypes.Missing)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                 }
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
@@ -58,40 +58,40 @@ namespace RenneBex.Modules.Projects.Menus
             }
             else if (item.NodeType == NodeTypes.File)
             {
-                if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP || item.ProjectType == ProjectTypes.PrimaveraXML)
+                if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER)
                 {
 
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
 
                 }
-                if (item.ProjectType == ProjectTypes.RenneBexSQLite)
+                if (item.ProjectType == ProjectTypes.P6_SQLite)
                 {
 
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/SQLLite_tree_icon.png";
                 }
-                if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -101,43 +101,43 @@ namespace RenneBex.Modules.Projects.Menus
                 // folder icon, whatever its status.
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            else if (item.NodeType == NodeTypes.PremiumSubFolder)
+            else if (item.NodeType == NodeTypes.Open_Folder)
             {
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            else if (item.NodeType == NodeTypes.FreeSubFolder)
+            else if (item.NodeType == NodeTypes.Open_SQLite_Folder)
             {
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            else if (item.NodeType == NodeTypes.SubFile)
+            else if (item.NodeType == NodeTypes.Open_File)
             {
-                if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP || item.ProjectType == ProjectTypes.PrimaveraXML)
+                if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER)
                 {
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
                 }
-                if (item.ProjectType == ProjectTypes.RenneBexSQLite)
+                if (item.ProjectType == ProjectTypes.P6_SQLite)
                 {
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/SQLLite_tree_icon.png";
                 }
-                if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -145,33 +145,33 @@ namespace RenneBex.Modules.Projects.Menus
                 }
                 return "/RenneBex.Modules.Projects;component/Images/folder_closed.png";
             }
-            else if (item.NodeType == NodeTypes.Other)
+            else if (item.NodeType == NodeTypes.Files_File)
             {
-                if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP)
+                if (item.ProjectType == ProjectTypes.MPP)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/MPP_tree_icon.png";
                 }
-                if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     // A SQL Server project under an Other node gets the Primavera icon. It is
                     // never shown as missing or outdated, because StatusType is not checked here.
                     return "/RenneBex.Modules.Projects;component/Images/Primavera_p6_icon_16x16.png";
                 }
-                if (item.ProjectType == ProjectTypes.PrimaveraXML)
+                if (item.ProjectType == ProjectTypes.XER)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -183,16 +183,16 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/Excel_icon_16x16.png";
                 }
             }
-            else if (item.NodeType == NodeTypes.NewLocalProject)
+            else if (item.NodeType == NodeTypes.Files_SQLite_File)
             {
-                if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP || item.ProjectType == ProjectTypes.PrimaveraXML)
+                if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER)
                 {
                     // For these types Path is checked as a directory, not as a file. When the
                     // directory is absent, the status is set to Missing here, so building the icon
@@ -207,25 +207,25 @@ namespace RenneBex.Modules.Projects.Menus
                     item.StatusType = StatusTypes.Missing;
                     return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                 }
-                if (item.ProjectType == ProjectTypes.RenneBexSQLite)
+                if (item.ProjectType == ProjectTypes.P6_SQLite)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/SQLLite_tree_icon.png";
                 }
-                if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -240,33 +240,33 @@ namespace RenneBex.Modules.Projects.Menus
                 item.StatusType = StatusTypes.Missing;
                 return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
             }
-            else if (item.NodeType == NodeTypes.NewLocalFile)
+            else if (item.NodeType == NodeTypes.Files_MSSQL_File)
             {
-                if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP)
+                if (item.ProjectType == ProjectTypes.MPP)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/MPP_tree_icon.png";
                 }
-                if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     // Same as the Other branch: a SQL Server project shows the Primavera icon and
                     // ignores StatusType.
                     return "/RenneBex.Modules.Projects;component/Images/Primavera_p6_icon_16x16.png";
                 }
-                if (item.ProjectType == ProjectTypes.PrimaveraXML)
+                if (item.ProjectType == ProjectTypes.XER)
                 {
                     if (item.StatusType == StatusTypes.Missing)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -278,7 +278,7 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                     }
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -289,23 +289,23 @@ namespace RenneBex.Modules.Projects.Menus
                     return "/RenneBex.Modules.Projects;component/Images/Files_tree_icon.png";
                 }
             }
-            else if (item.NodeType == NodeTypes.PrimaveraXML)
+            else if (item.NodeType == NodeTypes.Open_SQLite_File)
             {
-                if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP)
+                if (item.ProjectType == ProjectTypes.MPP)
                 {
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
                     return "/RenneBex.Modules.Projects;component/Images/MPP_tree_icon.png";
                 }
-                if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/Primavera_p6_icon_16x16.png";
                 }
-                if (item.ProjectType == ProjectTypes.PrimaveraXML)
+                if (item.ProjectType == ProjectTypes.XER)
                 {
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -313,7 +313,7 @@ namespace RenneBex.Modules.Projects.Menus
                 }
                 if (item.ProjectType == ProjectTypes.Excel)
                 {
-                    if (item.StatusType == StatusTypes.Outdated)
+                    if (item.StatusType == StatusTypes.OutDated)
                     {
                         return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                     }
@@ -321,42 +321,42 @@ namespace RenneBex.Modules.Projects.Menus
                 }
                 return "/RenneBex.Modules.Projects;component/Images/Files_tree_icon.png";
             }
-            else if (item.NodeType == NodeTypes.PrimaveraP6Enterprise || item.NodeType == NodeTypes.LocalPrimaveraP6Enterprise)
+            else if (item.NodeType == NodeTypes.File_SQLite || item.NodeType == NodeTypes.File_MSSQL)
             {
                 if (item.StatusType == StatusTypes.Missing)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                 }
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
                 return "/RenneBex.Modules.Projects;component/Images/Primavera_p6_icon_16x16.png";
             }
-            else if (item.NodeType == NodeTypes.PrimaveraP6EnterpriseRoot || item.NodeType == NodeTypes.LocalPrimaveraP6EnterpriseRoot)
+            else if (item.NodeType == NodeTypes.Files_MSSQL_Folder || item.NodeType == NodeTypes.Folder_MSSQL)
             {
                 if (item.StatusType == StatusTypes.Missing)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/missing_file_icon_16x16.png";
                 }
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
                 return "/RenneBex.Modules.Projects;component/Images/Primavera_p6_icon_16x16.png";
             }
-            else if (item.NodeType == NodeTypes.LocalPrimaveraP6EnterpriseProject)
+            else if (item.NodeType == NodeTypes.Open_MSSQL_File)
             {
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
                 return "/RenneBex.Modules.Projects;component/Images/Primavera_p6_icon_16x16.png";
 
             }
-            else if (item.NodeType == NodeTypes.PrimaveraP6EnterpriseProejct)
+            else if (item.NodeType == NodeTypes.Open_MSSQL_Folder)
             {
-                if (item.StatusType == StatusTypes.Outdated)
+                if (item.StatusType == StatusTypes.OutDated)
                 {
                     return "/RenneBex.Modules.Projects;component/Images/outdated_file_icon_16x16.png";
                 }
@@ -383,38 +383,38 @@ namespace RenneBex.Modules.Projects.Menus
             // dragged or dropped on until a case is added.
             switch (nodeType)
             {
-                case NodeTypes.Root:
+                case NodeTypes.Projects:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.Free:
+                case NodeTypes.Open:
                     boolIsDraggable = false;
                     boolIsDropTarget = true;
                     break;
 
-                case NodeTypes.Premium:
+                case NodeTypes.Files:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.PremiumFolder:
+                case NodeTypes.Files_Folder:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.PremiumFolderRoot:
+                case NodeTypes.Folder:
                     boolIsDraggable = true;
                     boolIsDropTarget = true;
                     break;
 
 
-                case NodeTypes.FreeFolderRoot:
+                case NodeTypes.Folder_SQLite:
                     boolIsDraggable = true;
                     boolIsDropTarget = true;
                     break;
 
-                case NodeTypes.FreeFolder:
+                case NodeTypes.Files_SQLite_Folder:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
@@ -424,67 +424,67 @@ namespace RenneBex.Modules.Projects.Menus
                     boolIsDropTarget = true;
                     break;
 
-                case NodeTypes.PremiumSubFolder:
+                case NodeTypes.Open_Folder:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.SubFile:
+                case NodeTypes.Open_File:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.FreeSubFolder:
+                case NodeTypes.Open_SQLite_Folder:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.Other:
+                case NodeTypes.Files_File:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.NewLocalProject:
+                case NodeTypes.Files_SQLite_File:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.NewLocalFile:
+                case NodeTypes.Files_MSSQL_File:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.PrimaveraXML:
+                case NodeTypes.Open_SQLite_File:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.PrimaveraP6Enterprise:
+                case NodeTypes.File_SQLite:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.PrimaveraP6EnterpriseRoot:
+                case NodeTypes.Files_MSSQL_Folder:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.PrimaveraP6EnterpriseProejct:
+                case NodeTypes.Open_MSSQL_Folder:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.LocalPrimaveraP6Enterprise:
+                case NodeTypes.File_MSSQL:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.LocalPrimaveraP6EnterpriseRoot:
+                case NodeTypes.Folder_MSSQL:
                     boolIsDraggable = true;
                     boolIsDropTarget = false;
                     break;
 
-                case NodeTypes.LocalPrimaveraP6EnterpriseProject:
+                case NodeTypes.Open_MSSQL_File:
                     boolIsDraggable = false;
                     boolIsDropTarget = false;
                     break;
@@ -500,11 +500,11 @@ namespace RenneBex.Modules.Projects.Menus
 
             // Only the flag that was asked for is returned. Any other DragDropType value returns
             // false.
-            if (dragDropPropetyType == DragDropType.IsDraggable)
+            if (dragDropPropetyType == DragDropType.Draggable)
             {
                 return boolIsDraggable;
             }
-            if (dragDropPropetyType == DragDropType.IsDropTarget)
+            if (dragDropPropetyType == DragDropType.DropTarget)
             {
                 return boolIsDropTarget;
             }
@@ -528,8 +528,8 @@ namespace RenneBex.Modules.Projects.Menus
                     // Both flags are read from the status as it stands before the outdated check
                     // on line 514. An item that only becomes Missing in that check still keeps the
                     // flags it had before.
-                    boolIsDraggable = GetDragDropPropertyValues(item.NodeType, DragDropType.IsDraggable, item.StatusType);
-                    boolIsDropTarget = GetDragDropPropertyValues(item.NodeType, DragDropType.IsDropTarget, item.StatusType);
+                    boolIsDraggable = GetDragDropPropertyValues(item.NodeType, DragDropType.Draggable, item.StatusType);
+                    boolIsDropTarget = GetDragDropPropertyValues(item.NodeType, DragDropType.DropTarget, item.StatusType);
 
                     // Populates unique node id for all projects
                     item.UniqueNodeId = String.IsNullOrEmpty(item.UniqueNodeId) ? Guid.NewGuid().ToString() : item.UniqueNodeId;
@@ -589,18 +589,18 @@ namespace RenneBex.Modules.Projects.Menus
             switch (item.NodeType)
             {
                 case NodeTypes.File:
-                    if (item.ProjectType == ProjectTypes.NULL)
+                    if (item.ProjectType == ProjectTypes.None)
                         return true;
                     return false;
-                case NodeTypes.Other:
+                case NodeTypes.Files_File:
                     return true;
-                case NodeTypes.NewLocalFile:
+                case NodeTypes.Files_MSSQL_File:
                     return true;
-                case NodeTypes.Free:
+                case NodeTypes.Open:
                     return true;
-                case NodeTypes.Premium:
+                case NodeTypes.Files:
                     return true;
-                case NodeTypes.Root:
+                case NodeTypes.Projects:
                     return true;
             }
             return false;
@@ -613,16 +613,16 @@ namespace RenneBex.Modules.Projects.Menus
         /// <param name="navItem">The nav item.</param>
         private void SetRootNodeOutdatedIcon(ProjectsItem item, NavigationItem navItem)
         {
-            if (item.NodeType == NodeTypes.NewLocalProject)
+            if (item.NodeType == NodeTypes.Files_SQLite_File)
             {
 
-                if (item.ProjectType == ProjectTypes.RenneBexSQLite || item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_SQLite || item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     // A newly added SQLite or SQL Server project is always shown as outdated. The
                     // icons are rebuilt here because they were set before the status changed.
                     if (item.IsNewProjectAdded)
                     {
-                        item.StatusType = StatusTypes.Outdated;
+                        item.StatusType = StatusTypes.OutDated;
 
                         navItem.ExpandedImagePath = GetExpandedIconImagePath(item);
                         navItem.CollapsedImagePath = GetCollapsedIconImagePath(item);
@@ -642,7 +642,7 @@ namespace RenneBex.Modules.Projects.Menus
 
             if (item.NodeType == NodeTypes.File)
             {
-                if (item.ProjectType == ProjectTypes.RenneBexSQLite || item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+                if (item.ProjectType == ProjectTypes.P6_SQLite || item.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     if (FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                     {
@@ -662,7 +662,7 @@ namespace RenneBex.Modules.Projects.Menus
         /// <param name="item">The item.</param>
         private void CheckIfOutdatedMissing(ProjectsItem item)
         {
-            if (item.ProjectType == ProjectTypes.RenneBexSQLite)
+            if (item.ProjectType == ProjectTypes.P6_SQLite)
             {
                 // ContainsKey throws on a null key, so a null SQLitePath fails here before the
                 // null check on the next line.
@@ -675,11 +675,11 @@ namespace RenneBex.Modules.Projects.Menus
                         // against a stored 10:00:00 counts as outdated.
                         if (lastWriteTime != item.LastUpdated)
                         {
-                            item.StatusType = StatusTypes.Outdated;
+                            item.StatusType = StatusTypes.OutDated;
                         }
                         else
                         {
-                            item.StatusType = StatusTypes.Normal;
+                            item.StatusType = StatusTypes.Current;
                         }
                     }
                     else
@@ -694,7 +694,7 @@ namespace RenneBex.Modules.Projects.Menus
                     item.StatusType = FileModifiedDict[item.SQLitePath];
                 }
             }
-            else if (item.ProjectType == ProjectTypes.MicrosoftProjectMPP || item.ProjectType == ProjectTypes.PrimaveraXML)
+            else if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER)
             {
                 if (FileModifiedDict.ContainsKey(item.Path) == false)
                 {
@@ -709,11 +709,11 @@ namespace RenneBex.Modules.Projects.Menus
                         var lastWriteTime = File.GetLastWriteTime(item.Path);
                         if (lastWriteTime != item.LastUpdated)
                         {
-                            item.StatusType = StatusTypes.Outdated;
+                            item.StatusType = StatusTypes.OutDated;
                         }
                         else
                         {
-                            item.StatusType = StatusTypes.Normal;
+                            item.StatusType = StatusTypes.Current;
                         }
                     }
                     else
@@ -726,7 +726,7 @@ namespace RenneBex.Modules.Projects.Menus
                     item.StatusType = FileModifiedDict[item.Path];
                 }
             }
-            else if (item.ProjectType == ProjectTypes.MicrosoftSQLServer)
+            else if (item.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 var connString = _projectReader.GetConnectionStringSQL(item);
                 // When the connection string is empty, the status is left as it was and nothing is
@@ -749,11 +749,11 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             if (_projectReader.GetLastModifiedTimeSQL(item) != item.LastUpdated)
                             {
-                                item.StatusType = StatusTypes.Outdated;
+                                item.StatusType = StatusTypes.OutDated;
                             }
                             else
                             {
-                                item.StatusType = StatusTypes.Normal;
+                                item.StatusType = StatusTypes.Current;
                             }
                         }
 
@@ -797,9 +797,9 @@ namespace RenneBex.Modules.Projects.Menus
                     conn.Open();
                     // An Outdated status is kept on success, so this check only clears Missing or
                     // Normal states.
-                    if (item.StatusType != StatusTypes.Outdated)
+                    if (item.StatusType != StatusTypes.OutDated)
                     {
-                        item.StatusType = StatusTypes.Normal;
+                        item.StatusType = StatusTypes.Current;
                     }
                 }
             }
@@ -851,12 +851,12 @@ namespace RenneBex.Modules.Projects.Menus
         /// </summary>
         bool CheckMPPExists(ProjectsItem item)
         {
-            if (item.NodeType == NodeTypes.NewLocalProject || item.NodeType == NodeTypes.File || item.NodeType == NodeTypes.SubFile)
+            if (item.NodeType == NodeTypes.Files_SQLite_File || item.NodeType == NodeTypes.File || item.NodeType == NodeTypes.Open_File)
             {
                 return System.IO.Directory.Exists(item.Path);
             }
 
-            if (item.NodeType == NodeTypes.NewLocalFile || item.NodeType == NodeTypes.Other || item.NodeType == NodeTypes.PrimaveraXML)
+            if (item.NodeType == NodeTypes.Files_MSSQL_File || item.NodeType == NodeTypes.Files_File || item.NodeType == NodeTypes.Open_SQLite_File)
             {
                 return System.IO.File.Exists(item.Path);
             }

@@ -12,7 +12,6 @@ using Microsoft.Practices.Unity;
 using RenneBex.Services;
 
 // For Messages
-using RenneBex.Infrastructure.ServiceClasses;
 using System.Security.Cryptography;
 
 namespace RenneBex.Modules.Projects.Menus
@@ -40,7 +39,7 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     // The as cast gives null for a DataItem that is not a ProjectsItem, which
                     // throws and lands in the catch below.
-                    if ((navItem.DataItem as ProjectsItem).NodeType == NodeTypes.Open)
+                    if ((navItem.DataItem as ProjectsItem).NodeType == NodeTypes.Projects)
                     {
                         // Assumes the Open node has at least one child; an empty Open node throws
                         // here and the rest of the menu is left unbuilt.

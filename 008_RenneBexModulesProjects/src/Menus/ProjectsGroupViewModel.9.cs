@@ -31,7 +31,7 @@ namespace RenneBex.Modules.Projects.Menus
             // There is no default case, so an unlisted node type adds nothing and the menu comes
             // back as it was passed in.
             switch ( nodeTypes ) {
-                case NodeTypes.Portfolio:
+                case NodeTypes.Projects:
                     // The portfolio root offers only Create Portfolio and reads neither
                     // projectItem nor status, so it works for any DataItem. Each icon is a pack
                     // URI into the RenneBex.Modules.Projects assembly. The file name must
@@ -46,7 +46,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
                     break;
 
-                case NodeTypes.OpenMenu:
+                case NodeTypes.Open:
                     // need to only allow this if there are items under Open to close
                     var hasItems=false;
                     // The OpenMenu node is read as a NavigationItem. Its child count alone decides
@@ -70,9 +70,9 @@ namespace RenneBex.Modules.Projects.Menus
                 // For a Folder-type project, the entries are Create Portfolio, Open, Rename,
                 // Delete and Refresh when modified: five in all. A closed, unmodified non-folder
                 // gets Open, Rename and Delete. An open non-folder gets Delete alone.
-                case NodeTypes.IntProject:
+                case NodeTypes.Folder:
                     // Only allow saved projects under portfolios.
-                    if ( projectItem.ProjectType == ProjectTypes.Folder ) {
+                    if ( projectItem.ProjectType == ProjectTypes.None ) {
                         // Create Portfolio is offered only on Folder-type projects. Other types
                         // start with Open, or with Delete when already open.
                         menu.Items.Add( new XamMenuItem {
@@ -84,7 +84,7 @@ namespace RenneBex.Modules.Projects.Menus
                     }
 
                     // Allow MS Projects handling if project is closed.
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         // Any status other than Open counts as closed here, including Modified.
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
@@ -113,7 +113,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
                     
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         // Refresh requires exactly Modified. Any other status that is not Open
                         // gets Open and Rename but no Refresh. Because Modified is not Open, a
                         // modified item gets Open, Rename and Refresh together.
@@ -128,9 +128,9 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same entries and conditions as IntProject except Create Portfolio, which member
                 // nodes never get, even for Folder-type projects.
-                case NodeTypes.IntProjectMember:
+                case NodeTypes.File:
                     // Allow MS Projects handling if project is closed.
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -155,7 +155,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
                     
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -168,8 +168,8 @@ namespace RenneBex.Modules.Projects.Menus
                 // Open and Rename when not open, Delete always, Refresh when Modified. ExtProject,
                 // ExtProjectMember, OfflineProject and OfflineProjectMember all build this same
                 // list.
-                case NodeTypes.ExtProject:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Folder_SQLite:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -193,7 +193,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -204,8 +204,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as ExtProject.
-                case NodeTypes.ExtProjectMember:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.File_SQLite:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
 
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
@@ -230,7 +230,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -241,8 +241,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as ExtProject.
-                case NodeTypes.OfflineProject:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Folder_MSSQL:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -266,7 +266,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -277,8 +277,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as ExtProject.
-                case NodeTypes.OfflineProjectMember:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.File_MSSQL:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -302,7 +302,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -316,8 +316,8 @@ namespace RenneBex.Modules.Projects.Menus
                 // Remove in place of Delete. A closed, unmodified node shows Open, Add to
                 // Portfolio and Remove. A modified one shows those three plus Refresh. An open one
                 // shows Remove alone.
-                case NodeTypes.WebProject:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Files_Folder:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         // In these cases the Open header carries the caption, unlike the project
                         // cases above. Add to Portfolio shows only the resource text.
                         menu.Items.Add( new XamMenuItem {
@@ -345,7 +345,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -356,8 +356,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as WebProject.
-                case NodeTypes.WebProjectMember:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Files_File:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -381,7 +381,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -392,8 +392,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as WebProject.
-                case NodeTypes.WebServerProject:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Files_SQLite_Folder:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -417,7 +417,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -428,8 +428,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as WebProject.
-                case NodeTypes.WebServerProjectMember:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Files_SQLite_File:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -453,7 +453,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -464,8 +464,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as WebProject.
-                case NodeTypes.StoreProject:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Files_MSSQL_Folder:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -489,7 +489,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -500,8 +500,8 @@ namespace RenneBex.Modules.Projects.Menus
                     break;
 
                 // Same list and conditions as WebProject.
-                case NodeTypes.StoreProjectMember:
-                    if ( projectItem.StatusType != StatusTypes.Open ) {
+                case NodeTypes.Files_MSSQL_File:
+                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -525,7 +525,7 @@ namespace RenneBex.Modules.Projects.Menus
                     } );
 
                     // Allow refresh if MS Projects are open and need it.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_RefreshMenu_Text,
                             Command = RefreshFolderCommand,
@@ -539,7 +539,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // runs DeleteFolderCommand with the delete icon. It is added in every status, so a
                 // SQLite node always has at least this entry. SQLite nodes never get Open, Rename
                 // or Add to Portfolio.
-                case NodeTypes.SQLiteFile:
+                case NodeTypes.Open_Folder:
                     menu.Items.Add( new XamMenuItem {
                         Header = ResourceStrings.OpenContextMenuItem_CloseAll_Text + " \"" + caption + "\"",
                         Command = DeleteFolderCommand,
@@ -555,7 +555,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // empty or malformed path rather than throwing, so such an item just gets no
                     // Refresh. The disk is queried on every menu build, even when the status is
                     // not Modified and the result goes unused.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         if ( itemExists ) // Only show if file exists...
                         {
                             // Only this SQLite Refresh header carries the caption. The other
@@ -572,7 +572,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Builds the same two entries as SQLiteFile, but the existence check uses
                 // SQLitePath instead of Path.
-                case NodeTypes.SQLiteFileMember:
+                case NodeTypes.Open_File:
                     menu.Items.Add( new XamMenuItem {
                         Header = ResourceStrings.OpenContextMenuItem_CloseAll_Text + " \"" + caption + "\"",
                         Command = DeleteFolderCommand,
@@ -583,7 +583,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // Allow refresh if MS Projects are open and need it. (should already be handled)
                     itemExists = System.IO.File.Exists( projectItem.SQLitePath );
 
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         if ( itemExists ) // Only show if file exists...
                         {
                             menu.Items.Add( new XamMenuItem {
@@ -598,7 +598,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same close entry as SQLiteFile. Existence is decided by
                 // CheckForMissingProjectUnderOpen instead of a file check.
-                case NodeTypes.SQLiteProject:
+                case NodeTypes.Open_SQLite_Folder:
                     menu.Items.Add( new XamMenuItem {
                         Header = ResourceStrings.OpenContextMenuItem_CloseAll_Text + " \"" + caption + "\"",
                         Command = DeleteFolderCommand,
@@ -611,7 +611,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // Refresh appears only when the item is Modified and
                     // CheckForMissingProjectUnderOpen returned true. Any other result leaves just
                     // the close entry.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         if ( itemExists ) // Only show if SQLite exists...
                         {
                             menu.Items.Add( new XamMenuItem {
@@ -626,7 +626,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same close entry as SQLiteFile. Existence is decided by
                 // CheckForMissingSQLUnderOpen.
-                case NodeTypes.DevTestSQLiteProject:
+                case NodeTypes.Open_SQLite_File:
                     menu.Items.Add( new XamMenuItem {
                         Header = ResourceStrings.OpenContextMenuItem_CloseAll_Text + " \"" + caption + "\"",
                         Command = DeleteFolderCommand,
@@ -638,7 +638,7 @@ namespace RenneBex.Modules.Projects.Menus
                     itemExists = CheckForMissingSQLUnderOpen( projectItem );
                     // Refresh appears only when the item is Modified and
                     // CheckForMissingSQLUnderOpen returned true.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         if ( itemExists ) // Only show if SQLite exists...
                         {
                             menu.Items.Add( new XamMenuItem {
@@ -653,7 +653,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same close entry as SQLiteFile. Existence is checked on SQLitePath with
                 // File.Exists.
-                case NodeTypes.SQLiteFileProject:
+                case NodeTypes.Open_MSSQL_Folder:
                     menu.Items.Add( new XamMenuItem {
                         Header = ResourceStrings.OpenContextMenuItem_CloseAll_Text + " \"" + caption + "\"",
                         Command = DeleteFolderCommand,
@@ -667,7 +667,7 @@ namespace RenneBex.Modules.Projects.Menus
                     
                     // Both conditions must hold. A file that exists but is not Modified gets no
                     // Refresh, and neither does a modified item whose SQLitePath is missing.
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         if ( itemExists ) // Only show if file exists...
                         {
                             menu.Items.Add( new XamMenuItem {
@@ -683,7 +683,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // Existence comes from CheckForMissingSQLUnderOpen, the same helper as
                 // DevTestSQLiteProject, rather than from File.Exists on SQLitePath as in
                 // SQLiteFileProject.
-                case NodeTypes.DevTestSQLiteFileProject:
+                case NodeTypes.Open_MSSQL_File:
                     menu.Items.Add( new XamMenuItem {
                         Header = ResourceStrings.OpenContextMenuItem_CloseAll_Text + " \"" + caption + "\"",
                         Command = DeleteFolderCommand,
@@ -694,7 +694,7 @@ namespace RenneBex.Modules.Projects.Menus
                     // Allow refresh if SQLite is open and need it.
                     // If file is missing, do not show
                     itemExists = CheckForMissingSQLUnderOpen( projectItem );
-                    if ( projectItem.StatusType == StatusTypes.Modified ) {
+                    if ( projectItem.StatusType == StatusTypes.OutDated ) {
                         if ( itemExists ) // Only show if file exists...
                         {
                             menu.Items.Add( new XamMenuItem {

@@ -1,10 +1,8 @@
-using Microsoft.Practices.ServiceLocation;
 using RenneBex.Business;
 using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
 using RenneBex.Services;
-using RenneBex.Shared.WebApiProxy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +24,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             DateTime? lastModifiedDate = null;
             #region ItemTypeSqlite
-            if (item.ProjectType == ProjectTypes.Sqlite)
+            if (item.ProjectType == ProjectTypes.P6_SQLite)
             {
                 // A file that is missing, or a Proj_Id of 0 (the source root rather than a project
                 // row), yields null without touching the cache.
@@ -54,11 +52,11 @@ namespace RenneBex.Modules.Projects.Menus
             }
             #endregion
             #region ItemTypeSqlServer
-            else if (item.ProjectType == ProjectTypes.MicrosoftSqlServer)
+            else if (item.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 // The status is reset to OK before the connection is checked, so an invalid
                 // connection still leaves the item marked OK.
-                item.StatusType = StatusTypes.OK;
+                item.StatusType = StatusTypes.Current;
                 string connectionString = _projectReader.GetConnectionStringSQL(item);
                 if (!string.IsNullOrEmpty(connectionString) && _projectReader.CheckForValidConnectionStringSQL(item) && item.Proj_Id != 0)
                 {
@@ -98,7 +96,7 @@ namespace RenneBex.Modules.Projects.Menus
             if (!projIds.Contains(projId))
             {
                 isNewProjExists = true;
-                item.StatusType = StatusTypes.DatasourceNewlyAdded;
+                item.StatusType = StatusTypes.Current;
             }
             item.IsNewProjectAdded = isNewProjExists;
         }
@@ -113,22 +111,20 @@ namespace RenneBex.Modules.Projects.Menus
         {
             Task<List<RenneBex.Business.WebApiModels.ProjectModel>> repository;
             // Public users never query the server and always get an empty list.
-            if (!(PortfolioUser.UserRole == Role.PublicUser))
+            if (!(PortfolioUser.UserRole == Role.User))
             {
 
                 // Only database-backed sources have a server-side project list; every other type
                 // falls through to the empty list.
-                if (projItem.ProjectType == ProjectTypes.Sqlite || projItem.ProjectType == ProjectTypes.MicrosoftSqlServer)
+                if (projItem.ProjectType == ProjectTypes.P6_SQLite || projItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
-                    if (PortfolioUser.UserRole == Role.ClientAdmin)
+                    if (PortfolioUser.UserRole == Role.Organizer)
                     {
-                        repository = Task.Run(() => UserService.GetProjectsBySQLServerAsync(connectionString,
-                                             new CancellationToken()));
+                        repository = Task.Run(() => dataManager.GetProjectsFromMySQL(projItem, connectionString));
                     }
                     else
                     {
-                        repository = Task.Run(() => ProjectService.GetProjectsBySQLServerAsync(connectionString,
-                                             new CancellationToken()));
+                        repository = Task.Run(() => dataManager.GetProjectsFromMySQL(projItem, connectionString));
                     }
                     // Blocking on Result is safe from a UI thread only because Task.Run starts the
                     // work off the current synchronization context. Any failure surfaces here
@@ -149,7 +145,7 @@ namespace RenneBex.Modules.Projects.Menus
         /// <returns>datetime</returns>
         private DateTime? GetLastModifiedTime(ProjectsItem projItem)
         {
-            if (projItem.ProjectType == ProjectTypes.Sqlite)
+            if (projItem.ProjectType == ProjectTypes.P6_SQLite)
             {
                 // A Proj_Id of 0 is the source root node, so its time comes from the whole
                 // database, not the per-project map.
@@ -159,7 +155,7 @@ namespace RenneBex.Modules.Projects.Menus
                 }
                 return GetLastModifiedDateForLoadProjectData(projItem);
             }
-            else if (projItem.ProjectType == ProjectTypes.MicrosoftSqlServer)
+            else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 if (projItem.Proj_Id == 0)
                 {
@@ -167,7 +163,7 @@ namespace RenneBex.Modules.Projects.Menus
                 }
                 return GetLastModifiedDateForLoadProjectData(projItem);
             }
-            else if (projItem.ProjectType == ProjectTypes.MicrosoftProject || projItem.ProjectType == ProjectTypes.MicrosoftExcel || projItem.ProjectType == ProjectTypes.MicrosoftProjectXer)
+            else if (projItem.ProjectType == ProjectTypes.MPP || projItem.ProjectType == ProjectTypes.Excel || projItem.ProjectType == ProjectTypes.XER)
             {
                 // File.GetLastWriteTime does not throw for a missing file; it returns a fixed
                 // placeholder time instead.
@@ -188,7 +184,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             var projItem = navItem.DataItem as ProjectsItem;
             var items = projectItemcollection.Where(t => t.Parent_WBS == projItem.Wbs_Project_Id).ToList();
-            NodeTypes nodeType = NodeTypes.RootSummary;
+            NodeTypes nodeType = NodeTypes.Files_MSSQL_Folder;
             foreach (var item in items)
             {
                 NavigationItem eachNavItem = null;
@@ -202,26 +198,26 @@ namespace RenneBex.Modules.Projects.Menus
                     // changes both its icons and its drag-and-drop rules.
                     if (_selectedPortfolioNodeID != null)
                     {
-                        nodeType = NodeTypes.EnterpriseMilestone;
+                        nodeType = NodeTypes.Files_MSSQL_File;
                     }
                     else
                     {
-                        nodeType = NodeTypes.PLMilestone;
+                        nodeType = NodeTypes.Files_MSSQL_File;
                     }
                 }
                 else
                 {
                     if (_selectedPortfolioNodeID != null)
                     {
-                        nodeType = NodeTypes.EnterpriseSummary;
+                        nodeType = NodeTypes.Files_MSSQL_Folder;
                     }
                     else
                     {
-                        nodeType = NodeTypes.PLSummary;
+                        nodeType = NodeTypes.Files_MSSQL_Folder;
                     }
                 }
                 eachProjItem = GetProjectItemsEnterprise(nodeType, item);
-                eachProjItem.ProjectType = ProjectTypes.MicrosoftSqlServer;
+                eachProjItem.ProjectType = ProjectTypes.P6_MSSQL;
                 // An existing UniqueNodeId is kept so that a reload keeps the same identity. Only
                 // items that lack one get a new Guid.
                 eachProjItem.UniqueNodeId = string.IsNullOrEmpty(eachProjItem.UniqueNodeId) ? Guid.NewGuid().ToString() : eachProjItem.UniqueNodeId;
@@ -240,8 +236,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = eachProjItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.IsDraggable, eachProjItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.IsDropTarget, eachProjItem.StatusType),
+                    IsDraggable = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.Draggable, eachProjItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.DropTarget, eachProjItem.StatusType),
                 };
                 navItem.Items.Add(eachNavItem);
                 // The first node registered for a Proj_Id wins. Both dictionaries are written
@@ -278,7 +274,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // different type means the current node is returned as the root.
                 if (parentProjectItem.ProjectType == projectItem.ProjectType)
                 {
-                    if (parentProjectItem.NodeType == NodeTypes.RootSummary || parentProjectItem.NodeType == NodeTypes.EnterpriseProjects)
+                    if (parentProjectItem.NodeType == NodeTypes.Files_SQLite_Folder || parentProjectItem.NodeType == NodeTypes.Files_MSSQL_Folder)
                     {
                         return ParentNavigationItem;
                     }
@@ -302,7 +298,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             // nodeType is reassigned on every branch of the loop, so the initial value is never
             // used for a child.
-            NodeTypes nodeType = NodeTypes.RootSummary;
+            NodeTypes nodeType = NodeTypes.Files_MSSQL_Folder;
             ProjectsItem eachProjectItem = eachNavItem.DataItem as ProjectsItem;
 
             List<ProjectsItem> projectItemcollection = new List<ProjectsItem>();
@@ -319,7 +315,7 @@ namespace RenneBex.Modules.Projects.Menus
                 Caption = "MSSQL-" + sqlServer.Server + "-" + sqlServer.Database,
                 NodeType = eachProjectItem.NodeType,
                 ProjectType = eachProjectItem.ProjectType,
-                StatusType = StatusTypes.OK,
+                StatusType = StatusTypes.Current,
                 LastUpdated = lastModifiedTime,
                 MSSQlServer = sqlServer,
             };
@@ -334,8 +330,8 @@ namespace RenneBex.Modules.Projects.Menus
                 NavigationPath = "ProjectsView",
                 DataItem = sqlProjItem,
                 ToolTip = null,
-                IsDraggable = GetDragDropPropertyValues(sqlProjItem.NodeType, DragDropType.IsDraggable, sqlProjItem.StatusType),
-                IsDropTarget = GetDragDropPropertyValues(sqlProjItem.NodeType, DragDropType.IsDropTarget, sqlProjItem.StatusType),
+                IsDraggable = GetDragDropPropertyValues(sqlProjItem.NodeType, DragDropType.Draggable, sqlProjItem.StatusType),
+                IsDropTarget = GetDragDropPropertyValues(sqlProjItem.NodeType, DragDropType.DropTarget, sqlProjItem.StatusType),
             };
             // The container node is registered under the dropped item's Proj_Id, before the
             // hierarchy is read, so it is registered even when the method later returns null.
@@ -366,24 +362,24 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     // The kind of node that was dropped, not the selected portfolio, decides
                     // whether children get Enterprise or PL node types here.
-                    if (eachProjectItem.NodeType == NodeTypes.EnterpriseProjects)
+                    if (eachProjectItem.NodeType == NodeTypes.Files_MSSQL_Folder)
                     {
-                        nodeType = NodeTypes.EnterpriseMilestone;
+                        nodeType = NodeTypes.Files_MSSQL_File;
                     }
                     else
                     {
-                        nodeType = NodeTypes.PLMilestone;
+                        nodeType = NodeTypes.Files_MSSQL_File;
                     }
                 }
                 else
                 {
-                    if (eachProjectItem.NodeType == NodeTypes.EnterpriseProjects)
+                    if (eachProjectItem.NodeType == NodeTypes.Files_MSSQL_Folder)
                     {
-                        nodeType = NodeTypes.EnterpriseSummary;
+                        nodeType = NodeTypes.Files_MSSQL_Folder;
                     }
                     else
                     {
-                        nodeType = NodeTypes.PLSummary;
+                        nodeType = NodeTypes.Files_MSSQL_Folder;
                     }
                 }
                 eachProjItem = GetProjectItemsEnterprise(nodeType, eachParent);
@@ -391,11 +387,11 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Only public users get a fallback Guid at this point; for other roles,
                 // UniqueNodeId comes from SetProjectUniqueId above.
-                if (PortfolioUser.UserRole == Role.PublicUser)
+                if (PortfolioUser.UserRole == Role.User)
                     eachProjItem.UniqueNodeId = string.IsNullOrEmpty(eachProjItem.UniqueNodeId) ? Guid.NewGuid().ToString() : eachProjItem.UniqueNodeId;
 
                 eachProjItem.UniqueReferenceId = sqlProjItem.UniqueReferenceId;
-                eachProjItem.ProjectType = ProjectTypes.MicrosoftSqlServer;
+                eachProjItem.ProjectType = ProjectTypes.P6_MSSQL;
                 eachProjItem.LastUpdated = GetLastModifiedDateForLoadProjectData(eachProjItem);
                 sqlProjItem.Children.Add(eachProjItem);
                 entNavItem = new NavigationItem()
@@ -408,8 +404,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = eachProjItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.IsDraggable, eachProjItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.IsDropTarget, eachProjItem.StatusType),
+                    IsDraggable = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.Draggable, eachProjItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.DropTarget, eachProjItem.StatusType),
                 };
                 sqlNavItem.Items.Add(entNavItem);
                 if (!ReloadedNavItems.ContainsKey(eachProjItem.Proj_Id.ToString()))
@@ -449,30 +445,30 @@ namespace RenneBex.Modules.Projects.Menus
                 ParentNavigationItem.Items.Remove(eachNavItem);
                 parentProjectItem.Children.Remove(currentProjectItem);
             }
-            if (currentProjectItem.ProjectType == ProjectTypes.Sqlite)
+            if (currentProjectItem.ProjectType == ProjectTypes.P6_SQLite)
             {
                 newNavItem = CreateSQLiteNavItemEnterprise(eachNavItem, projectList);
                 if (newNavItem == null)
                     return;
             }
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftProject)
+            else if (currentProjectItem.ProjectType == ProjectTypes.MPP)
             {
                 newNavItem = CreateMPPNavItem(eachNavItem);
             }
 
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftSqlServer)
+            else if (currentProjectItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 newNavItem = CreateSQLNavItemEnterprise(eachNavItem, projectList);
                 if (newNavItem == null)
                     return;
             }
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftProjectXer)
+            else if (currentProjectItem.ProjectType == ProjectTypes.XER)
             {
                 newNavItem = CreateXerNavItem(eachNavItem);
                 if (newNavItem == null)
                     return;
             }
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftExcel)
+            else if (currentProjectItem.ProjectType == ProjectTypes.Excel)
             {
                 // This blocks until the Excel import finishes.
                 newNavItem = this.AddExcelFiles(currentProjectItem.Path).Result;
@@ -490,8 +486,8 @@ namespace RenneBex.Modules.Projects.Menus
             //used to set  Current Nav Item After Drag & Drop. Basically used to open the Item after Drag & Drop, is done by callign the RefreshItemsCommand.
             SetCurrentNavItemAfterRefresh(newNavItem, oldNavItem);
             var projectItem = newNavItem.DataItem as ProjectsItem;
-            if (currentProjectItem.ProjectType == ProjectTypes.Sqlite ||
-                currentProjectItem.ProjectType == ProjectTypes.MicrosoftSqlServer)
+            if (currentProjectItem.ProjectType == ProjectTypes.P6_SQLite ||
+                currentProjectItem.ProjectType == ProjectTypes.P6_MSSQL)
             {
                 // Only the first node for a Proj_Id is kept; a node already registered by the
                 // Create method is not replaced.
@@ -500,7 +496,7 @@ namespace RenneBex.Modules.Projects.Menus
                     ReloadedNavItems.Add(projectItem.Proj_Id.ToString(), newNavItem);
                 }
             }
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftProject)
+            else if (currentProjectItem.ProjectType == ProjectTypes.MPP)
             {
                 if (!ReloadedNavItems.ContainsKey(projectItem.Proj_Id.ToString()))
                 {
@@ -508,14 +504,14 @@ namespace RenneBex.Modules.Projects.Menus
                 }
             }
 
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftProjectXer)
+            else if (currentProjectItem.ProjectType == ProjectTypes.XER)
             {
                 if (!ReloadedNavItems.ContainsKey(projectItem.Proj_Id.ToString()))
                 {
                     ReloadedNavItems.Add(projectItem.Proj_Id.ToString(), newNavItem);
                 }
             }
-            else if (currentProjectItem.ProjectType == ProjectTypes.MicrosoftExcel)
+            else if (currentProjectItem.ProjectType == ProjectTypes.Excel)
             {
                 if (!ReloadedNavItems.ContainsKey(projectItem.Proj_Id.ToString()))
                 {
@@ -537,18 +533,18 @@ namespace RenneBex.Modules.Projects.Menus
             // Rows that name themselves as their own parent are dropped; otherwise the recursion
             // below would revisit the same node without end.
             items = items.Where(t => !(t.Proj_Id == projItem.Proj_Id)).ToList();
-            NodeTypes nodeType = NodeTypes.RootSummary;
+            NodeTypes nodeType = NodeTypes.Files_SQLite_Folder;
             // A childless node that was built as a summary is turned into a milestone here, and
             // its icons are refreshed to match.
             if (items.Count == 0 && projItem.ProjectFlag != "N")
             {
                 if (_selectedPortfolioNodeID != null)
                 {
-                    nodeType = NodeTypes.Milestone;
+                    nodeType = NodeTypes.Files_SQLite_File;
                 }
                 else
                 {
-                    nodeType = NodeTypes.PLMilestone;
+                    nodeType = NodeTypes.Files_SQLite_File;
                 }
                 projItem.NodeType = nodeType;
                 navItem.ExpandedImagePath = GetExpandedIconImagePath(projItem);
@@ -566,26 +562,26 @@ namespace RenneBex.Modules.Projects.Menus
                         // This path uses the plain Milestone/Summary types under a selected
                         // portfolio, whereas the SQL Server traversal uses the Enterprise
                         // variants.
-                        nodeType = NodeTypes.Milestone;
+                        nodeType = NodeTypes.Files_SQLite_File;
                     }
                     else
                     {
-                        nodeType = NodeTypes.PLMilestone;
+                        nodeType = NodeTypes.Files_SQLite_File;
                     }
                 }
                 else
                 {
                     if (_selectedPortfolioNodeID != null)
                     {
-                        nodeType = NodeTypes.Summary;
+                        nodeType = NodeTypes.Files_SQLite_Folder;
                     }
                     else
                     {
-                        nodeType = NodeTypes.PLSummary;
+                        nodeType = NodeTypes.Files_SQLite_Folder;
                     }
                 }
                 eachProjItem = GetProjectItemsEnterprise(nodeType, item);
-                eachProjItem.ProjectType = ProjectTypes.Sqlite;
+                eachProjItem.ProjectType = ProjectTypes.P6_SQLite;
                 eachProjItem.UniqueNodeId = string.IsNullOrEmpty(eachProjItem.UniqueNodeId) ? Guid.NewGuid().ToString() : eachProjItem.UniqueNodeId;
                 projItem.Children.Add(eachProjItem);
                 eachNavItem = new NavigationItem()
@@ -598,8 +594,8 @@ namespace RenneBex.Modules.Projects.Menus
                     NavigationPath = "ProjectsView",
                     DataItem = eachProjItem,
                     ToolTip = null,
-                    IsDraggable = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.IsDraggable, eachProjItem.StatusType),
-                    IsDropTarget = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.IsDropTarget, eachProjItem.StatusType),
+                    IsDraggable = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.Draggable, eachProjItem.StatusType),
+                    IsDropTarget = GetDragDropPropertyValues(eachProjItem.NodeType, DragDropType.DropTarget, eachProjItem.StatusType),
                 };
                 navItem.Items.Add(eachNavItem);
                 if (!ReloadedNavItems.ContainsKey(eachProjItem.Proj_Id.ToString()))

@@ -8,15 +8,10 @@ using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.Interfaces;
 using RenneBex.Infrastructure.Setting;
 using RenneBex.Modules.Projects.Resources;
-using RenneBex.Modules.Projects.ViewModels;
 using RenneBex.Modules.Projects.Views;
 using RenneBex.Services;
-using RenneBex.Services.Interfaces;
-using RenneBex.Services.Licensing;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Logging;
@@ -114,15 +109,15 @@ namespace RenneBex.Modules.Projects.Menus
             OpenAllFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteOpenAllFolderCommand, this.CanExecuteOpenAllFolderCommand);
             CloseAllFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteCloseAllFolderCommand, this.CanExecuteCloseAllFolderCommand);
             PrintCommand = new DelegateCommand<NavigationItem>(this.ExecutePrintCommand, this.CanExecutePrintCommand);
-            AddToPortfolioCommand = new DelegateCommand<NavigationItem>(this.ExecuteAddToPortfolioFolderCommand, this.CanExecuteAddToPortfolioFolderCommand);
+            AddToPortfolioCommand = new DelegateCommand<NavigationItem>(this.LoadActivitiesAndPortfolio, this.CanExecuteAddToPortfolioFolderCommand);
             eventAggregator.GetEvent<GetProjectFilterMenuItems>().Subscribe(GetFilterMenuCollection);
             eventAggregator.GetEvent<RibbonButtonToolEvent>().Subscribe(RibbonButtonTool);
             eventAggregator.GetEvent<AddToPortfolioEvent>().Subscribe(AddToPortfolio);
             eventAggregator.GetEvent<AddToPortfolioCancelEvent>().Subscribe(CancelAddToPortfolio);
-            eventAggregator.GetEvent<LoadWebProjectEvent>().Subscribe(LoadWebProject);
-            eventAggregator.GetEvent<ReloadWebProjectsEvent>().Subscribe(ReloadWebProjects);
-            eventAggregator.GetEvent<DeleteWebProjectsEvent>().Subscribe(DeleteWebLoadedProject);
-            eventAggregator.GetEvent<OnFileDownloadEvent>().Subscribe(LoadProjectToFiles);
+            eventAggregator.GetEvent<LoadWebProjectEvent>().Subscribe(OpenFolderExplorer);
+            eventAggregator.GetEvent<ReloadWebProjectsEvent>().Subscribe(url => InitializeData_LoadFiles());
+            eventAggregator.GetEvent<DeleteWebProjectsEvent>().Subscribe(url => WhenDeleteWebLoadedItem(url));
+            eventAggregator.GetEvent<OnFileDownloadEvent>().Subscribe(OpenFolderExplorer);
             eventAggregator.GetEvent<SaveUserEvent>().Subscribe(SaveUser);
             eventAggregator.GetEvent<ImportExcelProjectEvent>().Subscribe(AddExcelFilesToFiles);
             dataManager = new DataManager(_logger);
@@ -229,7 +224,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // The "as" cast yields null when DataItem is not a ProjectsItem, and the NodeType
                 // read would then throw. Only File and WebProject nodes can start a new portfolio
                 // from here.
-                if (currentDataItem.NodeType == NodeTypes.File || currentDataItem.NodeType == NodeTypes.WebProject)
+                if (currentDataItem.NodeType == NodeTypes.Projects || currentDataItem.NodeType == NodeTypes.Folder)
                 {
                     if (CanExecuteNewFolderCommand(CurrentNavigationItem))
                     {

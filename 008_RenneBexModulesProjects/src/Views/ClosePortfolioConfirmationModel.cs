@@ -6,7 +6,6 @@ using Prism.Logging;
 using RenneBex.Services;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.XtraGrid;
 using RenneBex.Business.Projects;
 using RenneBex.Modules.Projects.Resources;
 
@@ -55,7 +54,7 @@ namespace RenneBex.Modules.Projects.Views
 
             // An OpenFolder node gets the close-all message. Any other node type gets the
             // close-selected message.
-            if (projectsItem.NodeType == NodeTypes.OpenFolder)
+            if (projectsItem.NodeType == NodeTypes.Open)
             {
                 ClosePortfolioDialogMessage = ResourceStrings.ClosePortfolioDialog_Message_Text;
             }
@@ -89,7 +88,7 @@ namespace RenneBex.Modules.Projects.Views
                 });
 
                 //...Unload the desired portfolio(s)
-                if (projectsItem.NodeType == NodeTypes.OpenFolder)
+                if (projectsItem.NodeType == NodeTypes.Open)
                 {
                     // Removes every node under the open item, then clears the chart.
                     _eventAggregator.GetEvent<DeleteNodesUnderOpenNavItemEvent>().Publish(string.Empty);

@@ -1,11 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenneBex.Infrastructure;
-using Infragistics.Themes;
 
 namespace RenneBex.Modules.Projects.Views
 {
-    public partial class ClosePortfolioConfirmationView : ViewBase
+    public partial class ClosePortfolioConfirmationView : RenneBex.Infrastructure.ViewBase
     {
         public ClosePortfolioConfirmationView(ClosePortfolioConfirmationModel viewModel) : base(viewModel)
         {

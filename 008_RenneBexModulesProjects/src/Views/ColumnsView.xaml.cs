@@ -2,11 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using RenneBex.Infrastructure;
 using System.Windows.Controls.Primitives;
-using Infragistics.Themes;
 
 namespace RenneBex.Modules.Projects.Views
 {
-    public partial class ColumnsView : ViewBase
+    public partial class ColumnsView : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// Column-choice host. Its behaviour comes from the injected ColumnsViewModel and ViewBase.

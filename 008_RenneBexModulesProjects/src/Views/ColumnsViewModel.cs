@@ -5,8 +5,6 @@ using Prism.Logging;
 using RenneBex.Services;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.XtraGrid;
-using RenneBex.Modules.Projects.Helpers;
 
 namespace RenneBex.Modules.Projects.Views
 {

@@ -2,7 +2,6 @@ using RenneBex.Business;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
 using RenneBex.Services;
-using RenneBex.Resources;
 using Prism.Logging;
 using Prism.Commands;
 using Prism.Events;

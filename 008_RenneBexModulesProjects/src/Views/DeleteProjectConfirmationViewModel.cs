@@ -10,15 +10,10 @@ using RenneBex.Business.Projects;
 using RenneBex.Infrastructure.Setting;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Schedules;
-using RenneBex.Infrastructure.Utilities;
-using Infragistics.Windows.Helpers;
-using RenneBex.Business.Tasks;
-using RenneBex.Services.Views;
 using System.Threading.Tasks;
 using Microsoft.Practices.Unity;
 using Prism.Regions;
 using System.Windows.Threading;
-using RenneBex.Infrastructure.Views;
 
 namespace RenneBex.Modules.Projects.Views
 {

@@ -13,7 +13,7 @@ namespace RenneBex.Modules.Projects.Views {
     /// <summary>
     /// Represents the project column setting.
     /// </summary>
-    public partial class GanttChartColumnSettingView : ViewBase {
+    public partial class GanttChartColumnSettingView : RenneBex.Infrastructure.ViewBase {
         public bool ToggelFlag = false;
         private Point _startPoint;
         private bool _dragIsOutOfScope = false;

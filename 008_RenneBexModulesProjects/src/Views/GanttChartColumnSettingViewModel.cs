@@ -13,26 +13,13 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Schedules;
-using RenneBex.Infrastructure.Utilities;
-using Infragistics.Windows.Helpers;
 using System.Reflection;
-using RenneBex.Business.Tasks;
-using Infragistics.Documents.Report.Report;
-using RenneBex.Services.Views;
-using Infragistics.Documents.Report.Margins;
-using Infragistics.Documents.Report.Graphics3D;
-using Infragistics.Documents.Report.Graphics;
 using Microsoft.Practices.Unity;
-using RenneBex.Views.Projects;
 using System.Windows.Controls;
-using RenneBex.Modules.Projects.Views.Utilities;
 using LogicNP.CryptoLicensing;
-using RenneBex.Infrastructure.Popups;
 using System.Windows.Input;
 using Infragistics.Windows.Ribbon;
 using System.Windows.Threading;
-using RenneBex.Infrastructure.Views;
-using Infragistics.Windows.Shapes;
 
 namespace RenneBex.Modules.Projects.Views
 {
@@ -186,7 +173,7 @@ namespace RenneBex.Modules.Projects.Views
 				// published below, even though GetColumnSetting replaces the property with a new
 				// dictionary.
 				_projectsService.GanttChartColumns = SelectedColumns;
-				_projectsService.SaveGanttChartColumn(Types.Column);
+				_projectsService.SaveGanttChartColumn(Types.Project);
 				// Reloading rebuilds the list and the selection from what was just saved, so the
 				// view model reflects the stored state.
 				GetColumnSetting();
@@ -215,8 +202,8 @@ namespace RenneBex.Modules.Projects.Views
 			SelectedColumns = new Dictionary<string, string>();
 			try
 			{
-				Dictionary<string, string> defaultSetting = _projectsService.GetGanttChartColumns(Types.Column);
-				Dictionary<string, string> projectsSetting = _projectsService.GetGanttChartColumns(Types.ColumnOrder);
+				Dictionary<string, string> defaultSetting = _projectsService.GetGanttChartColumns(Types.Project);
+				Dictionary<string, string> projectsSetting = _projectsService.GetGanttChartColumns(Types.ProjectOrderIndex);
 				// This list drives both which columns appear and their order. When it is null, the
 				// list stays empty and no column is selected.
 				List<string> indexList = _projectsService.ColunmOrderIndex;
@@ -301,7 +288,7 @@ namespace RenneBex.Modules.Projects.Views
 			try
 			{
 				_projectsService.ColunmOrderIndex = orderIndex;
-				_projectsService.SaveGanttChartColumn(Types.ColumnOrder);
+				_projectsService.SaveGanttChartColumn(Types.ProjectOrderIndex);
 			}
 			catch(Exception exc)
 			{

@@ -13,7 +13,7 @@ namespace RenneBex.Modules.Projects.Views
     /// <summary>
     /// Interaction logic for GanttFilterView.xaml
     /// </summary>
-    public partial class GanttFilterView : ViewBase
+    public partial class GanttFilterView : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// Set by a single row's uncheck so that the select-all Unchecked handler, fired when that

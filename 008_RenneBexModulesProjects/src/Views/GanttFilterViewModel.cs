@@ -183,7 +183,7 @@ namespace RenneBex.Modules.Projects.Views
                 GanttFilterList = new ObservableCollection<GanttChartRow>();
                 // Called for its effect on the service's ProjectFilterRows, ColumnsFilter and
                 // ProjectTaskCollectionForFilter, which are read below.
-                _projectsService.GetGanttChartColumns(Types.Projects);
+                _projectsService.GetGanttChartColumns(Types.ProjectFilter);
                 if (_projectsService.ProjectFilterRows != null)
                 {
                     // FieldName is the column of the first filter row. An empty row list makes
@@ -258,7 +258,7 @@ namespace RenneBex.Modules.Projects.Views
         /// <param name="fieldName">Name of the field.</param>
         public void ClearFilter(string fieldName)
         {
-            _eventAggregator.GetEvent<ClearProjectFilter>().Publish(fieldName);
+            _eventAggregator.GetEvent<ClearProjectFilterEvent>().Publish(fieldName);
         }
         #endregion
     }

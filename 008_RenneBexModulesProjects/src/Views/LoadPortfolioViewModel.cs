@@ -6,7 +6,6 @@ namespace RenneBex.Modules.Projects.Views
     using Prism.Commands;
     using Prism.Events;
     using Prism.Logging;
-    using Prism.Mvvm;
     using Prism.Regions;
     using RenneBex.Business.Projects;
     using RenneBex.Infrastructure;
@@ -207,7 +206,7 @@ namespace RenneBex.Modules.Projects.Views
             {
                 // Children of Root nodes become the tree's top level, and the Root nodes
                 // themselves are not shown.
-                if (item.NodeType == NodeTypes.Root)
+                if (item.NodeType == NodeTypes.Projects)
                 {
                     foreach (ProjectsItem childitem in item.Children)
                     {

@@ -9,7 +9,7 @@ namespace RenneBex.Modules.Projects.Views
     /// <summary>
     /// Interaction logic for NonEnterpriseLoginView.xaml
     /// </summary>
-    public partial class NonEnterpriseLoginView : ViewBase
+    public partial class NonEnterpriseLoginView : RenneBex.Infrastructure.ViewBase
     {
         public NonEnterpriseLoginView(NonEnterpriseLoginViewModel viewModel)
             :base(viewModel)

@@ -8,7 +8,7 @@ namespace RenneBex.Modules.Projects.Views
     /// <summary>
     /// Interaction logic for ProjectAddNewFolderView.xaml
     /// </summary>
-    public partial class ProjectAddNewFolderView : ViewBase
+    public partial class ProjectAddNewFolderView : RenneBex.Infrastructure.ViewBase
     {
         public ProjectAddNewFolderView(ProjectAddNewFolderViewModel viewModel)
             : base(viewModel)

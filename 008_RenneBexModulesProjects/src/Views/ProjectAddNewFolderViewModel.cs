@@ -92,7 +92,7 @@ namespace RenneBex.Modules.Projects.Views
                             UniqueNodeId = Guid.NewGuid().ToString(),
                             Caption = FolderName,
                             NodeType = Business.Projects.NodeTypes.Folder,
-                            ProjectType = Business.Projects.ProjectTypes.Unknown,
+                            ProjectType = Business.Projects.ProjectTypes.None,
                             Path = string.Empty
                         };
                         localParentProjectItems.Children.Add(newItem);
@@ -151,7 +151,7 @@ namespace RenneBex.Modules.Projects.Views
                                                 Resources.ResourceStrings.MessagePortfolioExist_Message_Text,
                                                 MessageBoxButtons.OK);
                             }
-                            else if (projectsItem.NodeType == Business.Projects.NodeTypes.ProjectPlan)
+                            else if (projectsItem.NodeType == Business.Projects.NodeTypes.File)
                             {
                                 MsgBox.Show(Resources.ResourceStrings.MessageFileExist_Title_Text,
                                                 Resources.ResourceStrings.MessageFileExist_Message_Text,

@@ -9,11 +9,9 @@ using System.Windows.Input;
 using CefSharp;
 using LogicNP.FileViewControl;
 using LogicNP.FolderViewControl;
-using Microsoft.Practices.ServiceLocation;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.ModuleCore;
 using Prism.Events;
 using Prism.Logging;
 using Application = System.Windows.Application;
@@ -492,7 +490,7 @@ namespace RenneBex.Modules.Projects.Views
             // deleted.
             if (bIsFileExists && !string.IsNullOrEmpty(destFileName))
             {
-                EventAggregator.GetEvent<DeleteWebProjectsEvent>().Publish(destFileName);
+                _EventAggregator.GetEvent<DeleteWebProjectsEvent>().Publish(destFileName);
             }
             #endregion
         }
@@ -535,7 +533,7 @@ namespace RenneBex.Modules.Projects.Views
             catch (Exception exc)
             {
                 // Only the message is logged here, not the stack trace.
-                Logger.Log(exc.Message, Category.Exception, Priority.Medium);
+                _logger.Log(exc.Message, Category.Exception, Priority.Medium);
             }
         }
         #endregion
@@ -596,7 +594,7 @@ namespace RenneBex.Modules.Projects.Views
             viewModel1.GetWebLocationCollection();
             if (bIsFileExists && !string.IsNullOrEmpty(destFileName))
             {
-                EventAggregator.GetEvent<DeleteWebProjectsEvent>().Publish(destFileName);
+                _EventAggregator.GetEvent<DeleteWebProjectsEvent>().Publish(destFileName);
             }
             #endregion
         }

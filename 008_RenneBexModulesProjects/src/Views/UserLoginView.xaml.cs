@@ -10,7 +10,7 @@ namespace RenneBex.Modules.Projects.Views
     /// <summary>
     /// Interaction logic for UserLoginView.xaml
     /// </summary>
-    public partial class UserLoginView : ViewBase
+    public partial class UserLoginView : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// Roles are filled after InitializeComponent so cbRole exists; the list's first entry is

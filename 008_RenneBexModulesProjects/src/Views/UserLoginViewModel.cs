@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.LicensingHelper;
 using RenneBex.Modules.Projects.Resources;
 using RenneBex.Services;
 using Prism.Events;
@@ -201,7 +200,7 @@ namespace RenneBex.Modules.Projects.Views
                         this.EventAggregator.GetEvent<LayoutProjectColumnVisibilityEvent>().Publish("ProjectView".ToString());
                         // Enterprise organizers with no stored connection string are asked to
                         // configure the database before continuing.
-                        if (PortfolioUser.UserRole == RenneBex.Services.Role.OrganizerEnterprise && string.IsNullOrEmpty(PortfolioUser.EnterpriseConnectionString))
+                        if (PortfolioUser.UserRole == RenneBex.Services.Role.Organizer && string.IsNullOrEmpty(PortfolioUser.EnterpriseConnectionString))
                         {
                             _dialogService.ShowModalDialog(string.Format("{0}","DatabaseConfigView"), ResourceStrings.DatabaseConfigDialog_Dialog_Title_Text);
                         }

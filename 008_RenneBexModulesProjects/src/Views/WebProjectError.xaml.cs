@@ -1,9 +1,7 @@
 using LogicNP.CryptoLicensing;
 using Microsoft.Win32;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Services;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Modules.Projects.Helper;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,7 +12,7 @@ namespace RenneBex.Modules.Projects.Views
     /// <summary>
     /// Interaction logic for WebProjectError.xaml
     /// </summary>
-    public partial class WebProjectError : ViewBase
+    public partial class WebProjectError : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// Initializes a new instance of the WebProjectError class.

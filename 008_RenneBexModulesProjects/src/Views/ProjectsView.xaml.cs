@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using Infragistics.Controls.Schedules;
+using Infragistics.Windows.Reporting;
+using Prism.Events;
+using Prism.Logging;
+using RenneBex.Infrastructure;
+using RenneBex.Infrastructure.Setting;
+using RenneBex.Modules.Projects.Ribbons;
+
+namespace RenneBex.Modules.Projects.Views
+{
+    /// <summary>
+    /// The content view of the projects group (its DefaultNavigationPath): the Gantt of the opened
+    /// projects, with its columns, timescale, print preview and page setup. The projects ribbon
+    /// tab comes with it.
+    /// </summary>
+    [RibbonTab(typeof(HomeTab))]
+    public partial class ProjectsView : ViewBase
+    {
+        private readonly IEventAggregator _eventAggregator;
+        private readonly ILoggerFacade _logger;
+
+        public ProjectsView(ProjectsViewModel viewModel, IEventAggregator eventAggregator, ILoggerFacade logger)
+            : base(viewModel, eventAggregator)
+        {
+            InitializeComponent();
+            _eventAggregator = eventAggregator;
+            _logger = logger;
+            _eventAggregator.GetEvent<CallGanntChartViewEvent>().Subscribe(viewModel.SetProject);
+            _eventAggregator.GetEvent<ClearProjectGanttEvent>().Subscribe(viewModel.ClearProject);
+            _eventAggregator.GetEvent<GanttChartColumnVisibilityEvent>().Subscribe(SetGanttChartColumnVisibility);
+            _eventAggregator.GetEvent<LayoutProjectColumnVisibilityEvent>().Subscribe(SetLayoutColumnVisibility);
+            _eventAggregator.GetEvent<ProjectTimeScaleTimeUnitTypeEvent>().Subscribe(ChangeTimeUnitType);
+            _eventAggregator.GetEvent<ProjectDateFormatEvent>().Subscribe(ChangeDateFormat);
+            _eventAggregator.GetEvent<SaveProjectUnitTypeEvent>().Subscribe(viewModel.SaveUnitType);
+            _eventAggregator.GetEvent<SaveProjectUnitDisplayFormatEvent>().Subscribe(viewModel.SaveUnitDisplayFormat);
+            _eventAggregator.GetEvent<SaveProjectDateFormatEvent>().Subscribe(viewModel.SaveDateFormat);
+            _eventAggregator.GetEvent<ProjectPageSetUPGetSettingEvent>().Subscribe(viewModel.GetPageSetUpData);
+            _eventAggregator.GetEvent<PageSetUPSettingSaveEvent>().Subscribe(viewModel.SavePageSetUpData);
+            _eventAggregator.GetEvent<ProjectGetGanttTableStateEvent>().Subscribe(GetGanttState);
+            _eventAggregator.GetEvent<ProjectPrintPreviewGanttEvent>().Subscribe(PrintPreviewProjectGantt);
+            SetGanttChartColumnVisibility(viewModel.GetColumnSetting());
+        }
+
+        /// <summary>
+        /// Shows the given columns (keyed by column code, as ProjectGanttColumnParameters) in that
+        /// order; codes with no Gantt field are left out.
+        /// </summary>
+        private void SetGanttChartColumnVisibility(Dictionary<string, string> columnsVisibilityList)
+        {
+            try
+            {
+                var columns = ProjectGanttChart.ViewProvider.Tables.First().Columns;
+                columns.Clear();
+                if (columnsVisibilityList == null)
+                    return;
+                foreach (var item in columnsVisibilityList)
+                {
+                    string key;
+                    ProjectColumnSetting setting;
+                    if (ProjectGanttHeaderMapping.columnHeaderLookup.TryGetValue(item.Key, out key) && ProjectGanttColumnParameters.columnSettingLookup.TryGetValue(item.Key, out setting))
+                    {
+                        columns.Add(new ProjectColumn { Key = key, HeaderText = setting.Name });
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.Log(ex.ToString(), Category.Exception, Priority.High);
+            }
+        }
+
+        /// <summary>
+        /// A layout was applied to the project view: its saved columns are shown.
+        /// </summary>
+        private void SetLayoutColumnVisibility(string viewName)
+        {
+            SetGanttChartColumnVisibility((DataContext as ProjectsViewModel).GetColumnSetting());
+        }
+
+        private void GetGanttState(PrintManager printManager)
+        {
+            printManager.GetVisibleColumnKeys(ProjectGanttChart);
+        }
+
+        /// <summary>
+        /// The first entry's value names the unit: months, weeks, days or shours (the upper and
+        /// lower timescale bands).
+        /// </summary>
+        private void ChangeTimeUnitType(Dictionary<string, string> dictionary)
+        {
+            var unit = dictionary.FirstOrDefault().Value;
+            TimescaleUnit major, minor;
+            switch (unit)
+            {
+                case "months": major = TimescaleUnit.Years; minor = TimescaleUnit.Months; break;
+                case "weeks": major = TimescaleUnit.Months; minor = TimescaleUnit.Weeks; break;
+                case "days": major = TimescaleUnit.Months; minor = TimescaleUnit.Days; break;
+                case "shours": major = TimescaleUnit.Days; minor = TimescaleUnit.Hours; break;
+                default: return;
+            }
+            var timescale = GetTimescale();
+            timescale.Bands[0].Unit = major;
+            timescale.Bands[1].Unit = minor;
+        }
+
+        /// <summary>
+        /// The first entry's value is the date format (mm/yyyy, mm/dd/yyyy, dd/mm/yyyy, dd-mm-yyyy)
+        /// of the lower timescale band.
+        /// </summary>
+        private void ChangeDateFormat(Dictionary<string, string> dictionary)
+        {
+            var format = dictionary.FirstOrDefault().Value;
+            switch (format)
+            {
+                case "mm/yyyy": format = "MM/yyyy"; break;
+                case "mm/dd/yyyy": format = "MM/dd/yyyy"; break;
+                case "dd/mm/yyyy": format = "dd/MM/yyyy"; break;
+                case "dd-mm-yyyy": format = "dd-MM-yyyy"; break;
+                default: return;
+            }
+            GetTimescale().Bands[1].DisplayFormat = format;
+        }
+
+        private Timescale GetTimescale()
+        {
+            if (ProjectGanttChart.ViewSettings == null)
+                ProjectGanttChart.ViewSettings = new ProjectViewSettings();
+            if (ProjectGanttChart.ViewSettings.Timescale == null)
+                ProjectGanttChart.ViewSettings.Timescale = new Timescale { Bands = { new TimescaleBand(), new TimescaleBand() } };
+            return ProjectGanttChart.ViewSettings.Timescale;
+        }
+
+        /// <summary>
+        /// Fills the print preview dialog with the Gantt, in the saved page orientation.
+        /// </summary>
+        private void PrintPreviewProjectGantt(XamReportPreview reportPreview)
+        {
+            var report = new Report();
+            var pageSetUp = (DataContext as ProjectsViewModel).GetPageSetUpModel();
+            if (pageSetUp != null && pageSetUp.Orientation == PageOrientation.Landscape.ToString())
+                report.ReportSettings.PageOrientation = PageOrientation.Landscape;
+            report.Sections.Add(new EmbeddedVisualReportSection(ProjectGanttChart));
+            reportPreview.GeneratePreview(report, false, false);
+        }
+    }
+}
