@@ -3,6 +3,7 @@
 // keeps its view definition, the engine its field lists, the chart its settings; the engine's Update/EndUpdate
 // raise the panel's Updated event.
 using System;
+using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -19,6 +20,10 @@ namespace C1.WPF.Olap
         /// <summary>The pivot layout as XML text; the stand-in keeps what it is given.</summary>
         public string ViewDefinition { get; set; }
         public event EventHandler Updated;
+        public static readonly DependencyProperty DataSourceProperty =
+            DependencyProperty.Register("DataSource", typeof(object), typeof(C1OlapPanel));
+        /// <summary>The rows the pivot is built from (bound in XAML); the stand-in only keeps them.</summary>
+        public object DataSource { get { return GetValue(DataSourceProperty); } set { SetValue(DataSourceProperty, value); } }
     }
 
     public class C1OlapChart : Control

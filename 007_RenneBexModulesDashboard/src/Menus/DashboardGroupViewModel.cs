@@ -6,6 +6,7 @@ using RenneBex.Infrastructure;
 using RenneBex.Business.DashboardModels;
 using C1.WPF.Olap;
 using C1.Olap;
+using Prism;
 using Prism.Logging;
 using RenneBex.Infrastructure.Dialogs;
 using Prism.Regions;

@@ -1,8 +1,6 @@
 using C1.WPF.Olap;
 using Infragistics.Windows.Ribbon;
 using RenneBex.Infrastructure;
-using RenneBex.Model.Dashboard;
-using RenneBex.Services.Controls.Chart.Model;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -25,7 +25,7 @@ namespace RenneBex.Modules.Dashboard.Views
     /// Interaction logic for InfraDockingDashboard.xaml
     /// </summary>
     [RibbonTab(typeof(HomeTab))]
-    public partial class InfraDockingDashboard : ViewBase
+    public partial class InfraDockingDashboard : RenneBex.Infrastructure.ViewBase
     {
         #region Fields
 
