@@ -70,9 +70,8 @@ namespace RenneBex.Services
                 // The bearer header is set on the shared client, so it stays in place for every
                 // later request made through this service.
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", PortfolioUser.AccessToken);
-                // BaseAddress is formatted into the string with its trailing slash, so the
-                // resulting path contains a double slash before "api".
-                var url = string.Format("{0}/api/UserAuthentication/PPUserLogin", client.BaseAddress);
+                // The trailing slash of BaseAddress is trimmed, so one slash stands before "api".
+                var url = string.Format("{0}/api/UserAuthentication/PPUserLogin", client.BaseAddress.ToString().TrimEnd('/'));
                 var jsonModel = JsonConvert.SerializeObject(model);
                 var content = new StringContent(jsonModel, Encoding.UTF8, "application/json");
                 var response = await client.PostAsync(url, content);
@@ -133,8 +132,8 @@ namespace RenneBex.Services
                 Uri BaseUri;
                 // Organizer and User roles get their token from the service's API base address;
                 // every other role goes to the client domain instead.
-                if (model.Role == "Organizer" || model.Role == "User") { BaseUri = new Uri(String.Format("{0}/TOKEN", model.ApiBaseUri)); }
-                else { BaseUri = new Uri(String.Format("{0}/TOKEN", model.ClientDomain)); }
+                if (model.Role == "Organizer" || model.Role == "User") { BaseUri = new Uri(String.Format("{0}/TOKEN", model.ApiBaseUri.TrimEnd('/'))); }
+                else { BaseUri = new Uri(String.Format("{0}/TOKEN", model.ClientDomain.TrimEnd('/'))); }
 
                 var values = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
                 // Password grant sent as form-encoded fields, the format the /TOKEN endpoint
@@ -180,7 +179,7 @@ namespace RenneBex.Services
                     // The user id comes from the token's userName, not from the login form.
                     model.UserId = tokenRootObject.userName;
                     client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", tokenRootObject.access_token);
-                    var url = string.Format("{0}/api/DataBaseConfig/GetDataBaseConnection/", client.BaseAddress);
+                    var url = string.Format("{0}/api/DataBaseConfig/GetDataBaseConnection/", client.BaseAddress.ToString().TrimEnd('/'));
                     var response = await client.GetAsync(url);
 
                     if (response.IsSuccessStatusCode)

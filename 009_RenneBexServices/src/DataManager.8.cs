@@ -197,14 +197,14 @@ namespace RenneBex.Services
                     conn.Open();
                     // The update runs before the select, so the rows read afterwards already carry
                     // the new type and connection string.
-                    string update = "update Projects set ProjectType='MySQL', connectionstring=@connectionstring where Id=@Id";
+                    string update = "update Projects set ProjectType='MySQL', connectionstring=@connectionstring where Proj_Id=@Id";
                     MySqlCommand cmd2 = new MySqlCommand(update, conn);
                     cmd2.Parameters.AddWithValue("@connectionstring", connection);
                     cmd2.Parameters.AddWithValue("@Id", projItem.Proj_Id);
                     cmd2.ExecuteNonQuery();
-                    // Rows are read in descending parent_id order, which is also the order in
+                    // Rows are read in descending ParentProjId order, which is also the order in
                     // which they are posted.
-                    string query = "Select * from Projects order by parent_id Desc";
+                    string query = "Select * from Projects order by ParentProjId Desc";
                     MySqlCommand cmd = new MySqlCommand(query, conn);
                     using (MySqlDataReader dataReader = cmd.ExecuteReader())
                     {

@@ -36,7 +36,7 @@ namespace RenneBex.Services
 
         public async Task<List<ProjectModel>> GetProjects()
         {
-            var url = string.Format("{0}/api/Projects/GetProjects/{1}", client.BaseAddress, PortfolioUser.Id);
+            var url = string.Format("{0}/api/Projects/GetProjects/{1}", client.BaseAddress.ToString().TrimEnd('/'), PortfolioUser.Id);
             HttpResponseMessage response = await client.GetAsync(url);
             if (response.IsSuccessStatusCode)
             {
@@ -54,7 +54,7 @@ namespace RenneBex.Services
 
         public async Task<ServerP6Model> GetP6SqlCredentials(ServerP6Model model)
         {
-            var url = string.Format("{0}/api/ServerP6/P6ServerConnection/", client.BaseAddress);
+            var url = string.Format("{0}/api/ServerP6/P6ServerConnection/", client.BaseAddress.ToString().TrimEnd('/'));
             string userText = JsonConvert.SerializeObject(model);
             StringContent stringContent = new StringContent(userText, Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(url, stringContent);
@@ -74,7 +74,7 @@ namespace RenneBex.Services
 
         public async Task<string> UpgradeLicense(LicenseModel model)
         {
-            var url = string.Format("{0}/api/LicenseStatus/UserLicenseRequest/", client.BaseAddress);
+            var url = string.Format("{0}/api/LicenseStatus/UserLicenseRequest/", client.BaseAddress.ToString().TrimEnd('/'));
             string userText = JsonConvert.SerializeObject(model);
             StringContent stringContent = new StringContent(userText, Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(url, stringContent);
@@ -94,7 +94,7 @@ namespace RenneBex.Services
         public async Task<bool> GetLoadFileStatus(string userId)
         {
             // userId comes from the caller here, unlike GetProjects, which uses PortfolioUser.Id.
-            var url = string.Format("{0}/api/UserAuthentication/GetLoadFileStatus/{1}", client.BaseAddress, userId);
+            var url = string.Format("{0}/api/UserAuthentication/GetLoadFileStatus/{1}", client.BaseAddress.ToString().TrimEnd('/'), userId);
             HttpResponseMessage response = await client.GetAsync(url);
             if (response.IsSuccessStatusCode)
             {

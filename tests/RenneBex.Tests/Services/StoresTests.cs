@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Infragistics.Controls.Schedules;
+using RenneBex.Business.DBModels;
+using RenneBex.Business.Projects;
+using RenneBex.Services;
+using Xunit;
+
+namespace RenneBex.Tests.Services
+{
+    /// <summary>
+    /// Runs an `async void` service method and waits until it has finished: such a method tells the synchronisation
+    /// context it started on when it starts and when it ends.
+    /// </summary>
+    internal sealed class AsyncVoid : SynchronizationContext
+    {
+        private int running;
+
+        public override void OperationStarted() { Interlocked.Increment(ref running); }
+        public override void OperationCompleted() { Interlocked.Decrement(ref running); }
+        public override void Post(SendOrPostCallback d, object state) { ThreadPool.QueueUserWorkItem(_ => d(state)); }
+
+        public static void Run(Action call)
+        {
+            var context = new AsyncVoid();
+            SynchronizationContext previous = Current;
+            SetSynchronizationContext(context);
+            try { call(); }
+            finally { SetSynchronizationContext(previous); }
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref context.running) == 0, 30000), "the call did not finish");
+        }
+    }
+
+    /// <summary>
+    /// The local store "PortfolioDb" (ImportDBContext on SQLite in the user's application data): its file is moved
+    /// aside for each test and put back after it. The SQL Server checks that run without a server.
+    /// </summary>
+    [Collection("AppData")]
+    public class StoresTests : IDisposable
+    {
+        private readonly string store, backup;
+        private readonly RecordingLogger logger = new RecordingLogger();
+
+        public StoresTests()
+        {
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PortfolioProjectSolo"));
+            using (var db = new ImportDBContext())
+            {
+                db.Database.Connection.Open();
+                store = ((SQLiteConnection)db.Database.Connection).FileName;
+            }
+            backup = store + ".test-" + Guid.NewGuid().ToString("N");
+            File.Move(store, backup);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(store);
+            File.Move(backup, store);
+            PortfolioUser.SetConnectionString(null);
+        }
+
+        private static ProjectTask Activity(string project, int id, string name)
+        {
+            // As the readers hand a loaded project's tasks to ActivitiesViewModel, which stores them (AddTasks).
+            return new ProjectTask { ProjGUID = project, ProjectID = "A" + id, TaskId = id, TaskName = name, ProjectFlagNode = "N", ProjectFileType = "SQLITE",
+                ProjectType = "TT_Task", Start = new DateTime(2024, 3, 4), Finish = new DateTime(2024, 3, 8) };
+        }
+
+        [SqliteFact]
+        public void TasksOfALoadedProjectAreStoredReadBackAndDeleted()
+        {
+            var manager = new DataManager(logger);
+            var project = new ProjectsItem { UniqueNodeId = Guid.NewGuid().ToString(), ProjectType = ProjectTypes.P6_SQLite };
+            AsyncVoid.Run(() => manager.AddTasks(new[] { Activity(project.UniqueNodeId, 501, "Dig"), Activity(project.UniqueNodeId, 502, "Pour") }));
+
+            var tasks = (List<ProjectTask>)manager.GetTasks(project)[TaskTypes.ProjectTask];
+            Assert.Equal(new[] { "501 A501 Dig", "502 A502 Pour" }, tasks.Select(t => t.TaskId + " " + t.ProjectID + " " + t.TaskName).OrderBy(s => s));
+            Assert.Equal(new[] { "Dig", "Pour" }, manager.GetTasks().Select(t => t.ActivityName).OrderBy(s => s)); // the dashboard's read
+
+            manager.DeleteTasks(project.UniqueNodeId);
+            Assert.Empty((List<ProjectTask>)manager.GetTasks(project)[TaskTypes.ProjectTask]);
+        }
+
+        [SqliteFact]
+        public void TheSavedAdminIsTheOrganizer()
+        {
+            var manager = new DataManager(logger);
+            Assert.Null(manager.GetCurrentOrganizer());
+            manager.SaveUser(new User { UserId = "u-7", UserName = "planner@example.org", Password = "s3cret", Role = "OrganizerUser", DBConnection = "server=127.0.0.1" });
+            manager.SaveUser(new User { UserId = "u-1", UserName = "owner@example.org", Password = "pw", Role = "Admin", DBConnection = "server=127.0.0.1;database=PPEnterpriseDB" });
+
+            User organizer = manager.GetCurrentOrganizer();
+            Assert.Equal("u-1 owner@example.org Admin", organizer.UserId + " " + organizer.UserName + " " + organizer.Role);
+            Assert.Equal("server=127.0.0.1;database=PPEnterpriseDB", PortfolioUser.EnterpriseConnectionString);
+        }
+
+        [Fact]
+        public void SqlServerConnectionStringIsBuiltAndABadOneRefused()
+        {
+            var reader = new ProjectReaderService(logger);
+            var item = new ProjectsItem { MSSQlServer = new SqlServer { Server = "127.0.0.1", Database = "PMDB", Username = "privuser", Password = "pw" } };
+            Assert.Equal("Data Source=127.0.0.1;Initial Catalog=PMDB;Connection Timeout=60;User id=privuser;Password=pw;", reader.GetConnectionStringSQL(item));
+            Assert.True(reader.CheckForValidConnectionStringSQL(item));
+
+            item.MSSQlServer = new SqlServer { Server = "127.0.0.1", Database = "PMDB;Encrypt", Username = "privuser", Password = "pw" };
+            Assert.False(reader.CheckForValidConnectionStringSQL(item));
+            Assert.Single(logger.Messages);
+        }
+    }
+}
