@@ -286,7 +286,7 @@ namespace RenneBex.Modules.Activities
         {
             // Returns the service's dictionary as is; the timescale dialog receives it under
             // UnitTypeViewParameterkey.
-            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.Timescale);
+            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.ActivityUnitType);
 
             return columnText;
         }
@@ -297,14 +297,14 @@ namespace RenneBex.Modules.Activities
         /// </summary>
         public Dictionary<string, string> GetUnitTypeDisplayFormat()
         {
-            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.TimescaleDisplayFormat);
+            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.ActivityUnitDisplayFormat);
 
             return columnText;
         }
 
         public Dictionary<string, string> GetDateFormat()
         {
-            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.DateFormat);
+            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.ActivityDateFormat);
 
             return columnText;
         }
@@ -312,7 +312,7 @@ namespace RenneBex.Modules.Activities
 
         public Dictionary<string, string> GetGroupByModel()
         {
-            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.GroupBy);
+            Dictionary<string, string> columnText = _projectsService.GetGanttChartColumns(Types.ActivityGroupBy);
 
             return columnText;
         }

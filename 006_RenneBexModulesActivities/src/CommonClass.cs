@@ -29,4 +29,16 @@ namespace RenneBex.Modules.Activities
         Week,
         Year
     };
+    /// <summary>
+    /// Which list ActivityUpdateNoteModel.FilterByType builds.
+    /// </summary>
+    public enum FilterBy
+    {
+        ActivityCodeTypeName,
+        MsActivityCodeTypeName,
+        Type,
+        ColumnSetting,
+        DBActivityArrayType,
+        ActivityCodeArrayType
+    }
 }

@@ -1,10 +1,8 @@
-using RenneBex.Business.Tasks;
 using System;
 using System.Collections.Generic;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Editors;
-using RenneBex.Business.Tasks.Workspace;
 
 namespace RenneBex.Modules.Activities
 {

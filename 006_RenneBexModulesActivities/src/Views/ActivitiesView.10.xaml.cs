@@ -2,11 +2,8 @@ using Infragistics.Controls.Schedules;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
-using Infragistics.Windows.Editors.Events;
-using Infragistics.Windows.Themes;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Modules.Activities.Dialogs;
 using RenneBex.Modules.Activities.Menus;
 using RenneBex.Modules.Activities.Resources;
 using RenneBex.Services;
@@ -25,7 +22,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ActivitiesView.xaml
     /// </summary>
-    public partial class ActivitiesView : ViewBase
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// apply visibility rules to Predecessor columns 
@@ -118,7 +115,7 @@ namespace RenneBex.Modules.Activities.Views
 
                     // Date formats are applied after the fields are rebuilt, since clearing the
                     // fields would discard formats set on the old ones.
-                    Dictionary<string, string> dictionary = _viewModel.GetGanttDisplayFormatSetting(Types.Predecessor_View);
+                    Dictionary<string, string> dictionary = _viewModel.GetGanttDisplayFormatSetting(Types.ActivityDateFormat);
                     this.ChangePredecessorGridDateFormat(dictionary);
                 }
             }
@@ -220,7 +217,7 @@ namespace RenneBex.Modules.Activities.Views
 
                     // The successor grid reads its formats from the predecessor view setting, so
                     // both grids always share one format.
-                    Dictionary<string, string> dictionary = _viewModel.GetGanttDisplayFormatSetting(Types.Predecessor_View);
+                    Dictionary<string, string> dictionary = _viewModel.GetGanttDisplayFormatSetting(Types.ActivityDateFormat);
                     this.ChangeSuccessorGridDateFormat(dictionary);
                 }
             }
@@ -290,7 +287,7 @@ namespace RenneBex.Modules.Activities.Views
                     }));
 
                     // Resource dates also use the predecessor view format setting.
-                    Dictionary<string, string> dictionary = _viewModel.GetGanttDisplayFormatSetting(Types.Predecessor_View);
+                    Dictionary<string, string> dictionary = _viewModel.GetGanttDisplayFormatSetting(Types.ActivityDateFormat);
                     this.ChangeResourcesGridDateFormat(dictionary);
                 }
             }
@@ -307,7 +304,7 @@ namespace RenneBex.Modules.Activities.Views
         public async void RefreshTimescaleBands(Dictionary<string, string> dictionary)
         {
             // Runs on the dispatcher so callers off the UI thread can update the bands.
-            await Dispatcher.BeginInvoke(new Action(() => this.SetTimescaleBands(dictionary)));
+            await Dispatcher.BeginInvoke(new Action(() => this.SetTimescaleBandUnits(dictionary)));
         }
 
         /// <summary>

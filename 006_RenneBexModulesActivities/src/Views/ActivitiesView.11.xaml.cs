@@ -5,14 +5,7 @@ using Infragistics.Controls.Grids;
 using Infragistics.Controls.Schedules;
 using Infragistics.Windows.DataPresenter;
 using RenneBex.Business;
-using RenneBex.ExceptionEventArgument;
-using RenneBex.Global;
 using RenneBex.Infrastructure;
-using RenneBex.Model;
-using RenneBex.Modules.Activities.BusinessInterface;
-using RenneBex.Modules.Activities.Business;
-using RenneBex.Modules.Activities.ViewModels;
-using RenneBex.ModulesCommon.BusinessInterface;
 using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
@@ -22,7 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using RenneBex.Modules.Activities.UserControls;
 using RenneBex.Modules.Activities.Menus;
 
 #endregion
@@ -202,7 +194,7 @@ namespace RenneBex.Modules.Activities.Views
                 {
                     dateFormat = dateFormatDictionary.FirstOrDefault().Value;
                 });
-                await Dispatcher.BeginInvoke((Action)(() => ResetDateFormatWithActivitiesGrid(dateFormat)));
+                await Dispatcher.BeginInvoke((Action)(() => ChangeGanttDateFormat(dateFormatDictionary)));
                 // These calls are async void and not awaited. Each queues its own dispatcher
                 // operation and returns at once, so execution continues to the resource assignment
                 // before those grids are updated.
@@ -226,6 +218,7 @@ namespace RenneBex.Modules.Activities.Views
             // Grouping is cleared synchronously. The dispatched pass below then removes any
             // columns the business layer reports as grouped.
             dataGrid.GroupBySettings.GroupByColumns.Clear();
+#if OTHER_VERSION // _activitiesBusiness exists nowhere; the group-by columns are cleared just above
             await Dispatcher.BeginInvoke((Action)(() =>
             {
                 // The collection is re-read after the clear has been queued, so only columns that
@@ -245,6 +238,7 @@ namespace RenneBex.Modules.Activities.Views
                     }
                 }
             }));
+#endif
 
         }
         #endregion

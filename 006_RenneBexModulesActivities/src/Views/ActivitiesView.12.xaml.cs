@@ -11,9 +11,7 @@ using Microsoft.Practices.Unity;
 using Microsoft.Win32;
 using RenneBex.Business;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.ExportReport;
 using RenneBex.Modules.Activities.Menus;
-using RenneBex.Modules.Activities.ViewModels;
 using RenneBex.Services;
 using Prism.Events;
 using Prism.Logging;
@@ -28,8 +26,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using RenneBex.Business.Report;
-using RenneBex.Infrastructure.ProjectModel;
 
 using System.Dynamic;
 using RenneBex.Infrastructure.Setting;
@@ -44,7 +40,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ActivitiesView.xaml
     /// </summary>
-    public partial class ActivitiesView : ViewBase
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// Levels 0–9 collapse or expand the task tree to that depth; 10, 11 and 12 each run their
@@ -103,7 +99,7 @@ namespace RenneBex.Modules.Activities.Views
                             await Task.Delay(20);
                             await Dispatcher.BeginInvoke((Action)(() =>
                             {
-                                ig();
+                                ShowHideSubTasks(true);
                             }));
                             StateManager.IsBusy = false;
                             break;
@@ -112,7 +108,7 @@ namespace RenneBex.Modules.Activities.Views
                             await Task.Delay(20);
                             await Dispatcher.BeginInvoke((Action)(() =>
                             {
-                                ih();
+                                ShowHideSubTasks(false);
                             }));
                             StateManager.IsBusy = false;
                             break;
@@ -121,7 +117,7 @@ namespace RenneBex.Modules.Activities.Views
                             await Task.Delay(100);
                             await Dispatcher.BeginInvoke((Action)(() =>
                             {
-                                ii();
+                                ShowAllSubtasks(ActivityGanttChartDataGrid.Project.RootTask);
                             }));
                             StateManager.IsBusy = false;
                             break;
@@ -140,6 +136,7 @@ namespace RenneBex.Modules.Activities.Views
             }
         }
 
+#if OTHER_VERSION // other version (rowFiltersCollection, _viewModel exist nowhere); called nowhere
         /// <summary>
         /// Builds a map of field name to operator to values from the grid's row filters, saves it
         /// and rebuilds the Gantt chart from it.
@@ -226,7 +223,9 @@ namespace RenneBex.Modules.Activities.Views
             }
             CreateNewGanttFromFilterSetting();
         }
+#endif
 
+#if OTHER_VERSION // other version (ie exists nowhere); called nowhere, GroupByEvent goes to GroupByFunction
         /// <summary>
         /// Clears the Gantt data and applies the new grouping. GroupByFunction is async void and is
         /// not awaited, so ie() can run before the grouped columns are added.
@@ -240,6 +239,7 @@ namespace RenneBex.Modules.Activities.Views
                 ie();
             }));
         }
+#endif
 
         private async void GroupByFunction(List<GroupByColumnModel> groupByModelList)
         {

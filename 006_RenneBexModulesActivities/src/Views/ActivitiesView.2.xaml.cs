@@ -7,11 +7,9 @@ using System.Collections.Generic;
 using Infragistics.Windows.DataPresenter;
 using System.Linq;
 using Infragistics.Controls.Grids;
-using RenneBex.Infrastructure.Events;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
-using RenneBex.Infrastructure.Common;
 using System.Diagnostics;
 using Infragistics.Documents.Excel;
 using Microsoft.Win32;
@@ -21,26 +19,20 @@ using Infragistics.Controls.Schedules;
 using System.Reflection;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Infrastructure.MenuCommands;
-using RenneBex.Infrastructure.EventAggregatorCommands;
 using Infragistics.Windows.Reporting;
 using Infragistics.Win.Printing;
 using Infragistics.Win.UltraWinGanttView;
 using Infragistics.Win.UltraWinSchedule;
 using System.Drawing;
 using System.Drawing.Printing;
-using RenneBex.Service;
-using RenneBex.Business.Metadata;
 using System.Windows.Markup;
-using RenneBex.Modules.Activities.ViewModels;
 using RenneBex.Modules.Activities.Resources;
-using RenneBex.Business.LogUtility;
 using Prism.Logging;
 using RenneBex.Modules.Activities.Menus;
 
 namespace RenneBex.Modules.Activities.Views
 {
-    public partial class ActivitiesView : ViewBase
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
     {
         #region XamPlanPrintPreview
 
@@ -449,13 +441,13 @@ namespace RenneBex.Modules.Activities.Views
                      //projetType
                     if (taskData.ProjectFileType != null)
                     {
-                        if (taskData.ProjectFileType.Equals(ProjectTypes.Local.ToString()))
+                        if (taskData.ProjectFileType.Equals(ProjectTypes.P6_SQLite.ToString()))
                             fileType = "Sqlite";
-                        else if (taskData.ProjectFileType.Equals(ProjectTypes.Azure.ToString()))
+                        else if (taskData.ProjectFileType.Equals(ProjectTypes.P6_MSSQL.ToString()))
                             fileType = "SqlServer";
-                        else if (taskData.ProjectFileType.Equals(ProjectTypes.File.ToString()))
+                        else if (taskData.ProjectFileType.Equals(ProjectTypes.MPP.ToString()))
                             fileType = "MPP";
-                        else if (taskData.ProjectFileType.Equals(ProjectTypes.Primavera.ToString()))
+                        else if (taskData.ProjectFileType.Equals(ProjectTypes.XER.ToString()))
                             fileType = "XER";
                         else if (taskData.ProjectFileType.Equals(ProjectTypes.Excel.ToString()))
                             fileType = "Excel";

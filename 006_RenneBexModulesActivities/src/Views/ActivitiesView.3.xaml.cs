@@ -7,18 +7,9 @@ using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Reporting;
 using Prism.Logging;
 using RenneBex.Business;
-using RenneBex.Business.Isr;
-using RenneBex.Business.Portfolios;
 using RenneBex.Business.Projects;
-using RenneBex.Common.Controls;
-using RenneBex.Data.Linq;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.ProjectVersioning;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Infrastructure.UserInterface;
-using RenneBex.Infrastructure.Utilities;
-using RenneBex.Model;
 using RenneBex.Modules.Activities.Menus;
 using Microsoft.Win32;
 using System;
@@ -29,7 +20,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using Infragistics.Windows.Themes;
 using Infragistics.Collections;
 
 #endregion
@@ -39,7 +29,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ActivitiesView.xaml
     /// </summary>
-    public partial class ActivitiesView : ViewBase
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
     {
         #region Events
 
@@ -185,7 +175,7 @@ namespace RenneBex.Modules.Activities.Views
                     {
                         if (keyvalue.Key.Equals("Predecessors"))
                         {
-                            Dictionary<string, string> columnpreferenceforpredecessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.ActivityPredecessorColumnsVisibility, Types.ActivityPredecessorColumnDisplayOrder);
+                            Dictionary<string, string> columnpreferenceforpredecessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.Predecessor, Types.PredecessorOrderIndex);
 
                             // A table is filled only when the user's column settings list at least
                             // one column for it.
@@ -200,7 +190,7 @@ namespace RenneBex.Modules.Activities.Views
                         }
                         else if (keyvalue.Key.Equals("Successors"))
                         {
-                            Dictionary<string, string> columnpreferenceforsuccessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.ActivitySuccessorColumnsVisibility, Types.ActivitySuccessorColumnDisplayOrder);
+                            Dictionary<string, string> columnpreferenceforsuccessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.Successor, Types.SuccessorOrderIndex);
 
                             if (columnpreferenceforsuccessortable.Count > 0)
                             {
@@ -214,7 +204,7 @@ namespace RenneBex.Modules.Activities.Views
                         }
                         else if (keyvalue.Key.Equals("Resources"))
                         {
-                            Dictionary<string,string> columnpreferenceforresourcetable = _viewmodel.GetResourcesColumnFromSetting(Types.ActivityResourcesColumnsVisibility);
+                            Dictionary<string,string> columnpreferenceforresourcetable = _viewmodel.GetResourcesColumnFromSetting(Types.Resources);
 
                             if (columnpreferenceforresourcetable.Count > 0)
                             {
@@ -245,7 +235,7 @@ namespace RenneBex.Modules.Activities.Views
                         // the flag is set to 1, and later selections keep the existing columns.
                         if (PredecessorColumnFlag == 0)
                         {
-                            SetDataGridPredecessorsColumnVisibility(_viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.ActivityPredecessorColumnsVisibility, Types.ActivityPredecessorColumnDisplayOrder));
+                            ApplyPredecessorColumnsVisibility(_viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.Predecessor, Types.PredecessorOrderIndex));
                             PredecessorColumnFlag = 1;
                         }
                     }
@@ -258,7 +248,7 @@ namespace RenneBex.Modules.Activities.Views
                         DataGridSuccessors.Records[0].IsActive = true;
                         if (SuccessorColumnFlag == 0)
                         {
-                            SetDataGridSuccessorsColumnVisibility(_viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.ActivitySuccessorColumnsVisibility, Types.ActivitySuccessorColumnDisplayOrder));
+                            ApplySuccessorColumnsVisibility(_viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.Successor, Types.SuccessorOrderIndex));
                             SuccessorColumnFlag = 1;
                         }
                     }
@@ -270,7 +260,7 @@ namespace RenneBex.Modules.Activities.Views
                         DataGridResources.Records[0].IsActive = true;
                         if (ResourcesColumnFlag == 0)
                         {
-                            SetDataGridResourcesColumnVisibility(_viewmodel.GetResourcesColumnFromSetting(Types.ActivityResourcesColumnsVisibility));
+                            ApplyResourceColumnsVisibility(_viewmodel.GetResourcesColumnFromSetting(Types.Resources));
                             ResourcesColumnFlag = 1;
                         }
                     }
@@ -300,17 +290,17 @@ namespace RenneBex.Modules.Activities.Views
             {
                 // Each entry that is not the matching type turns the jump button off. Buttons are
                 // switched on again only by the caller, once a table ends up with rows.
-                if (!keyvalue.Key.Equals(PredSucTypes.Pred))
+                if (!keyvalue.Key.Equals(PredSucTypes.Predecessor))
                 {
                     PredecessorsJump_button.IsEnabled = false;
                 }
-                if (!keyvalue.Key.Equals(PredSucTypes.Succ))
+                if (!keyvalue.Key.Equals(PredSucTypes.Successor))
                 {
                     SuccessorsJump_button.IsEnabled = false;
                 }
-                if (keyvalue.Key.Equals(PredSucTypes.Pred))
+                if (keyvalue.Key.Equals(PredSucTypes.Predecessor))
                 {
-                    Dictionary<string, string> columnpreferenceforpredecessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.ActivityPredecessorColumnsVisibility, Types.ActivityPredecessorColumnDisplayOrder);
+                    Dictionary<string, string> columnpreferenceforpredecessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.Predecessor, Types.PredecessorOrderIndex);
 
                     if (columnpreferenceforpredecessortable.Count > 0)
                     {
@@ -394,9 +384,9 @@ namespace RenneBex.Modules.Activities.Views
                         }
                     }
                 }
-                else if (keyvalue.Key.Equals(PredSucTypes.Succ))
+                else if (keyvalue.Key.Equals(PredSucTypes.Successor))
                 {
-                    Dictionary<string, string> columnpreferenceforsuccessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.ActivitySuccessorColumnsVisibility, Types.ActivitySuccessorColumnDisplayOrder);
+                    Dictionary<string, string> columnpreferenceforsuccessortable = _viewmodel.GetPredecessorSuccessorColumnFromSetting(Types.Successor, Types.SuccessorOrderIndex);
 
                     if (columnpreferenceforsuccessortable.Count > 0)
                     {
@@ -450,9 +440,9 @@ namespace RenneBex.Modules.Activities.Views
                         }
                     }
                 }
-                else if (keyvalue.Key.Equals(PredSucTypes.Res))
+                else if (keyvalue.Key.Equals(PredSucTypes.Resource))
                 {
-                    Dictionary<string, string> columnpreferenceforresourcetable = _viewmodel.GetResourcesColumnFromSetting(Types.ActivityResourcesColumnsVisibility);
+                    Dictionary<string, string> columnpreferenceforresourcetable = _viewmodel.GetResourcesColumnFromSetting(Types.Resources);
 
                     if (columnpreferenceforresourcetable.Count > 0)
                     {

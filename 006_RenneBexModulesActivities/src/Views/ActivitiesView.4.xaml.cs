@@ -4,17 +4,10 @@ using Infragistics.Controls.Grids.Primitives;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Schedules;
 using Infragistics.Controls.Schedules.Primitives;
-using Infragistics.Documents.Report;
-using Infragistics.Documents.Report.Report;
-using Infragistics.Win.Schedules;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
-using Infragistics.Windows.Helpers;
-using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Win32;
-using RenneBex.Business.EditingUsers;
 using RenneBex.Business.Projects;
-using RenneBex.Business.WBSTree;
 using RenneBex.Infrastructure;
 using Prism.Events;
 using Prism.Logging;
@@ -33,7 +26,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ActivitiesView.xaml
     /// </summary>
-    public partial class ActivitiesView : ViewBase
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
     {
         #region Driving Calculation Region
         /// <summary>
@@ -44,7 +37,7 @@ namespace RenneBex.Modules.Activities.Views
         /// </summary>
         private string CalculateSuccessorDriving(PredecessorSuccessorModel successor, ProjectTask activity)
         {
-            successor.Driving = FlagValue.No.ToString();
+            successor.Driving = FlagValue.N.ToString();
             // Convert.ToDateTime turns a null value into DateTime.MinValue, so each branch below
             // checks the activity's raw date before it uses the converted one.
             var activity_Early_Start = Convert.ToDateTime(activity.EarlyStartDate);
@@ -65,11 +58,11 @@ namespace RenneBex.Modules.Activities.Views
                     // "on or after the successor's early start".
                     if (resultDateFS.ToShortDateString() == successor_Early_Start.ToShortDateString())
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                     else if (resultDateFS > successor_Early_Start)
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                 }
             }
@@ -85,11 +78,11 @@ namespace RenneBex.Modules.Activities.Views
                     resultDateSS = GetWeekdaysCalculation(resultDateSS, calulatedaysSS);
                     if (resultDateSS.ToShortDateString() == successor_Early_Start.ToShortDateString())
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                     else if (resultDateSS > successor_Early_Start)
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                 }
             }
@@ -104,11 +97,11 @@ namespace RenneBex.Modules.Activities.Views
                     // calculated date is on or before the successor's early finish.
                     if (resultDateFF.ToShortDateString() == successor_Early_Finish.ToShortDateString())
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                     else if (resultDateFF < successor_Early_Finish)
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                 }
             }
@@ -123,11 +116,11 @@ namespace RenneBex.Modules.Activities.Views
                     resultDateSF = GetWeekdaysCalculation(resultDateSF, calulatedaysSF);
                     if (resultDateSF.ToShortDateString() == successor_Early_Finish.ToShortDateString())
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                     else if (resultDateSF < successor_Early_Finish)
                     {
-                        successor.Driving = FlagValue.Yes.ToString();
+                        successor.Driving = FlagValue.Y.ToString();
                     }
                 }
             }
@@ -152,10 +145,10 @@ namespace RenneBex.Modules.Activities.Views
             {
                 // A successor marked critical that does not end up driving loses both flags.
                 // Critical is therefore only kept on driving relations.
-                if (success.Critical == Business.Projects.FlagValue.Yes.ToString() && success.Driving != Business.Projects.FlagValue.Yes.ToString())
+                if (success.Critical == Business.Projects.FlagValue.Y.ToString() && success.Driving != Business.Projects.FlagValue.Y.ToString())
                 {
-                    success.Driving = Business.Projects.FlagValue.No.ToString();
-                    success.Critical = Business.Projects.FlagValue.No.ToString();
+                    success.Driving = Business.Projects.FlagValue.N.ToString();
+                    success.Critical = Business.Projects.FlagValue.N.ToString();
                 }
             }
         }
@@ -433,6 +426,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             return PredecessorSuccessorHeaderMapping.columnHeaderLookup.Where(t => t.Key.Equals(headertext)).FirstOrDefault().Value;
         }
+#if OTHER_VERSION // other version (FieldCell, DefaultColumnWidth exist nowhere): ApplyPredecessorColumnsVisibility in ActivitiesView.10 does this job
         /// <summary>
         /// The short delay lets the grid generate its cell presenters before they are walked.
         /// Columns marked No are collapsed and their width reset to the default, so they come back
@@ -454,7 +448,7 @@ namespace RenneBex.Modules.Activities.Views
                         string settingKey = GetPredecessorSuccessorKeyFromHeader(headertext);
                         if (columnsVisibilityList.ContainsKey(settingKey))
                         {
-                            if (columnsVisibilityList[settingKey] == FlagValue.No.ToString())
+                            if (columnsVisibilityList[settingKey] == FlagValue.N.ToString())
                             {
                                 ((gridCell.ParentRow as CellValuePresenter).ParentFieldLayoutItem as DataPresenterFieldLayoutItem).Visibility = Visibility.Collapsed;
                                 ((gridCell.ParentRow as CellValuePresenter).ParentFieldLayoutItem as DataPresenterFieldLayoutItem).Width = PredecessorSuccessorHeaderMapping.DefaultColumnWidth;
@@ -468,7 +462,9 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
 
+#if OTHER_VERSION // other version: ApplySuccessorColumnsVisibility in ActivitiesView.10 does this job
         /// <summary>
         /// Same column visibility rule as the predecessor grid, applied to the successor grid.
         /// </summary>
@@ -487,7 +483,7 @@ namespace RenneBex.Modules.Activities.Views
                         string settingKey = GetPredecessorSuccessorKeyFromHeader(headertext);
                         if (columnsVisibilityList.ContainsKey(settingKey))
                         {
-                            if (columnsVisibilityList[settingKey] == FlagValue.No.ToString())
+                            if (columnsVisibilityList[settingKey] == FlagValue.N.ToString())
                             {
                                 ((gridCell.ParentRow as CellValuePresenter).ParentFieldLayoutItem as DataPresenterFieldLayoutItem).Visibility = Visibility.Collapsed;
                                 ((gridCell.ParentRow as CellValuePresenter).ParentFieldLayoutItem as DataPresenterFieldLayoutItem).Width = PredecessorSuccessorHeaderMapping.DefaultColumnWidth;
@@ -501,6 +497,7 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
         #endregion
 
         #region Resource Method
@@ -509,6 +506,7 @@ namespace RenneBex.Modules.Activities.Views
             return ResourcesHeaderMapping.columnHeaderLookup.Where(t => t.Key.Equals(headertext)).FirstOrDefault().Value;
         }
 
+#if OTHER_VERSION // other version: ApplyResourceColumnsVisibility in ActivitiesView.10 does this job
         /// <summary>
         /// Same column visibility rule, using the resource header mapping and default width.
         /// </summary>
@@ -527,7 +525,7 @@ namespace RenneBex.Modules.Activities.Views
                         string settingKey = GetResourcesKeyFromHeader(headertext);
                         if (columnsVisibilityList.ContainsKey(settingKey))
                         {
-                            if (columnsVisibilityList[settingKey] == FlagValue.No.ToString())
+                            if (columnsVisibilityList[settingKey] == FlagValue.N.ToString())
                             {
                                 ((gridCell.ParentRow as CellValuePresenter).ParentFieldLayoutItem as DataPresenterFieldLayoutItem).Visibility = Visibility.Collapsed;
                                 ((gridCell.ParentRow as CellValuePresenter).ParentFieldLayoutItem as DataPresenterFieldLayoutItem).Width = ResourcesHeaderMapping.DefaultColumnWidth;
@@ -541,6 +539,7 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
         #endregion
 
         #endregion
@@ -560,7 +559,9 @@ namespace RenneBex.Modules.Activities.Views
                 var projectTableGrid = Infragistics.Windows.Utilities.GetDescendantFromType(ActivityGanttChartDataGrid, typeof(ProjectTableGrid), false) as ProjectTableGrid;
                 if (projectTableGrid != null)
                 {
+#if OTHER_VERSION // grid_CellControlAttached is left out (other version)
                     projectTableGrid.CellControlAttached += grid_CellControlAttached;
+#endif
 
                     projectTableGrid.ColumnDropped += Grid_ColumnDropped;
                 }
@@ -601,6 +602,7 @@ namespace RenneBex.Modules.Activities.Views
             }
         }
 
+#if OTHER_VERSION // other version (AppConstants, TotalActivitiesCount, ChartDate, CellBase.Field exist nowhere); attached nowhere else
         /// <summary>
         /// Runs for every cell control the table attaches. Each branch waits briefly so the view
         /// model and column are ready before they are changed.
@@ -653,6 +655,7 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Turns on the filter menu, hides its custom-filter button, and excludes the manual date,
@@ -696,7 +699,7 @@ namespace RenneBex.Modules.Activities.Views
             {
                 GanttCommandSource commands = new GanttCommandSource();
                 commands.Target = ActivityGanttChartDataGrid;
-                GanttCommand cmd = new GanttCommand(GanttCommandId.ScrollCurrentTimeIntoView);
+                GanttCommand cmd = new GanttCommand(GanttCommandId.ScrollToTaskStart);
                 cmd.CommandSource = commands;
                 cmd.Execute(null);
             }
@@ -721,14 +724,15 @@ namespace RenneBex.Modules.Activities.Views
         private void SetGanttDisplayFormatSetting()
         {
             ActivitiesViewModel viewModel = this.DataContext as ActivitiesViewModel;
-            Dictionary<string, string> timeUnitTypeDictionary = viewModel.GetGanttDisplayFormatSetting(Setting.Types.XamganttTimeUnitTypeSetting);
-            Dictionary<string, string> displayFormatDictionary = viewModel.GetGanttDisplayFormatSetting(Setting.Types.XamganttDisplayFormatTypeSetting);
-            Dictionary<string, string> dateFormatDictionary = viewModel.GetGanttDisplayFormatSetting(Setting.Types.XamganttDateFormatTypeSetting);
-            ChangeXamganttTimeUnitType(timeUnitTypeDictionary);
-            ChangeXamganttTimescaleDisplayFormat(displayFormatDictionary);
-            ChangeXamganttDateFormat(dateFormatDictionary);
+            Dictionary<string, string> timeUnitTypeDictionary = viewModel.GetGanttDisplayFormatSetting(RenneBex.Infrastructure.Setting.Types.ActivityUnitType);
+            Dictionary<string, string> displayFormatDictionary = viewModel.GetGanttDisplayFormatSetting(RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormat);
+            Dictionary<string, string> dateFormatDictionary = viewModel.GetGanttDisplayFormatSetting(RenneBex.Infrastructure.Setting.Types.ActivityDateFormat);
+            SetTimescaleBandUnits(timeUnitTypeDictionary);
+            ChangeTimescaleBandDisplayFormat(displayFormatDictionary);
+            ChangeGanttDateFormat(dateFormatDictionary);
         }
 
+#if OTHER_VERSION // other version (AppConstants, GanttTimeRange*Unit exist nowhere): SetTimescaleBandUnits in ActivitiesView.10 does this job
         /// <summary>
         /// Only the first entry in the dictionary is read. The minor unit is set before the major
         /// one, with a short pause between them. An unrecognised value leaves the timescale
@@ -764,7 +768,9 @@ namespace RenneBex.Modules.Activities.Views
             await Task.Delay(500);
             GoToXamganttTaskTimeScaleStart(ganttTimeUnitType.Value);
         }
+#endif
 
+#if OTHER_VERSION // other version: ChangeTimescaleBandDisplayFormat in ActivitiesView.10 does this job
         /// <summary>
         /// Only the first entry is used, and an unrecognised value leaves the compression style
         /// unchanged.
@@ -789,7 +795,9 @@ namespace RenneBex.Modules.Activities.Views
                     break;
             }
         }
+#endif
 
+#if OTHER_VERSION // other version (ModuleBasicSettingTypes exists nowhere): ChangeGanttDateFormat in ActivitiesView.10 does this job
         private async void ChangeXamganttDateFormat(Dictionary<string, string> dateFormatDictionary)
         {
             await Task.Delay(20);
@@ -851,6 +859,8 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
+#if OTHER_VERSION // other version: the kept copies are in ActivitiesView.11 (ChangePredecessor/SuccessorGridDateFormat)
         /// <summary>
         /// One binding with the chosen string format is shared by the date cells of every record.
         /// It defaults to the MM_DD_YYYY format. The major hours key is not in the list below, so
@@ -975,6 +985,7 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
         #endregion
     }
 }

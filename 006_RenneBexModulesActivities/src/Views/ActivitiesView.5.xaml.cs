@@ -1,7 +1,5 @@
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Schedules;
-using Infragistics.Controls.Schedules.Behaviors;
-using Infragistics.Controls.Schedules.Events;
 using Infragistics.Collections;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
@@ -18,38 +16,26 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using RenneBex.Business.Project;
-using RenneBex.Controller;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Infrastructure.WPF;
-using RenneBex.Modules.Activities.Controllers;
-using RenneBex.Views;
 using RenneBex.Modules.Activities.Menus;
-using Infragistics.Windows.Controls.Primitives;
 using Infragistics.Win.UltraWinGanttView;
 using System.Windows.Documents;
-using RenneBex.Services.CommandService;
 using Infragistics.Controls;
-using Infragistics.Sample.CustomControls.Calendar;
-using RenneBex.Model.CustomTypeConverters;
-using RenneBex.Infrastructure.Entity;
 using Infragistics.Windows.Reporting;
-using Infragistics.Reporting.Clipboard;
 using Infragistics.Controls.Grids.Primitives;
-using RenneBex.Infrastructure.Model;
-using Export.ViewModel;
 
 namespace RenneBex.Modules.Activities.Views
 {
     /// <summary>
     /// Interaction logic for Activities.xaml
     /// </summary>
-    public partial class ActivitiesView : ViewBase
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
     {
         #region public members
 
         #region method
+#if OTHER_VERSION // other version: the kept copies are in ActivitiesView.11 (ChangeResourcesGridDateFormat, ChangeTimescaleToolTipDateFormat)
         public async void ChangeResourcesGridDateFormat(Dictionary<string, string> dateFormatDictionary)
         {
             try
@@ -143,7 +129,9 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.Message, Category.Exception, Priority.High);
             }
         }
+#endif
 
+#if OTHER_VERSION // other version (WbsList, GanttColumnName, XamGantt.GroupBySettings exist nowhere): ClearActivitesGridAsync in ActivitiesView.11 does this job
         private async void WBSGroupByColumn(string Wbs)
         {
             try
@@ -277,6 +265,7 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.Message, Category.Exception, Priority.High);
             }
         }
+#endif
         private void ApplyGroupByColumn(List<RenneBex.Infrastructure.Setting.GroupByColumnModel> groupByModel)
         {
             GroupByFunction(groupByModel);
@@ -291,6 +280,7 @@ namespace RenneBex.Modules.Activities.Views
             _eventAggregator.GetEvent<SetGroupByDataToGanttEvent>().Publish(dataGrid);
         }
 
+#if OTHER_VERSION // other version (GroupByData.HeaderText/GroupByDataItem, GanttLibraryColumns exist nowhere): ActivitiesView_SetGroupByDataSet in ActivitiesView.12 does this job
         private async void DeleteGroupByColumn(List<GroupBySettingViewModel.GroupByData> groupBydeleteRecordList)
         {
             try
@@ -416,7 +406,9 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.Message, Category.Exception, Priority.High);
             }
         }
+#endif
 
+#if OTHER_VERSION // other version (GroupByColumnModel.ViewColumnText, GanttColumnName exist nowhere): GroupByFunction in ActivitiesView.12 does this job
         private async void GroupByOnColumnName(List<RenneBex.Infrastructure.Setting.GroupByColumnModel> groupByModel)
         {
             try
@@ -531,6 +523,8 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.Message, Category.Exception, Priority.High);
             }
         }
+#endif
+#if OTHER_VERSION // other version: the kept copy is in ActivitiesView.12 (GroupByFunction)
         private async void GroupByFunction(List<RenneBex.Infrastructure.Setting.GroupByColumnModel> groupByModelList)
         {
             try
@@ -705,6 +699,7 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.Message, Category.Exception, Priority.High);
             }
         }
+#endif
         #endregion
 
         #region private method
@@ -868,6 +863,7 @@ namespace RenneBex.Modules.Activities.Views
         #endregion
 
         #region Apply filter on Gantt Chart
+#if OTHER_VERSION // other version (RecordSelectedCount exists nowhere); attached nowhere
         private async void Grid_Filtered(object sender, FilteredEventArgs e)
         {
             ActivitiesViewModel objData = (ActivitiesViewModel)this.DataContext;
@@ -876,6 +872,7 @@ namespace RenneBex.Modules.Activities.Views
             // published.
             objData.RecordSelectedCount();
         }
+#endif
         /// <summary>
         /// To create new Gantt Chart hierarchical Structure acccording to current filter data
         /// </summary>
@@ -1054,6 +1051,7 @@ namespace RenneBex.Modules.Activities.Views
             taskData.UDF010_TYPE = eachTask.UDF010_TYPE;
         }
 
+#if OTHER_VERSION // other version (GanttColumnName, FieldFilter, LabelPresenter.AddChangeSizeHandler exist nowhere): ActivityGanttChartDataGrid_FilteringCellValueEvaluationCompleted in ActivitiesView.13 does this job
         /// <summary>
         /// To create Filter in Activity count based on Selected group by in activity view
         /// </summary>
@@ -1126,6 +1124,7 @@ namespace RenneBex.Modules.Activities.Views
                 LabelPresenter.RemoveChangeSizeHandler(dataGrid, LabelPresenter_changesize);
             }
         }
+#endif
 
         private static void GetFilterValuesByDataType(ref object filterValue, Type gridFilterColumns, KeyValuePair<string, List<string>> contentItem)
         {
@@ -1405,7 +1404,7 @@ namespace RenneBex.Modules.Activities.Views
                     {
                         // The activity-name column maps to the print control's Name task field,
                         // because its key differs from the grid header text.
-                        if (item.Equals(ActivityGanttColumnParameters.columnSettingLookup[GanttColumnName.ACTIVITY_NAME].Name))
+                        if (item.Equals(ActivityGanttColumnParameters.columnSettingLookup["ACTIVITY_NAME"].Name))
                         {
                             taskColumnSettingsCollection[Infragistics.Win.UltraWinSchedule.TaskField.Name].Visible = Infragistics.Win.DefaultableBoolean.True;
                         }

@@ -14,17 +14,12 @@ namespace RenneBex.Modules.Activities.Views
     using System.Windows.Input;
     using Infragistics.Controls.Schedules;
     using Infragistics.Controls.Schedules.Primitives;
-    using RenneBex.Business.Models;
     using RenneBex.Infrastructure;
-    using RenneBex.Modules.Activities.Enum;
-    using RenneBex.Modules.Activities.Event;
     using RenneBex.Modules.Activities.Menus;
-    using RenneBex.Modules.Activities.Models;
-    using RenneBex.Modules.Activities.Services;
     using System.Windows.Media.Effects;
     using Infragistics.Windows.Controls;
 
-    public partial class ActivitiesView : ViewBase, System.Windows.Markup.IComponentConnector
+    public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase, System.Windows.Markup.IComponentConnector
     {
         /// <summary>
         /// Applies a filter for one column on the pre-filter grid, rebuilds the displayed project
@@ -137,9 +132,9 @@ namespace RenneBex.Modules.Activities.Views
             // These three builders run in sequence on the thread pool, and the task collection for
             // filtering must be assigned before the filter setting is rebuilt below from its
             // values.
-            var leafTask = await Task.Run(this.CreateLeafCollection);
-            var taskCollection = await Task.Run(this.CreateCollectionForFilter);
-            viewModel._projectService.TaskCollectionForFilter = await Task.Run(this.CreateTaskCollection);
+            var leafTask = await Task.Run(() => this.CreateLeafCollection(collection));
+            var taskCollection = await Task.Run(() => this.CreateFilteredGantt(collection, newProject, currentProject, leafTask));
+            viewModel._projectService.TaskCollectionForFilter = taskCollection;
             newProject.EndLoadData();
 
             // create a new project structure for display only
@@ -193,6 +188,14 @@ namespace RenneBex.Modules.Activities.Views
             filterSetting.Add(filterParams.Key, operatorValueLists);
 
             viewModel.SaveActivityFilter(filterSetting);
+        }
+
+        /// <summary>
+        /// Lets the hidden possible-filter Gantt lay out, so its table grid exists to be filtered.
+        /// </summary>
+        private void ShowPossibleActivityList()
+        {
+            this.GanttBeforeFilter.UpdateLayout();
         }
 
         /// <summary>
@@ -331,9 +334,9 @@ namespace RenneBex.Modules.Activities.Views
             }
 
             newProject.BeginLoadData();
-            var leafTask = await Task.Run(this.CreateLeafCollection);
-            var taskCollection = await Task.Run(this.CreateCollectionForFilter);
-            viewModel._projectService.TaskCollectionForFilter = await Task.Run(this.CreateTaskCollection);
+            var leafTask = await Task.Run(() => this.CreateLeafCollection(collection));
+            var taskCollection = await Task.Run(() => this.CreateFilteredGantt(collection, newProject, currentProject, leafTask));
+            viewModel._projectService.TaskCollectionForFilter = taskCollection;
             newProject.EndLoadData();
 
             this.CreateTaskCollectionAfterFilter(newProject.RootTask.Tasks, viewModel);

@@ -22,6 +22,7 @@ namespace RenneBex.Modules.Activities.Views
     {
         #region Implementation : Print & Preview event
 
+#if OTHER_VERSION // other version (ReportSettingFramework, DetailsView exist nowhere); called nowhere
         /// <summary>
         /// Called when print is clicked
         /// </summary>
@@ -106,7 +107,9 @@ namespace RenneBex.Modules.Activities.Views
                 MsgBox.Show(ResourceStrings.HomeTabActivity_RibbonGroupRespond_ButtonToolCaption_Print, ResourceStrings.MessageBox_NoData_Print_MessageText, MessageBoxButtons.OK);
             }
         }
+#endif
 
+#if OTHER_VERSION // other version of the print preview (PrintPreviewActivitiesGantt in ActivitiesView.2 does this job); called nowhere
         /// <summary>
         /// Builds the report of the activity table with the given page settings and shows its preview
         /// </summary>
@@ -167,6 +170,7 @@ namespace RenneBex.Modules.Activities.Views
                 },
                 TaskScheduler.FromCurrentSynchronizationContext());
         }
+#endif
 
         #endregion
 
@@ -241,6 +245,7 @@ namespace RenneBex.Modules.Activities.Views
 
         #region Populate Predecessor / Successor
 
+#if OTHER_VERSION // other version (_viewModel exists nowhere); called nowhere
         /// <summary>
         /// This function is used to populate predecessor successor in Predecessor tab
         /// </summary>
@@ -314,6 +319,7 @@ namespace RenneBex.Modules.Activities.Views
                 this.PredecessorsJump_button.IsEnabled = false;
             }
         }
+#endif
 
         #endregion
     }

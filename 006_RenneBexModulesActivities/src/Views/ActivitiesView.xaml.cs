@@ -17,10 +17,8 @@ using Infragistics.Windows.Reporting;
 using Prism.Events;
 using Prism.Logging;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Constants;
 using RenneBex.Infrastructure.Setting;
 using RenneBex.Modules.Activities.Menus;
-using static RenneBex.Infrastructure.Constants.EnumerationList;
 using Column = Infragistics.Controls.Grids.Column;
 using Task = System.Threading.Tasks.Task;
 using DataGrid = System.Windows.Controls.DataGrid;
@@ -32,7 +30,7 @@ namespace RenneBex.Modules.Activities.Views
 	/// Interaction logic for ActivitiesView.xaml
 	/// </summary>
 	[RibbonTab(typeof(HomeTab))]
-	public partial class ActivitiesView : ViewBase
+	public partial class ActivitiesView : RenneBex.Infrastructure.ViewBase
 	{
 		public IEventAggregator _eventAggregator;
 		public ILoggerFacade _logger;
@@ -69,23 +67,23 @@ namespace RenneBex.Modules.Activities.Views
 			// Button Jump secssor and predecesoer in relation
 			PredecessorsJump_button.IsEnabled = false;
 			SuccessorsJump_button.IsEnabled = false;
-			eventAggregator.GetEvent<PredecessorColumnVisibilityEvent>().Subscribe(SetDataGridPredecessorsColumnVisibility);
-			eventAggregator.GetEvent<SuccessorColumnVisibilityEvent>().Subscribe(SetDataGridSuccessorsColumnVisibility);
-			eventAggregator.GetEvent<ResourcesColumnVisibilityEvent>().Subscribe(SetDataGridResourcesColumnVisibility);
+			eventAggregator.GetEvent<PredecessorColumnVisibilityEvent>().Subscribe(ApplyPredecessorColumnsVisibility);
+			eventAggregator.GetEvent<SuccessorColumnVisibilityEvent>().Subscribe(ApplySuccessorColumnsVisibility);
+			eventAggregator.GetEvent<ResourcesColumnVisibilityEvent>().Subscribe(ApplyResourceColumnsVisibility);
 			_eventAggregator.GetEvent<GoToTimeScaleEvent>().Subscribe(GoToXamganttTaskTimeScaleStart);
-			_eventAggregator.GetEvent<ActivityTimeScaleTimeUnitTypeEvent>().Subscribe(ChangeXamganttTimeUnitType);
-			_eventAggregator.GetEvent<ActivityTimeScaleDisplayFormatEvent>().Subscribe(ChangeXamganttTimescaleDisplayFormat);
-			_eventAggregator.GetEvent<ActivityDateFormatEvent>().Subscribe(ChangeXamganttDateFormat);
-			_eventAggregator.GetEvent<GroupByEvent>().Subscribe(GroupByOnColumnName);
-			_eventAggregator.GetEvent<GroupByDeleteEvent>().Subscribe(DeleteGroupByColumn);
+			_eventAggregator.GetEvent<ActivityTimeScaleTimeUnitTypeEvent>().Subscribe(SetTimescaleBandUnits);
+			_eventAggregator.GetEvent<ActivityTimeScaleDisplayFormatEvent>().Subscribe(ChangeTimescaleBandDisplayFormat);
+			_eventAggregator.GetEvent<ActivityDateFormatEvent>().Subscribe(ChangeGanttDateFormat);
+			_eventAggregator.GetEvent<GroupByEvent>().Subscribe(GroupByFunction);
+			_eventAggregator.GetEvent<GroupByDeleteEvent>().Subscribe(ActivitiesView_SetGroupByDataSet);
 			_eventAggregator.GetEvent<GroupByApplyEvent>().Subscribe(ApplyGroupByColumn);
-			_eventAggregator.GetEvent<GroupByWBSEvent>().Subscribe(WBSGroupByColumn);
+			_eventAggregator.GetEvent<GroupByWBSEvent>().Subscribe(ClearActivitesGridAsync);
 			_eventAggregator.GetEvent<GroupByDefaultEvent>().Subscribe(DefaultGroupBy);
 			_eventAggregator.GetEvent<ActivitiesPrintGanttEvent>().Subscribe(PrintActivitiesGantt);
 			_eventAggregator.GetEvent<ActivitiesExportEvent>().Subscribe(ExportActivitiesExcel);
 			_eventAggregator.GetEvent<ActivitiesPrintPreviewGanttEvent>().Subscribe(PrintPreviewActivitiesGantt);
 			_eventAggregator.GetEvent<OutlineEvent>().Subscribe(SetGanttOutline);
-			_eventAggregator.GetEvent<ActivityFilterSettingEvent>().Subscribe(SetActivityFilter);
+			_eventAggregator.GetEvent<ActivityFilterSettingEvent>().Subscribe(ActivityGanttChartDataGrid_FilteringCellValueEvaluationCompleted);
 			_eventAggregator.GetEvent<ActivityFilterIconSetEvent>().Subscribe(SetActivityFilterIcon);
 			// The display format setting is applied before the bar-visibility subscriptions.
 			SetGanttDisplayFormatSetting();
@@ -95,7 +93,7 @@ namespace RenneBex.Modules.Activities.Views
 			_eventAggregator.GetEvent<ActivityGetGanttTableStateEvent>().Subscribe(GetActivityAndGanttState);
 			_eventAggregator.GetEvent<SetBarVisibility>().Subscribe(SetBarVisibilityActivity);
 			_eventAggregator.GetEvent<SetGanttVisibility>().Subscribe(SetGanttVisibilityActivity);
-			_eventAggregator.GetEvent<SetFilterParametres>().Subscribe(SetFilterValueCollection);
+			_eventAggregator.GetEvent<SetFilterParametres>().Subscribe(FilterGanttDataList);
 			_eventAggregator.GetEvent<ClearColumnFilter>().Subscribe(ClearFilterCollection);
 		}
 
@@ -229,6 +227,7 @@ namespace RenneBex.Modules.Activities.Views
 
 
 
+#if OTHER_VERSION // other version (FilterRelation, GridSource, Filter, EnumerationList exist nowhere); SetFilterParametres goes to FilterGanttDataList
 		/// <summary>
 		/// Method to apply the filter values of a relationship grid.
 		/// </summary>
@@ -403,6 +402,7 @@ namespace RenneBex.Modules.Activities.Views
 
 
 		}
+#endif
 
 		/// <summary>
 		/// Method to set Filter Icon Visiblity for Xamgantt.
@@ -589,7 +589,7 @@ namespace RenneBex.Modules.Activities.Views
 		{
 			// GetFilteredGrid is queued on the UI scheduler captured here, so it can touch
 			// controls. The handler returns before that work finishes.
-			await Task.Factory.StartNew(() => GetFilteredGrid(filterSetting), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
+			await Task.Factory.StartNew(() => ReloadTaskCollection(filterSetting), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		/// <summary>
@@ -633,7 +633,7 @@ namespace RenneBex.Modules.Activities.Views
 		{
 			// The 500 ms delay lets the filter result settle before the filter icon is updated.
 			await Task.Delay(500);
-			SetActivityFilterApplyCross(obj);
+			XamganttFilterSetting();
 		}
 
 		/// <summary>
@@ -668,6 +668,7 @@ namespace RenneBex.Modules.Activities.Views
 			scrollviewer1.HorizontalScrollBarVisibility = ScrollBarVisibility.Visible;
 		}
 
+#if OTHER_VERSION // other version (ViewReportActivities, ViewModelActivity exist nowhere); called nowhere
 		async private void pageSetUpGeneratePreview(PageSetUpModel pageSetUpModel)
 		{
 			//let the page setup UI load, then follow the below proccess. This operation take some time to execute.
@@ -688,5 +689,6 @@ namespace RenneBex.Modules.Activities.Views
 			XamReportPreviewViewReport.InvalidateVisual();
 			Mouse.OverrideCursor = null;
 		}
+#endif
 	}
 }

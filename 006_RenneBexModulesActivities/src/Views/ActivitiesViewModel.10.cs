@@ -6,14 +6,11 @@ using Infragistics.Controls.Menus;
 using Infragistics.Controls.Schedules;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Win32;
-using RenneBex.Business.Modules;
 using RenneBex.Services;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.Models;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Services.SessionAggregation;
+using Prism;
 using Prism.Events;
 using Prism.Logging;
 using Prism.Regions;
@@ -23,32 +20,16 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using RenneBex.Infrastructure.Workspace;
-using RenneBex.Modules.Activities.Models;
-using Infragistics.Reporting;
 using System.Data.SqlClient;
-using RenneBex.Business.BaseClasses;
-using TaskReport;
-using OwnerReport;
-using Infragistics.Controls.Charts;
-using Infragistics.Controls.Charts.Util;
 using System.Windows.Controls;
-using RenneBex.Data;
 using Infragistics.Collections;
-using RenneBex.Data.Contracts;
-using RenneBex.Data.ReportModel;
 using Infragistics.Controls.Editors;
 using InfragisticsWPF4_2::Infragistics.Documents.Excel;
 using System.Windows.Controls.Primitives;
-using Infragistics.Collections.Services.DataSchemas;
 using System.Data;
-using SweepType = Infragistics.Collections.Services.SweepType;
 using Infragistics.Controls.Interactions;
 using RenneBex.Modules.Activities.Views;
-using RenneBex.Data.CustomObjects;
-using RenneBex.Modules.Activities.Services.Contracts;
 using Microsoft.Practices.Unity;
-using RenneBex.Infrastructure.Units;
 
 #endregion
 namespace RenneBex.Modules.Activities.Views
@@ -75,23 +56,23 @@ namespace RenneBex.Modules.Activities.Views
                     List<ExtendedProjectTask> extendedtaskList = new List<ExtendedProjectTask>();
                     Dictionary<TaskTypes, object> activitiesCollection = new Dictionary<TaskTypes, object>();
 
-                    if (projectsItem.ProjectType == ProjectTypes.SQLITE && projectsItem.NodeType == NodeTypes.SqliteProject)
+                    if (projectsItem.ProjectType == ProjectTypes.P6_SQLite && projectsItem.NodeType == NodeTypes.Open_SQLite_File)
                     {
 
                         // The local store is tried first because getFromDB is still false here;
                         // only an empty result falls back to reading the source itself.
                         activitiesCollection = GetProjectTasks(projectsItem, getFromDB);
-                        if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                        if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                         {
-                            projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
+                            projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
                         }
 
                         if (projectTaskList == null || projectTaskList.Count == 0)
                         {
                             activitiesCollection = _projectReaderService.GetSqliteFileActivityDataOptimized(projectsItem);
-                            if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                            if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                             {
-                                projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
+                                projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
                             }
                             // Setting getFromDB marks these tasks as freshly read from the source,
                             // so they are queued for the local store further down. Tasks that came
@@ -106,7 +87,7 @@ namespace RenneBex.Modules.Activities.Views
                         leafList = projectTaskList.Where(t => t.ProjectFlagNode != "F").ToList();
                         // The extended list is read without a ContainsKey check, so this branch
                         // relies on both readers always returning an ExtendedProperty entry.
-                        extendedtaskList = activitiesCollection[TaskTypes.ExtendedProperty] as List<ExtendedProjectTask>;
+                        extendedtaskList = activitiesCollection[TaskTypes.ExtendedProjectTask] as List<ExtendedProjectTask>;
                         dataGridTasks.AddRange(leafList.Where(t => t.ProjectFlagNode != "P"));
                         extendedGridTasks.AddRange(extendedtaskList.Where(t => t.ProjectFlagNode != "F" && t.ProjectFlagNode != "P"));
                         foreach (var leafTask in leafList)
@@ -128,12 +109,12 @@ namespace RenneBex.Modules.Activities.Views
                         }
 
                     }
-                    else if (projectsItem.ProjectType == ProjectTypes.PrimaveraDB && projectsItem.NodeType == NodeTypes.PrimaveraProject)
+                    else if (projectsItem.ProjectType == ProjectTypes.P6_MSSQL && projectsItem.NodeType == NodeTypes.Open_MSSQL_File)
                     {
                         activitiesCollection = GetProjectTasks(projectsItem, getFromDB);
-                        if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                        if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                         {
-                            projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
+                            projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
                             // This leaf list is rebuilt after the fallback, so the assignment has
                             // no effect on the result.
                             leafList = projectTaskList.Where(t => t.ProjectFlagNode != "F").ToList();
@@ -142,9 +123,9 @@ namespace RenneBex.Modules.Activities.Views
                         if (projectTaskList == null || projectTaskList.Count == 0)
                         {
                             activitiesCollection = _projectReaderService.GetPrimaveraSqlDBActivityOptimized(projectsItem);
-                            if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                            if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                             {
-                                projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
+                                projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
                             }
                             getFromDB = true;
                         }
@@ -154,9 +135,9 @@ namespace RenneBex.Modules.Activities.Views
                         leafList = projectTaskList.Where(t => t.ProjectFlagNode != "F").ToList();
                         // Unlike the SQLite branch, the extended list may be absent from the
                         // collection. In that case the empty list created above is used.
-                        if (activitiesCollection.ContainsKey(TaskTypes.ExtendedProperty))
+                        if (activitiesCollection.ContainsKey(TaskTypes.ExtendedProjectTask))
                         {
-                             extendedtaskList = activitiesCollection[TaskTypes.ExtendedProperty] as List<ExtendedProjectTask>;
+                             extendedtaskList = activitiesCollection[TaskTypes.ExtendedProjectTask] as List<ExtendedProjectTask>;
                         }
                         dataGridTasks.AddRange(leafList.Where(t => t.ProjectFlagNode != "P"));
                         extendedGridTasks.AddRange(extendedtaskList.Where(t => t.ProjectFlagNode != "F" && t.ProjectFlagNode != "P"));
@@ -171,15 +152,15 @@ namespace RenneBex.Modules.Activities.Views
                             tasksToInsertInDB.AddRange(projectTaskList);
                         }
                     }
-                    else if (projectsItem.ProjectType == ProjectTypes.MPP && projectsItem.NodeType == NodeTypes.ProjectFile)
+                    else if (projectsItem.ProjectType == ProjectTypes.MPP && projectsItem.NodeType == NodeTypes.Open_File)
                     {
                         activitiesCollection = GetProjectTasks(projectsItem, getFromDB);
-                        if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                        if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                         {
-                            projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
+                            projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
                             // The extended list is read in the same block as the tasks, so it is
                             // replaced only when the collection has a Tasks entry.
-                            extendedtaskList = activitiesCollection[TaskTypes.ExtendedProperty] as List<ExtendedProjectTask>;
+                            extendedtaskList = activitiesCollection[TaskTypes.ExtendedProjectTask] as List<ExtendedProjectTask>;
                         }
                         if (projectTaskList == null || projectTaskList.Count == 0)
                         {
@@ -198,17 +179,17 @@ namespace RenneBex.Modules.Activities.Views
                               // The write runs on a worker thread so the UI thread stays free.
                               // Awaiting it means the children below are traversed only after the
                               // insert finishes.
-                              downloadAndInsertTask = Task.Run(() => DownloadAndInsertTaskToDB(projectsItem.NodeId, projectsItem.ProjectName, projectsItem.NodeType, projectTaskList));
+                              downloadAndInsertTask = Task.Run(() => dataManager.AddTasks(projectTaskList));
                             await downloadAndInsertTask;
                         }
                     }
-                    else if (projectsItem.ProjectType == ProjectTypes.XER && projectsItem.NodeType == NodeTypes.ProjectFile)
+                    else if (projectsItem.ProjectType == ProjectTypes.XER && projectsItem.NodeType == NodeTypes.Open_File)
                     {
                         activitiesCollection = GetProjectTasks(projectsItem, getFromDB);
-                        if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                        if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                         {
-                            projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
-                            extendedtaskList = activitiesCollection[TaskTypes.ExtendedProperty] as List<ExtendedProjectTask>;
+                            projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
+                            extendedtaskList = activitiesCollection[TaskTypes.ExtendedProjectTask] as List<ExtendedProjectTask>;
                         }
                         if (projectTaskList == null || projectTaskList.Count == 0)
                         {
@@ -222,17 +203,17 @@ namespace RenneBex.Modules.Activities.Views
 
                         if (getFromDB && projectTaskList != null && projectTaskList.Count > 0)
                         {
-                            downloadAndInsertTask = Task.Run(() => DownloadAndInsertTaskToDB(projectsItem.NodeId, projectsItem.ProjectName, projectsItem.NodeType, projectTaskList));
+                            downloadAndInsertTask = Task.Run(() => dataManager.AddTasks(projectTaskList));
                             await downloadAndInsertTask;
                         }
                     }
-                    else if (projectsItem.ProjectType == ProjectTypes.Excel && projectsItem.NodeType == NodeTypes.ProjectFile)
+                    else if (projectsItem.ProjectType == ProjectTypes.Excel && projectsItem.NodeType == NodeTypes.Open_File)
                     {
                         activitiesCollection = GetProjectTasks(projectsItem, getFromDB);
-                        if (activitiesCollection.ContainsKey(TaskTypes.Tasks))
+                        if (activitiesCollection.ContainsKey(TaskTypes.ProjectTask))
                         {
-                            projectTaskList = activitiesCollection[TaskTypes.Tasks] as List<ProjectTask>;
-                            extendedtaskList = activitiesCollection[TaskTypes.ExtendedProperty] as List<ExtendedProjectTask>;
+                            projectTaskList = activitiesCollection[TaskTypes.ProjectTask] as List<ProjectTask>;
+                            extendedtaskList = activitiesCollection[TaskTypes.ExtendedProjectTask] as List<ExtendedProjectTask>;
                         }
                         if (projectTaskList == null || projectTaskList.Count == 0)
                         {
@@ -248,13 +229,13 @@ namespace RenneBex.Modules.Activities.Views
                         extendedGridTasks.AddRange(extendedtaskList.Where(t => t.ProjectFlagNode == "N"));
                         if (getFromDB && projectTaskList != null && projectTaskList.Count > 0)
                         {
-                            downloadAndInsertTask = Task.Run(() => DownloadAndInsertTaskToDB(projectsItem.NodeId, projectsItem.ProjectName, projectsItem.NodeType, projectTaskList));
+                            downloadAndInsertTask = Task.Run(() => dataManager.AddTasks(projectTaskList));
                             await downloadAndInsertTask;
                         }
                     }
 
-                    else if (projectsItem.NodeType == NodeTypes.Folder || projectsItem.NodeType == NodeTypes.Project
-                        || projectsItem.NodeType == NodeTypes.SqliteFile || projectsItem.NodeType == NodeTypes.PrimaveraDB)
+                    else if (projectsItem.NodeType == NodeTypes.Folder || projectsItem.NodeType == NodeTypes.Open_Folder
+                        || projectsItem.NodeType == NodeTypes.Open_SQLite_Folder || projectsItem.NodeType == NodeTypes.Open_MSSQL_Folder)
                     {
                         ProjectTask projectsTask = null;
                         // A summary row is created only for containers that have children. An
@@ -287,27 +268,27 @@ namespace RenneBex.Modules.Activities.Views
                             rootTask = projectsTask;
                         }
 
-                        if (projectsItem.NodeType == NodeTypes.SqliteFile)
+                        if (projectsItem.NodeType == NodeTypes.Open_SQLite_Folder)
                         {
                             // The container's id is added whether or not it has children. The
                             // summary row is tagged only when one was created.
                             SqliteProjIds.Add(projectsItem.Proj_Id);
                             if (projectsTask != null)
                             {
-                                projectsTask.ProjectFileType = ProjectTypes.SQLITE.ToString();
+                                projectsTask.ProjectFileType = ProjectTypes.P6_SQLite.ToString();
                             }
                         }
 
-                        if (projectsItem.NodeType == NodeTypes.PrimaveraDB)
+                        if (projectsItem.NodeType == NodeTypes.Open_MSSQL_Folder)
                         {
                             SqlServerProjIds.Add(projectsItem.Proj_Id);
                             if (projectsTask != null)
                             {
-                                projectsTask.ProjectFileType = ProjectTypes.PrimaveraDB.ToString();
+                                projectsTask.ProjectFileType = ProjectTypes.P6_MSSQL.ToString();
                             }
                         }
 
-                        if (projectsItem.NodeType == NodeTypes.Project)
+                        if (projectsItem.NodeType == NodeTypes.Open_Folder)
                         {
                             // Only MPP and XER projects get a file type tag. Other project types
                             // leave the tag unset.
@@ -330,7 +311,7 @@ namespace RenneBex.Modules.Activities.Views
                     {
                         foreach (var child in projectsItem.Children)
                         {
-                            TraverseActivityDataOptimized(child, rootTask);
+                            CreateGridGanttActivities(child, rootTask);
                         }
                     }
          

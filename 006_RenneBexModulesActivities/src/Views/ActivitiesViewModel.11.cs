@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Prism.Commands;
-using Prism.Mvvm;
 using Prism.Events;
 using System.ComponentModel;
 using System.Windows.Controls;
@@ -15,15 +14,8 @@ using Prism.Regions;
 using RenneBex.Business;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Reports;
-using RenneBex.Infrastructure.Reports.Layouts;
-using RenneBex.Infrastructure.Reports.Activities;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Infrastructure.Utility;
-using RenneBex.Infrastructure.Menu;
 using RenneBex.Services;
-using RenneBex.Modules.Activities.CommandsAndDialogManager.Inputs;
-using RenneBex.Modules.Activities.Properties;
 using System.Threading.Tasks;
 using System.Xaml;
 
@@ -32,6 +24,7 @@ namespace RenneBex.Modules.Activities.Views
     public partial class ActivitiesViewModel : ActivitiesViewModelBase
     {
         #region Constructor…
+#if OTHER_VERSION // called nowhere; needs IProjectsService members that are missing (GanttChartSettingData, GridDataSetting, GetTableColumns, *OrderIndex, *ColumnFilter)
         /// <summary>
         /// Loads the saved Gantt chart and grid layout settings off the UI thread, then applies
         /// them on the UI thread. Being async void, callers cannot await it, so every failure has
@@ -143,6 +136,7 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
         }
+#endif
         #endregion
 
     }

@@ -4,35 +4,19 @@ using Infragistics.Controls.Grids.Primitives;
 using Infragistics.Controls.Menus;
 using Infragistics.Controls.Schedules;
 using Infragistics.Controls.Schedules.Primitives;
-using Infragistics.Excel;
-using Infragistics.Reporting;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGanttView;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Windows;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.OutlookBar;
-using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Practices.Unity;
 using Microsoft.Win32;
 using RenneBex.Business;
-using RenneBex.Business.Entities;
-using RenneBex.Business.FilterHandling;
 using RenneBex.Business.Projects;
-using RenneBex.Business.Settings;
-using RenneBex.Common;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Interfaces;
-using RenneBex.Infrastructure.Interfaces.Project;
-using RenneBex.Infrastructure.Interfaces.ServiceProvider;
-using RenneBex.Infrastructure.Interfaces.Setting;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Modules.Activities.AppEvents;
-using RenneBex.Modules.Activities.BarWindow;
 using RenneBex.Services;
-using RenneBex.Services.Project.Models;
-using RenneBex.Services.Project.Projects;
-using RenneBex.Services.Setting.Tables;
 using Prism.Events;
 using Prism.Regions;
 using System;
@@ -81,7 +65,7 @@ namespace RenneBex.Modules.Activities.Views
                 // Rebuilt on every pass so it holds only export leaves that are still visible as
                 // grid rows.
                 filteredExportExcelLeafCollection.Clear();
-                RowsCollection rows = grid.Rows;
+                RowCollection rows = grid.Rows;
                 foreach (Row row in grid.Rows)
                 {
                     ProjectTask item = row.Data as ProjectTask;
@@ -366,16 +350,16 @@ namespace RenneBex.Modules.Activities.Views
                 // Extended grid tasks are matched by file type only, not by file path.
                 List<ExtendedProjectTask> extendedGridLeafList = extendedGridTasks.Where(e => e.ProjectFileType == udfItem.PrimaveraSelectedDBFileType).ToList();
 
-                if (udfItem.PrimaveraSelectedDBFileType == ProjectTypes.P6XML.ToString())
+                if (udfItem.PrimaveraSelectedDBFileType == ProjectTypes.XER.ToString())
                 {
                     string filePath = udfItem.PrimaveraSelectedDBFile;
                     List<ProjectTask> exportExcelList = null;
                     // Export leaves of this type match the selected file by comparing Notes with
                     // the file path.
-                    exportExcelList = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6XML.ToString() && f.Notes == filePath).ToList();
+                    exportExcelList = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.XER.ToString() && f.Notes == filePath).ToList();
                     // Runs even when the list is empty; the later calls run only for non-empty
                     // lists.
-                    TaskUdfMapping(udfCollection.PrimaveraUDFItems, exportExcelList, udfItem.PrimaveraSelectedDBFileType);
+                    SaveChangesPostTask(udfCollection.PrimaveraUDFItems, exportExcelList, udfItem.PrimaveraSelectedDBFileType);
                     if (extendedGridLeafList.Count > 0)
                     {
                         // A copy is passed, so the mapping works on its own list rather than the
@@ -384,50 +368,50 @@ namespace RenneBex.Modules.Activities.Views
                     }
                     // The filtered leaves are mapped as well, because they are the list used when
                     // exporting the filtered view.
-                    List<ProjectTask> filteredExportExcelList = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6XML.ToString() && f.Notes == filePath).ToList();
+                    List<ProjectTask> filteredExportExcelList = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.XER.ToString() && f.Notes == filePath).ToList();
                     if (filteredExportExcelList.Count > 0)
                     {
-                        TaskUdfMapping(udfCollection.PrimaveraUDFItems, filteredExportExcelList, udfItem.PrimaveraSelectedDBFileType);
+                        SaveChangesPostTask(udfCollection.PrimaveraUDFItems, filteredExportExcelList, udfItem.PrimaveraSelectedDBFileType);
                     }
 
 
 
 
                 }
-                else if (udfItem.PrimaveraSelectedDBFileType == ProjectTypes.P6SQLite.ToString())
+                else if (udfItem.PrimaveraSelectedDBFileType == ProjectTypes.P6_SQLite.ToString())
                 {
                     string filePath = udfItem.PrimaveraSelectedDBFile;
                     List<ProjectTask> exportExcelList = null;
-                    exportExcelList = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6SQLite.ToString() && f.Notes == filePath).ToList();
-                    TaskUdfMapping(udfCollection.PrimaveraUDFItems, exportExcelList, udfItem.PrimaveraSelectedDBFileType);
+                    exportExcelList = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6_SQLite.ToString() && f.Notes == filePath).ToList();
+                    SaveChangesPostTask(udfCollection.PrimaveraUDFItems, exportExcelList, udfItem.PrimaveraSelectedDBFileType);
                     if (extendedGridLeafList.Count > 0)
                     {
                         ExtendedGridTasksUdfMapping(udfCollection.PrimaveraUDFItems, new List<ExtendedProjectTask>(extendedGridLeafList), udfItem.PrimaveraSelectedDBFileType);
                     }
-                    List<ProjectTask> filteredExportExcelList = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6SQLite.ToString() && f.Notes == filePath).ToList();
+                    List<ProjectTask> filteredExportExcelList = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6_SQLite.ToString() && f.Notes == filePath).ToList();
                     if (filteredExportExcelList.Count > 0)
                     {
-                        TaskUdfMapping(udfCollection.PrimaveraUDFItems, filteredExportExcelList, udfItem.PrimaveraSelectedDBFileType);
+                        SaveChangesPostTask(udfCollection.PrimaveraUDFItems, filteredExportExcelList, udfItem.PrimaveraSelectedDBFileType);
                     }
 
 
 
                 }
-                else if (udfItem.PrimaveraSelectedDBFileType == ProjectTypes.P6SQLServer.ToString())
+                else if (udfItem.PrimaveraSelectedDBFileType == ProjectTypes.P6_MSSQL.ToString())
                 {
                     string filePath = udfItem.PrimaveraSelectedDBFile;
                     List<ProjectTask> exportExcelList = null;
-                    exportExcelList = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6SQLServer.ToString() && f.Notes == filePath).ToList();
+                    exportExcelList = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6_MSSQL.ToString() && f.Notes == filePath).ToList();
 
-                    TaskUdfMapping(udfCollection.PrimaveraUDFItems, exportExcelList, udfItem.PrimaveraSelectedDBFileType);
+                    SaveChangesPostTask(udfCollection.PrimaveraUDFItems, exportExcelList, udfItem.PrimaveraSelectedDBFileType);
                     if (extendedGridLeafList.Count > 0)
                     {
                         ExtendedGridTasksUdfMapping(udfCollection.PrimaveraUDFItems, new List<ExtendedProjectTask>(extendedGridLeafList), udfItem.PrimaveraSelectedDBFileType);
                     }
-                    List<ProjectTask> filteredExportExcelList = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6SQLServer.ToString() && f.Notes == filePath).ToList();
+                    List<ProjectTask> filteredExportExcelList = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.P6_MSSQL.ToString() && f.Notes == filePath).ToList();
                     if (filteredExportExcelList.Count > 0)
                     {
-                        TaskUdfMapping(udfCollection.PrimaveraUDFItems, filteredExportExcelList, udfItem.PrimaveraSelectedDBFileType);
+                        SaveChangesPostTask(udfCollection.PrimaveraUDFItems, filteredExportExcelList, udfItem.PrimaveraSelectedDBFileType);
                     }
                 }
 
@@ -437,20 +421,20 @@ namespace RenneBex.Modules.Activities.Views
                 // check.
                 if (exportExcelLeafCollection.Count > 0)
                 {
-                    List<ExtendedProjectTask> extendedGridLeafMSList = extendedGridTasks.Where(e => e.ProjectFileType == ProjectTypes.MSPDI.ToString()).ToList();
+                    List<ExtendedProjectTask> extendedGridLeafMSList = extendedGridTasks.Where(e => e.ProjectFileType == ProjectTypes.MPP.ToString()).ToList();
                     List<ProjectTask> exportExcelListMS = null;
 
-                    exportExcelListMS = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.MSPDI.ToString()).ToList();
+                    exportExcelListMS = exportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.MPP.ToString()).ToList();
                     // This list uses the MSProjectUDFItems collection, not the first item's list.
-                    TaskUdfMapping(udfCollection.MSProjectUDFItems, exportExcelListMS, ProjectTypes.MSPDI.ToString());
+                    SaveChangesPostTask(udfCollection.MSProjectUDFItems, exportExcelListMS, ProjectTypes.MPP.ToString());
                     if (extendedGridLeafMSList.Count > 0)
                     {
-                        ExtendedGridTasksUdfMapping(udfCollection.MSProjectUDFItems, new List<ExtendedProjectTask>(extendedGridLeafMSList), ProjectTypes.MSPDI.ToString());
+                        ExtendedGridTasksUdfMapping(udfCollection.MSProjectUDFItems, new List<ExtendedProjectTask>(extendedGridLeafMSList), ProjectTypes.MPP.ToString());
                     }
-                    List<ProjectTask> filteredExportExcelListMS = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.MSPDI.ToString()).ToList();
+                    List<ProjectTask> filteredExportExcelListMS = filteredExportExcelLeafCollection.Where(f => f.ProjectFileType == ProjectTypes.MPP.ToString()).ToList();
                     if (filteredExportExcelListMS.Count > 0)
                     {
-                        TaskUdfMapping(udfCollection.MSProjectUDFItems, filteredExportExcelListMS, ProjectTypes.MSPDI.ToString());
+                        SaveChangesPostTask(udfCollection.MSProjectUDFItems, filteredExportExcelListMS, ProjectTypes.MPP.ToString());
                     }
                 }
             }

@@ -31,7 +31,7 @@ namespace RenneBex.Modules.Activities.Views
 
             // SQLite tasks keep links under a string key. Other sources key them by
             // PredSucTypes.ActivityCode.
-            if (eachTask.ProjectFileType == ProjectTypes.SqLiteFile.ToString())
+            if (eachTask.ProjectFileType == ProjectTypes.P6_SQLite.ToString())
             {
                 Dictionary<string, object> dict = eachTask.DataItem as Dictionary<string, object>;
 
@@ -44,9 +44,9 @@ namespace RenneBex.Modules.Activities.Views
             {
                 Dictionary<PredSucTypes, object> dictionary = eachTask.DataItem as Dictionary<PredSucTypes, object>;
 
-                if (dictionary != null && dictionary.ContainsKey(PredSucTypes.ActivityCode))
+                if (dictionary != null && dictionary.ContainsKey(PredSucTypes.Udf))
                 {
-                    udfLinks = dictionary[PredSucTypes.ActivityCode] as List<UDFActivityCodeModel>;
+                    udfLinks = dictionary[PredSucTypes.Udf] as List<UDFActivityCodeModel>;
                 }
             }
 
@@ -141,7 +141,7 @@ namespace RenneBex.Modules.Activities.Views
         private void ExtendedGridTasksUdfMapping(List<UserDefinedField> udfCollection, List<ExtendedProjectTask> taskList, string projectType)
         {
             PropertyInfo propertyInfo = null;
-            if (projectType == ProjectTypes.MsProject.ToString())
+            if (projectType == ProjectTypes.MPP.ToString())
             {
                 // Rows still showing a placeholder choice are dropped, so only fully configured
                 // mappings are applied.
@@ -170,7 +170,7 @@ namespace RenneBex.Modules.Activities.Views
 
                 if (udfCollection.Count > 0 && eachTask.DataItem != null)
                 {
-                    if (projectType == ProjectTypes.MsProject.ToString())
+                    if (projectType == ProjectTypes.MPP.ToString())
                     {
                         propertyInfo = SetMppUdfData(udfCollection, propertyInfo, eachTask);
                     }
@@ -183,7 +183,7 @@ namespace RenneBex.Modules.Activities.Views
         }
         public void GetActivitiesPageSetUpData(string pageSetUpModel)
         {
-            _projectsService.GetGanttChartColumns(Types.Activities);
+            _projectsService.GetGanttChartColumns(Types.ActivitiesPageSetUpIndex);
             // The lookup is cleared first so it holds a single page-setup entry, taken from the
             // service after the column load.
             PageSetUpViewParameter.lookup.Clear();
@@ -194,7 +194,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             // The model is set on the service before saving, because the save reads it from there.
             _projectsService.PageSetUpModel = pageSetUpModel;
-            _projectsService.SaveGanttChartColumn(Types.Activities);
+            _projectsService.SaveGanttChartColumn(Types.ActivitiesPageSetUpIndex);
         }
         #region Common methods
         /// <summary>
@@ -212,6 +212,7 @@ namespace RenneBex.Modules.Activities.Views
         #endregion
 
         #region Show Gantt data
+#if OTHER_VERSION // other version of SetActivitiesDataToXamGrid (GridFieldSetting, CheckboxType, SessionParameter, ColumnDescriptor exist nowhere; DataManager(IEventAggregator, IProjectsService) and IProjectsService.GetGridFieldSettingAsync/AdminUDFMapping/RootItem are missing)
         /// <summary>
         /// This method will show the Activities in gantt chart
         /// </summary>
@@ -269,13 +270,17 @@ namespace RenneBex.Modules.Activities.Views
             }
             SetGridFieldSettingIdToWidth();
         }
+#endif
+#if OTHER_VERSION // other version (IProjectsService.UpdateGridFieldSettingAsync is missing): InsertNewTasks in ActivitiesViewModel.7 does this job
         private async Task InsertToDatabase()
         {
             await _projectsService.UpdateGridFieldSettingAsync();
         }
+#endif
         #endregion
         
         #region common methods
+#if OTHER_VERSION // other version (ColumnSetting.DropDownDateList, ProjectTask.StatusDate exist nowhere): SetGroupIntervals in ActivitiesViewModel.7 does this job
         /// <summary>
         /// To calculate minimum and maximum dates among our activities to be displayed in organizer dialog
         /// </summary>
@@ -394,6 +399,7 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+#endif
         /// <summary>
         /// Method to get UDF ProjIds from ActivityItem.
         /// </summary>
@@ -402,13 +408,13 @@ namespace RenneBex.Modules.Activities.Views
             // Only leaf items contribute ids, and only when they list parent project ids.
             if (projectsItem.Children.Count == 0 && !string.IsNullOrEmpty(projectsItem.ParentProjIds))
             {
-                if (projectsItem.ProjectType == ProjectTypes.SqLite)
+                if (projectsItem.ProjectType == ProjectTypes.P6_SQLite)
                 {
                     // ParentProjIds is a comma-separated list of integers. int.Parse throws on any
                     // other content.
                     SqliteEPSProjIds.AddRange(projectsItem.ParentProjIds.Split(',').Select(i => int.Parse(i)));
                 }
-                else if (projectsItem.ProjectType == ProjectTypes.SqlServer)
+                else if (projectsItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     SqlServerEPSProjIds.AddRange(projectsItem.ParentProjIds.Split(',').Select(i => int.Parse(i)));
                 }
@@ -593,6 +599,7 @@ namespace RenneBex.Modules.Activities.Views
         }
         #endregion common methods
 
+#if OTHER_VERSION // other version (GetHierarchy, GetHierarchicalTasks, GetPredecessorBeforeGroupBy exist nowhere): SetGroupByActivityAsync in ActivitiesViewModel.9 does this job
         private async void SetGroupByDataToGantt(XamGrid dataGrid)
         {
             Dictionary<Infragistics.Controls.Grids.Row, GroupByRowModel> rowDict = new Dictionary<Infragistics.Controls.Grids.Row, GroupByRowModel>();
@@ -624,6 +631,7 @@ namespace RenneBex.Modules.Activities.Views
             TaskSettingHelper.SetTaskSetting(this.Project);
             StateManager.IsBusy = false;
         }
+#endif
 
         /// <summary>
         /// Creates a ProjectTask list from the extended tasks
@@ -667,7 +675,7 @@ namespace RenneBex.Modules.Activities.Views
                 {
                     // DataItem is passed as a string-keyed dictionary. Any other type arrives as
                     // null.
-                    SetPredecessorSuccessor(projectTask, projectTask.ExtendedTask.DataItem as Dictionary<string, object>);
+                    Set_Predecessor_Successor(taskCollection, projectTask);
                 }
                 return plannedProject;
             });

@@ -1,26 +1,8 @@
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Schedules;
 using Infragistics.Windows.DataPresenter;
-using RenneBex.Business.BaselineProject;
-using RenneBex.Business.DatabaseSettings;
-using RenneBex.Business.EPS;
-using RenneBex.Business.Filters;
-using RenneBex.Business.ManageTableData;
 using RenneBex.Business.Projects;
-using RenneBex.Business.TableStructure;
-using RenneBex.Constants;
 using RenneBex.Infrastructure;
-using RenneBex.Resources.Language;
-using RenneBex.Services.BaselineProject;
-using RenneBex.Services.Common;
-using RenneBex.Services.DataSets;
-using RenneBex.Services.DatabaseSettings;
-using RenneBex.Services.EPS;
-using RenneBex.Services.Filters;
-using RenneBex.Services.Notes;
-using RenneBex.Services.PrimaveraXerData;
-using RenneBex.Services.Projects;
-using RenneBex.Services.TableStructure;
 using Prism.Events;
 using Prism.Logging;
 using System;
@@ -54,7 +36,7 @@ namespace RenneBex.Modules.Activities.Views
                             // Job, CMJ and PDX projects store predecessors under a string key as a
                             // list of models. All other project types use a PredSucTypes key and
                             // hold the ids as one comma-separated string.
-                            if (task.ProjectFileType == ProjectTypes.Job.ToString() || task.ProjectFileType == ProjectTypes.CMJProject.ToString() || task.ProjectFileType == ProjectTypes.PDXProject.ToString())
+                            if (task.ProjectFileType == ProjectTypes.MPP.ToString() || task.ProjectFileType == ProjectTypes.XER.ToString() || task.ProjectFileType == ProjectTypes.Excel.ToString())
                             {
                                 var dataItem = task.DataItem as Dictionary<string, object>;
 
@@ -83,9 +65,9 @@ namespace RenneBex.Modules.Activities.Views
                             {
                                 var dataItem = task.DataItem as Dictionary<PredSucTypes, object>;
 
-                                if (dataItem.ContainsKey(PredSucTypes.PredecessorsColumn))
+                                if (dataItem.ContainsKey(PredSucTypes.Predecessor))
                                 {
-                                    var predecessors = dataItem[PredSucTypes.PredecessorsColumn] as PredSuccessorModel;
+                                    var predecessors = dataItem[PredSucTypes.Predecessor] as PredSuccessorModel;
 
                                     if (!string.IsNullOrEmpty(predecessors.PredIds))
                                     {
@@ -133,10 +115,12 @@ namespace RenneBex.Modules.Activities.Views
             return taskCollection;
         }
 
+#if OTHER_VERSION // other version (CustomGanttView exists nowhere): CreateGroupByGanttAsync in ActivitiesViewModel.9 does this job
         private async Task<List<ProjectTask>> CreateGanttAfterGroupBy(List<Row> rowCollection, Dictionary<Row, GroupByRowModel> rowDict, Project project, List<ProjectTask> taskCollection)
         {
             return await new CustomGanttView(_logger).CreateGroupByGantt(rowCollection, rowDict, project, taskCollection);
         }
+#endif
 
         /// <summary>
         /// Rebuilds the Gantt tree under the project's root task in the grid's current group order,
@@ -152,6 +136,7 @@ namespace RenneBex.Modules.Activities.Views
             return taskCollection;
         }
 
+#if OTHER_VERSION // other version (ProjectsItem.childData exists nowhere): CreateGridGanttActivities walks ProjectsItem.Children
         /// <summary>
         /// Flattens a project item's child data into rootTask. Nested project items are removed
         /// from the collection and handed to TraverseActivityData, and every other child is added
@@ -203,6 +188,7 @@ namespace RenneBex.Modules.Activities.Views
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
         }
+#endif
 
         /// <summary>
         /// Adds to the filter menus every distinct property value found in the task tree, including
@@ -242,6 +228,7 @@ namespace RenneBex.Modules.Activities.Views
             }
         }
 
+#if OTHER_VERSION // other version: the kept copy is in ActivitiesViewModel.9 (SetGanttDateFormat)
         /// <summary>
         /// Assign default TimeFormat to Gantt
         /// </summary>
@@ -256,6 +243,7 @@ namespace RenneBex.Modules.Activities.Views
             else
                 this.gantt.TimescaleIntervalFormat = TimelineFormatRegistry.Instance.GetFormat(TimescaleIntervalFormatType.Day_DayOfWeek_Abbrev);
         }
+#endif
         /// <summary>
         /// Mirrors one grid row into the Gantt tree. A group row becomes a new summary task that is
         /// filled recursively. A data row reuses the existing task that has the same TaskId and

@@ -13,7 +13,6 @@ namespace RenneBex.Modules.Activities.Views
 
     using RenneBex.Infrastructure;
     using RenneBex.Services;
-    using RenneBex.Business.Common;
     using RenneBex.Business.Projects;
 
     using Prism.Commands;
@@ -21,7 +20,6 @@ namespace RenneBex.Modules.Activities.Views
 
     using Infragistics.Windows.Reporting;
     using Infragistics.Windows.Editors;
-    using Infragistics.Reporting;
     using Infragistics.Documents.Excel;
     using Infragistics.Controls.Schedules;
 

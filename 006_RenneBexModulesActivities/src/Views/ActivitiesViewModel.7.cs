@@ -15,16 +15,10 @@ using Prism.Logging;
 
 namespace RenneBex.Modules.Activities.Views
 {
-    public class ActivitiesViewModel : ActivitiesViewModelBase
+    public partial class ActivitiesViewModel : ActivitiesViewModelBase
     {
-        private RenneBex.Services.DataManager dataManager = null;
         public ObservableCollection<RenneBex.Infrastructure.ExtendedProjectTask> extendedGridTasks = new ObservableCollection<RenneBex.Infrastructure.ExtendedProjectTask>();
         public ObservableCollection<RenneBex.Infrastructure.Setting.GanttChartColumn> _ganttChartColumnList = new ObservableCollection<RenneBex.Infrastructure.Setting.GanttChartColumn>();
-
-        public Infragistics.Controls.Schedules.Project Project { get; set; }
-
-        public bool IsGroupByFinishWeek { get; set; }
-        public List<Infragistics.Controls.Schedules.ProjectTask> tasksToInsertInDB = new List<Infragistics.Controls.Schedules.ProjectTask>();
 
         /// <summary>
         /// Records eachActivity as a successor of predTask, both in predTask's DataItem dictionary
@@ -207,10 +201,10 @@ namespace RenneBex.Modules.Activities.Views
         {
             Dictionary<string, string> columnList = new Dictionary<string, string>();
 
-            Dictionary<string, string> ganttChartColumns = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityGantt);
+            Dictionary<string, string> ganttChartColumns = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.Activity);
             // This call is kept for its effect of loading ColunmOrderIndex on the service. The
             // returned dictionary is not used.
-            Dictionary<string, string> colunmOrderIndex = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.OrderIndexActivityGantt);
+            Dictionary<string, string> colunmOrderIndex = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityOrderIndex);
 
 
             List<string> columnOrderIndex = _projectsService.ColunmOrderIndex;
@@ -302,7 +296,7 @@ namespace RenneBex.Modules.Activities.Views
 
             Dictionary<string, string> ganttChartColumns = _projectsService.GetGanttChartColumns(ResourceTypes);
             /*set Gantt chart Order Index*/
-            Dictionary<string, string> colunmOrderIndex = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.OrderIndexResourcesGantt);
+            Dictionary<string, string> colunmOrderIndex = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ResourcesOrderIndex);
             
             List<string> columnOrderIndex = _projectsService.ColunmOrderIndex;
 
@@ -342,7 +336,7 @@ namespace RenneBex.Modules.Activities.Views
         public void SaveActivityUnitType(Dictionary<string, string> unitTypeData)
         {
             _projectsService.GanttChartColumns = unitTypeData;
-            _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityUnitGantt);
+            _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityUnitType);
         }
 
 
@@ -350,7 +344,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             _projectsService.GanttChartColumns = displayFormat;
 
-            _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormatGantt);
+            _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormat);
         }
         public void SaveDateFormat(Dictionary<string, string> displayDateFormat)
         {
@@ -362,7 +356,7 @@ namespace RenneBex.Modules.Activities.Views
             {
                 unitdisplayFormat.Add(displayDateFormatSingle.Key, displayDateFormatSingle.Value);
                 _projectsService.GanttChartColumns = unitdisplayFormat;
-                _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityDateFormatGantt);
+                _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityDateFormat);
             }
         }
         /// <summary>
@@ -374,16 +368,16 @@ namespace RenneBex.Modules.Activities.Views
             ganttDisplayType.Clear();
             switch (type)
             {
-                case RenneBex.Infrastructure.Setting.Types.ActivityUnitGantt:
-                    ganttDisplayType = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityUnitGantt);
+                case RenneBex.Infrastructure.Setting.Types.ActivityUnitType:
+                    ganttDisplayType = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityUnitType);
                     break;
 
-                case RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormatGantt:
-                    ganttDisplayType = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormatGantt);
+                case RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormat:
+                    ganttDisplayType = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityUnitDisplayFormat);
                     break;
 
-                case RenneBex.Infrastructure.Setting.Types.ActivityDateFormatGantt:
-                    ganttDisplayType = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityDateFormatGantt);
+                case RenneBex.Infrastructure.Setting.Types.ActivityDateFormat:
+                    ganttDisplayType = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityDateFormat);
                     break;
             }
             return ganttDisplayType;
@@ -391,10 +385,10 @@ namespace RenneBex.Modules.Activities.Views
 
         public async void SetLayoutActivityColumnVisibility(string viewName)
         {
-            Dictionary<string, string> ganttChartColumns = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityGantt);
-            Dictionary<string, string> ganttPredessors = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.PredecessorGantt);
-            Dictionary<string, string> ganttSuccessors = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.SuccessorGantt);
-            Dictionary<string, string> ganttResources = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ResourcesGantt);
+            Dictionary<string, string> ganttChartColumns = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.Activity);
+            Dictionary<string, string> ganttPredessors = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.Predecessor);
+            Dictionary<string, string> ganttSuccessors = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.Successor);
+            Dictionary<string, string> ganttResources = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.Resources);
 
             Dictionary<string, string> layoutColumns = new Dictionary<string, string>();
         }
@@ -444,19 +438,19 @@ namespace RenneBex.Modules.Activities.Views
         {
             switch (columnTypes)
             {
-                case RenneBex.Infrastructure.Setting.Types.ActivityGantt:
+                case RenneBex.Infrastructure.Setting.Types.Activity:
                     this._eventAggregator.GetEvent<GanttChartColumnVisibilityEvent>().Publish(selectedColumns);
                     break;
 
-                case RenneBex.Infrastructure.Setting.Types.PredecessorGantt:
+                case RenneBex.Infrastructure.Setting.Types.Predecessor:
                     this._eventAggregator.GetEvent<PredecessorColumnVisibilityEvent>().Publish(selectedColumns);
                     break;
 
-                case RenneBex.Infrastructure.Setting.Types.SuccessorGantt:
+                case RenneBex.Infrastructure.Setting.Types.Successor:
                     this._eventAggregator.GetEvent<SuccessorColumnVisibilityEvent>().Publish(selectedColumns);
                     break;
 
-                case RenneBex.Infrastructure.Setting.Types.ResourcesGantt:
+                case RenneBex.Infrastructure.Setting.Types.Resources:
                     this._eventAggregator.GetEvent<ResourcesColumnVisibilityEvent>().Publish(selectedColumns);
                     break;
             }
@@ -487,7 +481,7 @@ namespace RenneBex.Modules.Activities.Views
             try
             {
                 //Get order index from setting
-                Dictionary<string, string> colunmOrderIndex = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.OrderIndexActivityGantt);
+                Dictionary<string, string> colunmOrderIndex = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.ActivityOrderIndex);
 
                 //column order index saved in setting using this
                 List<string> columnOrderIndex = _projectsService.ColunmOrderIndex;
@@ -529,7 +523,7 @@ namespace RenneBex.Modules.Activities.Views
         public void SaveActivityColumnOrder(List<string> orderIndex)
         {
             _projectsService.ColunmOrderIndex = orderIndex;
-            _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.OrderIndexActivityGantt);
+            _projectsService.SaveGanttChartColumn(RenneBex.Infrastructure.Setting.Types.ActivityOrderIndex);
         }
         public void SaveActivityFilter(Dictionary<string, Dictionary<string, List<string>>> filterSetting)
         {

@@ -3,19 +3,10 @@ using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using Microsoft.Practices.Unity;
 using System.Collections.Generic;
-using RenneBex.Business.Projects.Activities;
 using Prism.Commands;
-using RenneBex.Business.ProjectsGroup;
 using RenneBex.Infrastructure.Dialogs;
 using Infragistics.Controls.Schedules;
 using Prism.Logging;
-using RenneBex.Infrastructure.Services;
-using RenneBex.Modules.Activities.ViewModels;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.Utilities;
-using RenneBex.Infrastructure.UndoRedoFramework;
-using RenneBex.Infrastructure.ToastNotification;
-using RenneBex.Infrastructure.EventsData;
 using System.Windows.Controls;
 using RenneBex.Infrastructure.Setting;
 using System.Windows;
@@ -28,17 +19,12 @@ using System.Reflection;
 using Infragistics.Documents.Excel;
 using Microsoft.Win32;
 using Infragistics.Controls.Schedules.Primitives;
-using RenneBex.Infrastructure.StatusBarOperations;
 using System.Threading.Tasks;
-using RenneBex.Infrastructure.PublishEvents;
-using RenneBex.Modules.Activities.ExecutePreset;
 using System.Diagnostics;
 using Infragistics.Controls.Grids.Primitives;
 using RenneBex.Modules.Activities.Resources;
 using RenneBex.Services;
 using System.Windows.Threading;
-using RenneBex.Infrastructure.PresetSearchHelper;
-using Activity = RenneBex.Business.Projects.Activities.Activity;
 
 namespace RenneBex.Modules.Activities.Views
 {
@@ -104,7 +90,7 @@ namespace RenneBex.Modules.Activities.Views
             {
                 // Settings are reread from the service rather than reusing udfCollection. If the
                 // two differ, the stored settings win because this pass finishes last.
-                List<UserDefinedField> udfSettings = _projectsService.GetUdfCollectionSetting();
+                List<UserDefinedField> udfSettings = udfCollection;
 
                 if (projectType == ProjectTypes.MPP.ToString())
                 { udfSettings = udfSettings.Where(ee => ee.SelectedRenneBex != "Select Column".ToString() && ee.SelectedMsProjectArea != "Select Type" && ee.SelectedMsProjectType!="None").ToList(); }
@@ -158,7 +144,9 @@ namespace RenneBex.Modules.Activities.Views
                 _eventAggregator.GetEvent<SetGanttVisibility>().Publish(false);
                 IsIOException = false;
                 IsExcelException = false;
+#if OTHER_VERSION // Global exists nowhere (another version's static flags)
                 Global.FilterApplyClicked = false;
+#endif
 
                 // All per-load state is cleared up front so tasks, field ids and pending inserts
                 // from a previous item cannot mix with this one.
@@ -197,7 +185,7 @@ namespace RenneBex.Modules.Activities.Views
                 await Task.Run(() =>
                 {
                     dummyProject.BeginLoadData();
-                    TraverseActivityData(projectsItem, dummyProject.RootTask);
+                    CreateGridGanttActivities(projectsItem, dummyProject.RootTask);
                     dummyProject.ApplyTaskSettings();
                     dummyProject.EndLoadData();
                 });
@@ -221,7 +209,7 @@ namespace RenneBex.Modules.Activities.Views
                 XamGridExtendedTasks = extendedGridTasks;
                 _eventAggregator.GetEvent<ActivityDateFormatEvent>().Publish(GetGanttDisplayFormatSetting(Types.Activity));
 
-                var ganttChartSetting = _projectsService.GetGanttChartColumns(Types.ActivityGantt);
+                var ganttChartSetting = _projectsService.GetGanttChartColumns(Types.Activity);
                 // When a saved grouping exists, Project is left to whatever the GroupBy event
                 // handlers set. Only without a grouping does the scratch project become Project
                 // directly.
@@ -279,40 +267,40 @@ namespace RenneBex.Modules.Activities.Views
                 {
                     // The lookup entry is replaced rather than merged. An empty list leaves the
                     // previous load's entry in place.
-                    if (UDFProjectIdsParameters.epsParametersLookup.ContainsKey(ProjectTypes.Sqlite.ToString()))
+                    if (UDFProjectIdsParameters.epsParametersLookup.ContainsKey(ProjectTypes.P6_SQLite.ToString()))
                     {
-                        UDFProjectIdsParameters.epsParametersLookup.Remove(ProjectTypes.Sqlite.ToString());
+                        UDFProjectIdsParameters.epsParametersLookup.Remove(ProjectTypes.P6_SQLite.ToString());
                     }
-                    UDFProjectIdsParameters.epsParametersLookup.Add(ProjectTypes.Sqlite.ToString(), activityIdList);
+                    UDFProjectIdsParameters.epsParametersLookup.Add(ProjectTypes.P6_SQLite.ToString(), activityIdList);
                 }
 
                 if (activityIdForSql.Count > 0)
                 {
-                    if (UDFProjectIdsParameters.epsParametersLookup.ContainsKey(ProjectTypes.Sql.ToString()))
+                    if (UDFProjectIdsParameters.epsParametersLookup.ContainsKey(ProjectTypes.P6_MSSQL.ToString()))
                     {
-                        UDFProjectIdsParameters.epsParametersLookup.Remove(ProjectTypes.Sql.ToString());
+                        UDFProjectIdsParameters.epsParametersLookup.Remove(ProjectTypes.P6_MSSQL.ToString());
                     }
-                    UDFProjectIdsParameters.epsParametersLookup.Add(ProjectTypes.Sql.ToString(), activityIdForSql);
+                    UDFProjectIdsParameters.epsParametersLookup.Add(ProjectTypes.P6_MSSQL.ToString(), activityIdForSql);
                 }
 
                 // SqliteProjIds is used without a null check here, unlike when it was cleared
                 // above. A null list throws into the catch block.
                 if (SqliteProjIds.Count > 0)
                 {
-                    if (UDFProjectIdsParameters.parametersLookup.ContainsKey(ProjectTypes.Sqlite.ToString()))
+                    if (UDFProjectIdsParameters.parametersLookup.ContainsKey(ProjectTypes.P6_SQLite.ToString()))
                     {
-                        UDFProjectIdsParameters.parametersLookup.Remove(ProjectTypes.Sqlite.ToString());
+                        UDFProjectIdsParameters.parametersLookup.Remove(ProjectTypes.P6_SQLite.ToString());
                     }
-                    UDFProjectIdsParameters.parametersLookup.Add(ProjectTypes.Sqlite.ToString(), SqliteProjIds);
+                    UDFProjectIdsParameters.parametersLookup.Add(ProjectTypes.P6_SQLite.ToString(), SqliteProjIds);
                 }
 
                 if (SqlServerProjIds.Count > 0)
                 {
-                    if (UDFProjectIdsParameters.parametersLookup.ContainsKey(ProjectTypes.Sql.ToString()))
+                    if (UDFProjectIdsParameters.parametersLookup.ContainsKey(ProjectTypes.P6_MSSQL.ToString()))
                     {
-                        UDFProjectIdsParameters.parametersLookup.Remove(ProjectTypes.Sql.ToString());
+                        UDFProjectIdsParameters.parametersLookup.Remove(ProjectTypes.P6_MSSQL.ToString());
                     }
-                    UDFProjectIdsParameters.parametersLookup.Add(ProjectTypes.Sql.ToString(), SqlServerProjIds);
+                    UDFProjectIdsParameters.parametersLookup.Add(ProjectTypes.P6_MSSQL.ToString(), SqlServerProjIds);
                 }
 
                 ClearUDFContainer();
@@ -350,15 +338,16 @@ namespace RenneBex.Modules.Activities.Views
 
             // Pending inserts and the date intervals run after the dialogs and outside the try
             // block.
-            await InsertToDatabase();
+            InsertNewTasks();
 
-            await SetDateIntervalsForGroupBy();
+            SetGroupIntervals();
 
             stopWatch.Stop();
             _logger.Log(string.Format("Total time in " + " {0} sec , {1} mins",
                 stopWatch.Elapsed.TotalSeconds, stopWatch.Elapsed.TotalMinutes), Category.Info, Priority.High);
         }
 
+#if OTHER_VERSION // other version (ProjectTask.Strips, IntervalType exist nowhere); called nowhere
         /// <summary>
         /// Sets the date intervals.
         /// </summary>
@@ -383,6 +372,8 @@ namespace RenneBex.Modules.Activities.Views
                     }
             });
         }
+#endif
+#if OTHER_VERSION // other version (Strips, IntervalType exist nowhere): SetGroupIntervals in ActivitiesViewModel.7 does this job
         public async Task SetDateIntervalsForGroupBy()
         {
             var stopWatch = new Stopwatch();
@@ -399,7 +390,9 @@ namespace RenneBex.Modules.Activities.Views
             stopWatch.Stop();
             _logger.Log(string.Format("Time required to set date intervals" + " " + "{0} Sec.", stopWatch.Elapsed.TotalSeconds), Category.Info, Priority.High);
         }
+#endif
 
+#if OTHER_VERSION // other version (visibleRows, TaskTableParameters, GenerateUDFGanttTask exist nowhere); called nowhere, SetGroupByActivityAsync does this job
         /// <summary>
         /// Rebuilds the Gantt from the grid's visible grouped rows, then hands the grid an
         /// ungrouped outlook area. The grid's grouping is replaced by the generated Gantt
@@ -461,5 +454,6 @@ namespace RenneBex.Modules.Activities.Views
             _logger.Log(string.Format("Total time in " + " " + " {0} sec , {1} mins",
                 stopwatch.Elapsed.TotalSeconds, stopwatch.Elapsed.TotalMinutes), Category.Info, Priority.High);
         }
+#endif
     }
 }

@@ -3,13 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenneBex.Services.Interface;
 using RenneBex.Infrastructure;
 using RenneBex.Services;
 using RenneBex.Business;
 using System.Data;
 using Microsoft.Practices.Unity;
-using RenneBex.Modules.Activities.Views.EditGantData;
 using System.Windows.Input;
 using System.Windows;
 using Prism.Regions;
@@ -20,21 +18,14 @@ using System.Windows.Controls;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Menus;
 using System.Threading.Tasks;
-using RenneBex.Services.Alerts.Interface;
-using RenneBex.Business.MetaData;
-using RenneBex.Modules.Activities.Views.ModifyColumns;
 using System.Reflection;
-using RenneBex.Business.Common.EntityQuery;
 
 using Infragistics;
 using RenneBex.Business.Projects;
 using Infragistics.Controls.Schedules;
 using Infragistics.Controls.Editors;
-using GanttItemContainerGenerator = Infragistics.Controls.Grids.Primitives.GanttItemContainerGenerator;
-using RenneBex.Model;
 using System.Diagnostics;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Common.Helpers;
 
 using Prism.Logging;
 
@@ -182,7 +173,7 @@ namespace RenneBex.Modules.Activities.Views
             // after the await returns.
             await Task.Run(() =>
             {
-                var displayFormats = this.GetGanttDisplayFormatSetting(Setting.Types.GanttChart);
+                var displayFormats = this.GetGanttDisplayFormatSetting(Types.ActivityDateFormat);
 
                 if (displayFormats != null)
                 {

@@ -22,7 +22,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Prism.Commands;
 using Infragistics.Windows.Editors;
-using TreeNode = Infragistics.Controls.Menus.TreeNode;
 
 namespace RenneBex.Modules.Activities.Views
 {
@@ -96,13 +95,6 @@ namespace RenneBex.Modules.Activities.Views
         private List<int> _sqlServerProjIds;
 
         public ObservableCollection<ProjectTask> dataGridTasks;
-
-        public ObservableCollection<ExtendedProjectTask> extendedGridTasks;
-
-        /// <summary>
-        /// List collection of gantt chart column values.
-        /// </summary>
-        public ObservableCollection<GanttChartColumn> _ganttChartColumnList;
 
         #endregion Private variables
 
@@ -305,7 +297,7 @@ namespace RenneBex.Modules.Activities.Views
             // All event handlers are subscribed once, when the view model is built. The two id
             // lists are created at the end of the constructor, so they are never null unless a
             // caller sets them to null.
-            this._eventAggregator.GetEvent<GetActivityGanttDataSourceEvent>().Subscribe(GetReadActivityGanttDataSource);
+            this._eventAggregator.GetEvent<GetActivityGanttDataSourceEvent>().Subscribe(SetActivitiesDataToXamGrid);
             this._eventAggregator.GetEvent<ActivityRemoveAddColumnsShortKeyEvent>().Subscribe(RemoveAddColumnsShortKey);
             this._eventAggregator.GetEvent<ClearActivityGanttDataEvent>().Subscribe(ClearActivityGanttData);
 
@@ -317,7 +309,7 @@ namespace RenneBex.Modules.Activities.Views
             eventAggregator.GetEvent<SaveActivityUnitDisplayFormatEvent>().Subscribe(SaveActivityUnitDisplayFormat);
             _eventAggregator.GetEvent<SaveActivityDateFormatEvent>().Subscribe(SaveDateFormat);
 
-            this._eventAggregator.GetEvent<SetGroupByDataToGanttEvent>().Subscribe(SetGroupByDataToGantt);
+            this._eventAggregator.GetEvent<SetGroupByDataToGanttEvent>().Subscribe(SetGroupByActivityAsync);
             this._eventAggregator.GetEvent<DefaultWBSGanttEvent>().Subscribe(DefaultWBSGantt);
 
             eventAggregator.GetEvent<LayoutActivityColumnVisibilityEvent>().Subscribe(SetLayoutActivityColumnVisibility);

@@ -13,7 +13,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ActivityGanttColumnSettingView.xaml
     /// </summary>
-    public partial class ActivityGanttColumnSettingView : ViewBase
+    public partial class ActivityGanttColumnSettingView : RenneBex.Infrastructure.ViewBase
     {
         public bool _toggelFlag = false;
         private Point _startPoint;

@@ -1,9 +1,7 @@
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Menu;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Logging;
-using Prism.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,7 +14,6 @@ using System.ComponentModel;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Documents.Report;
 using RenneBex.Infrastructure;
 using Infragistics;
 using Infragistics.Windows.Controls;
@@ -154,7 +151,7 @@ namespace RenneBex.Modules.Activities.Views
                 var dict = _projectsService.GetGanttChartColumns(Types.Activity);
                 // This call's return value is ignored. It runs before ColunmOrderIndex is read
                 // just below.
-                _projectsService.GetGanttChartColumns(Types.ColumnOrder);
+                _projectsService.GetGanttChartColumns(Types.ActivityOrderIndex);
                 var orderIndex = _projectsService.ColunmOrderIndex;
                 // With no saved order, the list stays empty. Every item in the saved selection
                 // then finds no matching entry.
@@ -230,7 +227,7 @@ namespace RenneBex.Modules.Activities.Views
             try
             {
                 _projectsService.ColunmOrderIndex = orderIndex;
-                _projectsService.SaveGanttChartColumn(Types.ColumnOrder);
+                _projectsService.SaveGanttChartColumn(Types.ActivityOrderIndex);
             }
             catch (Exception ex)
             {

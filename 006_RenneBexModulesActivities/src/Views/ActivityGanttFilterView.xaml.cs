@@ -4,20 +4,17 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using RenneBex.Infrastructure;
+using Prism;
 using Prism.Events;
 using RenneBex.Infrastructure.Setting;
 using Prism.Logging;
-using RenneBex.Infrastructure.IconFonts;
 using System.Windows.Controls.Primitives;
 using System.Collections.ObjectModel;
 using RenneBex.Services;
-using MvmtCls = RenneBex.Infrastructure.Mvmt;
 using RenneBex.Infrastructure.Dialogs;
 using Prism.Commands;
-using RenneBex.Infrastructure.Service;
 using System.Xml.Linq;
 using System.Windows.Threading;
-using RenneBex.Business.Models.Gantt;
 using Infragistics.Documents.Excel;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
@@ -27,7 +24,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ActivityGanttFilterView.xaml
     /// </summary>
-    public partial class ActivityGanttFilterView : ViewBase
+    public partial class ActivityGanttFilterView : RenneBex.Infrastructure.ViewBase
     {
         /// <summary>
         /// Set when a single row is unticked so that the resulting unticking of "(Select All)"

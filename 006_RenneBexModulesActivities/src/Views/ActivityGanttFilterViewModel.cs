@@ -1,15 +1,9 @@
-using RenneBex.Model;
-using RenneBex.Business.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.IconFonts;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Modules.Vmpx.Models;
-using RenneBex.Modules.Vmpx.Support;
 using RenneBex.Services;
-using RenneBex.Infrastructure.StaticGlobalParameters;
 using Microsoft.Practices.Unity;
 using Prism.Events;
 using Prism.Logging;
@@ -18,19 +12,14 @@ using Prism.Commands;
 using System.Collections.ObjectModel;
 using RenneBex.Business;
 using Infragistics.Windows.Ribbon;
-using RenneBex.Infrastructure.Service;
 using System.Windows.Input;
 using RenneBex.Infrastructure.Dialogs;
 using System.Windows;
-using RenneBex.Business.Models.Gantt;
 using Infragistics.Controls.Schedules;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Documents.Excel;
-using RenneBex.Model.Setting;
-using RenneBex.Model.Mapping;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Controls;
-using RenneBex.Model.Business;
 
 namespace RenneBex.Modules.Activities.Views
 {
@@ -185,7 +174,7 @@ namespace RenneBex.Modules.Activities.Views
               
                 // Fills ActivityFilterRows and related service state for the activities filter
                 // before they are read below.
-                _projectsService.GetGanttChartColumns(Types.ActivitiesFilter);
+                _projectsService.GetGanttChartColumns(Types.ActivityFilter);
 
                 if (_projectsService.ActivityFilterRows != null)
                 {

@@ -1,5 +1,5 @@
 using Infragistics.Windows.DataPresenter;
-using Microsoft.Practices.ObjectBuilder2;
+using Prism;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Logging;
@@ -9,7 +9,6 @@ using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
 using RenneBex.Infrastructure.Setting;
 using RenneBex.Services;
-using RenneBex.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -855,11 +854,11 @@ namespace RenneBex.Modules.Activities.Views
                         // Cleared first. File types other than MSSQL, SQLITE and XER leave the
                         // list empty. The type string must match the enum names exactly.
                         this.ActivityCodeModelist = new List<UDFActivityCodeModel>();
-                        if (type == ProjectTypes.MSSQL.ToString())
+                        if (type == ProjectTypes.P6_MSSQL.ToString())
                         {
                             this.ActivityCodeModelist = this._projectReader.GetSqlActivityCode(this.SelectedFileItem.Path);
                         }
-                        else if (type == ProjectTypes.SQLITE.ToString())
+                        else if (type == ProjectTypes.P6_SQLite.ToString())
                         {
                             this.ActivityCodeModelist = this._projectReader.GetSqliteActivityCode(this.SelectedFileItem.Path);
                         }
@@ -1006,7 +1005,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             try
             {
-                if (SelectedFileItem.FileType == ProjectTypes.SQLITE.ToString() || SelectedFileItem.FileType == ProjectTypes.XER.ToString())
+                if (SelectedFileItem.FileType == ProjectTypes.P6_SQLite.ToString() || SelectedFileItem.FileType == ProjectTypes.XER.ToString())
                 {
                     // A SQLite path is stored as a connection-string-like value, so the text after
                     // the last '=' is taken as the file name. An XER path is already a plain file
@@ -1023,7 +1022,7 @@ namespace RenneBex.Modules.Activities.Views
                         IsFileMissing = true;
                     }
                 }
-                else if (SelectedFileItem.FileType == ProjectTypes.MSSQL.ToString())
+                else if (SelectedFileItem.FileType == ProjectTypes.P6_MSSQL.ToString())
                 {
                     // For MSSQL, the existence check is delegated to the reader rather than made
                     // against the file system.

@@ -2,12 +2,9 @@ using Infragistics.Collections;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
 using Infragistics.Controls.Menus;
-using Infragistics.Windows.Editors.Events;
 using Infragistics.Windows.DataPresenter.Events;
 using Microsoft.Practices.Unity;
 using RenneBex.Infrastructure;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.Modules;
 using RenneBex.Infrastructure.Setting;
 using Prism.Commands;
 using Prism.Events;
@@ -25,7 +22,7 @@ using SelectionChangedEventArgs = Infragistics.Controls.Editors.SelectionChanged
 
 namespace RenneBex.Modules.Activities.Views
 {
-    public partial class ActivityUpdateNoteView : ViewBase
+    public partial class ActivityUpdateNoteView : RenneBex.Infrastructure.ViewBase
     {
         #region Fields
 
@@ -90,7 +87,7 @@ namespace RenneBex.Modules.Activities.Views
             ObservableCollection<GanttChartColumn> codeColumnItemsSAT = new ObservableCollection<GanttChartColumn>();
 
             //load the activity types
-            codeColumnItemsSAT = _viewModel.FilterByType(SCodeTypeEnum.SCodeName.ToInt(), primaveraTypeXce.SelectedValue.ToString());
+            codeColumnItemsSAT = _viewModel.FilterByType((int)FilterBy.ActivityCodeTypeName, primaveraTypeXce.SelectedValue.ToString());
             primaveraCodeXce.ItemsSource = codeColumnItemsSAT;
             // Resets the code to the first filtered entry so a code from the previous type cannot
             // stay selected.
@@ -192,7 +189,7 @@ namespace RenneBex.Modules.Activities.Views
             ObservableCollection<GanttChartColumn> codeColumnItemsSAT = new ObservableCollection<GanttChartColumn>();
 
             //filter and load area as per the ms project type 
-            codeColumnItemsSAT = _viewModel.FilterByType(SCodeTypeEnum.Activity.ToInt(), primaveraTypeXce.SelectedValue.ToString());
+            codeColumnItemsSAT = _viewModel.FilterByType((int)FilterBy.MsActivityCodeTypeName, primaveraTypeXce.SelectedValue.ToString());
             // Detached while the list and index are reset so that setting SelectedIndex does not
             // run the area handler against a half-updated row.
             msProjectAreaXce.SelectionChanged -= MsProjectAreaXce_SelectionChanged;
@@ -256,7 +253,7 @@ namespace RenneBex.Modules.Activities.Views
                                 if (selectedCodeList.Count > 0)
                                 {
                                     //manage ms project Area and remove added already selected in Other cell
-                                    var lstMsArea = _viewModel.FilterByType((int)SColumnSource.Activity, typeCol.ToString()); //get filtered area
+                                    var lstMsArea = _viewModel.FilterByType((int)FilterBy.MsActivityCodeTypeName, typeCol.ToString()); //get filtered area
                                     var msArea = new ObservableCollection<GanttChartColumn>(lstMsArea.Where(ee => !(selectedCodeList.Contains(ee.ColumnText))).ToList());
                                     //update other cell
                                     msProjectType.SelectionChanged -= MsProjectAreaXce_SelectionChanged;
@@ -292,7 +289,7 @@ namespace RenneBex.Modules.Activities.Views
                     ObservableCollection<GanttChartColumn> arraylisttemp = new ObservableCollection<GanttChartColumn>();
                     // Each row starts from a fresh full column list, so columns released by other
                     // rows come back.
-                    arraylisttemp = _viewModel.FilterByType((int)SColumnSource.Columns, "");
+                    arraylisttemp = _viewModel.FilterByType((int)FilterBy.ColumnSetting, "");
                     foreach (var item in selectedColumnItems)
                     {
                         // With rows on X, Y and "Select Column", the X row loses Y only; the

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Infragistics.Controls.Editors;
 using Infragistics.Controls.Grids;
-using Infragistics.Windows.Primitives;
 using System.Linq;
 using System.Collections.Generic;
 
@@ -19,7 +18,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for GroupBySettingView.xaml
     /// </summary>
-    public partial class GroupBySettingView : ViewBase
+    public partial class GroupBySettingView : RenneBex.Infrastructure.ViewBase
     {
         public IEventAggregator _eventAggregator;
         public GroupBySettingView(GroupBySettingViewModel viewModel, IEventAggregator eventAggregator) : base(viewModel, eventAggregator)

@@ -269,7 +269,7 @@ namespace RenneBex.Modules.Activities.Views
                 // This is saved on every path that does not throw, including Delete and Default,
                 // so whatever is left in GroupByModelList becomes the stored setting.
                 _projectsService.GroupBySetting = new GroupByModel() { GroupByType = this.SelectedRadiobutton, GroupByColumns = this.GroupByModelList };
-                _projectsService.SaveGanttChartColumn(Types.GroupBy);
+                _projectsService.SaveGanttChartColumn(Types.ActivityGroupBy);
 
 
             }
@@ -320,7 +320,7 @@ namespace RenneBex.Modules.Activities.Views
             try
             {
 
-                _projectsService.GetGanttChartColumns(Types.GroupBy);
+                _projectsService.GetGanttChartColumns(Types.ActivityGroupBy);
 
                 // With no saved setting the column list stays empty and the radio choice is left
                 // unset.

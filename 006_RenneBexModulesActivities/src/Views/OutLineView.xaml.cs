@@ -5,7 +5,7 @@ using RenneBex.Infrastructure;
 
 namespace RenneBex.Modules.Activities.Views
 {
-    public partial class OutLineView : ViewBase
+    public partial class OutLineView : RenneBex.Infrastructure.ViewBase
     {
         public OutLineView(OutLineViewModel viewModel)
             : base(viewModel)

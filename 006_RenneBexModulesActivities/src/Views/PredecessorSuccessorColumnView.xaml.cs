@@ -19,7 +19,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for PredecessorSuccessorColumnView.xaml
     /// </summary>
-    public partial class PredecessorSuccessorColumnView : ViewBase
+    public partial class PredecessorSuccessorColumnView : RenneBex.Infrastructure.ViewBase
     {
 
         #region Class Members

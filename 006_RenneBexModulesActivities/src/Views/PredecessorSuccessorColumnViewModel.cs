@@ -9,7 +9,6 @@ using RenneBex.Business.Projects;
 using RenneBex.Infrastructure.Dialogs;
 using System;
 using System.Linq;
-using RenneBex.Infrastructure.ApplyColor;
 using System.Windows;
 
 namespace RenneBex.Modules.Activities.Views

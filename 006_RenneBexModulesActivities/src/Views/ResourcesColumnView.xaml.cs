@@ -13,7 +13,7 @@ namespace RenneBex.Modules.Activities.Views
     /// <summary>
     /// Interaction logic for ResourcesColumnView.xaml
     /// </summary>
-    public partial class ResourcesColumnView : ViewBase
+    public partial class ResourcesColumnView : RenneBex.Infrastructure.ViewBase
     {
         public bool _toggelFlag = false;
 

@@ -1,12 +1,6 @@
-using RenneBex.Data;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
-using RenneBex.Infrastructure.Events;
-using RenneBex.Infrastructure.Events.Projects;
 using RenneBex.Infrastructure.Setting;
-using RenneBex.Model;
-using RenneBex.ResourceModel.DataAccess;
-using RenneBex.ResourceModel.Interface;
 using RenneBex.Services;
 using Prism.Commands;
 using Prism.Events;
@@ -136,7 +130,7 @@ namespace RenneBex.Modules.Activities.Views
                 // An empty order list is not saved, so the previously stored order stays in place.
                 if (ResourcesOrderIndexList != null)
                     if (ResourcesOrderIndexList.Count > 0)
-                        SaveResourcesColumnOrder(ResourcesOrderIndexList, Types.GanttChartColumn);
+                        SaveResourcesColumnOrder(ResourcesOrderIndexList, Types.ResourcesOrderIndex);
                 // SelectedColumns is handed over by reference; edits made to it after this point
                 // also reach the service's copy.
                 _projectsService.GanttChartColumns = SelectedColumns;
@@ -161,7 +155,7 @@ namespace RenneBex.Modules.Activities.Views
             {
                 // The return value is ignored; this call is made for its side effect of filling
                 // ColunmOrderIndex.
-                _projectsService.GetGanttChartColumns(Types.GanttChartColumn);
+                _projectsService.GetGanttChartColumns(Types.ResourcesOrderIndex);
 
                 List<string> list = _projectsService.ColunmOrderIndex;
                 if (list != null && list.Count > 0)
@@ -248,7 +242,7 @@ namespace RenneBex.Modules.Activities.Views
             SelectedColumns = new Dictionary<string, string>();
             if (lookupColumns != null)
             {
-                _projectsService.GetGanttChartColumns(Types.GanttChartColumn);
+                _projectsService.GetGanttChartColumns(Types.ResourcesOrderIndex);
                 List<string> list = _projectsService.ColunmOrderIndex;
                 // A non-null but empty order list leaves SelectedColumns empty even though columns
                 // were saved; only a null list copies them unordered.
@@ -287,7 +281,7 @@ namespace RenneBex.Modules.Activities.Views
             }
             else
             {
-                _projectsService.GetGanttChartColumns(Types.GanttChartColumn);
+                _projectsService.GetGanttChartColumns(Types.ResourcesOrderIndex);
                 List<string> list = _projectsService.ColunmOrderIndex;
                 if (list != null)
                 {

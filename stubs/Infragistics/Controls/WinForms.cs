@@ -180,9 +180,15 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class TasksCollection : Collection<Task> { }
 
-    public class TaskDependenciesCollection : Collection<KeyValuePair<Task, TaskDependencyType>>
+    public class TaskDependency
     {
-        public void Add(Task task, TaskDependencyType type) => Add(new KeyValuePair<Task, TaskDependencyType>(task, type));
+        public Task Predecessor { get; set; }
+        public TaskDependencyType DependencyType { get; set; }
+    }
+
+    public class TaskDependenciesCollection : Collection<TaskDependency>
+    {
+        public void Add(Task task, TaskDependencyType type) => Add(new TaskDependency { Predecessor = task, DependencyType = type });
     }
 
     public class Task
