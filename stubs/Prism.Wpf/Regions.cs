@@ -20,6 +20,7 @@ namespace Prism.Regions
         ObservableCollection<object> Views { get; }
         ObservableCollection<object> ActiveViews { get; }
         IRegionManager Add(object view);
+        void Remove(object view);
         void Activate(object view);
     }
 
@@ -40,6 +41,12 @@ namespace Prism.Regions
         public virtual void Activate(object view)
         {
             if (!ActiveViews.Contains(view)) ActiveViews.Add(view);
+        }
+
+        public void Remove(object view)
+        {
+            ActiveViews.Remove(view);
+            Views.Remove(view);
         }
     }
 

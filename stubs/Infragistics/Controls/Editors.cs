@@ -106,6 +106,8 @@ namespace Infragistics.Controls.Interactions
 {
     public class XamBusyIndicator : ContentControl
     {
+        public static readonly DependencyProperty IsBusyProperty = DependencyProperty.Register("IsBusy", typeof(bool), typeof(XamBusyIndicator));
+        public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
         public object BusyContent { get; set; }
     }
 }

@@ -48,5 +48,9 @@ namespace Infragistics.Windows.Ribbon
 
     public class ApplicationMenu2010 : ItemsControl { }
 
-    public class ApplicationMenu2010Item : HeaderedItemsControl { }
+    public class ApplicationMenu2010Item : HeaderedItemsControl
+    {
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(System.Windows.Input.ICommand), typeof(ApplicationMenu2010Item));
+        public System.Windows.Input.ICommand Command { get => (System.Windows.Input.ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
+    }
 }
