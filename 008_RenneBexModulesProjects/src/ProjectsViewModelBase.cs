@@ -246,11 +246,11 @@ namespace RenneBex.Modules.Projects
         {
             foreach (ProjectsItem pi in ProjectsService.ProjectRoot)
             {
-                if (pi.NodeType == NodeTypes.Folder)
+                if (pi.NodeType == NodeTypes.Projects)
                 {
-                    // A portfolio counts only if it has at least one child whose NodeType is not
-                    // Project. A portfolio holding only project nodes does not qualify.
-                    int t = pi.Children.Where(ee => ee.NodeType != NodeTypes.File).ToList().Count();
+                    // Portfolios are the children of the Projects root other than its Open node
+                    // (as LoadPortfolioView lists them).
+                    int t = pi.Children.Where(ee => ee.NodeType != NodeTypes.Open).ToList().Count();
                     if (t > 0)
                     {
                         return true;

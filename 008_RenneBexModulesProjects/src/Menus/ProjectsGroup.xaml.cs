@@ -89,8 +89,8 @@ namespace RenneBex.Modules.Projects.Menus
 
         /// <summary>
         /// For Viewer, removes the print group from every HomeTab and reloads organizers. For every
-        /// role, it then republishes the Gantt column visibility and rebuilds the menu. Throws if
-        /// ribbons have not been added yet.
+        /// role, it then republishes the Gantt column visibility, rebuilds the menu and has the saved
+        /// web projects reloaded. Throws if ribbons have not been added yet.
         /// </summary>
         private void HideRibbonItem(RenneBex.Services.Role role)
         {
@@ -113,6 +113,8 @@ namespace RenneBex.Modules.Projects.Menus
             }
             _eventAggregator.GetEvent<GanttChartColumnVisibilityEvent>().Publish(viewModel.GetColumnFromSetting());
             viewModel.GenerateMenu();
+            // The web projects saved in WebURLs.txt are downloaded again into the new tree.
+            _eventAggregator.GetEvent<ReloadWebProjectsEvent>().Publish(string.Empty);
         }
 
         /// <summary>

@@ -647,7 +647,7 @@ namespace RenneBex.Modules.Projects.Menus
                 }
             }
 
-            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP)
+            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER || item.ProjectType == ProjectTypes.MPP)
             {
                 if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                 {

@@ -9,6 +9,7 @@ using Prism.Regions;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
+using RenneBex.Infrastructure.Setting;
 using RenneBex.Services;
 using RenneBex.Modules.Projects.Resources;
 using System.IO;
@@ -228,7 +229,7 @@ namespace RenneBex.Modules.Projects.Menus
                                         // Otherwise the busy indicator would stay up while the
                                         // user reads it.
                                         StateManager.IsBusy = false;
-                                        MsgBox.Show(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text, MessageBoxButtons.OK);
+                                        ShowMessage(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text);
                                         break;
                                     }
 
@@ -243,7 +244,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 case NodeTypes.Files_MSSQL_Folder:
                                     {
                                         StateManager.IsBusy = false;
-                                        MsgBox.Show(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text, MessageBoxButtons.OK);
+                                        ShowMessage(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text);
                                         break;
                                     }
                             }
@@ -287,7 +288,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 case NodeTypes.File_MSSQL:
                                     {
                                         StateManager.IsBusy = false;
-                                        MsgBox.Show(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text, MessageBoxButtons.OK);
+                                        ShowMessage(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text);
                                         break;
                                     }
 
@@ -302,7 +303,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 case NodeTypes.Files_MSSQL_Folder:
                                     {
                                         StateManager.IsBusy = false;
-                                        MsgBox.Show(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text, MessageBoxButtons.OK);
+                                        ShowMessage(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text);
                                         break;
                                     }
                             }
@@ -444,14 +445,20 @@ namespace RenneBex.Modules.Projects.Menus
                 });
 
                 // Nesting is done after the await, back on the calling context, rather than on the
-                // pool thread.
+                // pool thread. Only the tasks the saved project column filter keeps are nested; the
+                // filter dialog reads them back.
+                ProjectService.GetGanttChartColumns(Types.ProjectFilter);
+                var projectFilter = ProjectService.ColumnsFilter;
+                var filteredTasks = new Dictionary<int, ProjectTask>();
                 foreach (ProjectTask t in taskList)
                 {
-                    if (t != null)
+                    if (t != null && IsTaskInProjectFilter(t, projectFilter))
                     {
                         rootTask.Tasks.Add(t);
+                        filteredTasks.Add(filteredTasks.Count, t);
                     }
                 }
+                ProjectService.ProjectTaskCollectionForFilter = filteredTasks;
                 
                 // The root task is added only if at least one child task exists, so a workspace
                 // whose children all yield null shows no root row.

@@ -9,6 +9,7 @@ using Infragistics.Controls.Schedules;
 using RenneBex.Business.Projects;
 using RenneBex.Business.WebApiModels;
 using RenneBex.Infrastructure;
+using RenneBex.Infrastructure.Setting;
 using RenneBex.Modules.Projects.Resources;
 using RenneBex.Modules.Projects.Views;
 
@@ -116,6 +117,15 @@ namespace RenneBex.Modules.Projects.Menus
             return item != null && !IsRootNode(item);
         }
 
+        /// <summary>
+        /// An OK message to the user. MsgBox is a WPF window and is named only here, so the
+        /// methods that may show a message still run where WPF does not (the tests under Mono).
+        /// </summary>
+        private static void ShowMessage(string title, string message)
+        {
+            MsgBox.Show(title, message, RenneBex.Infrastructure.Dialogs.MessageBoxButtons.OK);
+        }
+
         private static bool IsRootNode(NavigationItem item)
         {
             var projItem = item.DataItem as ProjectsItem;
@@ -176,9 +186,59 @@ namespace RenneBex.Modules.Projects.Menus
             IsNavItemAddedToPortfolio = false;
         }
 
+        /// <summary>
+        /// The project Gantt's column filter (GanttFilterView OK): the values kept for the task
+        /// property are saved with the layout and the Gantt is rebuilt from the opened items.
+        /// </summary>
+        private void SetProjectFilter(KeyValuePair<string, List<string>> filter)
+        {
+            ProjectService.GetGanttChartColumns(Types.ProjectFilter);
+            if (ProjectService.ColumnsFilter == null)
+                ProjectService.ColumnsFilter = new Dictionary<string, Dictionary<string, List<string>>>();
+            ProjectService.ColumnsFilter[filter.Key] = new Dictionary<string, List<string>> { { "InOperand", filter.Value } };
+            ProjectService.SaveGanttChartColumn(Types.ProjectFilter);
+            if (OpenNavigationItem != null)
+                CreateGanttItemForOpen(OpenNavigationItem);
+        }
+
+        /// <summary>
+        /// Clear Filter in GanttFilterView: the field's filter is dropped and the Gantt rebuilt.
+        /// </summary>
+        private void ClearProjectFilter(string fieldName)
+        {
+            ProjectService.GetGanttChartColumns(Types.ProjectFilter);
+            if (ProjectService.ColumnsFilter != null && fieldName != null)
+                ProjectService.ColumnsFilter.Remove(fieldName);
+            ProjectService.SaveGanttChartColumn(Types.ProjectFilter);
+            if (OpenNavigationItem != null)
+                CreateGanttItemForOpen(OpenNavigationItem);
+        }
+
         #endregion
 
         #region Tree helpers
+
+        /// <summary>
+        /// True when, for every filtered task property, the task's value (as GetFilterMenuCollection
+        /// lists it, "(Empty)" for none) is among the values kept.
+        /// </summary>
+        private static bool IsTaskInProjectFilter(ProjectTask task, Dictionary<string, Dictionary<string, List<string>>> projectFilter)
+        {
+            if (projectFilter == null)
+                return true;
+            foreach (var filter in projectFilter)
+            {
+                var property = task.GetType().GetProperty(filter.Key);
+                var values = filter.Value == null ? null : filter.Value.Values.FirstOrDefault();
+                if (property == null || values == null)
+                    continue;
+                var value = property.GetValue(task);
+                string text = value == null || string.IsNullOrWhiteSpace(value.ToString()) ? "(Empty)" : value.ToString();
+                if (!values.Contains(text))
+                    return false;
+            }
+            return true;
+        }
 
         /// <summary>
         /// The parent of node in the tree (null for a top-level or unknown node); also kept in

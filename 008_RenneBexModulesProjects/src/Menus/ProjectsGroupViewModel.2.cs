@@ -26,37 +26,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             try
             {
-                var templateWorkbook = new Workbook();
-                var sheetOne = templateWorkbook.Worksheets.Add("Template");
-                var sheetTwo = templateWorkbook.Worksheets.Add("Example");
-                templateWorkbook.SetCurrentFormat(WorkbookFormat.Excel2007);
-                FillExampleSheet(sheetTwo);
-                // The sample Gantt picture must ship in the ExcelTemplate folder beside the
-                // assembly. If it is missing, FromFile throws and the catch below logs the error,
-                // so no template is saved.
-                string gridpath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ExcelTemplate\\ExcelGantt.png");
-                System.Drawing.Image gridImage = System.Drawing.Image.FromFile(gridpath);
-                // The picture is anchored from row 1, column 7 to row 20, column 12 of the example
-                // sheet, which keeps it to the right of the example data columns.
-                Rect bounds = sheetTwo.Rows[1].Cells[7].GetBoundsInTwips();
-                WorksheetImage img = new WorksheetImage(gridImage);
-                img.TopLeftCornerCell = sheetTwo.Rows[1].Cells[7];
-                img.TopLeftCornerPosition = new System.Windows.Point(50, 50);
-                img.SetBoundsInTwips(sheetTwo, bounds, true);
-                img.BottomRightCornerCell = sheetTwo.Rows[20].Cells[12];
-                img.BottomRightCornerPosition = new System.Windows.Point(100, 100);
-                sheetTwo.Shapes.Add(img);
-                int rowCount = 0;
-                // Template headers are written left to right in the lookup's key order. The import
-                // validates against the same keys, so a downloaded template always passes the
-                // header check.
-                foreach (string key in ImportExcelColumnParameters.columnLookup.Keys)
-                {
-                    sheetOne.Rows[0].SetCellValue(rowCount++, key);
-                }
-                sheetOne.Rows[0].CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
-                sheetOne.DefaultColumnWidth = 6000;
-                SaveExcel(templateWorkbook);
+                SaveExcel(CreateExcelTemplate());
             }
             catch (Exception e)
             {
@@ -64,9 +34,47 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
+        /// <summary>
+        /// The template: a "Template" sheet with the import headers and an "Example" sheet.
+        /// </summary>
+        public Workbook CreateExcelTemplate()
+        {
+            var templateWorkbook = new Workbook();
+            var sheetOne = templateWorkbook.Worksheets.Add("Template");
+            var sheetTwo = templateWorkbook.Worksheets.Add("Example");
+            templateWorkbook.SetCurrentFormat(WorkbookFormat.Excel2007);
+            FillExampleSheet(sheetTwo);
+            // The sample Gantt picture must ship in the ExcelTemplate folder beside the
+            // assembly. If it is missing, FromFile throws and DownloadExcelTemplate logs the
+            // error, so no template is saved.
+            string gridpath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.Combine("ExcelTemplate", "ExcelGantt.png"));
+            System.Drawing.Image gridImage = System.Drawing.Image.FromFile(gridpath);
+            // The picture is anchored from row 1, column 7 to row 20, column 12 of the example
+            // sheet, which keeps it to the right of the example data columns.
+            Rect bounds = sheetTwo.Rows[1].Cells[7].GetBoundsInTwips();
+            WorksheetImage img = new WorksheetImage(gridImage);
+            img.TopLeftCornerCell = sheetTwo.Rows[1].Cells[7];
+            img.TopLeftCornerPosition = new System.Windows.Point(50, 50);
+            img.SetBoundsInTwips(sheetTwo, bounds, true);
+            img.BottomRightCornerCell = sheetTwo.Rows[20].Cells[12];
+            img.BottomRightCornerPosition = new System.Windows.Point(100, 100);
+            sheetTwo.Shapes.Add(img);
+            int rowCount = 0;
+            // Template headers are written left to right in the lookup's key order. The import
+            // validates against the same keys, so a downloaded template always passes the
+            // header check.
+            foreach (string key in ImportExcelColumnParameters.columnLookup.Keys)
+            {
+                sheetOne.Rows[0].SetCellValue(rowCount++, key);
+            }
+            sheetOne.Rows[0].CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
+            sheetOne.DefaultColumnWidth = 6000;
+            return templateWorkbook;
+        }
+
         private void FillExampleSheet(Worksheet sheetTwo)
         {
-            string filepath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ExcelTemplate\\ExcelExample.txt");
+            string filepath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.Combine("ExcelTemplate", "ExcelExample.txt"));
             FileInfo fileInfo = new FileInfo(filepath);
             string[] lines = System.IO.File.ReadAllLines(filepath);
             int y = 0;
@@ -134,7 +142,11 @@ namespace RenneBex.Modules.Projects.Menus
             // dropped without a message.
             var files = FindSelectedViewFolder();
             if (files != null)
+            {
                 files.Items.Add(filesItem);
+                (files.DataItem as ProjectsItem).Children.Add(filesItem.DataItem as ProjectsItem);
+                ProjectService.Save();
+            }
         }
 
         private Task<NavigationItem> AddExcelFiles(string filepath)
@@ -303,15 +315,15 @@ namespace RenneBex.Modules.Projects.Menus
             // then bad headers, then bad data. Only one message is shown.
             if (!IsMandadoryColumnPresent)
             {
-                MsgBox.Show("Invalid excel file", "Please make sure that you have included all mandatory columns.", MessageBoxButtons.OK);
+                ShowMessage("Invalid excel file", "Please make sure that you have included all mandatory columns.");
             }
             else if (!IsFileFormatCorrect)
             {
-                MsgBox.Show("Invalid excel file", "Please make sure that you have given column name same as that of excel downloaded template.", MessageBoxButtons.OK);
+                ShowMessage("Invalid excel file", "Please make sure that you have given column name same as that of excel downloaded template.");
             }
             else if (!IsFileCorrect)
             {
-                MsgBox.Show("Invalid excel file", "Please check excel data and try again to import.", MessageBoxButtons.OK);
+                ShowMessage("Invalid excel file", "Please check excel data and try again to import.");
             }
             else if (worksheet.Rows.Count() > 1)
             {
@@ -329,7 +341,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
             else
             {
-                MsgBox.Show("Empty excel file", "Please import excel file with some data", MessageBoxButtons.OK);
+                ShowMessage("Empty excel file", "Please import excel file with some data");
             }
             return Task.FromResult(item);
         }
@@ -373,10 +385,7 @@ namespace RenneBex.Modules.Projects.Menus
                 AddMPPFiles(fsItems, files, srcProjectItem);
             }
 
-            // update project node
-            // update Project node before saving data
-            UpdateProjectNavigationItem(filesItem, filesItemProjectsItem, files, srcProjectItem);
-
+            ProjectService.Save();
         }
 
         private static void UpdateProjectNavigationItem(NavigationItem filesItem, ProjectsItem filesItemProjectsItem, NavigationItem files, ProjectsItem srcProjectItem)
@@ -471,18 +480,7 @@ namespace RenneBex.Modules.Projects.Menus
                 AddXERFiles(fsItems, files, srcProjectItem);
             }
 
-            // update project node
-            // attach the "Files" item and update the "Project" node
-            foreach (NavigationItem childNavItem in filesItem.Items)
-            {
-                files.Items.Add(childNavItem);
-            }
-
-            foreach (ProjectsItem childItem in filesItemProjectsItem.Children)
-            {
-                // add project / folder items in the tree
-                srcProjectItem.Children.Add(childItem);
-            }
+            ProjectService.Save();
         }
 
         private void AddXERFiles(List<ProjectConfigurationViewModel.FileSystemItem> fsItems, NavigationItem files, ProjectsItem projItem)
@@ -634,6 +632,7 @@ namespace RenneBex.Modules.Projects.Menus
                             projFileItem.ProjectType = ProjectTypes.XER;
                             projFileItem.Path = file.FullName;
                             projFileItem.StatusType = StatusTypes.Current;
+                            projFileItem.LastUpdated = System.DateTime.MinValue == file.LastWriteTime ? (DateTime?)null : file.LastWriteTime;
                             projFileItem.Caption = file.Name;
                             projItem.Children.Add(projFileItem);
                             projFileItem.UniqueNodeId = String.IsNullOrEmpty(UniqueNodeId) ?
@@ -696,6 +695,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 AddSQliteFiles(fsItems, files, srcItem.DataItem as ProjectsItem);
             }
+            ProjectService.Save();
         }
 
         private void AddSQliteFiles(List<ProjectConfigurationViewModel.FileSystemItem> fsItems, NavigationItem files, ProjectsItem projItem)

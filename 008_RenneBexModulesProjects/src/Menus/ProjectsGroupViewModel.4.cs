@@ -316,16 +316,21 @@ namespace RenneBex.Modules.Projects.Menus
         /// <param name="projectItemsCollection"></param>
         public async void AddMSSQLFilesToFiles(List<ProjectsItem> projectItemsCollection)
         {
-            // The tree is built on a thread-pool thread and Items is modified there; any exception
-            // inside is lost because the method is async void.
+            // The tree is built on a thread-pool thread; any exception inside is lost because the
+            // method is async void. The folder goes where loaded files go (the chosen portfolio,
+            // else Files), in the tree and in the saved data.
+            NavigationItem item = null;
             await Task.Run(() =>
             {
-                var item = this.CreateMSSQLFolderItem(projectItemsCollection);
-                if (item != null)
-                {
-                    Items.Add(item);
-                }
+                item = this.CreateMSSQLFolderItem(projectItemsCollection);
             });
+            var files = FindSelectedViewFolder();
+            if (item != null && files != null)
+            {
+                files.Items.Add(item);
+                (files.DataItem as ProjectsItem).Children.Add(item.DataItem as ProjectsItem);
+                ProjectService.Save();
+            }
         }
 
         /// <summary>

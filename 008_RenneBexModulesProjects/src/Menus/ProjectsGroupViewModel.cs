@@ -120,6 +120,8 @@ namespace RenneBex.Modules.Projects.Menus
             eventAggregator.GetEvent<OnFileDownloadEvent>().Subscribe(OpenFolderExplorer);
             eventAggregator.GetEvent<SaveUserEvent>().Subscribe(SaveUser);
             eventAggregator.GetEvent<ImportExcelProjectEvent>().Subscribe(AddExcelFilesToFiles);
+            eventAggregator.GetEvent<SetProjectFilterParametres>().Subscribe(SetProjectFilter);
+            eventAggregator.GetEvent<ClearProjectFilterEvent>().Subscribe(ClearProjectFilter);
             dataManager = new DataManager(_logger);
             logger.Log("Project Group view Model Loaded", Category.Info, Priority.Medium);
             IsDeletedNavItemAddedToOpen = false;
@@ -253,6 +255,12 @@ namespace RenneBex.Modules.Projects.Menus
             }
             else if (action.Equals("Close"))
             {
+                // On the Open node, Close closes everything under it (as its Close All menu).
+                if (CurrentNavigationItem != null && (CurrentNavigationItem.DataItem as ProjectsItem).NodeType == NodeTypes.Open && CanExecuteCloseAllFolderCommand(CurrentNavigationItem))
+                {
+                    ExecuteCloseAllFolderCommand(CurrentNavigationItem);
+                    return;
+                }
                 // Close shares the delete predicate. Folders go through a confirmation dialog, and
                 // any other node type is removed directly.
                 if (CurrentNavigationItem != null && CanExecuteDeleteFolderCommand(CurrentNavigationItem))

@@ -156,7 +156,8 @@ namespace RenneBex.Modules.Projects.Views
         }
         private void SetComputerRootDirectory(string str = "")
         {
-            string rootPath = "\\\\192.168.1.1\\IntraNet\\";
+            // The start folder of the browsers is a setting (appSettings ProjectFilesRootPath).
+            string rootPath = System.Configuration.ConfigurationManager.AppSettings["ProjectFilesRootPath"] ?? string.Empty;
             string rPath = "P@?>ADPebljibB@FalTvKjP?SB@NbFDrbljrZx?jIDDrbFD2c1jwIDDtUxnhaD@hYVeqcFvebl3mblarY17qALc3kaThmOE.XfBbDppu0W)NGdm@Qv@r5X6JCDQgNwlB5nEHl2)oyOq0HbP?Rc1BWf";
             string rPath2 = "P@?>ADPebljibB@FalTvKjP?SB@NbFDrbljrZx?jIDDrbFD2c1jwIDDtUxnhaD@hYVeqcFvebl3mblarY17qAJM-Cs@Bvx/3EbE`0I4dFCHu+r-hV04CmLp^wlMJK0ImevWdgp6AwRATpMd/r/qqh@";
             string lastSelectPath = rootPath + "P@?>ADPebljibB@FalTvKjP?SB@NbFDrbljrZx?jIDDrYVv2c1jwIDDtUxnhaD@hYVeqcFvebl3mblarY17qAJwP8lnioAu5f0o/Zcgcn5BPY`e>u1u_c0cDJfh`/kBacq)2jHJKmg2rAPMpmOKOBf";
@@ -410,6 +411,12 @@ namespace RenneBex.Modules.Projects.Views
                 // button.
                 MSSQLConnectbutton.Focus();
             }
+        }
+
+        private void MSSQLConnectbutton_Click(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as ProjectConfigurationViewModel;
+            viewModel.ConnectToSqlServer(new RenneBex.Business.Projects.SqlServer { Server = mssqlServerTextBox.Text, Database = mssqlDatabaseTextBox.Text, Username = mssqlUsernameTextBox.Text, Password = mssqlPasswordBox.Password });
         }
 
         private void xerfldrView_AfterSelect(object sender, FolderViewEventArgs e)

@@ -6,8 +6,10 @@ using System.Linq;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Logging;
+using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Dialogs;
+using RenneBex.Modules.Projects.Resources;
 using RenneBex.Services;
 
 namespace RenneBex.Modules.Projects.Views
@@ -63,6 +65,11 @@ namespace RenneBex.Modules.Projects.Views
 
         public string ProjectName { get; set; }
 
+        /// <summary>
+        /// The P6 projects of the SQL Server database last connected to (Connect); OK loads them.
+        /// </summary>
+        public List<ProjectsItem> MSSQLProjects { get; private set; }
+
         public bool IsMPP { get { return _isMPP; } set { _isMPP = value; OnPropertyChanged("IsMPP"); } }
         public bool IsSQLite { get { return _isSQLite; } set { _isSQLite = value; OnPropertyChanged("IsSQLite"); } }
         public bool IsXer { get { return _isXer; } set { _isXer = value; OnPropertyChanged("IsXer"); } }
@@ -103,6 +110,35 @@ namespace RenneBex.Modules.Projects.Views
         }
 
         /// <summary>
+        /// Connect: reads the P6 project hierarchy of the database, each project keeping the
+        /// server it came from; once connected, OK takes the focus.
+        /// </summary>
+        public void ConnectToSqlServer(SqlServer server)
+        {
+            try
+            {
+                MSSQLProjects = _fileReader.GetPrimaveraSqlDBProjectHierarchy(server);
+            }
+            catch (Exception ex)
+            {
+                _logger.Log(ex.ToString(), Category.Exception, Priority.Medium);
+                MSSQLProjects = null;
+            }
+            if (MSSQLProjects != null && MSSQLProjects.Count > 0)
+            {
+                foreach (var item in MSSQLProjects)
+                    item.MSSQlServer = server;
+                MsgBox.Show(ResourceStrings.MSSQL_ConnectionTitle_Text, ResourceStrings.MSSQL_Connection_successfullyconnectedMessage_Text, MessageBoxButtons.OK);
+                EventAggregator.GetEvent<SetFocusToOkBtnAfterSQLConnection>().Publish(string.Empty);
+            }
+            else
+            {
+                MSSQLProjects = null;
+                MsgBox.Show(ResourceStrings.MSSQL_ConnectionTitle_Text, ResourceStrings.MSSQL_Connection_UnabletoconnectMessage_Text, MessageBoxButtons.OK);
+            }
+        }
+
+        /// <summary>
         /// A web address loads that web project; otherwise the picked entries go to the loader of
         /// the chosen file kind. The dialog then closes.
         /// </summary>
@@ -122,6 +158,10 @@ namespace RenneBex.Modules.Projects.Views
                     EventAggregator.GetEvent<AddSQLiteFilesToFilesEvent>().Publish(items);
                 else if (IsXer)
                     EventAggregator.GetEvent<AddXERFilesToFilesEvent>().Publish(items);
+            }
+            else if (MSSQLProjects != null)
+            {
+                EventAggregator.GetEvent<AddMSSQLFilesToFilesEvent>().Publish(MSSQLProjects);
             }
             if (dialog != null)
                 dialog.Close();

@@ -42,6 +42,8 @@ namespace RenneBex.Modules.Projects.Views
             _eventAggregator.GetEvent<PageSetUPSettingSaveEvent>().Subscribe(viewModel.SavePageSetUpData);
             _eventAggregator.GetEvent<ProjectGetGanttTableStateEvent>().Subscribe(GetGanttState);
             _eventAggregator.GetEvent<ProjectPrintPreviewGanttEvent>().Subscribe(PrintPreviewProjectGantt);
+            _eventAggregator.GetEvent<ProjectTimeScaleDisplayFormatEvent>().Subscribe(ChangeTimescaleDisplayFormat);
+            _eventAggregator.GetEvent<RibbonButtonToolEvent>().Subscribe(ExportPortfolioExcel);
             SetGanttChartColumnVisibility(viewModel.GetColumnSetting());
         }
 
@@ -123,6 +125,42 @@ namespace RenneBex.Modules.Projects.Views
                 default: return;
             }
             GetTimescale().Bands[1].DisplayFormat = format;
+        }
+
+        /// <summary>
+        /// Keys "0" and "1" carry the display formats of the upper and lower timescale bands.
+        /// </summary>
+        private void ChangeTimescaleDisplayFormat(Dictionary<string, string> dictionary)
+        {
+            foreach (var item in dictionary)
+            {
+                int k;
+                if (int.TryParse(item.Key, out k) && (k == 0 || k == 1))
+                    GetTimescale().Bands[k].DisplayFormat = item.Value;
+            }
+        }
+
+        /// <summary>
+        /// Ribbon Export to Excel: the Gantt's rows go to an .xlsx file the user picks.
+        /// </summary>
+        private void ExportPortfolioExcel(string action)
+        {
+            if (!action.Equals("ExportToExcelPortfolio"))
+                return;
+            try
+            {
+                var workbook = (DataContext as ProjectsViewModel).CreateExportWorkbook();
+                var saveFileDialog = new Microsoft.Win32.SaveFileDialog { Filter = "Excel files|*.xlsx", DefaultExt = "xlsx" };
+                if (saveFileDialog.ShowDialog() == true)
+                {
+                    using (var stream = saveFileDialog.OpenFile())
+                        workbook.Save(stream);
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.Log(ex.ToString(), Category.Exception, Priority.High);
+            }
         }
 
         private Timescale GetTimescale()

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Infragistics.Controls.Schedules;
+using Infragistics.Documents.Excel;
 using Prism.Events;
 using Prism.Logging;
 using RenneBex.Infrastructure;
@@ -28,14 +30,61 @@ namespace RenneBex.Modules.Projects.Views
             set { _project = value; OnPropertyChanged("Project"); }
         }
 
+        /// <summary>
+        /// The Gantt shows the opened items; a layout can be saved once it has rows.
+        /// </summary>
         public void SetProject(Project project)
         {
             Project = project;
+            EventAggregator.GetEvent<EnableProjectRibbonItemEvent>().Publish(project.RootTask.Tasks.Count > 0);
         }
 
         public void ClearProject(string obj)
         {
             Project = new Project();
+            EventAggregator.GetEvent<EnableProjectRibbonItemEvent>().Publish(false);
+        }
+
+        /// <summary>
+        /// The Gantt for Excel (ribbon Export to Excel): a header row of the shown columns, then
+        /// one row per task, each parent before its subtasks.
+        /// </summary>
+        public Workbook CreateExportWorkbook()
+        {
+            var workbook = new Workbook();
+            Worksheet worksheet = workbook.Worksheets.Add("Portfolio");
+            workbook.SetCurrentFormat(WorkbookFormat.Excel2007);
+            var keys = new List<string>();
+            foreach (var column in GetColumnSetting() ?? new Dictionary<string, string>())
+            {
+                string key;
+                ProjectColumnSetting setting;
+                if (ProjectGanttHeaderMapping.columnHeaderLookup.TryGetValue(column.Key, out key) && ProjectGanttColumnParameters.columnSettingLookup.TryGetValue(column.Key, out setting))
+                {
+                    worksheet.Rows[0].SetCellValue(keys.Count, setting.Name);
+                    keys.Add(key);
+                }
+            }
+            worksheet.Rows[0].CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
+            int row = 1;
+            AddExportRows(Project.RootTask.Tasks, worksheet, keys, ref row);
+            return workbook;
+        }
+
+        private static void AddExportRows(IList<ProjectTask> tasks, Worksheet worksheet, List<string> keys, ref int row)
+        {
+            foreach (ProjectTask task in tasks)
+            {
+                for (int i = 0; i < keys.Count; i++)
+                {
+                    var property = task.GetType().GetProperty(keys[i]);
+                    var value = property == null ? null : property.GetValue(task);
+                    if (value != null)
+                        worksheet.Rows[row].SetCellValue(i, value is DateTime || value is double || value is decimal || value is int ? value : value.ToString());
+                }
+                row++;
+                AddExportRows(task.Tasks, worksheet, keys, ref row);
+            }
         }
 
         /// <summary>

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Prism.Events;
+using RenneBex.Modules.Projects.Menus;
+using RenneBex.Modules.Projects.Views;
+using RenneBex.Services;
+using RenneBex.Tests.Services;
+
+namespace RenneBex.Tests.Projects
+{
+    /// <summary>
+    /// The projects tree as the program runs it after login: ProjectsGroupViewModel on the real
+    /// services, joined to the other screens by an event aggregator. ProjectsService keeps the tree
+    /// and the layout in the PortfolioProjectSolo folder of the application data (on Mono
+    /// ~/.config); those files are moved aside for each test and put back after it.
+    /// </summary>
+    public abstract class ProjectsTestBase : IDisposable
+    {
+        private static readonly string AppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PortfolioProjectSolo");
+        private static readonly string[] Owned = { "PortfolioManager.pm", "Layout" };
+        private readonly string backup = Path.Combine(AppData, ".test-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>Where a test writes the project files it loads.</summary>
+        protected readonly string Dir = Path.Combine(Path.GetTempPath(), "RenneBexProjects" + Guid.NewGuid().ToString("N"));
+        protected readonly EventAggregator Events = new EventAggregator();
+        internal readonly RecordingLogger Logger = new RecordingLogger();
+
+        protected ProjectsTestBase()
+        {
+            Directory.CreateDirectory(backup);
+            Directory.CreateDirectory(Dir);
+            foreach (string name in Owned)
+                Move(Path.Combine(AppData, name), Path.Combine(backup, name));
+        }
+
+        public void Dispose()
+        {
+            foreach (string name in Owned)
+            {
+                string path = Path.Combine(AppData, name);
+                if (Directory.Exists(path)) Directory.Delete(path, true);
+                File.Delete(path);
+                Move(Path.Combine(backup, name), path);
+            }
+            Directory.Delete(backup, true);
+            Directory.Delete(Dir, true);
+        }
+
+        private static void Move(string from, string to)
+        {
+            if (File.Exists(from)) File.Move(from, to);
+            else if (Directory.Exists(from)) Directory.Move(from, to);
+        }
+
+        /// <summary>
+        /// A start of the program: the tree read from the saved file, as after login. A restart gets
+        /// an aggregator of its own, so the earlier tree hears nothing of it.
+        /// </summary>
+        protected ProjectsGroupViewModel Start(IEventAggregator events = null)
+        {
+            var tree = new ProjectsGroupViewModel(events ?? Events, null, Logger, new ProjectsService(Logger), new ProjectReaderService(Logger));
+            tree.GenerateMenu();
+            return tree;
+        }
+
+        /// <summary>A Primavera .xer export with one project (the PROJECT and PROJWBS tables).</summary>
+        protected static string WriteXer(string folder, string name, string shortName, int projId)
+        {
+            string path = Path.Combine(folder, name);
+            File.WriteAllLines(path, new[]
+            {
+                "ERMHDR\t8.0",
+                "%T\tPROJECT",
+                "%F\tproj_id\tproj_short_name\tPLAN_START_DATE\tSCD_END_DATE\tplan_end_date\tCLNDR_ID\tadd_by_name\tlast_tasksum_date\tadd_date\tlast_recalc_date",
+                "%R\t" + projId + "\t" + shortName + "\t2024-01-02 08:00\t2024-06-28 17:00\t\t\tplanner\t\t\t",
+                "%T\tPROJWBS",
+                "%F\twbs_id\tparent_wbs_id\twbs_name\torig_cost",
+                "%R\t7\t0\t" + shortName + "\t1000",
+                "%E",
+            });
+            return path;
+        }
+
+        /// <summary>What the load dialog publishes for one picked file or folder.</summary>
+        protected static List<ProjectConfigurationViewModel.FileSystemItem> Picked(string path, bool folder = false)
+        {
+            return new List<ProjectConfigurationViewModel.FileSystemItem>
+            {
+                new ProjectConfigurationViewModel.FileSystemItem
+                {
+                    Path = path,
+                    Name = Path.GetFileName(path),
+                    Type = folder ? ProjectConfigurationViewModel.FileSystemItemType.Folder : ProjectConfigurationViewModel.FileSystemItemType.File
+                }
+            };
+        }
+
+        /// <summary>Waits for the work the tree hands to the thread pool (opening, refresh).</summary>
+        protected static async Task Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                await Task.Delay(50);
+        }
+    }
+}
