@@ -4,6 +4,7 @@ namespace RenneBex.Modules.Projects.Views
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Controls;
+    using Prism;
     using Prism.Events;
     using RenneBex.Infrastructure;
     using RenneBex.Infrastructure.Setting;
