@@ -119,7 +119,7 @@ namespace RenneBex.Modules.Activities
       {
         // Printing and export are not done here; the subscribed view handles the published action
         // string.
-        _eventAggregator.GetEvent<RibbonButtonToolEvent>().Publish(action);        
+        _eventAggregator.GetEvent<ActivitiesPrintGanttEvent>().Publish("Print");
       }
       
       else if(action.Equals("PrintPreview"))
@@ -136,11 +136,11 @@ namespace RenneBex.Modules.Activities
       }
       else if (action.Equals("ExportToExcelPortfolio"))
       {       
-        _eventAggregator.GetEvent<RibbonButtonToolEvent>().Publish(action);        
+        _eventAggregator.GetEvent<ActivitiesExportEvent>().Publish("ExportList");
       }
       else if (action.Equals("ExportToExcelPlanPortfolio"))
       {        
-        _eventAggregator.GetEvent<RibbonButtonToolEvent>().Publish(action);
+        _eventAggregator.GetEvent<ActivitiesExportEvent>().Publish(action);
       }
       else if (action.Equals("GroupBySetting"))
       {
@@ -212,6 +212,11 @@ namespace RenneBex.Modules.Activities
       else if (action.Equals("UDFUpdateNote"))
       {
         _eventAggregator.GetEvent<ActivityUDFEvent>().Publish(action);
+      }
+      else if (action.Equals("WBS") || action.Equals("RELATIONSHIPS") || action.Equals("RESOURCES"))
+      {
+        // Shows or hides the relations pane under the Gantt.
+        _eventAggregator.GetEvent<ActivityTabSelectedEvent>().Publish(action);
       }
     }
   

@@ -413,7 +413,7 @@ namespace RenneBex.Modules.Activities.Views
                 }
 
 
-                Dictionary<String, String> dgColValCollection = _viewModel.GetGanttDisplayFormatSetting(Types.Activity);
+                Dictionary<String, String> dgColValCollection = _viewModel.GetGanttDisplayFormatSetting(Types.ActivityDateFormat);
                 int noOfRows = 1;
                 string fileType;
                 int cellCount=0;

@@ -82,7 +82,7 @@ namespace RenneBex.Modules.Activities.Views
 			_eventAggregator.GetEvent<ActivitiesPrintGanttEvent>().Subscribe(PrintActivitiesGantt);
 			_eventAggregator.GetEvent<ActivitiesExportEvent>().Subscribe(ExportActivitiesExcel);
 			_eventAggregator.GetEvent<ActivitiesPrintPreviewGanttEvent>().Subscribe(PrintPreviewActivitiesGantt);
-			_eventAggregator.GetEvent<OutlineEvent>().Subscribe(SetGanttOutline);
+			_eventAggregator.GetEvent<OutlineEvent>().Subscribe(ExpandLevel);
 			_eventAggregator.GetEvent<ActivityFilterSettingEvent>().Subscribe(ActivityGanttChartDataGrid_FilteringCellValueEvaluationCompleted);
 			_eventAggregator.GetEvent<ActivityFilterIconSetEvent>().Subscribe(SetActivityFilterIcon);
 			// The display format setting is applied before the bar-visibility subscriptions.
@@ -94,7 +94,7 @@ namespace RenneBex.Modules.Activities.Views
 			_eventAggregator.GetEvent<SetBarVisibility>().Subscribe(SetBarVisibilityActivity);
 			_eventAggregator.GetEvent<SetGanttVisibility>().Subscribe(SetGanttVisibilityActivity);
 			_eventAggregator.GetEvent<SetFilterParametres>().Subscribe(FilterGanttDataList);
-			_eventAggregator.GetEvent<ClearColumnFilter>().Subscribe(ClearFilterCollection);
+			_eventAggregator.GetEvent<ClearColumnFilter>().Subscribe(ReloadTaskCollection);
 		}
 
 		async private void ClearFilterCollection(Dictionary<string, Dictionary<string, List<string>>> filterSetting)

@@ -21,6 +21,7 @@ using Prism.Events;
 using Prism.Regions;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -336,6 +337,30 @@ namespace RenneBex.Modules.Activities.Views
                 }
             }
         }
+        /// <summary>
+        /// Opens the update-note dialog (ribbon "UDFUpdateNote") on the Primavera sources of the
+        /// loaded tasks: each .xer file, P6 SQLite file and SQL Server database once, under the
+        /// path their tasks keep in Notes (a file path or a connection string), which is what
+        /// GetUdfMapping matches the mapping against.
+        /// </summary>
+        private void ShowUpdateNoteDialog(string action)
+        {
+            var files = new ObservableCollection<UDFDbFileModel>();
+            foreach (var task in exportExcelLeafCollection)
+            {
+                if ((task.ProjectFileType == ProjectTypes.XER.ToString() || task.ProjectFileType == ProjectTypes.P6_SQLite.ToString() || task.ProjectFileType == ProjectTypes.P6_MSSQL.ToString())
+                    && !string.IsNullOrEmpty(task.Notes) && !files.Any(f => f.Path == task.Notes))
+                {
+                    // "Data Source=C:\p6.db" and "C:\plan.xer" show their file name, a SQL Server
+                    // connection string its server.
+                    files.Add(new UDFDbFileModel { Name = System.IO.Path.GetFileName(task.Notes.Split(';')[0].Split('=').Last()), Path = task.Notes, FileType = task.ProjectFileType });
+                }
+            }
+            UDFViewParameters.parametersLookup.Clear();
+            UDFViewParameters.parametersLookup.Add("UDFDbFiles", files);
+            _dialogService.ShowModalDialog("ActivityUpdateNoteView", Resources.ResourceStrings.Activity_UDFUpdateNote_DialogTitle_Text);
+        }
+
         /// <summary>
         /// Maps user-defined field values onto the full export leaves, the filtered export leaves
         /// and the extended grid tasks. Null input does nothing.

@@ -29,9 +29,9 @@ namespace RenneBex.Modules.Activities.Views
             // cast yields null instead, which the check below guards.
             var udfLinks = new List<UDFActivityCodeModel>();
 
-            // SQLite tasks keep links under a string key. Other sources key them by
-            // PredSucTypes.ActivityCode.
-            if (eachTask.ProjectFileType == ProjectTypes.P6_SQLite.ToString())
+            // .xer tasks keep links under a string key. P6 SQLite and SQL Server tasks key them
+            // by PredSucTypes.Udf.
+            if (eachTask.ProjectFileType == ProjectTypes.XER.ToString())
             {
                 Dictionary<string, object> dict = eachTask.DataItem as Dictionary<string, object>;
 

@@ -391,6 +391,13 @@ namespace RenneBex.Modules.Activities.Views
             Dictionary<string, string> ganttResources = _projectsService.GetGanttChartColumns(RenneBex.Infrastructure.Setting.Types.Resources);
 
             Dictionary<string, string> layoutColumns = new Dictionary<string, string>();
+
+            // The layout just applied holds these settings: each grid gets its saved columns in
+            // their saved order.
+            SetColumnOrderType(RenneBex.Infrastructure.Setting.Types.Activity, GetColumnFromSetting());
+            SetColumnOrderType(RenneBex.Infrastructure.Setting.Types.Predecessor, GetPredecessorSuccessorColumnFromSetting(RenneBex.Infrastructure.Setting.Types.Predecessor, RenneBex.Infrastructure.Setting.Types.PredecessorOrderIndex));
+            SetColumnOrderType(RenneBex.Infrastructure.Setting.Types.Successor, GetPredecessorSuccessorColumnFromSetting(RenneBex.Infrastructure.Setting.Types.Successor, RenneBex.Infrastructure.Setting.Types.SuccessorOrderIndex));
+            SetColumnOrderType(RenneBex.Infrastructure.Setting.Types.Resources, GetResourcesColumnFromSetting(RenneBex.Infrastructure.Setting.Types.Resources));
         }
 
         /// <summary>

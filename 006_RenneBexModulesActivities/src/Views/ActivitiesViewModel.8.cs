@@ -201,13 +201,16 @@ namespace RenneBex.Modules.Activities.Views
 
                 var stopWatch1 = new Stopwatch();
                 stopWatch1.Start();
+                // The readers' builders have put leaves in the export list already; it is
+                // refilled from the finished tree, as after a group-by, so each leaf is in it once.
+                exportExcelLeafCollection.Clear();
                 CreateTaskCollection(dummyProject.RootTask.Tasks);
                 stopWatch1.Stop();
                 _logger.Log(string.Format("Time required to create leaf collection {0} sec.", stopWatch1.Elapsed.TotalSeconds), Category.Info, Priority.High);
                 _eventAggregator.GetEvent<EnableGroupByRibbonItemEvent>().Publish(true);
 
                 XamGridExtendedTasks = extendedGridTasks;
-                _eventAggregator.GetEvent<ActivityDateFormatEvent>().Publish(GetGanttDisplayFormatSetting(Types.Activity));
+                _eventAggregator.GetEvent<ActivityDateFormatEvent>().Publish(GetGanttDisplayFormatSetting(Types.ActivityDateFormat));
 
                 var ganttChartSetting = _projectsService.GetGanttChartColumns(Types.Activity);
                 // When a saved grouping exists, Project is left to whatever the GroupBy event
@@ -252,6 +255,16 @@ namespace RenneBex.Modules.Activities.Views
                     Convert.ToDateTime(dummyProject.RootTask.Tasks.Max(t => t.Finish));
                 
                 _eventAggregator.GetEvent<SetGanttVisibility>().Publish(true);
+                // The table filter menu is turned on and the saved column filters are applied to
+                // the new tasks, less the Id list kept for the tasks shown before (as after a
+                // group-by).
+                var savedFilter = GetActivityFilter();
+                if (savedFilter != null)
+                {
+                    savedFilter.Remove("Id");
+                }
+                _eventAggregator.GetEvent<ActivityFilterIconSetEvent>().Publish(string.Empty);
+                _eventAggregator.GetEvent<ActivityFilterSettingEvent>().Publish(savedFilter);
 
                 var stopWatch2 = new Stopwatch();
                 stopWatch2.Start();

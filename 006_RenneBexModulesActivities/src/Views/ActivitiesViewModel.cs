@@ -94,7 +94,7 @@ namespace RenneBex.Modules.Activities.Views
         /// </summary>
         private List<int> _sqlServerProjIds;
 
-        public ObservableCollection<ProjectTask> dataGridTasks;
+        public ObservableCollection<ProjectTask> dataGridTasks = new ObservableCollection<ProjectTask>();
 
         #endregion Private variables
 
@@ -320,6 +320,7 @@ namespace RenneBex.Modules.Activities.Views
 
             this._eventAggregator.GetEvent<ActivityPrintEvent>().Subscribe(GetDataForPrint);
 
+            this._eventAggregator.GetEvent<ActivityUDFEvent>().Subscribe(ShowUpdateNoteDialog);
             this._eventAggregator.GetEvent<ActivityUDFMappingEvent>().Subscribe(GetUdfMapping);
             this._eventAggregator.GetEvent<ActivityFilteredEvent>().Subscribe(SetFilteredResultToGantt);
             this._eventAggregator.GetEvent<GetFilterMenuItems>().Subscribe(GetFilterMenuCollection);

@@ -47,6 +47,15 @@ namespace RenneBex.Modules.Activities.Views
             RemoveSelectedMPPXceCode();
         }
 
+        /// <summary>
+        /// A pick in the file combo rebinds the rows to that file's activity codes (the view model
+        /// acts on mouse picks only).
+        /// </summary>
+        private void _primaveraFileXamComboEditor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((ICommand)(DataContext as ActivityUpdateNoteModel).FileChangeCommand).Execute(null);
+        }
+
         #region primavera code type change selection
         private void _primaveraTypeXamComboEditor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

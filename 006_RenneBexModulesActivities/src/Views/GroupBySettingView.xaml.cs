@@ -104,8 +104,8 @@ namespace RenneBex.Modules.Activities.Views
                         {
                             // A fresh collection replaces the row's interval choices each time a
                             // date column is picked, so repeated picks never stack duplicate
-                            // entries. The stored interval is the ColumnValue string, for example
-                            // "2" for Month, not the enum name.
+                            // entries. The stored interval is the ColumnText, the GroupInterval
+                            // name (for example "Month"), as the Gantt view looks it up.
                             gridRow.GroupIntervalList = new ObservableCollection<GanttChartColumn>();
                             gridRow.GroupIntervalList.Add(new GanttChartColumn
                             {
