@@ -129,7 +129,7 @@ namespace RenneBex.Tests.Activities
             // The view model's constructor subscribes handlers taking WPF controls (XamGrid), which
             // Mono cannot load; the mapping itself uses no state of it.
             var viewModel = (ActivitiesViewModel)FormatterServices.GetUninitializedObject(typeof(ActivitiesViewModel));
-            RunToEnd(() => viewModel.SaveChangesPostTask(mapping, leaves, ProjectTypes.XER.ToString()));
+            AsyncVoid.Run(() => viewModel.SaveChangesPostTask(mapping, leaves, ProjectTypes.XER.ToString()));
 
             ProjectTask dig = leaves.Single(t => t.TaskName == "Dig"), pour = leaves.Single(t => t.TaskName == "Pour");
             Assert.Equal("Phase", dig.UDF01_TYPE);
@@ -137,30 +137,6 @@ namespace RenneBex.Tests.Activities
             Assert.Null(dig.UDF02_TYPE);
             Assert.Null(pour.UDF01_TYPE);
             Assert.Null(pour.UDF01_CODE);
-        }
-
-        /// <summary>
-        /// Runs an async void method to its end: such a method tells the current
-        /// SynchronizationContext when it has finished.
-        /// </summary>
-        private static void RunToEnd(Action asyncVoid)
-        {
-            var context = new EndSignallingContext();
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(context);
-            try { asyncVoid(); }
-            finally { SynchronizationContext.SetSynchronizationContext(previous); }
-            Assert.True(context.Ended.Wait(TimeSpan.FromSeconds(30)));
-        }
-
-        private sealed class EndSignallingContext : SynchronizationContext
-        {
-            public readonly ManualResetEventSlim Ended = new ManualResetEventSlim();
-
-            public override void OperationCompleted()
-            {
-                Ended.Set();
-            }
         }
     }
 }

@@ -18,9 +18,7 @@ namespace RenneBex.Tests.Projects
     /// </summary>
     public abstract class ProjectsTestBase : IDisposable
     {
-        private static readonly string AppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PortfolioProjectSolo");
-        private static readonly string[] Owned = { "PortfolioManager.pm", "Layout" };
-        private readonly string backup = Path.Combine(AppData, ".test-" + Guid.NewGuid().ToString("N"));
+        private readonly AppDataFiles owned = new AppDataFiles("PortfolioManager.pm", "Layout");
 
         /// <summary>Where a test writes the project files it loads.</summary>
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "RenneBexProjects" + Guid.NewGuid().ToString("N"));
@@ -29,29 +27,13 @@ namespace RenneBex.Tests.Projects
 
         protected ProjectsTestBase()
         {
-            Directory.CreateDirectory(backup);
             Directory.CreateDirectory(Dir);
-            foreach (string name in Owned)
-                Move(Path.Combine(AppData, name), Path.Combine(backup, name));
         }
 
         public void Dispose()
         {
-            foreach (string name in Owned)
-            {
-                string path = Path.Combine(AppData, name);
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-                File.Delete(path);
-                Move(Path.Combine(backup, name), path);
-            }
-            Directory.Delete(backup, true);
+            owned.Dispose();
             Directory.Delete(Dir, true);
-        }
-
-        private static void Move(string from, string to)
-        {
-            if (File.Exists(from)) File.Move(from, to);
-            else if (Directory.Exists(from)) Directory.Move(from, to);
         }
 
         /// <summary>

@@ -9,38 +9,15 @@ using Xunit;
 
 namespace RenneBex.Tests.Services
 {
-    // ProjectsService keeps its settings in the PortfolioProjectSolo folder of the user's application
-    // data (on Mono ~/.config). The files it owns are moved aside for each test and put back after it.
     [Collection("AppData")]
     public class ProjectsServiceTests : IDisposable
     {
-        private static readonly string AppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PortfolioProjectSolo");
-        private static readonly string[] Owned = { "PortfolioManager.pm", "UDFUpdateNote.PM", "Config", "Layout" };
-        private readonly string backup = Path.Combine(AppData, ".test-" + Guid.NewGuid().ToString("N"));
-
-        public ProjectsServiceTests()
-        {
-            Directory.CreateDirectory(backup);
-            foreach (string name in Owned)
-                Move(Path.Combine(AppData, name), Path.Combine(backup, name));
-        }
+        private static readonly string AppData = AppDataFiles.Folder;
+        private readonly AppDataFiles owned = new AppDataFiles("PortfolioManager.pm", "UDFUpdateNote.PM", "Config", "Layout");
 
         public void Dispose()
         {
-            foreach (string name in Owned)
-            {
-                string path = Path.Combine(AppData, name);
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-                File.Delete(path);
-                Move(Path.Combine(backup, name), path);
-            }
-            Directory.Delete(backup, true);
-        }
-
-        private static void Move(string from, string to)
-        {
-            if (File.Exists(from)) File.Move(from, to);
-            else if (Directory.Exists(from)) Directory.Move(from, to);
+            owned.Dispose();
         }
 
         [Fact]
