@@ -43,7 +43,7 @@ namespace RenneBex.Modules.Projects
                     LicenseUpdater.LicenseCode = cryptoLicense.LicenseCode = licenseCode;
                     cryptoLicense.HostAssembly = Assembly.GetEntryAssembly();
                     LicenseUpdater.MachineCode = cryptoLicense.GetLocalMachineCodeAsString();
-                    LicenseUpdater.RemainingUsageDays = (short)cryptoLicense.RemainingUsageDays;
+                    LicenseUpdater.RemainingUsageDays = cryptoLicense.RemainingUsageDays;
                     LicenseUpdater.HasMachineCode = cryptoLicense.HasMachineCode;
                     if (cryptoLicense.Status == LicenseStatus.IssueDateInvalid || cryptoLicense.Status == LicenseStatus.Expired)
                     {

@@ -1,8 +1,10 @@
 // Stands in for ComponentOne OLAP for WPF: C1.WPF.Olap (C1OlapPanel, C1OlapChart, ChartType, ReportOptions) and
-// C1.Olap (C1OlapEngine, C1OlapFieldList, C1OlapField), compile-only: nothing is computed or drawn. The panel
-// keeps its view definition, the engine its field lists, the chart its settings; the engine's Update/EndUpdate
-// raise the panel's Updated event.
+// C1.Olap (C1OlapEngine, C1OlapFieldList, C1OlapField), compile-only: nothing is computed or drawn. The panel's
+// view definition is its engine's four field lists as XML (read and written back); a new data source clears
+// them; the chart keeps its settings; the engine's Update/EndUpdate raise the panel's Updated event.
 using System;
+using System.Linq;
+using System.Xml.Linq;
 using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
@@ -17,12 +19,40 @@ namespace C1.WPF.Olap
     {
         public C1OlapPanel() { OlapEngine.Updated += () => Updated?.Invoke(this, EventArgs.Empty); }
         public C1OlapEngine OlapEngine { get; } = new C1OlapEngine();
-        /// <summary>The pivot layout as XML text; the stand-in keeps what it is given.</summary>
-        public string ViewDefinition { get; set; }
+        /// <summary>The pivot layout as XML text: the engine's row, column, value and filter fields.</summary>
+        public string ViewDefinition
+        {
+            get
+            {
+                return new XElement("C1OlapView", Lists().Select(list => new XElement(list.Item1,
+                    list.Item2.Select(field => new XElement("Field", new XAttribute("Name", field.Name)))))).ToString();
+            }
+            set
+            {
+                XElement view = XElement.Parse(value);
+                foreach (var list in Lists())
+                {
+                    list.Item2.Clear();
+                    XElement saved = view.Descendants(list.Item1).FirstOrDefault();
+                    if (saved != null)
+                        list.Item2.Add(saved.Elements("Field").Select(field => (string)field.Attribute("Name")).ToArray());
+                }
+            }
+        }
+
+        private Tuple<string, C1OlapFieldList>[] Lists()
+        {
+            return new[] { Tuple.Create("RowFields", OlapEngine.RowFields), Tuple.Create("ColumnFields", OlapEngine.ColumnFields),
+                Tuple.Create("ValueFields", OlapEngine.ValueFields), Tuple.Create("FilterFields", OlapEngine.FilterFields) };
+        }
+
         public event EventHandler Updated;
         public static readonly DependencyProperty DataSourceProperty =
-            DependencyProperty.Register("DataSource", typeof(object), typeof(C1OlapPanel));
-        /// <summary>The rows the pivot is built from (bound in XAML); the stand-in only keeps them.</summary>
+            DependencyProperty.Register("DataSource", typeof(object), typeof(C1OlapPanel), new PropertyMetadata((panel, e) =>
+            {
+                foreach (var list in ((C1OlapPanel)panel).Lists()) list.Item2.Clear();
+            }));
+        /// <summary>The rows the pivot is built from (bound in XAML); a new source clears the fields.</summary>
         public object DataSource { get { return GetValue(DataSourceProperty); } set { SetValue(DataSourceProperty, value); } }
     }
 

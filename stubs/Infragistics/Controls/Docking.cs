@@ -1,8 +1,11 @@
 // Stand-in for the Infragistics WPF DockManager (Infragistics.Windows.DockManager, xmlns
-// http://infragistics.com/DockManager), compile-only. Panes collections hold what is added; layouts are
-// not laid out, SaveLayout/LoadLayout keep nothing.
+// http://infragistics.com/DockManager), compile-only. Panes collections hold what is added; nothing is laid
+// out. SaveLayout writes the named content panes (<xamDockManager><contentPanes><contentPane name=".."/>);
+// LoadLayout places nothing.
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Xml;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -19,7 +22,22 @@ namespace Infragistics.Windows.DockManager
     {
         public ObservableCollection<SplitPane> Panes { get; } = new ObservableCollection<SplitPane>();
         public event EventHandler<PaneToolWindowEventArgs> ToolWindowLoaded;
-        public void SaveLayout(Stream stream) { }
+        public void SaveLayout(Stream stream)
+        {
+            using (XmlWriter writer = XmlWriter.Create(stream, new XmlWriterSettings { CloseOutput = false }))
+            {
+                writer.WriteStartElement("xamDockManager");
+                writer.WriteStartElement("contentPanes");
+                foreach (ContentPane pane in Panes.SelectMany(split => split.Panes).OfType<ContentPane>())
+                {
+                    writer.WriteStartElement("contentPane");
+                    writer.WriteAttributeString("name", pane.Name);
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+            }
+        }
         public void LoadLayout(Stream stream) { }
     }
 

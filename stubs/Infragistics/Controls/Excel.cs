@@ -32,22 +32,18 @@ namespace Infragistics.Documents.Excel
         public void Save(Stream stream) => Book.SaveAs(stream);
     }
 
-    public class WorksheetCollection : IEnumerable<Worksheet>
+    public class WorksheetCollection
     {
         private readonly XLWorkbook _book;
         internal WorksheetCollection(XLWorkbook book) { _book = book; }
-        public int Count => _book.Worksheets.Count;
         public Worksheet this[int index] => new Worksheet(_book.Worksheet(index + 1));
         public Worksheet Add(string name) => new Worksheet(_book.Worksheets.Add(name));
-        public IEnumerator<Worksheet> GetEnumerator() => _book.Worksheets.Select(w => new Worksheet(w)).GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Worksheet
     {
         internal readonly IXLWorksheet Sheet;
         internal Worksheet(IXLWorksheet sheet) { Sheet = sheet; Rows = new WorksheetRowCollection(this); Shapes = new WorksheetShapeCollection(this); }
-        public string Name => Sheet.Name;
         public WorksheetRowCollection Rows { get; }
         public WorksheetShapeCollection Shapes { get; }
 

@@ -60,7 +60,6 @@ namespace Infragistics.Controls.Grids
         public event EventHandler<CellControlAttachedEventArgs> CellControlAttached;
         public event EventHandler<ColumnDroppedEventArgs> ColumnDropped;
         public event EventHandler<FilteredEventArgs> Filtered;
-        public event EventHandler<RowFilterAppliedEventArgs> RowFilterApplied;
 
         public void ClearGroupByOutlookArea() => GroupBySettings.GroupByColumns.Clear();
     }

@@ -280,7 +280,5 @@ namespace Infragistics.Controls.Schedules
 namespace Infragistics.Shared { }
 namespace Infragistics.Calculations.Engine.Date { }
 namespace Infragistics.Collections.Serialization { }
-namespace Infragistics.Controls.Grids { }
-namespace Infragistics.Controls.Menus { }
 namespace Infragistics.Controls.Scheduling.Serialization { }
 namespace Infragistics.Controls.Schedules.Automation { }

@@ -17,7 +17,7 @@ namespace LogicNP.CryptoLicensing
 
         /// <summary>Never Valid: this stand-in cannot verify any licence code.</summary>
         public LicenseStatus Status { get { return LicenseStatus.InvalidSignature; } }
-        public int RemainingUsageDays { get { return 0; } }
+        public short RemainingUsageDays { get { return 0; } }
         public bool HasMachineCode { get { return false; } }
         public DateTime DateExpires { get { return DateTime.MinValue; } }
         public bool IsEvaluationLicense() { return false; }

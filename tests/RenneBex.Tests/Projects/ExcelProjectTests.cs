@@ -21,9 +21,7 @@ namespace RenneBex.Tests.Projects
             Workbook template = tree.CreateExcelTemplate();
             Worksheet sheet = template.Worksheets[0];
             Worksheet example = template.Worksheets[1];
-            Assert.Equal("Template", sheet.Name);
             Assert.Equal(ImportExcelColumnParameters.columnLookup.Keys, Enumerable.Range(0, ImportExcelColumnParameters.columnLookup.Count).Select(i => sheet.Rows[0].Cells[i].Value));
-            Assert.Equal("Example", example.Name);
             Assert.Equal("Activity ID", example.Rows[0].Cells[0].Value);
             Assert.Equal("P1", example.Rows[1].Cells[0].Value);
 

@@ -7,6 +7,7 @@ using RenneBex.Modules.Projects.Menus;
 using RenneBex.Modules.Projects.Views;
 using RenneBex.Services;
 using RenneBex.Tests.Services;
+using Xunit;
 
 namespace RenneBex.Tests.Projects
 {
@@ -24,6 +25,8 @@ namespace RenneBex.Tests.Projects
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "RenneBexProjects" + Guid.NewGuid().ToString("N"));
         protected readonly EventAggregator Events = new EventAggregator();
         internal readonly RecordingLogger Logger = new RecordingLogger();
+        // The aggregator holds subscribers weakly, as Prism does: the started trees stay referenced here.
+        private readonly List<ProjectsGroupViewModel> started = new List<ProjectsGroupViewModel>();
 
         protected ProjectsTestBase()
         {
@@ -44,6 +47,7 @@ namespace RenneBex.Tests.Projects
         {
             var tree = new ProjectsGroupViewModel(events ?? Events, null, Logger, new ProjectsService(Logger), new ProjectReaderService(Logger));
             tree.GenerateMenu();
+            started.Add(tree);
             return tree;
         }
 
@@ -84,6 +88,7 @@ namespace RenneBex.Tests.Projects
         {
             for (int i = 0; i < 200 && !condition(); i++)
                 await Task.Delay(50);
+            Assert.True(condition(), "the tree's background work did not finish");
         }
     }
 }

@@ -13,31 +13,8 @@ using Xunit;
 namespace RenneBex.Tests.Services
 {
     /// <summary>
-    /// Runs an `async void` service method and waits until it has finished: such a method tells the synchronisation
-    /// context it started on when it starts and when it ends.
-    /// </summary>
-    internal sealed class AsyncVoid : SynchronizationContext
-    {
-        private int running;
-
-        public override void OperationStarted() { Interlocked.Increment(ref running); }
-        public override void OperationCompleted() { Interlocked.Decrement(ref running); }
-        public override void Post(SendOrPostCallback d, object state) { ThreadPool.QueueUserWorkItem(_ => d(state)); }
-
-        public static void Run(Action call)
-        {
-            var context = new AsyncVoid();
-            SynchronizationContext previous = Current;
-            SetSynchronizationContext(context);
-            try { call(); }
-            finally { SetSynchronizationContext(previous); }
-            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref context.running) == 0, 30000), "the call did not finish");
-        }
-    }
-
-    /// <summary>
     /// The local store "PortfolioDb" (ImportDBContext on SQLite in the user's application data): its file is moved
-    /// aside for each test and put back after it. The SQL Server checks that run without a server.
+    /// aside for each test and put back after it.
     /// </summary>
     [Collection("AppData")]
     public class StoresTests : IDisposable
@@ -98,6 +75,12 @@ namespace RenneBex.Tests.Services
             Assert.Equal("u-1 owner@example.org Admin", organizer.UserId + " " + organizer.UserName + " " + organizer.Role);
             Assert.Equal("server=127.0.0.1;database=PPEnterpriseDB", PortfolioUser.EnterpriseConnectionString);
         }
+    }
+
+    /// <summary>The SQL Server checks that run without a server.</summary>
+    public class SqlServerTests
+    {
+        private readonly RecordingLogger logger = new RecordingLogger();
 
         [Fact]
         public void SqlServerConnectionStringIsBuiltAndABadOneRefused()
