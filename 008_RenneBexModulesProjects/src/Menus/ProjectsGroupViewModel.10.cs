@@ -306,7 +306,7 @@ namespace RenneBex.Modules.Projects.Menus
             var proj = new ProjectModel();
             // Default is stored the same way as Mpp. Other file types, such as MPX, get no
             // FilePath.
-            if (projItem.ProjectType == ProjectTypes.MPP || projItem.ProjectType == ProjectTypes.MPP)
+            if (projItem.ProjectType == ProjectTypes.MPP || projItem.ProjectType == ProjectTypes.XER)
                 proj.FilePath = projItem.Path;
             else if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                 proj.FilePath = projItem.SQLitePath;
@@ -491,7 +491,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
             // File-based types are checked once per UniqueReferenceId. Later calls reuse the
             // cached status, so a file that changes after the first check is not seen again.
-            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.MPP)
+            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER)
             {
                 if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                 {
@@ -647,7 +647,7 @@ namespace RenneBex.Modules.Projects.Menus
                 }
             }
 
-            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER || item.ProjectType == ProjectTypes.MPP)
+            if (item.ProjectType == ProjectTypes.MPP || item.ProjectType == ProjectTypes.XER)
             {
                 if (!FileOutdatedDict.ContainsKey(item.UniqueReferenceId))
                 {

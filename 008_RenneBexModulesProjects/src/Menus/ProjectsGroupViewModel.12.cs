@@ -82,7 +82,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // Every node in the tree is expected to carry a ProjectsItem. A different DataItem
                 // type fails with a NullReferenceException on the next line.
                 var secondLevelProjItem = navItem.DataItem as ProjectsItem;
-                if (secondLevelProjItem.ProjectType == ProjectTypes.DB_Project || secondLevelProjItem.ProjectType == ProjectTypes.P6_MSSQL)
+                if (secondLevelProjItem.ProjectType == ProjectTypes.P6_SQLite || secondLevelProjItem.ProjectType == ProjectTypes.P6_MSSQL)
                 {
                     if (secondLevelProjItem.UniqueNodeId == projItem.UniqueNodeId && secondLevelProjItem.UniqueReferenceId == projItem.UniqueReferenceId && secondLevelProjItem.StatusType == StatusTypes.OutDated)
                     {
@@ -200,7 +200,7 @@ namespace RenneBex.Modules.Projects.Menus
                 if (!updatedProjItems.Any(t => t.Proj_Id == outdatedProjItem.Proj_Id))
                 {
 
-                    if (outdatedProjItem.ProjectType == ProjectTypes.DB_Project)
+                    if (outdatedProjItem.ProjectType == ProjectTypes.P6_SQLite)
                     {
                         _projectReader.ProjectId = outdatedProjItem.Proj_Id.ToString();
                         // The SQLite path is taken from the projItem parameter, not from the
@@ -442,7 +442,7 @@ namespace RenneBex.Modules.Projects.Menus
         {
             Dictionary<string, string> columns = new Dictionary<string, string>();
             Dictionary<string, string> EnterprisePredefinedColumns = ProjectService.GetGanttChartColumns(Types.Project);
-            var setting = ProjectService.GetGanttChartColumns(Types.Project);
+            var setting = ProjectService.GetGanttChartColumns(Types.ProjectOrderIndex);
 
             if (ProjectService.ColunmOrderIndex != null)
             {

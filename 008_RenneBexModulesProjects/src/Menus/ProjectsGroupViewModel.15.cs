@@ -351,9 +351,9 @@ namespace RenneBex.Modules.Projects.Menus
 
                     ProjectsItem projItem = item.DataItem as ProjectsItem;
 
-                    // A project with status Exists is left alone. The early return also skips
-                    // expanding the portfolio node.
-                    if (projItem.StatusType == StatusTypes.Missing)
+                    // A project the portfolio already holds (a child with its UniqueNodeId) is
+                    // left alone. The early return also skips expanding the portfolio node.
+                    if (navItem.Items.Any(ee => (ee.DataItem as ProjectsItem).UniqueNodeId == projItem.UniqueNodeId))
                     {
                         //If project already exist, nothing is added.
                         return;

@@ -268,7 +268,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                         //update gantt items by filtering for performance gain
 
-                        await GetUpdatedProjectsList(allProjectModelList, projects, updatedProjectList, projItem.ProjectType);
+                        await GetUpdatedProjectsList(projects, updatedProjectList, allProjectModelList, projItem.ProjectType);
 
 
 

@@ -272,13 +272,9 @@ namespace RenneBex.Modules.Projects.Menus
                 return null;
             if ((root.DataItem as ProjectsItem)?.NodeId == nodeId)
                 return root;
-            foreach (var item in root.Items)
-            {
-                var found = FindNodeByProjectId(item, nodeId);
-                if (found != null)
-                    return found;
-            }
-            return null;
+            NavigationItem item;
+            int index;
+            return FindNodeByNodeId(root.Items, nodeId, out item, out index);
         }
 
         /// <summary>
@@ -475,13 +471,12 @@ namespace RenneBex.Modules.Projects.Menus
         #region Web projects
 
         /// <summary>
-        /// Tells the user which addresses could not be downloaded; the list is kept on the service.
+        /// Tells the user which addresses could not be downloaded.
         /// </summary>
         private void CheckForErrors(List<string> errorList)
         {
             if (errorList == null || errorList.Count == 0)
                 return;
-            ProjectService.WebProjectErrorList = errorList;
             MsgBox.Show(ResourceStrings.MessageBox_Error_Load_Web_Project_Title, "Failed to download file :  " + string.Join(Environment.NewLine, errorList));
         }
 

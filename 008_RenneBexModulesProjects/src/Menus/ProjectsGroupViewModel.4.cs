@@ -531,14 +531,14 @@ namespace RenneBex.Modules.Projects.Menus
                          dropProjectItem.NodeType == NodeTypes.File)
                     {
                         // An item already open is not opened again.
-                        if (dragProjectItem.StatusType != StatusTypes.ConnectionBroken)
+                        if (FindNodeByProjectId(OpenNavigationItem, dragProjectItem.NodeId) == null)
                         {
                             this.MoveInsideNavigationOpenItem(dragItem, null);
                         }
                     }
                     else
                     {
-                        if (dragProjectItem.StatusType != StatusTypes.ConnectionBroken)
+                        if (FindNodeByProjectId(OpenNavigationItem, dragProjectItem.NodeId) == null)
                         {
                             this.MoveInsideNavigationOpenItem(dragItem, dropItem);
                         }
@@ -571,7 +571,7 @@ namespace RenneBex.Modules.Projects.Menus
                       item.NodeType != NodeTypes.Files &&
                       item.NodeType != NodeTypes.File_MSSQL &&
                       item.NodeType != NodeTypes.File_SQLite &&
-                      item.StatusType != StatusTypes.ConnectionBroken)
+                      FindNodeByProjectId(OpenNavigationItem, item.NodeId) == null)
                     {
                         this.MoveInsideNavigationOpenItem((NavigationItem)sourceNode, null);
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
@@ -84,7 +85,7 @@ namespace RenneBex.Modules.Projects.Menus
                     }
 
                     // Allow MS Projects handling if project is closed.
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         // Any status other than Open counts as closed here, including Modified.
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
@@ -130,7 +131,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // nodes never get, even for Folder-type projects.
                 case NodeTypes.File:
                     // Allow MS Projects handling if project is closed.
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -169,7 +170,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // ExtProjectMember, OfflineProject and OfflineProjectMember all build this same
                 // list.
                 case NodeTypes.Folder_SQLite:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -205,7 +206,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as ExtProject.
                 case NodeTypes.File_SQLite:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
 
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
@@ -242,7 +243,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as ExtProject.
                 case NodeTypes.Folder_MSSQL:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -278,7 +279,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as ExtProject.
                 case NodeTypes.File_MSSQL:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text,
                             Command = OpenAllFolderCommand,
@@ -317,7 +318,7 @@ namespace RenneBex.Modules.Projects.Menus
                 // Portfolio and Remove. A modified one shows those three plus Refresh. An open one
                 // shows Remove alone.
                 case NodeTypes.Files_Folder:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         // In these cases the Open header carries the caption, unlike the project
                         // cases above. Add to Portfolio shows only the resource text.
                         menu.Items.Add( new XamMenuItem {
@@ -357,7 +358,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as WebProject.
                 case NodeTypes.Files_File:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -393,7 +394,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as WebProject.
                 case NodeTypes.Files_SQLite_Folder:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -429,7 +430,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as WebProject.
                 case NodeTypes.Files_SQLite_File:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -465,7 +466,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as WebProject.
                 case NodeTypes.Files_MSSQL_Folder:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,
@@ -501,7 +502,7 @@ namespace RenneBex.Modules.Projects.Menus
 
                 // Same list and conditions as WebProject.
                 case NodeTypes.Files_MSSQL_File:
-                    if ( projectItem.StatusType != StatusTypes.ConnectionBroken ) {
+                    if ( !OpenNavigationItem.Items.Any( ee => ( ee.DataItem as ProjectsItem ).RefId == projectItem.NodeId ) ) {
                         menu.Items.Add( new XamMenuItem {
                             Header = ResourceStrings.ProjectContextMenuItem_OpenAllMenu_Text + " \"" + caption + "\"",
                             Command = OpenAllFolderCommand,

@@ -120,11 +120,11 @@ namespace RenneBex.Modules.Projects.Menus
                 {
                     if (PortfolioUser.UserRole == Role.Organizer)
                     {
-                        repository = Task.Run(() => dataManager.GetProjectsFromMySQL(projItem, connectionString));
+                        repository = Task.Run(() => dataManager.GetProjectForPullRequestByNodeAsync(projItem, connectionString));
                     }
                     else
                     {
-                        repository = Task.Run(() => dataManager.GetProjectsFromMySQL(projItem, connectionString));
+                        repository = Task.Run(() => dataManager.GetProjectForPullRequestByNodeAsync(projItem, connectionString));
                     }
                     // Blocking on Result is safe from a UI thread only because Task.Run starts the
                     // work off the current synchronization context. Any failure surfaces here

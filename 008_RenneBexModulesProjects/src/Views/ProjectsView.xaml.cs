@@ -89,42 +89,27 @@ namespace RenneBex.Modules.Projects.Views
         }
 
         /// <summary>
-        /// The first entry's value names the unit: months, weeks, days or shours (the upper and
-        /// lower timescale bands).
+        /// Keys "0" and "1" carry the TimescaleUnit names of the upper and lower timescale bands.
         /// </summary>
         private void ChangeTimeUnitType(Dictionary<string, string> dictionary)
         {
-            var unit = dictionary.FirstOrDefault().Value;
-            TimescaleUnit major, minor;
-            switch (unit)
+            foreach (var item in dictionary)
             {
-                case "months": major = TimescaleUnit.Years; minor = TimescaleUnit.Months; break;
-                case "weeks": major = TimescaleUnit.Months; minor = TimescaleUnit.Weeks; break;
-                case "days": major = TimescaleUnit.Months; minor = TimescaleUnit.Days; break;
-                case "shours": major = TimescaleUnit.Days; minor = TimescaleUnit.Hours; break;
-                default: return;
+                int k;
+                TimescaleUnit unit;
+                if (int.TryParse(item.Key, out k) && (k == 0 || k == 1) && Enum.TryParse(item.Value, out unit))
+                    GetTimescale().Bands[k].Unit = unit;
             }
-            var timescale = GetTimescale();
-            timescale.Bands[0].Unit = major;
-            timescale.Bands[1].Unit = minor;
         }
 
         /// <summary>
-        /// The first entry's value is the date format (mm/yyyy, mm/dd/yyyy, dd/mm/yyyy, dd-mm-yyyy)
-        /// of the lower timescale band.
+        /// Key "ProjectDateFromatKey" carries the .NET date format of the Gantt's dates.
         /// </summary>
         private void ChangeDateFormat(Dictionary<string, string> dictionary)
         {
-            var format = dictionary.FirstOrDefault().Value;
-            switch (format)
-            {
-                case "mm/yyyy": format = "MM/yyyy"; break;
-                case "mm/dd/yyyy": format = "MM/dd/yyyy"; break;
-                case "dd/mm/yyyy": format = "dd/MM/yyyy"; break;
-                case "dd-mm-yyyy": format = "dd-MM-yyyy"; break;
-                default: return;
-            }
-            GetTimescale().Bands[1].DisplayFormat = format;
+            string format;
+            if (dictionary.TryGetValue("ProjectDateFromatKey", out format) && !string.IsNullOrEmpty(format) && ProjectGanttChart.Project != null)
+                ProjectGanttChart.Project.Settings = new ProjectSettings { DateStringFormat = format };
         }
 
         /// <summary>
