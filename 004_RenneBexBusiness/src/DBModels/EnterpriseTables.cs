@@ -5,8 +5,8 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace RenneBex.Business.DBModels
 {
     /// <summary>
-    /// Entities the two contexts (EnterpriseDBContext, ImportDBContext) name beside those of
-    /// RenneBex.Business; columns as DataManager's SQL writes them.
+    /// Entities that the two contexts of RenneBex.Services (EnterpriseDBContext, ImportDBContext)
+    /// name beside the others here; columns as DataManager's SQL writes them.
     /// </summary>
     public class Organizer
     {
