@@ -19,6 +19,7 @@ namespace RenneBex.Services
         {
             using (var centralDB = new ImportDBContext())
             {
+                CheckDatabaseError(centralDB);
 
                 if (centralDB.Database.Exists())
                 {

@@ -14,12 +14,12 @@ namespace RenneBex.Tests.Projects
     /// <summary>
     /// The projects tree as the program runs it after login: ProjectsGroupViewModel on the real
     /// services, joined to the other screens by an event aggregator. ProjectsService keeps the tree
-    /// and the layout in the PortfolioProjectSolo folder of the application data (on Mono
-    /// ~/.config); those files are moved aside for each test and put back after it.
+    /// and the layout, DataManager the loaded tasks, in the PortfolioProjectSolo folder of the
+    /// application data (on Mono ~/.config); those files are moved aside for each test and put back after it.
     /// </summary>
     public abstract class ProjectsTestBase : IDisposable
     {
-        private readonly AppDataFiles owned = new AppDataFiles("PortfolioManager.pm", "Layout");
+        private readonly AppDataFiles owned = new AppDataFiles("PortfolioManager.pm", "Layout", "PortfolioDb.sqlite");
 
         /// <summary>Where a test writes the project files it loads.</summary>
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "RenneBexProjects" + Guid.NewGuid().ToString("N"));
@@ -84,11 +84,11 @@ namespace RenneBex.Tests.Projects
         }
 
         /// <summary>Waits for the work the tree hands to the thread pool (opening, refresh).</summary>
-        protected static async Task Until(Func<bool> condition)
+        protected async Task Until(Func<bool> condition)
         {
             for (int i = 0; i < 200 && !condition(); i++)
                 await Task.Delay(50);
-            Assert.True(condition(), "the tree's background work did not finish");
+            Assert.True(condition(), "the tree's background work did not finish; logged:" + Environment.NewLine + string.Join(Environment.NewLine, Logger.Messages));
         }
     }
 }

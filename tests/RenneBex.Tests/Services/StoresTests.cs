@@ -37,7 +37,9 @@ namespace RenneBex.Tests.Services
         public void Dispose()
         {
             File.Delete(store);
-            File.Move(backup, store);
+            // An empty file is the one the constructor's open made where no store was.
+            if (new FileInfo(backup).Length > 0) File.Move(backup, store);
+            else File.Delete(backup);
             PortfolioUser.SetConnectionString(null);
         }
 
