@@ -35,11 +35,10 @@ namespace RenneBex.Infrastructure.Setting
 
         /// <summary>
         /// DataTemplate is a WPF UI object, so it is left out of data contract serialization. After
-        /// deserializing, both templates are null. They are typed object (each holds a DataTemplate), so
-        /// the type loads and serializes where WPF is absent, as under Mono in the tests.
+        /// deserializing, both templates are null.
         /// </summary>
         [IgnoreDataMember]
-        public object PageHeaderTemplate
+        public DataTemplate PageHeaderTemplate
         {
             get { return headerTemplate; }
             set
@@ -50,7 +49,7 @@ namespace RenneBex.Infrastructure.Setting
         }
 
         [IgnoreDataMember]
-        public object PageFooterTemplate
+        public DataTemplate PageFooterTemplate
         {
             get { return footerTemplate; }
             set
@@ -240,7 +239,7 @@ namespace RenneBex.Infrastructure.Setting
             }
         }
 
-        private object headerTemplate;
-        private object footerTemplate;
+        private DataTemplate headerTemplate;
+        private DataTemplate footerTemplate;
     }
 }

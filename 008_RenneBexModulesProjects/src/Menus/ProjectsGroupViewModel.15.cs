@@ -229,7 +229,7 @@ namespace RenneBex.Modules.Projects.Menus
                                         // Otherwise the busy indicator would stay up while the
                                         // user reads it.
                                         StateManager.IsBusy = false;
-                                        ShowMessage(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text);
+                                        MsgBox.Show(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text, MessageBoxButtons.OK);
                                         break;
                                     }
 
@@ -244,7 +244,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 case NodeTypes.Files_MSSQL_Folder:
                                     {
                                         StateManager.IsBusy = false;
-                                        ShowMessage(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text);
+                                        MsgBox.Show(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text, MessageBoxButtons.OK);
                                         break;
                                     }
                             }
@@ -288,7 +288,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 case NodeTypes.File_MSSQL:
                                     {
                                         StateManager.IsBusy = false;
-                                        ShowMessage(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text);
+                                        MsgBox.Show(ResourceStrings.MessageFileExist_Title_Text, ResourceStrings.MessageFileExist_Message_Text, MessageBoxButtons.OK);
                                         break;
                                     }
 
@@ -303,7 +303,7 @@ namespace RenneBex.Modules.Projects.Menus
                                 case NodeTypes.Files_MSSQL_Folder:
                                     {
                                         StateManager.IsBusy = false;
-                                        ShowMessage(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text);
+                                        MsgBox.Show(ResourceStrings.MessageFolderExist_Title_Text, ResourceStrings.MessageFolderExist_Message_Text, MessageBoxButtons.OK);
                                         break;
                                     }
                             }

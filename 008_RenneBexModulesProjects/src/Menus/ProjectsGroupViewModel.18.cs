@@ -16,8 +16,7 @@ using RenneBex.Modules.Projects.Views;
 namespace RenneBex.Modules.Projects.Menus
 {
     /// <summary>
-    /// Members the other parts call that were written nowhere, written from their callers: the
-    /// tree commands, the handlers of the tree events, and the tree helpers.
+    /// The tree commands, the handlers of the tree events, and the tree helpers.
     /// </summary>
     public partial class ProjectsGroupViewModel : ProjectsViewModelBase
     {
@@ -115,15 +114,6 @@ namespace RenneBex.Modules.Projects.Menus
         protected virtual bool CanExecuteAddToPortfolioFolderCommand(NavigationItem item)
         {
             return item != null && !IsRootNode(item);
-        }
-
-        /// <summary>
-        /// An OK message to the user. MsgBox is a WPF window and is named only here, so the
-        /// methods that may show a message still run where WPF does not (the tests under Mono).
-        /// </summary>
-        private static void ShowMessage(string title, string message)
-        {
-            MsgBox.Show(title, message, RenneBex.Infrastructure.Dialogs.MessageBoxButtons.OK);
         }
 
         private static bool IsRootNode(NavigationItem item)

@@ -26,7 +26,37 @@ namespace RenneBex.Modules.Projects.Menus
         {
             try
             {
-                SaveExcel(CreateExcelTemplate());
+                var templateWorkbook = new Workbook();
+                var sheetOne = templateWorkbook.Worksheets.Add("Template");
+                var sheetTwo = templateWorkbook.Worksheets.Add("Example");
+                templateWorkbook.SetCurrentFormat(WorkbookFormat.Excel2007);
+                FillExampleSheet(sheetTwo);
+                // The sample Gantt picture must ship in the ExcelTemplate folder beside the
+                // assembly. If it is missing, FromFile throws and the catch below logs the error,
+                // so no template is saved.
+                string gridpath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ExcelTemplate\\ExcelGantt.png");
+                System.Drawing.Image gridImage = System.Drawing.Image.FromFile(gridpath);
+                // The picture is anchored from row 1, column 7 to row 20, column 12 of the example
+                // sheet, which keeps it to the right of the example data columns.
+                Rect bounds = sheetTwo.Rows[1].Cells[7].GetBoundsInTwips();
+                WorksheetImage img = new WorksheetImage(gridImage);
+                img.TopLeftCornerCell = sheetTwo.Rows[1].Cells[7];
+                img.TopLeftCornerPosition = new System.Windows.Point(50, 50);
+                img.SetBoundsInTwips(sheetTwo, bounds, true);
+                img.BottomRightCornerCell = sheetTwo.Rows[20].Cells[12];
+                img.BottomRightCornerPosition = new System.Windows.Point(100, 100);
+                sheetTwo.Shapes.Add(img);
+                int rowCount = 0;
+                // Template headers are written left to right in the lookup's key order. The import
+                // validates against the same keys, so a downloaded template always passes the
+                // header check.
+                foreach (string key in ImportExcelColumnParameters.columnLookup.Keys)
+                {
+                    sheetOne.Rows[0].SetCellValue(rowCount++, key);
+                }
+                sheetOne.Rows[0].CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
+                sheetOne.DefaultColumnWidth = 6000;
+                SaveExcel(templateWorkbook);
             }
             catch (Exception e)
             {
@@ -34,47 +64,9 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
-        /// <summary>
-        /// The template: a "Template" sheet with the import headers and an "Example" sheet.
-        /// </summary>
-        public Workbook CreateExcelTemplate()
-        {
-            var templateWorkbook = new Workbook();
-            var sheetOne = templateWorkbook.Worksheets.Add("Template");
-            var sheetTwo = templateWorkbook.Worksheets.Add("Example");
-            templateWorkbook.SetCurrentFormat(WorkbookFormat.Excel2007);
-            FillExampleSheet(sheetTwo);
-            // The sample Gantt picture must ship in the ExcelTemplate folder beside the
-            // assembly. If it is missing, FromFile throws and DownloadExcelTemplate logs the
-            // error, so no template is saved.
-            string gridpath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.Combine("ExcelTemplate", "ExcelGantt.png"));
-            System.Drawing.Image gridImage = System.Drawing.Image.FromFile(gridpath);
-            // The picture is anchored from row 1, column 7 to row 20, column 12 of the example
-            // sheet, which keeps it to the right of the example data columns.
-            Rect bounds = sheetTwo.Rows[1].Cells[7].GetBoundsInTwips();
-            WorksheetImage img = new WorksheetImage(gridImage);
-            img.TopLeftCornerCell = sheetTwo.Rows[1].Cells[7];
-            img.TopLeftCornerPosition = new System.Windows.Point(50, 50);
-            img.SetBoundsInTwips(sheetTwo, bounds, true);
-            img.BottomRightCornerCell = sheetTwo.Rows[20].Cells[12];
-            img.BottomRightCornerPosition = new System.Windows.Point(100, 100);
-            sheetTwo.Shapes.Add(img);
-            int rowCount = 0;
-            // Template headers are written left to right in the lookup's key order. The import
-            // validates against the same keys, so a downloaded template always passes the
-            // header check.
-            foreach (string key in ImportExcelColumnParameters.columnLookup.Keys)
-            {
-                sheetOne.Rows[0].SetCellValue(rowCount++, key);
-            }
-            sheetOne.Rows[0].CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
-            sheetOne.DefaultColumnWidth = 6000;
-            return templateWorkbook;
-        }
-
         private void FillExampleSheet(Worksheet sheetTwo)
         {
-            string filepath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.Combine("ExcelTemplate", "ExcelExample.txt"));
+            string filepath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ExcelTemplate\\ExcelExample.txt");
             FileInfo fileInfo = new FileInfo(filepath);
             string[] lines = System.IO.File.ReadAllLines(filepath);
             int y = 0;
@@ -315,15 +307,15 @@ namespace RenneBex.Modules.Projects.Menus
             // then bad headers, then bad data. Only one message is shown.
             if (!IsMandadoryColumnPresent)
             {
-                ShowMessage("Invalid excel file", "Please make sure that you have included all mandatory columns.");
+                MsgBox.Show("Invalid excel file", "Please make sure that you have included all mandatory columns.", MessageBoxButtons.OK);
             }
             else if (!IsFileFormatCorrect)
             {
-                ShowMessage("Invalid excel file", "Please make sure that you have given column name same as that of excel downloaded template.");
+                MsgBox.Show("Invalid excel file", "Please make sure that you have given column name same as that of excel downloaded template.", MessageBoxButtons.OK);
             }
             else if (!IsFileCorrect)
             {
-                ShowMessage("Invalid excel file", "Please check excel data and try again to import.");
+                MsgBox.Show("Invalid excel file", "Please check excel data and try again to import.", MessageBoxButtons.OK);
             }
             else if (worksheet.Rows.Count() > 1)
             {
@@ -341,7 +333,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
             else
             {
-                ShowMessage("Empty excel file", "Please import excel file with some data");
+                MsgBox.Show("Empty excel file", "Please import excel file with some data", MessageBoxButtons.OK);
             }
             return Task.FromResult(item);
         }

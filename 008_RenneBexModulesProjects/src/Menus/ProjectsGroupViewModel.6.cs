@@ -296,7 +296,7 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             // A message box is shown once for each locked file node found, so
                             // several locked files give several dialogs.
-                            ShowMessage(ResourceStrings.Message_Reading_File, ResourceStrings.Message_File_Being_Used_By_Another);
+                            MsgBox.Show(ResourceStrings.Message_Reading_File, ResourceStrings.Message_File_Being_Used_By_Another, Infrastructure.Dialogs.MessageBoxButtons.OK);
                         }
                         else if (dataItem.UniqueReferenceId == projItem.UniqueReferenceId && dataItem.StatusType == StatusTypes.OutDated)
                         {

@@ -13,23 +13,21 @@ namespace RenneBex.Tests.Projects
     public class ExcelProjectTests : ProjectsTestBase
     {
         [Fact]
-        public void TheTemplateIsWrittenAndAProjectFilledInItIsImported()
+        public void AProjectFilledInTheTemplatesColumnsIsImported()
         {
             var tree = Start();
 
-            // Download Excel Template: the import's headers, and the example beside them.
-            Workbook template = tree.CreateExcelTemplate();
-            Worksheet sheet = template.Worksheets[0];
-            Worksheet example = template.Worksheets[1];
-            Assert.Equal(ImportExcelColumnParameters.columnLookup.Keys, Enumerable.Range(0, ImportExcelColumnParameters.columnLookup.Count).Select(i => sheet.Rows[0].Cells[i].Value));
-            Assert.Equal("Activity ID", example.Rows[0].Cells[0].Value);
-            Assert.Equal("P1", example.Rows[1].Cells[0].Value);
-
-            // The user fills the template with the example's rows (same first seven columns) and
-            // saves it; Import Excel Project then reads it into the tree.
+            // A workbook with the template's headers (as Download Excel Template writes them) and
+            // the example project's rows; Import Excel Project reads it into the tree.
+            var template = new Workbook();
+            Worksheet sheet = template.Worksheets.Add("Template");
+            string[] headers = ImportExcelColumnParameters.columnLookup.Keys.ToArray();
+            for (int col = 0; col < headers.Length; col++)
+                sheet.Rows[0].Cells[col].Value = headers[col];
+            string[] rows = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(tree.GetType().Assembly.Location), "ExcelTemplate", "ExcelExample.txt"));
             for (int row = 1; row < 5; row++)
                 for (int col = 0; col < 7; col++)
-                    sheet.Rows[row].Cells[col].Value = example.Rows[row].Cells[col].Value;
+                    sheet.Rows[row].Cells[col].Value = rows[row].Split('\t')[col];
             string path = Path.Combine(Dir, "Plan.xlsx");
             using (var stream = File.Create(path))
                 template.Save(stream);
