@@ -302,6 +302,12 @@ namespace RenneBex.Services
             }
         }
 
+#if OTHER_VERSION // Left out of the build (README): the full copy in DataManager.12 is built.
+        private async void CreateOrganizerAndUsers()
+        {
+        }
+#endif
+
         /// <summary>
         /// Inserts each project as its own command on one shared open connection. The method is
         /// async void, so callers cannot await completion or observe exceptions through a task. An

@@ -157,6 +157,63 @@ namespace RenneBex.Modules.Projects.Menus
                     MsgBox.Show(Config.MessageBox_Information_Title, responseMessage.message, MessageBoxButtons.OK);
             }
         }
+
+        private async Task GetUpdatedProjectsList(List<ProjectModel> projectList, List<ProjectModel> existingProjectList, List<ProjectModel> updatedProjectsList, ProjectTypes projType)
+        {
+            var mppProjectList = Config.SourceProjectsAll_File;
+            ProjectsItem parentProject = null;
+            if (projectList != null)
+            {
+                foreach (var eachProject in projectList)
+                {
+                    // Records are matched on Proj_Id alone. A match takes over the stored ID and
+                    // NodeId, and WBS is set to the same NodeId.
+                    var project = existingProjectList.Where(t => t.Proj_Id == eachProject.Proj_Id).FirstOrDefault();
+                    if (project != null)
+                    {
+                        eachProject.ID = project.ID;
+                        eachProject.NodeId = project.NodeId;
+                        eachProject.WBS = eachProject.NodeId;
+                        eachProject.UpdatedBy = PortfolioUser.UserName;
+                        eachProject.UpdatedOn = DateTime.Now;
+                        updatedProjectsList.Add(eachProject);
+                        var MPPEachProject = mppProjectList.Where(p => p.UniqueReferenceId == project.ID.ToString()).FirstOrDefault();
+                        if(MPPEachProject != null)
+                            MPPEachProject.NodeId = project.NodeId;
+                        // First() is not guarded. If no Projs entry has this NodeId, this line
+                        // throws NullReferenceException. The assignment writes back the value it
+                        // was matched on.
+                        SourceLocationsViewModel.Projs.Where(n => n.NodeId == eachProject.NodeId).FirstOrDefault().NodeId = eachProject.NodeId;
+                        // Removing the match means each stored record can be paired only once, and
+                        // whatever stays in the list was not in the incoming set.
+                        existingProjectList.Remove(project);
+                    }
+                    else
+                    {
+                        var item = await ProjectService.GetProject(eachProject.NodeId);
+                        if(item == null)
+                        {
+                            // Only new projects whose ProjectFlag is 0 or 32 are added. Any other
+                            // flag value is skipped silently.
+                            if (eachProject.ProjectFlag == 0 || eachProject.ProjectFlag == 32)
+                            {
+                                eachProject.ID = ProjectService.GetNodeId(eachProject.NodeId);
+                                eachProject.WBS = eachProject.NodeId;
+                                eachProject.FilePath = eachProject.FilePath.Trim();
+                                eachProject.CreatedBy = PortfolioUser.UserName;
+                                eachProject.CreatedOn = DateTime.Now;
+
+                                var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(projType, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId);                                
+                                mppProjectList.Add(nodeItem);
+                                SourceLocationsViewModel.Projs.Add(ProjectTemplateCreator.ToProjsObject(nodeItem));
+                                updatedProjectsList.Add(eachProject);
+                            }
+                        }
+                       
+                    }
+                }
+            }
+        }
 #endif
 
         private void GetSQLUpdatedProjectList(List<ProjectModel> projectList, List<ProjectModel> existingProjectList, List<ProjectModel> updatedProjectsList)

@@ -125,6 +125,167 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
+#if OTHER_VERSION // Left out of the build (README): the copy in ProjectsGroupViewModel.17 is built.
+        /// <summary>
+        /// Reloads the outdated items related to navItem across both the portfolio root tree and
+        /// the Files tree. Returns false only when the service returns no projects. Once a
+        /// non-empty list comes back it returns true, whether or not any item was reloaded.
+        /// </summary>
+        private async Task<bool> ReloadOutdatedNavItemEnterprise(NavigationItem navItem)
+        {
+            var isReloaded = false;
+
+            // The remote call runs on a pool thread. Note that ReloadAfterAddToPortfolio waits on
+            // this whole method with a blocking Result.
+            var existingProjectList = await Task.Run(() =>
+            {
+                return ProjectViewsServive.GetProjects(AppSettings.IndegeneousPfUrl, PortfolioUser.Authorization, true, true);
+            });
+
+            if(existingProjectList != null && existingProjectList.Count > 0)
+            {
+                var projItems = new List<ProjectsItem>();
+                var portfolioRootNavItem = GetPortfolioRootNavItem();
+                var filesNavItems = GetFilesNavItem();
+
+                // Both calls fill the same projItems list through ref. The portfolio root items
+                // therefore come first and the Files items after them.
+                var sss = GetProjectItemsEnterprise(portfolioRootNavItem, ref projItems, false);
+                var sessionProjectTreeItems = GetProjectItemsEnterprise(filesNavItems, ref projItems, false);
+                List<NavigationItem> outdatedNavItemsUnderFiles = new List<NavigationItem>();
+                List<NavigationItem> outdatedNavItems = new List<NavigationItem>();
+                var projItem = navItem.DataItem as ProjectsItem;
+                var updatedPortfolioRootProjItems = new List<ProjectsItem>();
+
+                GetOutdatedNavItemsUnderFilesEnterprise(portfolioRootNavItem.Items, projItem, outdatedNavItemsUnderFiles, outdatedNavItems, false);
+                GetOutdatedNavItemsUnderFilesEnterprise(filesNavItems.Items, projItem, outdatedNavItemsUnderFiles, outdatedNavItems, false);
+                // Only items already loaded to the portfolio get their data read again below.
+                // Other outdated items are refreshed only through UpdateNavItems.
+                var outdatedPortfolioRootNavItems = outdatedNavItems.Where(item => (item.DataItem as ProjectsItem).NodeType == NodeTypes.LOADEDTO_PORTFOLIO).ToList();
+
+                var updatedProjectList = new List<ProjectModel>();
+                var deletedProjectList = new List<ProjectModel>(); 
+                if (outdatedNavItems != null && outdatedNavItems.Count > 0)
+                {
+                    // UpdateNavItems deletes each item's stored tasks before it refreshes the
+                    // node, so it has to run before the data is read again.
+                    UpdateNavItems(existingProjectList, outdatedNavItems, updatedProjectList, deletedProjectList);
+                }
+
+                if(outdatedNavItemsUnderFiles != null && outdatedNavItemsUnderFiles.Count > 0)
+                {
+                    UpdateNavItemsUnderFiles(existingProjectList, outdatedNavItemsUnderFiles, updatedProjectList, deletedProjectList); 
+                }
+
+                if (outdatedPortfolioRootNavItems != null && outdatedPortfolioRootNavItems.Count > 0)
+                {
+                    foreach (var outdatedNavItem in outdatedPortfolioRootNavItems)
+                    {
+                        var projectItem = outdatedNavItem.DataItem as ProjectsItem;
+                        // ProjectId has to be set on the shared reader before each Get call,
+                        // because the reader uses it as the current project.
+                        _projectReader.ProjectId = projectItem.Proj_Id.ToString();
+                        if (projectItem.ProjectType == ProjectTypes.TEAMMATE)
+                        {
+                            // The SQLite path comes from the item being reloaded, not from
+                            // projectItem. Every TEAMMATE item in this loop therefore reads from
+                            // that one database.
+                            var xerProjsItems = _projectReader.GetSqlLiteTableData(projItem.SQLitePath);
+
+                            if (xerProjsItems != null && xerProjsItems.Count > 0)
+                            {
+                                // FirstOrDefault can return null when the project is no longer in
+                                // the source. That null is passed on to GetProjectItemsEnterprise.
+                                var filterProjItem = xerProjsItems.Where(t => t.Proj_Id == projectItem.Proj_Id).FirstOrDefault();
+                                var xerProjItem = GetProjectItemsEnterprise(filterProjItem, projectItem);
+                                updatedPortfolioRootProjItems.Add(xerProjItem);
+
+                                // ReloadedProjItems is keyed by the Proj_Id text. The first reload
+                                // of an id is kept and later ones for the same id are ignored.
+                                if (!ReloadedProjItems.ContainsKey(xerProjItem.Proj_Id.ToString()))
+                                {
+                                    ReloadedProjItems.Add(xerProjItem.Proj_Id.ToString(), xerProjItem);
+                                }
+                            }
+                        }
+                        else if (projectItem.ProjectType == ProjectTypes.PRIMAVERA_SQLDB)
+                        {
+                            var primaveraProjsItems = _projectReader.GetPrimaveraSqlDBProjectHierarchy(projectItem.MSSQlServer);
+                            if (primaveraProjsItems != null && primaveraProjsItems.Count > 0)
+                            {
+                                var filterProjItem = primaveraProjsItems.Where(t => t.Proj_Id == projectItem.Proj_Id).FirstOrDefault();
+                                var primaveraProjItem = GetProjectItemsEnterprise(filterProjItem, projectItem);
+                                updatedPortfolioRootProjItems.Add(primaveraProjItem);
+
+                                if (!ReloadedProjItems.ContainsKey(primaveraProjItem.Proj_Id.ToString()))
+                                {
+                                    ReloadedProjItems.Add(primaveraProjItem.Proj_Id.ToString(), primaveraProjItem);
+                                }
+                            }
+                        }
+                        else if (projectItem.ProjectType == ProjectTypes.MPPFILE)
+                        {
+                            var mppProjItem = _projectReader.GetMPPProjectDataToProjectItem(projectItem.Path);
+
+                            if (mppProjItem != null)
+                            {
+                                var updtedProjItem = GetProjectItemsEnterprise(mppProjItem, projectItem);
+                                updatedPortfolioRootProjItems.Add(updtedProjItem);
+
+                                if (!ReloadedProjItems.ContainsKey(updtedProjItem.Proj_Id.ToString()))
+                                {
+                                    ReloadedProjItems.Add(updtedProjItem.Proj_Id.ToString(), updtedProjItem);
+                                }
+                            }
+                        }
+                        else if (projectItem.ProjectType == ProjectTypes.XER)
+                        {
+                            var xerProjItem = _projectReader.GetXerProjectDataToProjectItem(projectItem.Path);
+
+                            if (xerProjItem != null)
+                            {
+                                var updtedProjItem = GetProjectItemsEnterprise(xerProjItem, projectItem);
+                                updatedPortfolioRootProjItems.Add(updtedProjItem);
+
+                                if (!ReloadedProjItems.ContainsKey(updtedProjItem.Proj_Id.ToString()))
+                                {
+                                    ReloadedProjItems.Add(updtedProjItem.Proj_Id.ToString(), updtedProjItem);
+                                }
+                            }
+                        }
+                        else if (projectItem.ProjectType == ProjectTypes.EXCEL_FILES)
+                        {
+
+                            // Result blocks this thread until the spreadsheet import finishes.
+                            var excelFilesItem = AddExcelFiles(projectItem.Path).Result;
+
+                            if (excelFilesItem != null)
+                            {
+                                var excelFilesDataItem = excelFilesItem.DataItem as ProjectsItem;
+
+                                if (excelFilesDataItem != null)
+                                {
+                                    var updtedProjItem = GetProjectItemsEnterprise(excelFilesDataItem, projectItem);
+                                    updatedPortfolioRootProjItems.Add(updtedProjItem);
+
+                                    if (!ReloadedProjItems.ContainsKey(updtedProjItem.Proj_Id.ToString()))
+                                    {
+                                        ReloadedProjItems.Add(updtedProjItem.Proj_Id.ToString(), updtedProjItem);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+
+                return true; 
+            }
+
+
+            return isReloaded;
+        }
+#endif
+
         /// <summary>
         /// All-or-nothing reset. If any item's NodeType is outside NOTLOADED, LOADEDTO_PORTFOLIO
         /// and ERROR_OCCURED, no item is changed. Otherwise every item gets EMPTY status, a fresh
@@ -417,6 +578,17 @@ namespace RenneBex.Modules.Projects.Menus
                 }
             }
         }
+
+#if OTHER_VERSION // Left out of the build (README): the copy in ProjectsGroupViewModel.17 is built.
+        private async Task<List<ProjectModel>> GetProjects(ProjectsItem projItem)
+        {
+            var projectList = await Task.Run(() =>
+            {
+                return ProjectViewsServive.GetProjects(AppSettings.IndegeneousPfUrl, PortfolioUser.Authorization);
+            });
+            return projectList;
+        }
+#endif
 
         private string GetProjectIdCollection(ProjectsItem projItem)
         {
