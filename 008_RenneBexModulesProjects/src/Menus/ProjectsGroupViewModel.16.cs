@@ -22,14 +22,10 @@ namespace RenneBex.Modules.Projects.Menus
 
             var projItem = navItem.DataItem as ProjectsItem;
             var isClickedOnSource = false;
-            // Resource, cost, program, benefit and utilization nodes, and their groupings, never
-            // show the modified-file prompt and never reload. For them this method returns false.
+            // The Projects, Files and Open roots never show the modified-file prompt and never
+            // reload. For them this method returns false.
             if (projItem.NodeType != NodeTypes.Projects
                 && projItem.NodeType != NodeTypes.Files
-                && projItem.NodeType != NodeTypes.Open
-                && projItem.NodeType != NodeTypes.Projects
-                && projItem.NodeType != NodeTypes.Files
-                && projItem.NodeType != NodeTypes.Open
                 && projItem.NodeType != NodeTypes.Open)
             {
                 if (projItem.StatusType == StatusTypes.OutDated)
@@ -104,7 +100,7 @@ namespace RenneBex.Modules.Projects.Menus
             // the deletes, then the updates, in that order.
             Action add = null, delete = null, update = null;
 
-            // Only MySql uses the SQL variant. Every other project type goes through the SQLite
+            // Only SQL Server projects use the SQL variant. Every other project type goes through the SQLite
             // variant.
             if (projType == ProjectTypes.P6_MSSQL)
             {
