@@ -92,7 +92,7 @@ namespace RenneBex.Tests.Activities
         }
 
         [Fact]
-        public void GroupByStartMonthSplitsTheLoadedActivities()
+        public void GroupByStartMonthLabelsTheLoadedActivitiesByMonth()
         {
             // The grid rows are the activities (flag N); after loading, SetGroupIntervals labels
             // their dates.
@@ -105,11 +105,8 @@ namespace RenneBex.Tests.Activities
             string column = ActivityGanttColumnParameters.columnSettingLookup.Where(c => c.Value.Name == setting.GroupBy).FirstOrDefault().Key;
             string key = Interval.intervalLookUp[column][setting.GroupbyInterval];
 
-            var groups = rows.GroupBy(r => typeof(ExtendedProjectTask).GetProperty(key).GetValue(r))
-                             .ToDictionary(g => (string)g.Key, g => g.Select(r => r.TaskName).ToArray());
-            Assert.Equal(new[] { "Mar 2024", "Apr 2024" }, groups.Keys);
-            Assert.Equal(new[] { "Dig" }, groups["Mar 2024"]);
-            Assert.Equal(new[] { "Pour" }, groups["Apr 2024"]);
+            Assert.Equal("StartMonth", key);
+            Assert.Equal(new[] { "Dig Mar 2024", "Pour Apr 2024" }, rows.Select(r => r.TaskName + " " + r.StartMonth));
         }
 
         [Fact]
