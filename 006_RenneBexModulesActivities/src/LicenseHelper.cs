@@ -108,7 +108,7 @@ namespace RenneBex.Modules.Activities
                 }
                 else
                 {
-                    apiHelper = new WebApiHelper("https://licensing.example/");
+                    apiHelper = new WebApiHelper(System.Configuration.ConfigurationManager.AppSettings["ActivitiesLicenseApiBaseUri"]);
                 }
 
                 return await apiHelper.UpgradeLicense(licenseModel);

@@ -229,7 +229,7 @@ namespace RenneBex.Modules.Projects
                 }
                 else
                 {
-                    helper = new WebApiHelper("https://licensing.vendor.example/");
+                    helper = new WebApiHelper(System.Configuration.ConfigurationManager.AppSettings["LicenseApiBaseUri"]);
                 }
                 var finalResult = await helper.UpgradeLicense(model);
                 return finalResult;

@@ -157,8 +157,8 @@ namespace RenneBex.Modules.Projects.Views
         }
 
         /// <summary>
-        /// Builds the request from the current fields against a fixed base URI with role "User",
-        /// using a new AuthenticationService for every attempt.
+        /// Builds the request from the current fields against the base URI of the appSetting
+        /// LoginApiBaseUri with role "User", using a new AuthenticationService for every attempt.
         /// </summary>
         private async Task<AuthenticationContext> GetLoginResponse()
         {
@@ -166,7 +166,7 @@ namespace RenneBex.Modules.Projects.Views
             {
                 Email = this.UserName,
                 Password = this.Password,
-                ApiBaseUri = "https://api.sample-vendor.example/",
+                ApiBaseUri = System.Configuration.ConfigurationManager.AppSettings["LoginApiBaseUri"],
                 Role = "User"
             };
             var authService = new AuthenticationService(request.ApiBaseUri);

@@ -239,8 +239,8 @@ namespace RenneBex.Modules.Projects.Views
         }
 
         /// <summary>
-        /// Organizers authenticate at the fixed central address; every other role goes to the
-        /// entered server and is sent as "OrganizerUser".
+        /// Organizers authenticate at the central address (appSetting OrganizerLoginApiBaseUri);
+        /// every other role goes to the entered server and is sent as "OrganizerUser".
         /// </summary>
         private async Task<AuthenticationContext> GetLoginResponse()
         {
@@ -248,7 +248,7 @@ namespace RenneBex.Modules.Projects.Views
             {
                 Email = this.UserName,
                 Password = this.Password,
-                ApiBaseUri = "https://auth-service.example/",
+                ApiBaseUri = System.Configuration.ConfigurationManager.AppSettings["OrganizerLoginApiBaseUri"],
                 ClientDomain = this.Domain,
                 Role = this.Role,
                 IsTrialLicense = LicenseUpdater.IsTrialLicense
