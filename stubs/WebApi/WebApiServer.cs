@@ -1,7 +1,8 @@
 // Stands in for the RenneBex web API (an ASP.NET Web API behind an OAuth password-grant /TOKEN endpoint) that the program
 // logs in to, gets its enterprise database connection from and reads projects from: a small HttpListener server on
 // 127.0.0.1 (a free port) serving the endpoints and JSON shapes AuthenticationService, WebApiHelper and DataManager send
-// and read. It answers from the users and projects the test gives it; its licence endpoint always refuses.
+// and read. It answers from the users and projects the test gives it; its licence endpoint always refuses. Main runs it
+// beside the program: WebApi.exe port email:password[:role] ... (role User when none is given).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -31,16 +33,38 @@ namespace WebApi
         /// <summary>The base address, e.g. http://127.0.0.1:41234/</summary>
         public string BaseUri { get; private set; }
 
-        public WebApiServer()
+        public WebApiServer() : this(FreePort())
+        {
+        }
+
+        public WebApiServer(int port)
+        {
+            BaseUri = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(BaseUri);
+            listener.Start();
+            Task.Run(Serve);
+        }
+
+        /// <summary>Serves on the given port with the given users until the process is ended (Ctrl+C).</summary>
+        public static void Main(string[] args)
+        {
+            var server = new WebApiServer(int.Parse(args[0]));
+            for (int i = 1; i < args.Length; i++)
+            {
+                string[] user = args[i].Split(':');
+                server.AddUser(i, user[0], user[1], user.Length > 2 ? user[2] : "User", null);
+            }
+            Console.WriteLine("Serving " + server.BaseUri);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        private static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            BaseUri = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(BaseUri);
-            listener.Start();
-            Task.Run(Serve);
+            return port;
         }
 
         public void AddUser(int id, string email, string password, string role, string dbConnection)
