@@ -1,6 +1,9 @@
 // Stand-in for the Infragistics WPF Ribbon (Infragistics.Windows.Ribbon, xmlns http://infragistics.com/Ribbon),
 // compile-only: each type derives from the plain WPF base the code expects. Collections the code reads back
-// (Tabs, RibbonGroups, Items) hold their items; the look of a real ribbon is not reproduced.
+// (Tabs, RibbonGroups, Items) hold their items; the look of a real ribbon is not reproduced. The ribbon, the status
+// bar and the application menu are logical children of their holders, so they inherit the window's DataContext and
+// region lookups find the window's region manager.
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,14 +19,36 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>Hosts the ribbon, the window content and the status bar.</summary>
     public class RibbonWindowContentHost : ContentControl
     {
-        public XamRibbon Ribbon { get; set; }
-        public object StatusBar { get; set; }
+        private XamRibbon _ribbon;
+        private object _statusBar;
+
+        public XamRibbon Ribbon { get => _ribbon; set { RemoveLogicalChild(_ribbon); _ribbon = value; AddLogicalChild(value); } }
+        public object StatusBar { get => _statusBar; set { RemoveLogicalChild(_statusBar); _statusBar = value; AddLogicalChild(value); } }
+
+        protected override IEnumerator LogicalChildren => Logical.Children(base.LogicalChildren, _ribbon, _statusBar);
     }
 
     public class XamRibbon : Control
     {
+        private ApplicationMenu2010 _applicationMenu2010;
+
         public RibbonTabItemCollection Tabs { get; } = new RibbonTabItemCollection();
-        public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
+        public ApplicationMenu2010 ApplicationMenu2010 { get => _applicationMenu2010; set { RemoveLogicalChild(_applicationMenu2010); _applicationMenu2010 = value; AddLogicalChild(value); } }
+
+        protected override IEnumerator LogicalChildren => Logical.Children(base.LogicalChildren, _applicationMenu2010);
+    }
+
+    internal static class Logical
+    {
+        /// <summary>The logical children of the base class followed by the held objects that are set.</summary>
+        public static IEnumerator Children(IEnumerator children, params object[] held)
+        {
+            var list = new ArrayList();
+            while (children != null && children.MoveNext()) list.Add(children.Current);
+            foreach (object item in held)
+                if (item != null) list.Add(item);
+            return list.GetEnumerator();
+        }
     }
 
     public class RibbonTabItemCollection : ObservableCollection<RibbonTabItem> { }
