@@ -94,6 +94,13 @@ namespace RenneBex
                 return;
 
             RibbonLessDialog dialog = _dialogService.ShowLoginDialog("NonEnterpriseLoginView", "Login");
+            // Closed without a signed-in user, the login ends the application as its Cancel does. The
+            // login closes the dialog before it keeps the user, so the user is looked at after that.
+            dialog.Closed += (s, e) => Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (string.IsNullOrEmpty(Services.PortfolioUser.Email))
+                    Application.Current.Shutdown();
+            }));
             dialog.Show();
         }
 
