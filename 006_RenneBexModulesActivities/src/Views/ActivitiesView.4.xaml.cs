@@ -660,7 +660,10 @@ namespace RenneBex.Modules.Activities.Views
         /// <summary>
         /// Turns on the filter menu, hides its custom-filter button, and excludes the manual date,
         /// percent and manual duration columns. These columns are recognised by type name, so
-        /// renaming those types would quietly make them filterable again.
+        /// renaming those types would quietly make them filterable again. The column headers take
+        /// the filter button of ActivityFilterHeaderCellStyle (the program's generic.shared.xaml),
+        /// and the Id filter is rebuilt after each row filter; the handler is attached once, as
+        /// this runs many times.
         /// </summary>
         private void XamganttFilterSetting()
         {
@@ -669,6 +672,9 @@ namespace RenneBex.Modules.Activities.Views
             {
                 projectTableGrid.FilteringSettings.AllowFiltering = FilterUIType.FilterMenu;
                 projectTableGrid.FilteringSettings.FilterMenuCustomFilteringButtonVisibility = Visibility.Hidden;
+                projectTableGrid.SetResourceReference(XamGrid.HeaderStyleProperty, "ActivityFilterHeaderCellStyle");
+                projectTableGrid.RowFilterApplied -= ActivityGanttChartDataGrid_RowFilterApplied;
+                projectTableGrid.RowFilterApplied += ActivityGanttChartDataGrid_RowFilterApplied;
                 foreach (ColumnBase column in projectTableGrid.Columns)
                 {
                     if (column.GetType().Name == "ManualDateTimeColumn" || column.GetType().Name == "PercentColumn" || column.GetType().Name == "ManualProjectDurationColumn")

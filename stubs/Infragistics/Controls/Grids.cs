@@ -1,8 +1,8 @@
 // Stand-in for the Infragistics WPF XamGrid (Infragistics.Controls.Grids and .Primitives, xmlns
 // http://schemas.infragistics.com/xaml) and the core filter types (Infragistics.ComparisonCondition, ...).
 // Compile-only control on the plain WPF base. Rows are built from ItemsSource (Rows.Remove takes the item out
-// of the source list); columns, filters, selections and group-by columns hold what the code puts in; the grid
-// itself does not filter, group or draw.
+// of the source list); columns, filters, selections, group-by columns and the header cell style hold what the
+// code puts in; the grid itself does not filter, group or draw.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +46,11 @@ namespace Infragistics.Controls.Grids
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
             "ItemsSource", typeof(IEnumerable), typeof(XamGrid), new PropertyMetadata(null, (d, e) => ((XamGrid)d).Rows.Source = (IEnumerable)e.NewValue));
 
+        public static readonly DependencyProperty HeaderStyleProperty = DependencyProperty.Register(
+            "HeaderStyle", typeof(Style), typeof(XamGrid), new PropertyMetadata(null));
+
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public Style HeaderStyle { get => (Style)GetValue(HeaderStyleProperty); set => SetValue(HeaderStyleProperty, value); }
         public bool AutoGenerateColumns { get; set; }
         public ColumnBaseCollection Columns { get; } = new ColumnBaseCollection();
         public RowCollection Rows { get; } = new RowCollection();
@@ -60,6 +64,7 @@ namespace Infragistics.Controls.Grids
         public event EventHandler<CellControlAttachedEventArgs> CellControlAttached;
         public event EventHandler<ColumnDroppedEventArgs> ColumnDropped;
         public event EventHandler<FilteredEventArgs> Filtered;
+        public event EventHandler<RowFilterAppliedEventArgs> RowFilterApplied;
 
         public void ClearGroupByOutlookArea() => GroupBySettings.GroupByColumns.Clear();
     }

@@ -41,6 +41,7 @@ namespace Infragistics.Controls.Menus
         public string TargetTypeName { get; set; }
         public string DisplayMemberPath { get; set; }
         public string IsExpandedMemberPath { get; set; }
+        public Style NodeStyle { get; set; }
     }
 
     /// <summary>The nodes of one level, matched to the current items of the data source on each access.</summary>
