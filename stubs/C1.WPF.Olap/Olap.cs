@@ -1,8 +1,10 @@
-// Stands in for ComponentOne OLAP for WPF: C1.WPF.Olap (C1OlapPanel, C1OlapChart, ChartType, ReportOptions) and
-// C1.Olap (C1OlapEngine, C1OlapFieldList, C1OlapField), compile-only: nothing is computed or drawn. The panel's
-// view definition is its engine's four field lists as XML (read and written back); a new data source clears
-// them; the chart keeps its settings; the engine's Update/EndUpdate raise the panel's Updated event.
+// Stands in for ComponentOne OLAP for WPF: C1.WPF.Olap (C1OlapPanel, C1OlapChart, ChartType, ReportOptions,
+// ScaleMode, C1OlapReportOptions, Resources) and C1.Olap (C1OlapEngine, C1OlapFieldList, C1OlapField),
+// compile-only: nothing is computed or drawn. The panel's view definition is its engine's four field lists as
+// XML (read and written back); a new data source clears them; the chart and the report options keep their
+// settings (a chart writes its type as XML); the engine's Update/EndUpdate raise the panel's Updated event.
 using System;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using System.Windows;
@@ -61,11 +63,49 @@ namespace C1.WPF.Olap
         public ChartType ChartType { get; set; }
         public object DataSource { get; set; }
         public string ChartTitle { get; set; }
+        /// <summary>Writes the chart's settings to the file as one C1OlapChart element with its ChartType.</summary>
+        public void WriteXml(string fileName)
+        {
+            File.WriteAllText(fileName, new XElement("C1OlapChart", new XAttribute("ChartType", ChartType)).ToString());
+        }
     }
 
     public enum ChartType { Bar, Column, Area, Line, Scatter, Pie }
 
-    public class ReportOptions { }
+    public enum ScaleMode { PageWidth, SinglePage }
+
+    public class ReportOptions
+    {
+        public bool IncludeGrid { get; set; }
+        public bool IncludeChart { get; set; }
+        public bool IncludeRawData { get; set; }
+        public Thickness Margin { get; set; }
+        public ScaleMode ChartScale { get; set; }
+        public ScaleMode GridScale { get; set; }
+        public ScaleMode RawDataScale { get; set; }
+        public bool ShowFooterSeparator { get; set; }
+        public bool ShowHeaderSeparator { get; set; }
+        public string HeaderCenter { get; set; }
+        public string HeaderRight { get; set; }
+        public string FooterRight { get; set; }
+    }
+
+    /// <summary>The page options editor shown for a ReportOptions; it keeps what is set.</summary>
+    public class C1OlapReportOptions : Control
+    {
+        public C1OlapReportOptions(ReportOptions options) { }
+        public bool IncludeGrid { get; set; }
+        public bool IncludeRaw { get; set; }
+        public bool IncludeChart { get; set; }
+    }
+}
+
+namespace C1.WPF.Olap.Resources
+{
+    public static class Resources
+    {
+        public static string DocumentOptions { get { return "Document Options"; } }
+    }
 }
 
 namespace C1.Olap

@@ -23,7 +23,7 @@ namespace RenneBex.Modules.Dashboard.Views
     /// Interaction logic for DashboardView.xaml
     /// </summary>
     [RibbonTabAttribute(typeof(HomeTab))]
-    public partial class DashboardView : ViewBase
+    public partial class DashboardView : Infrastructure.ViewBase
     {
         public IEventAggregator _eventAggregator;
         public ILoggerFacade _logger;

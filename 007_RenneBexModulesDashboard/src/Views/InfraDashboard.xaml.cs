@@ -22,7 +22,7 @@ namespace RenneBex.Modules.Dashboard.Views
     /// Interaction logic for InfraDashboard.xaml
     /// </summary>
     [RibbonTabAttribute(typeof(HomeTab))]
-    public partial class InfraDashboard : ViewBase
+    public partial class InfraDashboard : Infrastructure.ViewBase
     {
         public IEventAggregator _eventAggregator;
         public ILoggerFacade _logger;
