@@ -19,27 +19,12 @@ namespace RenneBex.Tests.Services
     [Collection("AppData")]
     public class StoresTests : IDisposable
     {
-        private readonly string store, backup;
+        private readonly AppDataFiles owned = new AppDataFiles("PortfolioDb.sqlite");
         private readonly RecordingLogger logger = new RecordingLogger();
-
-        public StoresTests()
-        {
-            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PortfolioProjectSolo"));
-            using (var db = new ImportDBContext())
-            {
-                db.Database.Connection.Open();
-                store = ((SQLiteConnection)db.Database.Connection).FileName;
-            }
-            backup = store + ".test-" + Guid.NewGuid().ToString("N");
-            File.Move(store, backup);
-        }
 
         public void Dispose()
         {
-            File.Delete(store);
-            // An empty file is the one the constructor's open made where no store was.
-            if (new FileInfo(backup).Length > 0) File.Move(backup, store);
-            else File.Delete(backup);
+            owned.Dispose();
             PortfolioUser.SetConnectionString(null);
         }
 
