@@ -398,7 +398,7 @@ namespace Infragistics.Controls.Schedules
                 else
                 {
                     actualDuration = _project.DateCalculator.Subtract(testDate,
-                        resolvedStart, this, true, false).Value.Duration;
+                        resolvedStart, childTask, true, false).Value.Duration;
                 }
 
                 actualDurations[childTask] = actualDuration;
