@@ -31,6 +31,7 @@ namespace RenneBex {
             catch (System.Exception ex) {
                 string spFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
                 string file = System.IO.Path.Combine(spFolder, @"PortfolioProjectSolo", @"log.txt");
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
                 string message = ((((System.DateTime.Now.ToString() + System.Environment.NewLine) 
                             + ("Exception : " + (ex.ToString() + System.Environment.NewLine))) 
                             + (ex.StackTrace + System.Environment.NewLine)) 
@@ -41,6 +42,11 @@ namespace RenneBex {
                 else {
                     System.IO.File.AppendAllText(file, (System.Environment.NewLine + "---------------------------------"
                                     + (System.Environment.NewLine + message)));
+                }
+                System.Windows.Window mainWindow = System.Windows.Application.Current.MainWindow;
+                if (((mainWindow == null) || (mainWindow.IsVisible == false))) {
+                    System.Windows.MessageBox.Show("The application could not start." + System.Environment.NewLine + ex.Message, "RenneBex", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    System.Windows.Application.Current.Shutdown();
                 }
             }
         }
