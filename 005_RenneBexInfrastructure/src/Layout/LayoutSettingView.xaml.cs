@@ -257,13 +257,10 @@ namespace RenneBex.Infrastructure.Layout
                 //save to exisit 
                 if (System.IO.File.Exists(layoutFilePath))
                 {
-                    // The target is deleted first because MoveTo fails when the destination
-                    // exists. If the move then fails, the named file is already gone.
-                    System.IO.File.Delete(layoutFilePath);
-                    System.IO.FileInfo file11 = new System.IO.FileInfo(tempLayoutPath);
-                    file11.MoveTo(layoutFilePath);
-                    // Copies back so the working copy survives the move for the next save.
-                    System.IO.File.Copy(layoutFilePath, tempLayoutPath);
+                    // The working copy overwrites the named file in one step. If that fails, the
+                    // named file is left as it was.
+                    // The working copy itself stays in place for the next save.
+                    System.IO.File.Copy(tempLayoutPath, layoutFilePath, true);
                 }
             }
             catch (Exception ex)
