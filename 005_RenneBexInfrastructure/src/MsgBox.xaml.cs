@@ -28,9 +28,8 @@ namespace RenneBex.Infrastructure {
 		/// </summary>
 		private static MsgBox _msgBox;
 		/// <summary>
-		/// This is shared across calls and is not reset when a dialog opens. If a dialog closes
-		/// without any button, such as by the title bar close box, the result from the previous
-		/// dialog is returned again.
+		/// This is shared across calls and is reset when a dialog sets up its buttons. If a dialog
+		/// closes without any button, such as by the title bar close box, None is returned.
 		/// </summary>
 		private static InteractionResult _buttonResult = InteractionResult.None;
 
@@ -270,6 +269,7 @@ namespace RenneBex.Infrastructure {
 		/// handlers are attached.
 		/// </summary>
 		private static void InitButtons(MessageBoxButtons buttons) {
+			_buttonResult = InteractionResult.None;
 			switch(buttons) {
 				case MessageBoxButtons.Ok:
 					_msgBox._oKStackPanel.Visibility = System.Windows.Visibility.Visible;

@@ -111,8 +111,8 @@ namespace RenneBex.Modules.Projects
             {
                 //Dialog box for confirmation
                 NavigationParameters n = new NavigationParameters();
-                // Yes means load as a new portfolio and No means load into an existing one. Any
-                // result other than No takes the new-portfolio branch.
+                // Yes means load as a new portfolio and No means load into an existing one. A
+                // dialog closed without either loads nothing.
                 InteractionResult m = MsgBox.Show(RenneBex.Modules.Projects.Resources.ResourceStrings.MessageBoxLoadData_Title, RenneBex.Modules.Projects.Resources.ResourceStrings.MessageBoxLoadData_Message_Text, MessageBoxButtons.YesNo);
                 if (m == InteractionResult.No)
                 {
@@ -128,7 +128,7 @@ namespace RenneBex.Modules.Projects
                         RenneBex.Infrastructure.MsgBox.Show(RenneBex.Modules.Projects.Resources.ResourceStrings.MessageBox_Portfolio_NotExistTitle_Text, RenneBex.Modules.Projects.Resources.ResourceStrings.MessageBox_Portfolio_NotExist_MessageText, RenneBex.Infrastructure.Dialogs.MessageBoxButtons.OK);
                     }
                 }
-                else
+                else if (m == InteractionResult.Yes)
                 {
                     // The selected portfolio is cleared before the configuration dialog opens,
                     // because these projects go into a new portfolio.
