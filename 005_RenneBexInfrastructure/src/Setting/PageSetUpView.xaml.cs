@@ -174,19 +174,28 @@ namespace RenneBex.Infrastructure.Setting
             pageSetUpModel.Footer = txtFooter.Text;
             pageSetUpModel.PageHeaderTemplate = Resources["PagePresenterHeaderTemplate"] as DataTemplate;
             pageSetUpModel.PageFooterTemplate = Resources["PagePresenterFooterTemplate"] as DataTemplate;
-            pageSetUpModel.MarginLeft = Convert.ToDouble(cbDisplayLeft.Text);
-            pageSetUpModel.MarginRight = Convert.ToDouble(cbDisplayRight.Text);
-            pageSetUpModel.MarginBottom = Convert.ToDouble(cbDisplayBottom.Text);
-            pageSetUpModel.MarginTop = Convert.ToDouble(txtDisplayTop.Text);
-            // No selected size, for example an empty list, leaves selectedSize null and the next
-            // line throws.
+            double marginLeft, marginRight, marginBottom, marginTop;
+            if (!double.TryParse(cbDisplayLeft.Text, out marginLeft) || !double.TryParse(cbDisplayRight.Text, out marginRight)
+                || !double.TryParse(cbDisplayBottom.Text, out marginBottom) || !double.TryParse(txtDisplayTop.Text, out marginTop))
+            {
+                return;
+            }
+            pageSetUpModel.MarginLeft = marginLeft;
+            pageSetUpModel.MarginRight = marginRight;
+            pageSetUpModel.MarginBottom = marginBottom;
+            pageSetUpModel.MarginTop = marginTop;
+            // No selected size, for example an empty list, leaves the paper fields empty, as in
+            // the default setup, and the printer's own paper is used.
             PaperSize selectedSize = (PaperSize)cbPageSize.SelectedItem;
-            pageSetUpModel.PaperName = selectedSize.PaperName;
-            pageSetUpModel.Width = selectedSize.Width;
-            pageSetUpModel.Height = selectedSize.Height;
+            if (selectedSize != null)
+            {
+                pageSetUpModel.PaperName = selectedSize.PaperName;
+                pageSetUpModel.Width = selectedSize.Width;
+                pageSetUpModel.Height = selectedSize.Height;
+                pageSetUpModel.Kind = selectedSize.Kind;
+            }
 
             pageSetUpModel.RawKind = cbPageSize.SelectedIndex;
-            pageSetUpModel.Kind = selectedSize.Kind;
             pageSetUpModel.Border = border;
             
 
