@@ -54,6 +54,7 @@ namespace RenneBex.Modules.Activities
             this.DialogService = dialogService;
             this.MessageBoxService = messageBoxService;
       this._projectsService = projectsService;
+      this._fileReader = fileReader;
 
 
       // ActivityCommand is enabled only for a non-empty action string.
