@@ -202,11 +202,11 @@ namespace RenneBex.Modules.Activities.Views
                                                     condition.FilterValue = val;
                                                     condition.Operator = comparisonOperator;
                                                     filter1.Conditions.Add(condition);
-                                                    // The same filter1 instance is added once per value,
-                                                    // so rowsFilterList can hold it several times and
-                                                    // each copy is added to the grid's collection later.
-                                                    rowsFilterList.Add(filter1);
                                                 }
+                                                // filter1 is added once, after all its conditions,
+                                                // and only when it holds at least one.
+                                                if (filter1.Conditions.Count > 0)
+                                                    rowsFilterList.Add(filter1);
                                             }
                                         }
                                     }
