@@ -618,7 +618,7 @@ namespace RenneBex.Modules.Activities.Views
                 e.CellControl.TextBlock.Text = "Total Activities: " + viewModel.TotalActivitiesCount;
 
             }
-            else if (e.CellControl.Cell.Field.Name == "ActivityID")
+            else if (e.CellControl.Cell?.Field?.Name == "ActivityID")
             {
                 await Task.Delay(100);
                 ActivitiesViewModel viewModel = this.DataContext as ActivitiesViewModel;
@@ -888,7 +888,7 @@ namespace RenneBex.Modules.Activities.Views
                         dateBinding.StringFormat = Activities.Constants.AppConstants.MM_DD_YYYY_Format;
                         break;
                     case "dd/mm/yyyy":
-                        dateBinding.StringFormat = Activities.Constants.AppConstants.YYYY_MM_DD_Format;
+                        dateBinding.StringFormat = "dd/MM/yyyy";
                         break;
                     case "dd-mm-yyyy":
                         dateBinding.StringFormat = Activities.Constants.AppConstants.DD_MM_YYYY_Hyphen_Format;
@@ -951,7 +951,7 @@ namespace RenneBex.Modules.Activities.Views
                         dateBinding.StringFormat = Activities.Constants.AppConstants.MM_DD_YYYY_Format;
                         break;
                     case "dd/mm/yyyy":
-                        dateBinding.StringFormat = Activities.Constants.AppConstants.YYYY_MM_DD_Format;
+                        dateBinding.StringFormat = "dd/MM/yyyy";
                         break;
                     case "dd-mm-yyyy":
                         dateBinding.StringFormat = Activities.Constants.AppConstants.DD_MM_YYYY_Hyphen_Format;
