@@ -42,7 +42,7 @@ namespace RenneBex.Modules.Activities.Views
             {
                 var columns = dataGrid.FieldLayouts[0].Fields;
 
-                await Task.Run(() =>
+                await dataGrid.Dispatcher.InvokeAsync(() =>
                 {
                     foreach (var selectedColumn in columns)
                     {
@@ -73,13 +73,13 @@ namespace RenneBex.Modules.Activities.Views
 
                                             RenneBex.Infrastructure.Setting.GanttChartColumn column = ProjectParameters.GanttChartColumnList.Where(w => w.ColumnText == selectedColumn.Label.ToString()).FirstOrDefault();
 
-                                            // Only DATE_ADDED values are cast straight to
-                                            // DateTime. Every other date column goes through
-                                            // Convert.ToDateTime, which also accepts strings, such
-                                            // as values already reformatted by an earlier call.
+                                            // DATE_ADDED values, like every other date column, go
+                                            // through Convert.ToDateTime, which also accepts
+                                            // strings, such as values already reformatted by an
+                                            // earlier call.
                                             if (column?.ColumnValue == "DATE_ADDED")
                                             {
-                                                dt = (DateTime)columnCell.Value;
+                                                dt = Convert.ToDateTime(columnCell.Value);
                                             }
                                             else
                                             {
@@ -153,7 +153,7 @@ namespace RenneBex.Modules.Activities.Views
 
                 var columns = dataGrid.FieldLayouts[0].Fields;
 
-                await Task.Run(() =>
+                await dataGrid.Dispatcher.InvokeAsync(() =>
                 {
                     foreach (var selectedColumn in columns)
                     {
@@ -287,7 +287,7 @@ namespace RenneBex.Modules.Activities.Views
             {
                 var columns = dataGrid.FieldLayouts[0].Fields;
 
-                await Task.Run(() =>
+                await dataGrid.Dispatcher.InvokeAsync(() =>
                 {
                     foreach (var selectedColumn in columns)
                     {
@@ -340,19 +340,19 @@ namespace RenneBex.Modules.Activities.Views
 
                 var column = dataGrid.GroupBySettings.GroupByColumns.ToList<Column>();
                 column.ForEach(c => { c.IsVisibleInSingleColumnMode = false; });
-                if (!ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns[(int)GanttLibraryColumns.WBSCODE]))
+                if (ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns[(int)GanttLibraryColumns.WBSCODE]))
                 {
                     ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Remove(ActivityGanttChartDataGrid.Columns[(int)GanttLibraryColumns.WBSCODE]);
                 }
-                if (!ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns[(int)GanttLibraryColumns.ACTIVITY_ID]))
+                if (ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns[(int)GanttLibraryColumns.ACTIVITY_ID]))
                 {
                     ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Remove(ActivityGanttChartDataGrid.Columns[(int)GanttLibraryColumns.ACTIVITY_ID]);
                 }
-                if (!ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns["StartDate"]))
+                if (ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns["StartDate"]))
                 {
                     ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Remove(ActivityGanttChartDataGrid.Columns["StartDate"]);
                 }
-                if (!ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns["EndDate"]))
+                if (ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Contains(ActivityGanttChartDataGrid.Columns["EndDate"]))
                 {
                     ActivityGanttChartDataGrid.GroupBySettings.GroupByColumns.Remove(ActivityGanttChartDataGrid.Columns["EndDate"]);
                 }
@@ -423,7 +423,7 @@ namespace RenneBex.Modules.Activities.Views
 
                 var columns = dataGrid.FieldLayouts[0].Fields;
 
-                await Task.Run(() =>
+                await dataGrid.Dispatcher.InvokeAsync(() =>
                 {
                     foreach (var selectedColumn in columns)
                     {
@@ -544,7 +544,7 @@ namespace RenneBex.Modules.Activities.Views
                 var ganttColumn = ProjectParameters.GanttChartColumnList.Select(w => w.ColumnValue).ToList();
                 var errorInGrouping = false;
 
-                await Task.Run(() =>
+                await dataGrid.Dispatcher.InvokeAsync(() =>
                 {
                     foreach (var item in groupByModelList)
                     {
@@ -840,6 +840,7 @@ namespace RenneBex.Modules.Activities.Views
                     // Each column found is moved to position i, following the chart's current
                     // column order. Columns the chart does not show keep their relative order
                     // after the moved ones.
+                    if (dropedColumn == null) continue;
                     objData.GanttChartColumnList.Remove(dropedColumn);
                     objData.GanttChartColumnList.Insert(i, dropedColumn);
                     i++;
@@ -867,7 +868,7 @@ namespace RenneBex.Modules.Activities.Views
         private async void Grid_Filtered(object sender, FilteredEventArgs e)
         {
             ActivitiesViewModel objData = (ActivitiesViewModel)this.DataContext;
-            await Task.Run(() => CreateNewGanttFromFilterSetting());
+            await dataGrid.Dispatcher.InvokeAsync(() => CreateNewGanttFromFilterSetting());
             // The selected count is refreshed only after the filtered chart event has been
             // published.
             objData.RecordSelectedCount();
@@ -1060,7 +1061,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             try
             {
-                await Task.Run(() =>
+                await dataGrid.Dispatcher.InvokeAsync(() =>
                     {
                         // The size handler keeps label widths in step while filters are rebuilt.
                         // The finally block removes it on both the success path and the failure
@@ -1098,7 +1099,7 @@ namespace RenneBex.Modules.Activities.Views
                                     if (contentItem.Key.Equals(field.Name) && ((LabelPresenter)gridFilterColumns.CellValuePresenters[0]).StaticValue != null)
                                     {
                                         // Filter changes are marshalled to the grid's dispatcher,
-                                        // because this loop runs inside Task.Run.
+                                        // on which this loop also runs.
                                         dataGrid.Dispatcher.Invoke(new System.Action(() =>
                                         {
                                             ((LabelPresenter)gridFilterColumns.CellValuePresenters[0]).StaticValue.IsRecordFilterApplied = false;
