@@ -252,6 +252,8 @@ namespace RenneBex.Modules.Activities.Views
             {
                 
                 StateManager.IsBusy = true;
+                try
+                {
 
                 ProjectTableGrid projectTableGrid = (Infragistics.Windows.Utilities.GetDescendantFromType(this.GanttBeforeFilter, typeof(ProjectTableGrid), false)) as ProjectTableGrid;
 
@@ -359,6 +361,15 @@ namespace RenneBex.Modules.Activities.Views
                     // cleared with the filtered data already in place.
                     this.ClearActivityGanttData(true);
               
+                    StateManager.IsBusy = false;
+                }
+                }
+                catch (Exception exp)
+                {
+                    _logger.Log(exp.ToString(), Category.Exception, Priority.Medium);
+                }
+                finally
+                {
                     StateManager.IsBusy = false;
                 }
             }
