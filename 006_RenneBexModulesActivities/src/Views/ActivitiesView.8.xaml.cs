@@ -38,14 +38,15 @@ namespace RenneBex.Modules.Activities.Views
             Dictionary<string, Dictionary<string, List<string>>> filterSetting = viewModel.GetActivityFilter() ?? new Dictionary<string, Dictionary<string, List<string>>>();
 
             // 2. find out if the Gantt Possible Filter List grid is visible, if NOT then show
+            await this.Dispatcher.BeginInvoke(new Action(this.ShowPossibleActivityList));
             var beforeFilterTaskGrid = Infragistics.Windows.Utilities.GetDescendantFromType(this.GanttBeforeFilter, typeof(ProjectTableGrid), false) as ProjectTableGrid;
 
             // 3. Remove all the existing filter on Possible Filter List Gantt
-            await this.Dispatcher.BeginInvoke(new Action(this.ShowPossibleActivityList));
-            // The possible-filter list is made visible before this check, so an absent grid ends
-            // the method with IsBusy still set to true.
+            // The possible-filter list is made visible before this check; an absent grid ends
+            // the method and clears IsBusy.
             if (beforeFilterTaskGrid == null)
             {
+                StateManager.IsBusy = false;
                 return;
             }
 
@@ -53,7 +54,7 @@ namespace RenneBex.Modules.Activities.Views
             beforeFilterTaskGrid.FilteringSettings.RowFiltersCollection.Clear();
             // Saved filters are reapplied first so the column being edited is filtered against the
             // other columns' saved filters rather than against its own previous result.
-            foreach (var eachFilter in filterSetting.Where(item => ActivityGanttHeaderMapping.columnHeaderLookup.ContainsValue(item.Key)))
+            foreach (var eachFilter in filterSetting.Where(item => item.Key != filterParams.Key && ActivityGanttHeaderMapping.columnHeaderLookup.ContainsValue(item.Key)))
             {
                 object filterValue = null;
                 ColumnSetting column = null;
@@ -92,8 +93,7 @@ namespace RenneBex.Modules.Activities.Views
             // 5. Apply filter on Possibility List Gantt result
             //set filter for current edit field filtering so not based on previous filter result
             object filterValue1 = null;
-            // The edited column's filter is added after the saved ones; if its key was also saved,
-            // the grid holds two filters for the same column.
+            // The edited column's filter is added after the saved ones of the other columns.
             var gridFilterColumns1 = beforeFilterTaskGrid.Columns.Where(ee => ee.Key == filterParams.Key).FirstOrDefault() as Infragistics.Controls.Grids.Column;
 
             Infragistics.Controls.Grids.RowsFilter rowFilter1 = new Infragistics.Controls.Grids.RowsFilter();
@@ -209,6 +209,7 @@ namespace RenneBex.Modules.Activities.Views
             ActivitiesViewModel viewModel = this.DataContext as ActivitiesViewModel;
 
             // find out if the Gantt Possible Filter List grid is visible, if NOT then show
+            await this.Dispatcher.BeginInvoke(new Action(this.ShowPossibleActivityList));
             var beforeFilterTaskGrid = Infragistics.Windows.Utilities.GetDescendantFromType(this.GanttBeforeFilter, typeof(ProjectTableGrid), false) as ProjectTableGrid;
             // Each column's conditions are built on the dispatcher one by one and collected, then
             // added to the grid in a single later step.
@@ -291,7 +292,7 @@ namespace RenneBex.Modules.Activities.Views
                             else if (filterValue != null)
                             {
                                 // Other operators get one condition per value, all sharing one
-                                // RowsFilter.
+                                // RowsFilter, which is added once when it holds any.
                                 var filterValueList = filterValue as System.Collections.IEnumerable;
                                 var rowFilter = new Infragistics.Controls.Grids.RowsFilter();
                                 rowFilter.Column = gridFilterColumns;
@@ -301,10 +302,9 @@ namespace RenneBex.Modules.Activities.Views
                                     facilityFilterCondition.FilterValue = filterItem;
                                     facilityFilterCondition.Operator = comparisonOperator;
                                     rowFilter.Conditions.Add(facilityFilterCondition);
-                                    // The same RowsFilter is appended once per value, so the list
-                                    // can hold it several times.
-                                    rowsFilterList.Add(rowFilter);
                                 }
+                                if (rowFilter.Conditions.Count > 0)
+                                    rowsFilterList.Add(rowFilter);
                             }
                         }
                     }));
@@ -322,11 +322,15 @@ namespace RenneBex.Modules.Activities.Views
                 }));
             }
 
+            if (beforeFilterTaskGrid == null)
+            {
+                return;
+            }
+
             var newProject = new Project();
             var collection = new List<ProjectTask>();
             viewModel.filteredExportExcelLeafCollection.Clear();
-            // If the grid was not found, this loop throws, because the null check above covers
-            // only the filter rebuild.
+            // This loop is reached only when the grid was found.
             foreach (var row in beforeFilterTaskGrid.Rows)
             {
                 var task = row.Data;
