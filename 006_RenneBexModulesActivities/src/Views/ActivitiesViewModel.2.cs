@@ -180,7 +180,7 @@ namespace RenneBex.Modules.Activities.Views
                                     }
 
                                 }
-                                else if (filterComparisonOption == ComparisonOperator.NotEquals)
+                                else if (filterComparisonOption == ComparisonOperator.NotEquals && filteredTask.GetType().GetProperty(fieldName) != null)
                                 {
                                     // For NotEquals, excluded values that any kept task holds are
                                     // removed, and empty values are dropped. The list is cleared
@@ -188,9 +188,9 @@ namespace RenneBex.Modules.Activities.Views
                                     // runs once for every kept task over the same list.
                                     ICollection<ProjectTask> taskCollectionValuesCollection = projectTasksCollection;
 
-                                    // Every kept task must have a property named fieldName, or
-                                    // GetProperty returns null and this throws.
-                                    List<Object> collectionDetails = taskCollectionValuesCollection.Select(t => t.GetType().GetProperty(fieldName).GetValue(t)).ToList<Object>();
+                                    // A field name with no matching property on the task is
+                                    // skipped; other tasks without it give a null value here.
+                                    List<Object> collectionDetails = taskCollectionValuesCollection.Select(t => t.GetType().GetProperty(fieldName)?.GetValue(t)).ToList<Object>();
 
                                     List<string> filterValueListTemp = new List<string>();
                                     foreach (String item in innerKeyValuePair.Value)
