@@ -45,10 +45,9 @@ namespace RenneBex.Modules.Activities.Views
             List<String> mandatoryColumnList;
             mandatoryColumnList = new List<string>();
 
-            // The header scan reads only as many leading cells as there are known column names, so
-            // a recognised heading placed further right than that count is never mapped. With 30
-            // known names, a heading in column 31 or beyond is ignored.
-            maxConstantField = ImportExcelColumnParameters.columnLookup.Values.Count;
+            // The header scan reads every column the workbook format allows, so a recognised
+            // heading is mapped wherever it sits in the header row.
+            maxConstantField = workbook.MaxColumnCount;
             localExcelColumnLookup = new Dictionary<String, int>();
 
             foreach (var item in ImportExcelColumnParameters.columnLookup)

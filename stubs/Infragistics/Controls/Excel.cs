@@ -29,6 +29,9 @@ namespace Infragistics.Documents.Excel
         /// <summary>Nothing to switch: ClosedXML writes .xlsx (Excel 2007), the one format the callers set.</summary>
         public void SetCurrentFormat(WorkbookFormat format) { }
 
+        /// <summary>The columns a sheet of the .xlsx format can hold.</summary>
+        public int MaxColumnCount => XLHelper.MaxColumnNumber;
+
         public void Save(Stream stream) => Book.SaveAs(stream);
     }
 
