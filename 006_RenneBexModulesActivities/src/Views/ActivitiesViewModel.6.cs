@@ -404,9 +404,13 @@ namespace RenneBex.Modules.Activities.Views
                     string[] predecessorsList = eachActivity.PredecessorList.Split(split);
                     foreach (string predecessorId in predecessorsList)
                     {
-                        // Each entry must be an integer task id. Convert.ToInt32 throws on any
-                        // other text.
-                        int predId = Convert.ToInt32(predecessorId.Trim());
+                        // Each entry must be an integer task id. Entries with any
+                        // other text are skipped.
+                        int predId;
+                        if (!int.TryParse(predecessorId.Trim(), out predId))
+                        {
+                            continue;
+                        }
                         ProjectTask task = activitiesItemList.Where(t => t.TaskId == predId).FirstOrDefault();
                         if (task != null)
                         {
