@@ -160,14 +160,15 @@ namespace RenneBex.Modules.Activities.Views
                     // view.
                     var position = e.GetPosition(this);
 
-                    viewmodel.GanttChartColumnList.Remove(droppedData);
                     if (position.Y < 100)
                     {
+                        viewmodel.GanttChartColumnList.Remove(droppedData);
                         viewmodel.GanttChartColumnList.Insert(0, droppedData);
                         SaveActivityOrderIndex(viewmodel);
                     }
                     else if (position.Y > 500)
                     {
+                        viewmodel.GanttChartColumnList.Remove(droppedData);
                         viewmodel.GanttChartColumnList.Add(droppedData);
                         SaveActivityOrderIndex(viewmodel);
 
