@@ -170,9 +170,12 @@ namespace RenneBex.Modules.Activities.Views
             var checkBox = (CheckBox)sender;
             ActivityGanttFilterViewModel viewmodel = this.DataContext as ActivityGanttFilterViewModel;
            
-            // Adds without a duplicate check; ticking rows from the select-all handler raises this
+            // Adds only a name not already selected; ticking rows from the select-all handler raises this
             // too, after that handler has added the same name.
-            viewmodel.SelectedColumns.Add(checkBox.Content.ToString());
+            if (!viewmodel.SelectedColumns.Contains(checkBox.Content.ToString()))
+            {
+                viewmodel.SelectedColumns.Add(checkBox.Content.ToString());
+            }
             if (CheckAllColumnsSelected())
             {
                 // Ticking the last unticked row also ticks "(Select All)", which raises its

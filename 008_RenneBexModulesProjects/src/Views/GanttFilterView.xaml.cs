@@ -160,9 +160,12 @@ namespace RenneBex.Modules.Projects.Views
             CheckBox checkBox = (CheckBox)sender;
             GanttFilterViewModel viewModel = this.DataContext as GanttFilterViewModel;
 
-                // Adds without a duplicate check. If the select-all Checked handler then runs, it
-                // skips texts already present.
-                viewModel.SelectedColumns.Add(checkBox.Content.ToString());
+                // Adds only a text not already selected. If the select-all Checked handler then
+                // runs, it skips texts already present too.
+                if (!viewModel.SelectedColumns.Contains(checkBox.Content.ToString()))
+                {
+                    viewModel.SelectedColumns.Add(checkBox.Content.ToString());
+                }
             if (CheckAllColumnsSelected())
             {
                 SelectAllColumnCheckBox.IsChecked = true;
