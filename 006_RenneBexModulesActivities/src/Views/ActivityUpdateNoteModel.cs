@@ -491,6 +491,7 @@ namespace RenneBex.Modules.Activities.Views
                 })
                 .ContinueWith((t) =>
                 {
+                    t.GetAwaiter().GetResult();
                     _eventAggregator.GetEvent<ActivityUDFMappingEvent>().Publish(UDFUpdateNoteModelCollection);
                                         }, TaskScheduler.FromCurrentSynchronizationContext());
 
@@ -501,7 +502,7 @@ namespace RenneBex.Modules.Activities.Views
             catch (Exception ex)
             {
                 dialog.Close();
-                StateManager.IsBusy = true;
+                StateManager.IsBusy = false;
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }            
         }
