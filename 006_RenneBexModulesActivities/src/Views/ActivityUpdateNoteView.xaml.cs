@@ -292,6 +292,10 @@ namespace RenneBex.Modules.Activities.Views
                 selectedColumnItems = grdItems.AsQueryable().Select(t => t.SelectedColumn).Distinct().ToList();
                 for (int i = 0; i < _updateNoteXamGrid.Rows.Count; i++)
                 {
+                    // Rows scrolled out of view can have no cell control, and those rows are
+                    // skipped.
+                    if (_updateNoteXamGrid.Rows[i].Cells[0].Control == null)
+                        continue;
                     var xceColumn = (ComboEditorBase<ComboEditorItem, ComboEditorItemControl>)_updateNoteXamGrid.Rows[i].Cells[0].Control.Content;
                     var dataContest = (ActivityUpdateNoteModel.UpdateNote)xceColumn.DataContext;
                     var oldColumn = dataContest.SelectedColumn;
