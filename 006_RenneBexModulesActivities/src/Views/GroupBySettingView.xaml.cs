@@ -175,6 +175,15 @@ namespace RenneBex.Modules.Activities.Views
                         }
                         i++;
                     }
+                    // The column this row held before is offered again to the other rows.
+                    foreach (var removedItem in e.RemovedItems)
+                    {
+                        var previousColumn = removedItem as GanttChartColumn;
+                        if (previousColumn != null && previousColumn.ColumnText != xceValue)
+                        {
+                            AddComboBoxItemOnDelete(previousColumn.ColumnText);
+                        }
+                    }
                 }
             }
             catch (Exception)
