@@ -90,12 +90,6 @@ namespace RenneBex.Modules.Activities.Views
                     this._selectedRadiobutton = value;
                     OnPropertyChanged("SelectedRadiobutton");
                 }
-                else
-                {
-                    //The UI binding may not change "_selectedRadiobutton" when the user picks the WBS option again,
-                    //so an unchanged value falls back to "WBS".
-                    this._selectedRadiobutton = "WBS";
-                }
             }
         }
 
