@@ -226,15 +226,16 @@ namespace RenneBex.Modules.Activities.Views
                     Point posDrop = e.GetPosition(this);
                     // The drop is outside any item, so the position is measured against the whole
                     // view. Above 100 the item goes first, and below 400 it goes last.
-                    _viewmodel.PredecessorSuccessorColumnList.Remove(sourceItem);
                     if (posDrop.Y < 100)
                     {
+                        _viewmodel.PredecessorSuccessorColumnList.Remove(sourceItem);
                         _viewmodel.PredecessorSuccessorColumnList.Insert(0, sourceItem);
                         PredecessorSuccessorColumnView.SavePredecessorSuccessorOrderIndex(_viewmodel);
                         return;
                     }
                     else if (posDrop.Y > 400)
                     {
+                        _viewmodel.PredecessorSuccessorColumnList.Remove(sourceItem);
                         _viewmodel.PredecessorSuccessorColumnList.Add(sourceItem);
                         PredecessorSuccessorColumnView.SavePredecessorSuccessorOrderIndex(_viewmodel);
                     }
