@@ -250,7 +250,7 @@ namespace RenneBex.Modules.Activities.Views
                 // so it must be read straight after this call.
                 _projectsService.GetGanttChartColumns(OrderIndextypes);//For OrderIndex
                 List<string> lst = _projectsService.ColunmOrderIndex;
-                if (lst != null)
+                if (lst != null && lst.Count > 0)
                 {
                     if (lst.Count > 0)
                     {
