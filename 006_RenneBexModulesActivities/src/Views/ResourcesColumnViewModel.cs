@@ -244,9 +244,8 @@ namespace RenneBex.Modules.Activities.Views
             {
                 _projectsService.GetGanttChartColumns(Types.ResourcesOrderIndex);
                 List<string> list = _projectsService.ColunmOrderIndex;
-                // A non-null but empty order list leaves SelectedColumns empty even though columns
-                // were saved; only a null list copies them unordered.
-                if (list != null)
+                // A null or empty order list copies the saved columns unordered.
+                if (list != null && list.Count > 0)
                 {
                     if (list.Count > 0)
                     {
