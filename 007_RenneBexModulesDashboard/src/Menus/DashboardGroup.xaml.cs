@@ -67,9 +67,9 @@ namespace RenneBex.Modules.Dashboard.Menus
                         // entities.
                         xmlDoc.XmlResolver = null;
                         xmlDoc.Load(olapModel.filePath);
-                        // FirstChild must be the DashboardLayout element; a file that starts with
-                        // an XML declaration or a comment fails this test and applies no layout.
-                        XmlNode file = xmlDoc.FirstChild;
+                        // The root element must be the DashboardLayout element; a leading XML
+                        // declaration or comment is skipped.
+                        XmlNode file = xmlDoc.DocumentElement;
                         if (file.NodeType == XmlNodeType.Element && file.Name == DashboardParameters.LAYOUT_ROOT_ELEMENT)
                         {
                             foreach (XmlNode child in file.ChildNodes)
