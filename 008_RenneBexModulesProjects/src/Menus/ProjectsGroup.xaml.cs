@@ -48,14 +48,14 @@ namespace RenneBex.Modules.Projects.Menus
         /// </summary>
         private static bool IsLayouteEnableDisable = false;
         /// <summary>
-        /// Result slot for TraverseTree. It is never cleared before a search, so a failed search
-        /// leaves the node from an earlier call in place.
+        /// Result slot for TraverseTree. Callers clear it before each search, so a failed search
+        /// leaves it null.
         /// </summary>
         XamDataTreeNode _currentNode;
         /// <summary>
-        /// Result slot for GetRootNodeForSQLite and GetRootNodeForSQLiteUnderOpen. It is never
-        /// reset, so when a search returns without assigning it, callers act on the node found by
-        /// an earlier call.
+        /// Result slot for GetRootNodeForSQLite and GetRootNodeForSQLiteUnderOpen. Only
+        /// GetRootNodeForSQLiteUnderOpen resets it, so when GetRootNodeForSQLite returns without
+        /// assigning it, callers act on the node found by an earlier call.
         /// </summary>
         NavigationItem _rootSQLiteNode;
         /// <summary>
@@ -635,8 +635,8 @@ namespace RenneBex.Modules.Projects.Menus
                     {
                         GetRootNodeForSQLiteUnderOpen(viewModel, navItem);
                         // GetRootNodeForSQLiteUnderOpen returns early, without assigning, when the
-                        // parent is Opened or OpenedPortfolio. In that case this reads whatever
-                        // _rootSQLiteNode an earlier call left behind.
+                        // parent is Opened or OpenedPortfolio. In that case _rootSQLiteNode stays
+                        // null and nothing is marked.
                         if (_rootSQLiteNode != null)
                         {
                             var projItems = _rootSQLiteNode.DataItem as ProjectsItem;
@@ -1027,6 +1027,7 @@ namespace RenneBex.Modules.Projects.Menus
         /// </summary>
         private void GetRootNodeForSQLiteUnderOpen(ProjectsGroupViewModel viewModel, NavigationItem navItem)
         {
+            _rootSQLiteNode = null;
             var projItem = navItem.DataItem as ProjectsItem;
             viewModel.GetParentNodeForCurrentNode(viewModel.Items, navItem);
             if (viewModel.ParentNavigationItem != null)
@@ -1172,6 +1173,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 if (navItem != null)
                 {
+                    _currentNode = null;
                     TraverseTree(_xamDataTree.Nodes, navItem);
                     if (_currentNode != null)
                     {
@@ -1243,11 +1245,12 @@ namespace RenneBex.Modules.Projects.Menus
         }
 
         /// <summary>
-        /// Expands the node for the item that was just opened. If it is not found, a stale
-        /// _currentNode from an earlier search gets expanded instead.
+        /// Expands the node for the item that was just opened. If it is not found, nothing is
+        /// expanded.
         /// </summary>
         void AfterNodeOpened(NavigationItem navItem)
         {
+            _currentNode = null;
             TraverseTree(_xamDataTree.Nodes, navItem);
             if (_currentNode != null)
                 _currentNode.IsExpanded = true;
@@ -1436,8 +1439,8 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             var tmpNavItem = srcNavItem.DataItem as ProjectsItem;
                             // A true result with neither a reload entry nor IsDeleted set keeps
-                            // the original item. That item is then moved through whatever node
-                            // TraverseTree left in _currentNode.
+                            // the original item. That item is then moved through the node
+                            // TraverseTree finds for it, if any.
                             if (viewModel.ReloadedNavItems.ContainsKey(tmpNavItem.Proj_Id.ToString()))
                                 srcNavItem = viewModel.ReloadedNavItems[tmpNavItem.Proj_Id.ToString()];
                             else if (tmpNavItem.IsDeleted)
@@ -1447,8 +1450,10 @@ namespace RenneBex.Modules.Projects.Menus
                             }
                             if (srcNavItem != null)
                             {
+                                _currentNode = null;
                                 TraverseTree(_xamDataTree.Nodes, srcNavItem);
-                                (DataContext as ProjectsGroupViewModel).DragDropNode(_currentNode, destNode);
+                                if (_currentNode != null)
+                                    (DataContext as ProjectsGroupViewModel).DragDropNode(_currentNode, destNode);
                             }
                         }
                         else
@@ -1537,6 +1542,7 @@ namespace RenneBex.Modules.Projects.Menus
                     
                     if (srcNavItem != null)
                     {
+                        _currentNode = null;
                         TraverseTree(_xamDataTree.Nodes, srcNavItem as NavigationItem);
                         SetDragAndDropValue(_currentNode);
                         //update empty project icon for active node.
