@@ -92,8 +92,11 @@ namespace RenneBex.Modules.Projects.Menus
                     // The search starts only from the first root item, so the portfolio node is
                     // looked up under that root.
                     var portfolioNode = FindNodeByProjectId(_items[0], nodeId);
-                    var portfolioProjectItem = (portfolioNode.DataItem as ProjectsItem);
-                    UpdateProjectNavigationItem(portfolioItem, porfolioProjectsItem, portfolioNode, portfolioProjectItem);
+                    if (portfolioNode != null)
+                    {
+                        var portfolioProjectItem = (portfolioNode.DataItem as ProjectsItem);
+                        UpdateProjectNavigationItem(portfolioItem, porfolioProjectsItem, portfolioNode, portfolioProjectItem);
+                    }
                 }
                 NavigationItem filesNode = null;
                 // Finds the first root whose data item is the Files node. Every root's DataItem is
@@ -300,8 +303,11 @@ namespace RenneBex.Modules.Projects.Menus
                 if (IsLoadedToPortfolioFolder && nodeId != null)
                 {
                     var portfolioNode = FindNodeByProjectId(_items[0], nodeId);
-                    var portfolioProjectItem = (portfolioNode.DataItem as ProjectsItem);
-                    UpdateProjectNavigationItem(portfolioItem, porfolioProjectsItem, portfolioNode, portfolioProjectItem);
+                    if (portfolioNode != null)
+                    {
+                        var portfolioProjectItem = (portfolioNode.DataItem as ProjectsItem);
+                        UpdateProjectNavigationItem(portfolioItem, porfolioProjectsItem, portfolioNode, portfolioProjectItem);
+                    }
                 }
                 // Cleared again on the calling thread after the await, so the selection is gone
                 // even when the worker returned early.
