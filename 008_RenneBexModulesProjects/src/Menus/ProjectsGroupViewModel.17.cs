@@ -33,8 +33,6 @@ namespace RenneBex.Modules.Projects.Menus
 
             string connectionString = PortfolioUser.EnterpriseConnectionString;
 
-            //get projects from enterprise
-            List<ProjectModel> projects = GetProjectsAsync(projItem, connectionString);
 
             List<NavigationItem> modifiedProjnavigationItemList = new List<NavigationItem>();
 
@@ -61,6 +59,9 @@ namespace RenneBex.Modules.Projects.Menus
 
             try
             {
+                //get projects from enterprise
+                List<ProjectModel> projects = GetProjectsAsync(projItem, connectionString);
+
                 #region FilesLevel
 
                 NavigationItem modifiedRootNavigationItemFile = navItem;
@@ -316,6 +317,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 // Any failure is logged and reported as false rather than thrown to the caller.
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
+                StateManager.IsBusy = false;
                 return false;
             }
         }
