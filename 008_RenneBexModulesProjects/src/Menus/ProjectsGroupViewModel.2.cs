@@ -617,6 +617,10 @@ namespace RenneBex.Modules.Projects.Menus
                         {
                             SetUniqueIdentifiers(file.FullName);
                         }
+                        else
+                        {
+                            GetUniqueIdentifiers(file.FullName);
+                        }
                         projFileItem = _projectReader.GetXerProjectDataToProjectItem(file.FullName);
                         if (projFileItem != null)
                         {

@@ -78,11 +78,14 @@ namespace RenneBex.Modules.Projects.Menus
                     if (file.Extension.ToLower().Equals(".mpp") || file.Extension.ToLower().Equals(".xml"))
                     {
                         // SetUniqueIdentifiers runs only for paths not yet in UniqueIdCollection.
-                        // For a path already present the fields stay empty, so that file gets new
-                        // Guids on this pass.
+                        // For a path already present the stored identifiers are read back.
                         if (!UniqueIdCollection.ContainsKey(file.FullName))
                         {
                             SetUniqueIdentifiers(file.FullName);
+                        }
+                        else
+                        {
+                            GetUniqueIdentifiers(file.FullName);
                         }
                         ProjectsItem projItem = _projectReader.GetMPPProjectDataToProjectItem(file.FullName);
                         // When the reader returns null, the file is left out of both
@@ -121,6 +124,10 @@ namespace RenneBex.Modules.Projects.Menus
                         if (!UniqueIdCollection.ContainsKey(file.FullName))
                         {
                             SetUniqueIdentifiers(file.FullName);
+                        }
+                        else
+                        {
+                            GetUniqueIdentifiers(file.FullName);
                         }
                         ProjectsItem projItem = _projectReader.GetXerProjectDataToProjectItem(file.FullName);
                         if (projItem != null)
