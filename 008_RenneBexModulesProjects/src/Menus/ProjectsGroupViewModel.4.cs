@@ -184,9 +184,8 @@ namespace RenneBex.Modules.Projects.Menus
 
             foreach (var file in directoryInfo.EnumerateFiles("*.*", SearchOption.TopDirectoryOnly))
             {
-                // The fields are cleared on each file, but nothing below reloads them for a path
-                // already in UniqueIdCollection, so a file seen before gets fresh GUIDs instead of
-                // the stored identifiers.
+                // The fields are cleared on each file and reloaded below for a path already in
+                // UniqueIdCollection, so a file seen before keeps its stored identifiers.
                 UniqueNodeId = UniqueRefId = String.Empty;
 
                 // Extension matching is case-insensitive, so "Plan.DB" and "plan.sqlite" both
@@ -198,6 +197,10 @@ namespace RenneBex.Modules.Projects.Menus
                     if (!this.UniqueIdCollection.ContainsKey(file.FullName))
                     {
                         this.SetUniqueIdentifiers(file.FullName);
+                    }
+                    else
+                    {
+                        this.GetUniqueIdentifiers(file.FullName);
                     }
 
                     fileitem = new ProjectsItem()
