@@ -45,6 +45,11 @@ namespace RenneBex.Modules.Projects.Menus
 
                 if (tempNavItem == null)
                 {
+                    if (ParentNavigationItem != null)
+                    {
+                        ParentNavigationItem.Items.Add(eachNavItem);
+                        parentProjItem.Children.Add(projItem);
+                    }
                     return;
                 }
             }
@@ -58,6 +63,11 @@ namespace RenneBex.Modules.Projects.Menus
 
                 if (tempNavItem == null)
                 {
+                    if (ParentNavigationItem != null)
+                    {
+                        ParentNavigationItem.Items.Add(eachNavItem);
+                        parentProjItem.Children.Add(projItem);
+                    }
                     return;
                 }
             }
@@ -68,6 +78,11 @@ namespace RenneBex.Modules.Projects.Menus
 
                 if (tempNavItem == null)
                 {
+                    if (ParentNavigationItem != null)
+                    {
+                        ParentNavigationItem.Items.Add(eachNavItem);
+                        parentProjItem.Children.Add(projItem);
+                    }
                     return;
                 }
             }
@@ -508,7 +523,7 @@ namespace RenneBex.Modules.Projects.Menus
 
         private void ReloadOutdatedNavItem(NavigationItem navItem)
         {
-            // IsBusy is cleared at line 565, inside the try block.
+            // IsBusy is cleared at the end of the try block, and in the catch block.
             StateManager.IsBusy = true;
 
             ProjectsItem projItem = navItem.DataItem as ProjectsItem;
@@ -629,6 +644,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 // Exceptions are only logged; nothing is rethrown to the caller.
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
+                StateManager.IsBusy = false;
             }
         }
 
@@ -672,6 +688,10 @@ namespace RenneBex.Modules.Projects.Menus
                 foreach (NavigationItem child in item.Items)
                 {
                     NavigationItem newChild = CreateSQLiteNavItemAfterRefresh(child);
+                    if (newChild == null)
+                    {
+                        continue;
+                    }
                     ProjectsItem projectsItem = newChild.DataItem as ProjectsItem;
 
                     parentItem.Items.Add(newChild);

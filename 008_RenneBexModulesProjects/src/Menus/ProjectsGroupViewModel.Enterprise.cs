@@ -439,9 +439,8 @@ namespace RenneBex.Modules.Projects.Menus
             if (ParentNavigationItem != null)
             {
                 parentProjectItem = ParentNavigationItem.DataItem as ProjectsItem;
-                // The placeholder node is removed before its replacement is built. If a Create
-                // method returns null, the method exits with the placeholder already gone from
-                // both the tree and the Children list.
+                // The placeholder node is removed before its replacement is built. If a database
+                // project's Create method returns null, the placeholder is put back.
                 ParentNavigationItem.Items.Remove(eachNavItem);
                 parentProjectItem.Children.Remove(currentProjectItem);
             }
@@ -449,7 +448,11 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 newNavItem = CreateSQLiteNavItemEnterprise(eachNavItem, projectList);
                 if (newNavItem == null)
+                {
+                    ParentNavigationItem.Items.Add(eachNavItem);
+                    parentProjectItem.Children.Add(currentProjectItem);
                     return;
+                }
             }
             else if (currentProjectItem.ProjectType == ProjectTypes.MPP)
             {
@@ -460,7 +463,11 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 newNavItem = CreateSQLNavItemEnterprise(eachNavItem, projectList);
                 if (newNavItem == null)
+                {
+                    ParentNavigationItem.Items.Add(eachNavItem);
+                    parentProjectItem.Children.Add(currentProjectItem);
                     return;
+                }
             }
             else if (currentProjectItem.ProjectType == ProjectTypes.XER)
             {
