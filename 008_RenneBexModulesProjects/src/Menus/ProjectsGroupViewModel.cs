@@ -92,10 +92,10 @@ namespace RenneBex.Modules.Projects.Menus
             _logger = logger;
             this.NewFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteNewFolderCommand, this.CanExecuteNewFolderCommand);
             RenameFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteRenameFolderCommand, this.CanExecuteRenameFolderCommand);
-            // Delete is enabled by the new-folder predicate, not CanExecuteDeleteFolderCommand.
-            // The ribbon path checks CanExecuteDeleteFolderCommand instead, so the two entry
-            // points can disagree.
-            DeleteFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteDeleteFolderCommand, this.CanExecuteNewFolderCommand);
+            // Delete is enabled by CanExecuteDeleteFolderCommand.
+            // The ribbon path checks CanExecuteDeleteFolderCommand too, so the two entry
+            // points agree.
+            DeleteFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteDeleteFolderCommand, this.CanExecuteDeleteFolderCommand);
             RefreshFolderCommand = new DelegateCommand<NavigationItem>(this.ExecuteRefreshFolderCommand, this.CanExecuteRefreshFolderCommand);
             eventAggregator.GetEvent<AddMPPFilesToFilesEvent>().Subscribe(AddMPPFilesToFiles);
             eventAggregator.GetEvent<AddSQLiteFilesToFilesEvent>().Subscribe(AddSQLiteFilesToFiles);
