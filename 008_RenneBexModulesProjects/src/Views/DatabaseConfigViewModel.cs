@@ -131,7 +131,18 @@ namespace RenneBex.Modules.Projects.Views
         {
             // Set before the await so the view shows busy during the web service call.
             this.IsBusy = true;
-            UserContext loginResponse = await GetLoginResponse();
+            UserContext loginResponse;
+            try
+            {
+                loginResponse = await GetLoginResponse();
+            }
+            catch (Exception ex)
+            {
+                this.ConnectStatus = ex.Message;
+                this.ShowInvalidCredentials = true;
+                this.IsBusy = false;
+                return;
+            }
             // Assigned before the branch so both commands re-evaluate as soon as the response
             // arrives.
             this.IsAuthorizeUser = loginResponse.IsAuthorized;
