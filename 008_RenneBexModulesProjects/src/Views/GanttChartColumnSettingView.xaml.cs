@@ -290,6 +290,7 @@ namespace RenneBex.Modules.Projects.Views {
             ganttChartColumnLlistBox.PreviewDragOver += new DragEventHandler(this.ListBoxDragOver);
             ganttChartColumnLlistBox.DragLeave += new DragEventHandler(this.ListBoxDragLeave);
             ganttChartColumnLlistBox.DragEnter += new DragEventHandler(this.ListBoxDragEnter);
+            this._dragIsOutOfScope = false;
             DataObject dataObj = new DataObject("ProjectColunmListBox", item);
             // DoDragDrop blocks until the drop or cancel, so the handlers attached above live only
             // for this one drag.
