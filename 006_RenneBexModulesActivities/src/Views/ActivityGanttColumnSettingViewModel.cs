@@ -159,10 +159,13 @@ namespace RenneBex.Modules.Activities.Views
                 {
                     foreach (var item in orderIndex)
                     {
-                        // An order entry with no lookup match yields the default pair. Its null
-                        // Value then throws on .Name, and the catch logs it, leaving the list
-                        // partly built.
+                        // An order entry with no lookup match yields the default pair, whose null
+                        // Value is skipped, and the rest of the list is built.
                         var col = ActivityGanttColumnParameters.columnSettingLookup.Where(ee => ee.Key == item.ToString()).FirstOrDefault();
+                        if (col.Value == null)
+                        {
+                            continue;
+                        }
                         // Activity ID, name, start and finish are always checked and cannot be
                         // unchecked. They are always added to the selection whether or not they
                         // were saved.

@@ -168,9 +168,12 @@ namespace RenneBex.Modules.Activities.Views
                     foreach (var item in lst)
                     {
                         // Matches the saved key to its setting. An unknown key yields the default
-                        // pair, whose null Value makes the Name read below throw, and the catch
-                        // then empties the whole list.
+                        // pair, whose null Value is skipped.
                         var columnset=PredecessorSuccessorColumnParameters.columnSettingLookup.Where(ee => ee.Key == item.ToString()).FirstOrDefault();
+                        if (columnset.Value == null)
+                        {
+                            continue;
+                        }
                         // Both branches build the same unchecked, enabled entry, so the four core
                         // keys get no special treatment here.
                         if (columnset.Key == "PROJECT_ID" || columnset.Key == "ACTIVITY_ID" || columnset.Key == "ACTIVITY_NAME" || columnset.Key == "RELATIONS")

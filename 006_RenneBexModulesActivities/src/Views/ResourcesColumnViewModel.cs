@@ -162,9 +162,13 @@ namespace RenneBex.Modules.Activities.Views
                 {
                     foreach (string item in list)
                     {
-                        // An order entry with no matching lookup key yields a default pair, so
-                        // pair.Value.Name throws and the catch empties the whole list.
+                        // An order entry with no matching lookup key yields a default pair, which
+                        // is skipped.
                         var pair = ResourceColumnParameters.columnSettingLookup.Where(ee => ee.Key == item.ToString()).FirstOrDefault();
+                        if (pair.Value == null)
+                        {
+                            continue;
+                        }
                         // Both branches build identical items, so the four default columns get no
                         // special treatment here.
                         if (pair.Key == "RESOURCE_CODE" || pair.Key == "RESOURCE_NAME" || pair.Key == "EMPLOYEE_CODE" || pair.Key == "TITLE")

@@ -213,11 +213,15 @@ namespace RenneBex.Modules.Projects.Views
 					foreach (var columnItem in indexList)
 					{
 						// An order entry with no match in columnSettingLookup yields a default
-						// pair whose Value is null, so reading Name throws and the rest of the
-						// load stops.
+						// pair whose Value is null; such an entry is skipped and the rest of the
+						// load continues.
 						KeyValuePair<string, ProjectColumnSetting> result = ProjectGanttColumnParameters.columnSettingLookup.Where(
 						ee => ee.Key == columnItem.ToString()
 										).FirstOrDefault();
+						if (result.Value == null)
+						{
+							continue;
+						}
 						// The three fixed columns are always checked and disabled, so saving
 						// always keeps them visible.
 						if (result.Key == "PROJECT_NAME" || result.Key == "PLANNED_START_DATE" || result.Key == "SCHEDULED_FINISH_DATE")
