@@ -53,6 +53,11 @@ namespace RenneBex.Modules.Projects.Views
                 return;
             }
 
+            if (_loadPortfolioxamDataTree.Nodes.Count == 0)
+            {
+                return;
+            }
+
             //default is first node
             _loadPortfolioxamDataTree.Nodes[0].IsSelected = true;
 

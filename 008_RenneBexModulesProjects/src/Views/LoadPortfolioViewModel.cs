@@ -112,7 +112,11 @@ namespace RenneBex.Modules.Projects.Views
         protected virtual void ExecuteOkCommand(RibbonLessDialog dialog)
         {
             // Needs a current item whose DataItem is a ProjectsItem. Every node built by
-            // PopulateTree carries one.
+            // PopulateTree carries one; an empty tree has none, and OK does nothing.
+            if (CurrentNavigationItem == null)
+            {
+                return;
+            }
             var projectItem = ((CurrentNavigationItem.DataItem as ProjectsItem));
             string id = projectItem.NodeId;
             // The dialog closes before publishing, so subscribers run after it is closed.
