@@ -87,10 +87,9 @@ namespace RenneBex.Services
         {
             switch (cacheName)
             {
-                // Add does not overwrite, so setting an existing task key keeps the old value; the
-                // other caches use Set, which replaces it.
+                // The task cache and the caches below use Set, which replaces an existing value.
                 case "TaskCache":
-                    _taskCache.Add(key, value, null);
+                    _taskCache.Set(key, value, null);
                     break;
                 case "TaskDataItemCache":
                     _predSuccessorResourceCache.Set(key, value, null);
