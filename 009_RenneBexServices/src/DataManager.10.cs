@@ -678,40 +678,39 @@ namespace RenneBex.Services
                                     taskPP.PrimaryConstraintDate = task.ConstraintDate == new DateTime() ? (DateTime?)null : task.ConstraintDate;
                                     taskPP.Start = task.Start == new DateTime() ? (DateTime?)null : task.Start;
                                     taskPP.Finish = task.Finish == new DateTime() ? (DateTime?)null : task.Finish;
-                                    // A DBNull baseline date throws on the DateTime? cast before
-                                    // the comparison is made.
-                                    taskPP.BaselineStartDate = task.DataItem == null || (DateTime?)(task.DataItem as DataRowView)["BaselineStartDate"] == new DateTime() ? (DateTime?)null : (DateTime?)(task.DataItem as DataRowView)["BaselineStartDate"];
-                                    taskPP.BaselineFinishDate = task.DataItem == null || (DateTime?)(task.DataItem as DataRowView)["BaselineFinishDate"] == new DateTime() ? (DateTime?)null : (DateTime?)(task.DataItem as DataRowView)["BaselineFinishDate"];
+                                    // A DBNull baseline date is stored as null.
+                                    taskPP.BaselineStartDate = task.DataItem == null || ((task.DataItem as DataRowView)["BaselineStartDate"] as DateTime?) == new DateTime() ? (DateTime?)null : (task.DataItem as DataRowView)["BaselineStartDate"] as DateTime?;
+                                    taskPP.BaselineFinishDate = task.DataItem == null || ((task.DataItem as DataRowView)["BaselineFinishDate"] as DateTime?) == new DateTime() ? (DateTime?)null : (task.DataItem as DataRowView)["BaselineFinishDate"] as DateTime?;
                                     taskPP.BaselineDuration = task.DataItem == null ? 0 : (double)(task.DataItem as DataRowView)["BaselineDuration"];
                                     taskPP.ActivityResources = task.DataItem == null ? string.Empty : (task.DataItem as DataRowView)["ActivityResources"].ToString();
 
-                                    taskPP.FreeFloat = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["FreeFloat"];
-                                    taskPP.TotalFloat = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["TotalFloat"];
+                                    taskPP.FreeFloat = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["FreeFloat"] as double?;
+                                    taskPP.TotalFloat = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["TotalFloat"] as double?;
                                     taskPP.FloatPath = task.DataItem == null ? string.Empty : (task.DataItem as DataRowView)["FloatPath"].ToString();
                                     taskPP.AddedBy = task.DataItem == null ? string.Empty : (task.DataItem as DataRowView)["AddedBy"].ToString();
                                     // DateAdded must be non-null when a DataItem exists, because
                                     // the cast here is to DateTime and not to DateTime?.
                                     taskPP.DateAdded = task.DataItem == null ? DateTime.Now : (DateTime)(task.DataItem as DataRowView)["DateAdded"];
-                                    taskPP.EarlyStart = task.DataItem == null ? (DateTime?)null : (DateTime?)(task.DataItem as DataRowView)["EarlyStart"];
-                                    taskPP.EarlyFinish = task.DataItem == null ? (DateTime?)null : (DateTime?)(task.DataItem as DataRowView)["EarlyFinish"];
-                                    taskPP.LateStart = task.DataItem == null ? (DateTime?)null : (DateTime?)(task.DataItem as DataRowView)["LateStart"];
-                                    taskPP.LateFinish = task.DataItem == null ? (DateTime?)null : (DateTime?)(task.DataItem as DataRowView)["LateFinish"];
+                                    taskPP.EarlyStart = task.DataItem == null ? (DateTime?)null : (task.DataItem as DataRowView)["EarlyStart"] as DateTime?;
+                                    taskPP.EarlyFinish = task.DataItem == null ? (DateTime?)null : (task.DataItem as DataRowView)["EarlyFinish"] as DateTime?;
+                                    taskPP.LateStart = task.DataItem == null ? (DateTime?)null : (task.DataItem as DataRowView)["LateStart"] as DateTime?;
+                                    taskPP.LateFinish = task.DataItem == null ? (DateTime?)null : (task.DataItem as DataRowView)["LateFinish"] as DateTime?;
                                     // The calendar is set to null here and then set again near the
                                     // end of the block, which gives string.Empty when there is no
                                     // DataItem.
                                     taskPP.ActivityCalendar = task.DataItem == null ? null : (task.DataItem as DataRowView)["ActivityCalendar"].ToString();
                                     taskPP.Critical = task.DataItem == null ? null : (task.DataItem as DataRowView)["Critical"].ToString();
-                                    taskPP.BudgetLaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["BudgetLaborUnit"];
+                                    taskPP.BudgetLaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["BudgetLaborUnit"] as double?;
 
-                                    taskPP.BudgetNonlaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["BudgetNonlaborUnit"];
-                                    taskPP.ActualLaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["ActualLaborUnit"];
-                                    taskPP.ActualNonLabourUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["ActualNonLabourUnit"];
-                                    taskPP.AtCompletionLaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["AtCompletionLaborUnit"];
-                                    taskPP.AtCompletionNonlaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["AtCompletionNonlaborUnit"];
-                                    taskPP.RemainingLaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["RemainingLaborUnit"];
-                                    taskPP.RemainingNonlaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["RemainingNonlaborUnit"];
-                                    taskPP.BaselingLaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["BaselingLaborUnit"];
-                                    taskPP.BaselingNonlaborUnit = task.DataItem == null ? 0 : (double?)(task.DataItem as DataRowView)["BaselingNonlaborUnit"];
+                                    taskPP.BudgetNonlaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["BudgetNonlaborUnit"] as double?;
+                                    taskPP.ActualLaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["ActualLaborUnit"] as double?;
+                                    taskPP.ActualNonLabourUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["ActualNonLabourUnit"] as double?;
+                                    taskPP.AtCompletionLaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["AtCompletionLaborUnit"] as double?;
+                                    taskPP.AtCompletionNonlaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["AtCompletionNonlaborUnit"] as double?;
+                                    taskPP.RemainingLaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["RemainingLaborUnit"] as double?;
+                                    taskPP.RemainingNonlaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["RemainingNonlaborUnit"] as double?;
+                                    taskPP.BaselingLaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["BaselingLaborUnit"] as double?;
+                                    taskPP.BaselingNonlaborUnit = task.DataItem == null ? 0 : (task.DataItem as DataRowView)["BaselingNonlaborUnit"] as double?;
 
                                     taskPP.PredecessorList = task.DataItem == null ? string.Empty : (task.DataItem as DataRowView)["PredecessorList"].ToString();
                                     taskPP.SuccessorList = task.DataItem == null ? string.Empty : (task.DataItem as DataRowView)["SuccessorList"].ToString();
@@ -867,13 +866,12 @@ namespace RenneBex.Services
                                         if ((task.DataItem as System.Data.DataRowView)["ActivityResources"].ToString() != string.Empty)
                                         {
                                             string activityResources = (task.DataItem as System.Data.DataRowView)["ActivityResources"].ToString();
-                                            // The resource list is split on "/" only. Every pass
-                                            // of the loop reads parts 0 and 1, so each resource
-                                            // row is the same. A list with a single part throws
-                                            // IndexOutOfRangeException.
+                                            // The resource list is split on "/" only. Each pass
+                                            // of the loop reads one pair of parts; a last part
+                                            // without a code gets an empty code.
                                             String[] activityRess = activityResources.Split('/');
 
-                                            for (int k = 0; k < activityRess.Length; k++)
+                                            for (int k = 0; k < activityRess.Length; k += 2)
                                             {
                                                 ResourceTable resPP = new ResourceTable();
                                                 resPP.UserId = 1;
@@ -897,8 +895,8 @@ namespace RenneBex.Services
                                                 }
 
                                                 resPP.TaskID = Convert.ToInt32(taskPP.WbsID);
-                                                resPP.OID = CreateTestSafeString(activityRess[0]);
-                                                resPP.ResourceCode = CreateTestSafeString(activityRess[1]);
+                                                resPP.OID = CreateTestSafeString(activityRess[k]);
+                                                resPP.ResourceCode = CreateTestSafeString(k + 1 < activityRess.Length ? activityRess[k + 1] : string.Empty);
                                                 cmdResourceTable.Add(resPP);
 
                                                 using (SQLiteCommand cmd = conn.CreateCommand())
