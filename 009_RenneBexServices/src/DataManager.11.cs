@@ -46,9 +46,8 @@ namespace RenneBex.Services
                         CheckDatabaseError(context);
                         // The project's earlier tasks are deleted before anything is inserted, so
                         // an import replaces the project's data instead of adding to it. The
-                        // delete runs outside the insert transaction below. If the inserts fail
-                        // and roll back, the old rows stay deleted.
-                        DeleteTasks(_projectId);
+                        // delete runs inside the insert transaction below. If the inserts fail
+                        // and roll back, the old rows are kept.
                         if (activityList != null)
                         {
                             List<TaskTable> _tasks = new List<TaskTable>();
@@ -239,6 +238,12 @@ namespace RenneBex.Services
                                         // Each command is created once with its parameters
                                         // declared, then refilled and executed for every row. This
                                         // avoids rebuilding the statement per row.
+                                        using (SQLiteCommand delCommand = sqllitecon.CreateCommand())
+                                        {
+                                            delCommand.CommandText = "DELETE FROM [PredecessorTables] WHERE [ProjectID] = @ProjectID; DELETE FROM [SuccessorTables] WHERE [ProjectID] = @ProjectID; DELETE FROM [ResourceTables] WHERE [ProjectID] = @ProjectID; DELETE FROM [UDFTables] WHERE [ProjectID] = @ProjectID; DELETE FROM [TaskTables] WHERE [ProjGUID] = @ProjectID;";
+                                            delCommand.Parameters.AddWithValue("@ProjectID", _projectId);
+                                            delCommand.ExecuteNonQuery();
+                                        }
                                         using (SQLiteCommand actvCommand = sqllitecon.CreateCommand())
                                         {
                                             actvCommand.CommandText = _actvQuery;

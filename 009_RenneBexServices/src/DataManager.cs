@@ -154,23 +154,10 @@ namespace RenneBex.Services
                                     }
 
                                     cmdD.ExecuteNonQuery();
-
-                                    transaction.Commit();
-
-                                    context.SaveChangesAsync();
                                 }
-                            }
-                            catch (System.Exception e)
-                            {
-                                transaction.Rollback();
-                                _logger.Log(e.ToString(), Category.Exception, Priority.High);
-                            }
-                        }
 
-                        using (var transaction = conn.BeginTransaction())
-                        {
-                            try
-                            {
+                                // The inserts run in the delete's transaction, so a failed insert
+                                // keeps the old rows.
                                 foreach (ProjectTask activity in activityList)
                                 {
                                     TaskTable taskRecord = GetTaskTableItem(activity);
@@ -350,25 +337,11 @@ namespace RenneBex.Services
                                         cmd.ExecuteNonQuery();
 
                                     }
-
-                                    transaction.Commit();
-
-                                    context.SaveChangesAsync();
                                 }
-                            }
-                            catch (System.Exception e)
-                            {
-                                transaction.Rollback();
-                                _logger.Log(e.ToString(), Category.Exception, Priority.High);
-                            }
-                        }
-                        #endregion Delete if any
+                                #endregion Delete if any
 
-                        // Insert again after UDF
-                        using (var transaction = conn.BeginTransaction())
-                        {
-                            try
-                            {
+                                // Insert again after UDF, in the delete's transaction, so a failed
+                                // insert keeps the old rows.
                                 foreach (ProjectTask activity in activityList)
                                 {
                                     TaskTable taskRecord = GetTaskTableItem(activity);
