@@ -100,6 +100,7 @@ namespace RenneBex.Services
                                     initOrganizerCommandParams(cmd);
                                     setOrganizerCommandParams(cmd, organizer);                                   
                                     cmd.ExecuteNonQuery();
+                                    organizer.ID = (int)myConnection.LastInsertRowId;
                                 }
 
                                 // OrganizerId is the first column, so each user row points at the
@@ -129,8 +130,8 @@ namespace RenneBex.Services
                                     foreach (var usr in usersList)
                                     {
                                         // Every user gets the same OrganizerId, taken from the
-                                        // organizer object at this point. The raw INSERT above
-                                        // does not write the generated key back into that object.
+                                        // organizer object at this point. The generated key was
+                                        // copied into that object right after the raw INSERT above.
                                         usr.OrganizerId = organizer.ID;
                                         setOrganizerUserCommandParams(cmd, usr);
                                         cmd.ExecuteNonQuery();
@@ -783,7 +784,8 @@ namespace RenneBex.Services
                                         )";
 
 
-                                        cmd1.CommandText = insertString1;
+                                        cmd1.CommandText = insertString1.Replace("[", "`").Replace("]", "`");
+                                        cmd1.Connection = conn;
                                         cmd1.Transaction = trans;
                                         // The task parameter helpers are shared with the SQLite
                                         // path. The placeholder names in insertString1 must match
@@ -834,8 +836,9 @@ namespace RenneBex.Services
                                         // Each child command joins the same transaction as the
                                         // project row, so one commit publishes a project together
                                         // with its tasks, links and resources.
+                                        cmd2.Connection = conn;
                                         cmd2.Transaction = trans;
-                                        cmd2.CommandText = insertRelString2;
+                                        cmd2.CommandText = insertRelString2.Replace("[", "`").Replace("]", "`");
                                         initPredCommandParams(cmd2);
                                         foreach (var pred in project.PredecessorList)
                                         {
@@ -874,8 +877,9 @@ namespace RenneBex.Services
 
                                         insertSuccString3 = insertSuccString3 + "VALUES(@Lags,@Relations,@Successor,@Lag,@Activity_ID,@Activity_Name,@Activity_Status,@Resource_Name,@Critical,@Driving,@Start,@Finish,@Early_Start,@Early_Finish,@Late_Start,@Late_Finish,@Free_Float,@Total_Float,@Remaining_Duration,@WBS_Name,@Tasks_ID,@ProjectID)";
 
+                                        cmd3.Connection = conn;
                                         cmd3.Transaction = trans;
-                                        cmd3.CommandText = insertSuccString3;
+                                        cmd3.CommandText = insertSuccString3.Replace("[", "`").Replace("]", "`");
                                         initSuccCommandParams(cmd3);
                                         foreach (var succ in project.SuccessorList)
                                         {
@@ -916,8 +920,9 @@ namespace RenneBex.Services
 
                                         insertResString4 = insertResString4 + "VALUES(@Resource_Name,@Resource_ID,@Role_Id,@Calendar_Id,@Resource_Type,@Resource_Start,@Max_Units,@Default_Units,@OverTime_Factor,@Standard_Rate,@Cost_Unit_Of_Resource,@Currency,@Calendar,@Primary_Role,@Unit_Of_Measure,@Resource_Code,@Title,@Employee_Code,@Office_Phone,@Email_Address,@Parent_Resource_Id,@Tasks_ID,@ProjectID)";
 
+                                        cmd4.Connection = conn;
                                         cmd4.Transaction = trans;
-                                        cmd4.CommandText = insertResString4;
+                                        cmd4.CommandText = insertResString4.Replace("[", "`").Replace("]", "`");
                                         initResourceCommandParams(cmd4);
                                         // Resources are written last for each project, after its
                                         // tasks and links, all inside the same transaction.
