@@ -27,6 +27,8 @@ namespace RenneBex.Services
 
             #region Check If the Record Exists
 
+            try
+            {
             using (var connection = new MySqlConnection(connectionString))
             {
                 await connection.OpenAsync();
@@ -49,6 +51,12 @@ namespace RenneBex.Services
                     }
                 }
                 await connection.CloseAsync();
+            }
+            }
+            catch (Exception ex)
+            {
+                _logger.Log(ex.ToString(), Category.Exception, Priority.High);
+                return;
             }
 
             #endregion
