@@ -282,19 +282,22 @@ namespace RenneBex.Services
 
             try
             {
-                // The connection, command and reader are not disposed. They close only on the
-                // success path, when conn.Close runs.
-                MySqlConnection conn = new MySqlConnection(connection);
+                // The connection, command and reader are disposed when their using blocks end,
+                // on both the success and the failure path.
+                using (MySqlConnection conn = new MySqlConnection(connection))
+                {
 
                 await conn.OpenAsync();
 
 
 
-                var cmd = conn.CreateCommand();
+                using (var cmd = conn.CreateCommand())
+                {
                 cmd.CommandText = query;
 
 
-                var reader = await cmd.ExecuteReaderAsync();
+                using (var reader = await cmd.ExecuteReaderAsync())
+                {
 
                 List<ProjectModel> projectsCollectionLocal = new List<ProjectModel>();
                 ProjectModel projModel;
@@ -324,17 +327,19 @@ namespace RenneBex.Services
                     projModel.Parent_Project_Ids = reader.IsDBNull(33) ? "" : Convert.ToString(reader.GetValue(33));
                     projModel.Project_ID = reader.GetString(30);
                     projModel.ProjectType = Convert.ToInt32(reader.GetValue(32));
-                    // Ordinals jump from 33 to 1032, so the table must have more than 1034 columns
-                    // or these reads throw.
-                    projModel.ConnectionString = reader.GetString(1032);
-                    projModel.FilePath = reader.GetString(1033);
-                    projModel.ProjectFlag = Convert.ToInt32(reader.GetValue(1034));
+                    // These columns are looked up by name.
+                    projModel.ConnectionString = reader.GetString(reader.GetOrdinal("ConnectionString"));
+                    projModel.FilePath = reader.GetString(reader.GetOrdinal("FilePath"));
+                    projModel.ProjectFlag = Convert.ToInt32(reader.GetValue(reader.GetOrdinal("ProjectFlag")));
 
                     projectsCollectionLocal.Add(projModel);
 
                 }
                 conn.Close();
                 return projectsCollectionLocal;
+                }
+                }
+                }
             }
 
 
