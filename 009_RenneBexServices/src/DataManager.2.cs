@@ -393,6 +393,7 @@ namespace RenneBex.Services
                     Udf03Code = activity.UDF03_CODE,
                     Udf04Code = activity.UDF04_CODE,
                     Udf05Code = activity.UDF05_CODE,
+                    Udf06Code = activity.UDF06_CODE,
                     Udf07Code = activity.UDF07_CODE,
                     Udf08Code = activity.UDF08_CODE,
                     Udf09Code = activity.UDF09_CODE,
