@@ -73,10 +73,9 @@ namespace RenneBex.Services
                             try
                             {
                                 // The transaction on con is committed before the context save is
-                                // started. The save is not awaited, so the method can return
-                                // before the rows are gone.
+                                // started. The save completes before the method returns.
                                 tran.Commit();
-                                centralDB.SaveChangesAsync();
+                                centralDB.SaveChanges();
                             }
                             catch (Exception ex)
                             {
@@ -144,10 +143,10 @@ namespace RenneBex.Services
                 using (var centralDB = new ImportDBContext())
                 {
                     CheckDatabaseError(centralDB);
-                    // Tasks load only when the table holds more than one row in total across all
-                    // projects. With exactly one row the lists stay empty, and the result still
+                    // Tasks load only when the table holds at least one row in total across all
+                    // projects. With no rows the lists stay empty, and the result still
                     // carries both keys with empty task lists.
-                    if (centralDB.Database.Exists() && centralDB.Tasks != null && centralDB.Tasks.Count() > 1)
+                    if (centralDB.Database.Exists() && centralDB.Tasks != null && centralDB.Tasks.Count() > 0)
                     {
                         lstResources = new List<ResourcesModel>();
                         // MPP, MPPXML and XER use the PredecessorSuccessorModel lists. Every other

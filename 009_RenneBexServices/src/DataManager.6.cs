@@ -57,10 +57,9 @@ namespace RenneBex.Services
                         this.CheckDatabaseError(dbContex);
                         if (dbContex.Database.Exists())
                         {
-                            // A store with zero or one task skips all loading. The method then
-                            // returns both keys holding empty lists, and the four lists below stay
-                            // null.
-                            if (dbContex.Tasks != null && dbContex.Tasks.Count() > 1)
+                            // A store with no task skips all loading. The method then returns
+                            // both keys holding empty lists, and the four lists below stay null.
+                            if (dbContex.Tasks != null && dbContex.Tasks.Count() > 0)
                             {
                                 resourceList = new List<ResourcesModel>();
                                 predecessorList = new List<PredSuccessorModel>();

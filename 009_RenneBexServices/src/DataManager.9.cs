@@ -351,9 +351,9 @@ namespace RenneBex.Services
                 {
                     // This runs before the existence check, so any error it finds comes first.
                     CheckDatabaseError(dbContext);
-                    // Rows are read only when the database exists and the table holds more than
-                    // one row. With exactly one row, the method returns an empty list.
-                    if (dbContext.Database.Exists() && dbContext.Tasks != null && dbContext.Tasks.Count() > 1)
+                    // Rows are read only when the database exists and the table holds at least
+                    // one row.
+                    if (dbContext.Database.Exists() && dbContext.Tasks != null && dbContext.Tasks.Count() > 0)
                     {
                         // The read goes straight through SQLite on the context's connection string
                         // rather than through Entity Framework. It selects every column, and each
