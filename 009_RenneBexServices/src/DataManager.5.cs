@@ -315,6 +315,8 @@ namespace RenneBex.Services
         /// </summary>
         public async void AddProjects(IEnumerable<ProjectTable> projectList)
         {
+            try
+            {
             using (var enterpriseDB = new EnterpriseDBContext())
             {
                 CheckDatabaseError(enterpriseDB);
@@ -357,6 +359,11 @@ namespace RenneBex.Services
                     }
                     conn.Close();
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
         }
 
@@ -551,6 +558,8 @@ namespace RenneBex.Services
         /// </summary>
         public async void AddTasks(EnterpriseDBModel model)
         {
+            try
+            {
             using (var enterpriseDB = new EnterpriseDBContext())
             {
                 CheckDatabaseError(enterpriseDB);
@@ -697,6 +706,11 @@ namespace RenneBex.Services
                     }
                     conn.Close();
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
         }
     }
