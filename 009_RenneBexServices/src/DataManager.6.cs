@@ -550,21 +550,21 @@ namespace RenneBex.Services
 
                     string insertQuery = string.Empty;
 
-                    // This choice decides both the statement and which parameters are added below.
-                    // The update receives only @UserName and @Password.
+                    // This choice decides the statement. The update matches on @UserName and
+                    // @Password and stores the new server details.
                     if (!IsServerP6Present)
                     {
                         insertQuery = "INSERT INTO ServerP6Info(DatabaseName, ServerName, UserName, Password, CreatedBy, CreatedOn) VALUES(@DatabaseName, @ServerName, @UserName, @Password, @CreatedBy, @CreatedOn)";
                     }
                     else
                     {
-                        insertQuery = "UPDATE ServerP6Info SET UserName =@UserName WHERE Password=@Password ";
+                        insertQuery = "UPDATE ServerP6Info SET DatabaseName=@DatabaseName, ServerName=@ServerName WHERE UserName=@UserName AND Password=@Password ";
                     }
 
                     using (MySqlCommand insertCommand = new MySqlCommand(insertQuery, conn))
                     {
-                        initServerP6CommandParamsMySQL(insertCommand, IsServerP6Present);
-                        setServerP6CommandParamsMySQL(insertCommand, serverInfo, IsServerP6Present);
+                        initServerP6CommandParamsMySQL(insertCommand, false);
+                        setServerP6CommandParamsMySQL(insertCommand, serverInfo, false);
 
                         await Task.Run(() =>
                             {
@@ -610,7 +610,7 @@ namespace RenneBex.Services
 
         /// <summary>
         /// Inserts each project on one open connection, awaiting one insert at a time. Errors are
-        /// swallowed, so callers cannot tell whether some or none were inserted.
+        /// only logged, so callers cannot tell whether some or none were inserted.
         /// </summary>
         public async void AddProjectsToMySQL(IEnumerable<ProjectModel> projectList, string connectionString)
         {
@@ -654,6 +654,7 @@ namespace RenneBex.Services
             }
             catch (Exception ex)
             {
+                this._logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
         }
         private static void initProjectCommandParamsMySQL(MySqlCommand cmd)
@@ -696,7 +697,7 @@ namespace RenneBex.Services
 
         /// <summary>
         /// Inserts every task from the model into TaskTables, one statement at a time on the
-        /// model's own connection string. Errors are swallowed.
+        /// model's own connection string. Errors are only logged.
         /// </summary>
         public async void AddTasksMySQL(RenneBex.Business.DBModels.EnterpriseDBModel model)
         {
@@ -735,7 +736,7 @@ namespace RenneBex.Services
             }
             catch (Exception exception)
             {
-
+                this._logger.Log(exception.ToString(), Category.Exception, Priority.High);
             }
         }
         #endregion
