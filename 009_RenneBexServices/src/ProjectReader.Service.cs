@@ -139,9 +139,9 @@ namespace RenneBex.Services
                 {
                     extendedTask.PrimaryConstraint_Type = ppTask.PrimaryConstraint_Type = "Start No Earlier Than";
                 }
-                else if (ppTask.PrimaryConstraint_Type == AsposePrimaryConstraintType.StartLaterThan.ToString())
+                else if (ppTask.PrimaryConstraint_Type == AsposePrimaryConstraintType.StartNoLaterThan.ToString())
                 {
-                    extendedTask.PrimaryConstraint_Type = ppTask.PrimaryConstraint_Type = "Start Later Than";
+                    extendedTask.PrimaryConstraint_Type = ppTask.PrimaryConstraint_Type = "Start No Later Than";
                 }
             }
             // An unset constraint date comes back as DateTime.MinValue and is stored as null.

@@ -567,7 +567,7 @@ namespace RenneBex.Business.Projects
 
 
 
-        StartLaterThan = 7
+        StartNoLaterThan = 7
 
     }
 
