@@ -23,7 +23,7 @@ namespace RenneBex.Services
             dataPredSucModel.Task_id = predecessorTask.TaskId;
             // An empty lag cell counts as zero lag; any other text must convert to a double or the
             // caller sees the exception.
-            dataPredSucModel.Lag = string.IsNullOrEmpty(row["lag_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["lag_hr_cnt"]);
+            dataPredSucModel.Lag = string.IsNullOrEmpty(row["lag_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["lag_hr_cnt"], System.Globalization.CultureInfo.InvariantCulture);
             // Keeps only the text after the last underscore of pred_type; a value with no
             // underscore is kept whole.
             dataPredSucModel.Relations = row["pred_type"].ToString().Split('_').Last();

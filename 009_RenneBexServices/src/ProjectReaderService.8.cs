@@ -96,7 +96,7 @@ namespace RenneBex.Services
                     project.Project_Name = file.Name;
                 }
                 project.Parent_WBS = Convert.ToInt32(wpsRow["parent_wbs_id"]);
-                project.Original_Budget = Convert.ToDecimal(wpsRow["orig_cost"]);
+                project.Original_Budget = Convert.ToDecimal(wpsRow["orig_cost"], System.Globalization.CultureInfo.InvariantCulture);
                 project.Wbs_Project_Id = Convert.ToInt32(wpsRow["WBS_ID"]);
             }
 

@@ -241,17 +241,17 @@ namespace RenneBex.Services
                         activityItem.ProjectType = extendedActivityItem.ProjectType = projectGUId = GetActivityType(row["task_type"].ToString());
 
                         // Durations are stored in hours, and an empty field counts as 0.
-                        double originalDuration = string.IsNullOrEmpty(row["target_drtn_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["target_drtn_hr_cnt"]);
+                        double originalDuration = string.IsNullOrEmpty(row["target_drtn_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["target_drtn_hr_cnt"], System.Globalization.CultureInfo.InvariantCulture);
 
                         extendedActivityItem.OriginalDuration = activityItem.OriginalDuration = originalDuration;
                         activityItem.DurationType = extendedActivityItem.DurationType = projectGUId = GetActivityDurationType(row["duration_type"].ToString());
-                        extendedActivityItem.ProjRemainingDuration = activityItem.ProjRemainingDuration = string.IsNullOrEmpty(row["remain_drtn_hr_cnt"].ToString()) ? Convert.ToDecimal(0) : Convert.ToDecimal(row["remain_drtn_hr_cnt"]);
+                        extendedActivityItem.ProjRemainingDuration = activityItem.ProjRemainingDuration = string.IsNullOrEmpty(row["remain_drtn_hr_cnt"].ToString()) ? Convert.ToDecimal(0) : Convert.ToDecimal(row["remain_drtn_hr_cnt"], System.Globalization.CultureInfo.InvariantCulture);
 
-                        double remainingDuration = string.IsNullOrEmpty(row["remain_drtn_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["remain_drtn_hr_cnt"]);
+                        double remainingDuration = string.IsNullOrEmpty(row["remain_drtn_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["remain_drtn_hr_cnt"], System.Globalization.CultureInfo.InvariantCulture);
 
                         activityItem.PrimaryConstraint_Type = extendedActivityItem.PrimaryConstraint_Type = projectGUId = GetActivityPrimaryType(row["cstr_type"].ToString());
                         activityItem.PrimaryConstraint_Date = extendedActivityItem.PrimaryConstraint_Date = !string.IsNullOrEmpty(row["cstr_date"].ToString()) ? Convert.ToDateTime(row["cstr_date"]) : (DateTime?)null;
-                        extendedActivityItem.PercentComplete = activityItem.PercentComplete = string.IsNullOrEmpty(row["phys_complete_pct"].ToString()) ? Convert.ToDecimal(0) : Convert.ToDecimal(row["phys_complete_pct"]);
+                        extendedActivityItem.PercentComplete = activityItem.PercentComplete = string.IsNullOrEmpty(row["phys_complete_pct"].ToString()) ? Convert.ToDecimal(0) : Convert.ToDecimal(row["phys_complete_pct"], System.Globalization.CultureInfo.InvariantCulture);
                         activityItem.ActivityPercentCompleteType = extendedActivityItem.ActivityPercentCompleteType = projectGUId = GetActivityPercentCompleteType(row["complete_pct_type"].ToString());
                         activityItem.BaselineStartDate = extendedActivityItem.BaselineStartDate = !string.IsNullOrEmpty(row["target_start_date"].ToString()) ? Convert.ToDateTime(row["target_start_date"]) : (DateTime?)null;
                         activityItem.BaselineFinishDate = extendedActivityItem.BaselineFinishDate = !string.IsNullOrEmpty(row["target_end_date"].ToString()) ? Convert.ToDateTime(row["target_end_date"]) : (DateTime?)null;
@@ -260,8 +260,8 @@ namespace RenneBex.Services
                         activityItem.EarlyFinishDate = extendedActivityItem.EarlyFinishDate = !string.IsNullOrEmpty(row["early_end_date"].ToString()) ? Convert.ToDateTime(row["early_end_date"]) : (DateTime?)null;
                         activityItem.LateStartDate = extendedActivityItem.LateStartDate = !string.IsNullOrEmpty(row["late_start_date"].ToString()) ? Convert.ToDateTime(row["late_start_date"]) : (DateTime?)null;
                         activityItem.LateFinishDate = extendedActivityItem.LateFinishDate = !string.IsNullOrEmpty(row["late_end_date"].ToString()) ? Convert.ToDateTime(row["late_end_date"]) : (DateTime?)null;
-                        extendedActivityItem.FreeFloat = activityItem.FreeFloat = string.IsNullOrEmpty(row["free_float_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["free_float_hr_cnt"]);
-                        extendedActivityItem.TotalFloat = activityItem.TotalFloat = string.IsNullOrEmpty(row["total_float_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["total_float_hr_cnt"]);
+                        extendedActivityItem.FreeFloat = activityItem.FreeFloat = string.IsNullOrEmpty(row["free_float_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["free_float_hr_cnt"], System.Globalization.CultureInfo.InvariantCulture);
+                        extendedActivityItem.TotalFloat = activityItem.TotalFloat = string.IsNullOrEmpty(row["total_float_hr_cnt"].ToString()) ? 0 : Convert.ToDouble(row["total_float_hr_cnt"], System.Globalization.CultureInfo.InvariantCulture);
                         activityItem.FloatPath = extendedActivityItem.FloatPath = projectGUId = row["float_path"].ToString();
                         activityItem.AddedBy = extendedActivityItem.AddedBy = projectGUId = row["create_user"].ToString();
                         activityItem.DateAdded = extendedActivityItem.DateAdded = !string.IsNullOrEmpty(row["create_date"].ToString()) ? Convert.ToDateTime(row["create_date"]) : (DateTime?)null;
@@ -282,14 +282,14 @@ namespace RenneBex.Services
                         }
 
                         activityItem.Critical = extendedActivityItem.Critical = projectGUId = row["driving_path_flag"].ToString();
-                        activityItem.BudgetLaborUnit = extendedActivityItem.BudgetLaborUnit = string.IsNullOrEmpty(row["target_work_qty"].ToString()) ? 0 : Convert.ToDouble(row["target_work_qty"]);
-                        activityItem.BudgetNonlaborUnit = extendedActivityItem.BudgetNonlaborUnit = string.IsNullOrEmpty(row["target_equip_qty"].ToString()) ? 0 : Convert.ToDouble(row["target_equip_qty"]);
-                        double actualLabourUnit = string.IsNullOrEmpty(row["act_work_qty"].ToString()) ? 0 : Convert.ToDouble(row["act_work_qty"]);
-                        double actualNonLabourUnit = string.IsNullOrEmpty(row["act_equip_qty"].ToString()) ? 0 : Convert.ToDouble(row["act_equip_qty"]);
+                        activityItem.BudgetLaborUnit = extendedActivityItem.BudgetLaborUnit = string.IsNullOrEmpty(row["target_work_qty"].ToString()) ? 0 : Convert.ToDouble(row["target_work_qty"], System.Globalization.CultureInfo.InvariantCulture);
+                        activityItem.BudgetNonlaborUnit = extendedActivityItem.BudgetNonlaborUnit = string.IsNullOrEmpty(row["target_equip_qty"].ToString()) ? 0 : Convert.ToDouble(row["target_equip_qty"], System.Globalization.CultureInfo.InvariantCulture);
+                        double actualLabourUnit = string.IsNullOrEmpty(row["act_work_qty"].ToString()) ? 0 : Convert.ToDouble(row["act_work_qty"], System.Globalization.CultureInfo.InvariantCulture);
+                        double actualNonLabourUnit = string.IsNullOrEmpty(row["act_equip_qty"].ToString()) ? 0 : Convert.ToDouble(row["act_equip_qty"], System.Globalization.CultureInfo.InvariantCulture);
                         // These two are declared nullable but are never null, since an empty field
                         // yields 0. The at-completion sums below therefore always have a value.
-                        double? remainingLabourUnit = string.IsNullOrEmpty(row["remain_work_qty"].ToString()) ? 0 : Convert.ToDouble(row["remain_work_qty"]);
-                        double? remainingNonlabourUnit = string.IsNullOrEmpty(row["remain_equip_qty"].ToString()) ? 0 : Convert.ToDouble(row["remain_equip_qty"]);
+                        double? remainingLabourUnit = string.IsNullOrEmpty(row["remain_work_qty"].ToString()) ? 0 : Convert.ToDouble(row["remain_work_qty"], System.Globalization.CultureInfo.InvariantCulture);
+                        double? remainingNonlabourUnit = string.IsNullOrEmpty(row["remain_equip_qty"].ToString()) ? 0 : Convert.ToDouble(row["remain_equip_qty"], System.Globalization.CultureInfo.InvariantCulture);
 
                         extendedActivityItem.ActualLaborUnit = activityItem.ActualLaborUnit = actualLabourUnit;
                         extendedActivityItem.ActualNonLabourUnit = activityItem.ActualNonLabourUnit = actualNonLabourUnit;
@@ -371,8 +371,8 @@ namespace RenneBex.Services
                                             // example, "RT_Labor" becomes "Labor".
                                             resModel.Resource_Type = rowFound["RSRC_TYPE"].ToString().Split('_').Last();
                                             resModel.Unit_Of_Measure = string.IsNullOrEmpty(rowFound["UNIT_ID"].ToString()) ? 0 : Convert.ToInt32(rowFound["UNIT_ID"]);
-                                            resModel.OverTime_Factor = string.IsNullOrEmpty(rowFound["OT_FACTOR"].ToString()) ? (decimal)0 : Convert.ToDecimal(rowFound["OT_FACTOR"]);
-                                            resModel.Default_Units = string.IsNullOrEmpty(rowFound["DEF_QTY_PER_HR"].ToString()) ? 0 : Convert.ToDouble(rowFound["DEF_QTY_PER_HR"]);
+                                            resModel.OverTime_Factor = string.IsNullOrEmpty(rowFound["OT_FACTOR"].ToString()) ? (decimal)0 : Convert.ToDecimal(rowFound["OT_FACTOR"], System.Globalization.CultureInfo.InvariantCulture);
+                                            resModel.Default_Units = string.IsNullOrEmpty(rowFound["DEF_QTY_PER_HR"].ToString()) ? 0 : Convert.ToDouble(rowFound["DEF_QTY_PER_HR"], System.Globalization.CultureInfo.InvariantCulture);
                                             resModel.Cost_Unit_Of_Resource = rowFound["COST_QTY_TYPE"].ToString().Split('_').Last();
 
                                             if (ResourcesCostTable != null)
@@ -384,8 +384,8 @@ namespace RenneBex.Services
                                                 var costResult = ResourcesCostTable.Rows.Find(projectGUId);
                                                 if (costResult != null)
                                                 {
-                                                    resModel.Standard_Rate = string.IsNullOrEmpty(costResult["cost_per_qty"].ToString()) ? (decimal)0 : Convert.ToDecimal(costResult["cost_per_qty"]);
-                                                    resModel.Max_Units = string.IsNullOrEmpty(costResult["max_qty_per_hr"].ToString()) ? 0 : Convert.ToDouble(costResult["max_qty_per_hr"]);
+                                                    resModel.Standard_Rate = string.IsNullOrEmpty(costResult["cost_per_qty"].ToString()) ? (decimal)0 : Convert.ToDecimal(costResult["cost_per_qty"], System.Globalization.CultureInfo.InvariantCulture);
+                                                    resModel.Max_Units = string.IsNullOrEmpty(costResult["max_qty_per_hr"].ToString()) ? 0 : Convert.ToDouble(costResult["max_qty_per_hr"], System.Globalization.CultureInfo.InvariantCulture);
                                                     resModel.Resource_Start = !string.IsNullOrEmpty(costResult["start_date"].ToString()) ? Convert.ToDateTime(costResult["start_date"])
                                                                                 : (DateTime?)null;
                                                 }
