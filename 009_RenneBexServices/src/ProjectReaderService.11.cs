@@ -330,7 +330,7 @@ namespace RenneBex.Services
                             taskdata.PrimaryResourceName = taskResource != null && taskResource.Resource_Name != null ? taskResource.Resource_Name.ToString() : "";
 
                             taskdata.AtCompletionLaborUnit = (actualWorkQty + remainingWorkQty).ToString();
-                            taskdata.AtCompletionLaborUnit = (actualEquipQty + remainingEquipQty).ToString();
+                            taskdata.AtCompletionNonlaborUnit = (actualEquipQty + remainingEquipQty).ToString();
 
                             // A positive sum_base_proj_id means the baseline dates come from that
                             // other project and are read through GetBaseLineSQL on the same open
