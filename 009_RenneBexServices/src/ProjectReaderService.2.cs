@@ -696,6 +696,10 @@ namespace RenneBex.Services
 
                                         udfActivityCodes.Add(udfModel);
                                         udfActivity.DataItem = projectData;
+                                        if (taskDictionary2.ContainsKey(udfActivity.TaskId))
+                                        {
+                                            taskDictionary2[udfActivity.TaskId].DataItem = projectData;
+                                        }
                                     }
                                 }
                                 #endregion
