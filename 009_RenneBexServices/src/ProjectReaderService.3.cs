@@ -139,11 +139,11 @@ namespace RenneBex.Services
                 {
                     // Type == 0 compares against the enum's zero value; that case reads actual
                     // hours, and every other connection type reads the percent complete instead.
-                    // ACT_DRTN_HR_CNT is passed as the days argument of TimeSpan, so 8 becomes
-                    // eight days, not eight hours.
+                    // ACT_DRTN_HR_CNT is passed as the hours argument of TimeSpan, so 8 becomes
+                    // eight hours.
                     if (Type == 0)
                     {
-                        ProjectTask.ActualDuration = row["ACT_DRTN_HR_CNT"] == DBNull.Value ? new ProjectDuration(new TimeSpan(0, 0, 0, 0), ProjectDurationFormat.Hours, false) : new ProjectDuration(new TimeSpan(Convert.ToInt32(row["ACT_DRTN_HR_CNT"]), 0, 0, 0), ProjectDurationFormat.Hours, false);
+                        ProjectTask.ActualDuration = row["ACT_DRTN_HR_CNT"] == DBNull.Value ? new ProjectDuration(new TimeSpan(0, 0, 0, 0), ProjectDurationFormat.Hours, false) : new ProjectDuration(new TimeSpan(0, Convert.ToInt32(row["ACT_DRTN_HR_CNT"]), 0, 0), ProjectDurationFormat.Hours, false);
 
                     }
                     else
