@@ -58,10 +58,13 @@ namespace RenneBex.Services
                     if (string.IsNullOrEmpty(this.ProjectId) && !string.IsNullOrEmpty(this.ProjectName))
                         cmd.Parameters.AddWithValue("@projectName", "%" + ProjectName + "%");
                     cnn.Open();
+                    var seenWbsIds = new HashSet<int>();
                     using (var result = cmd.ExecuteReader())
                     {
                         while (result.Read())
                         {
+                            if (!seenWbsIds.Add(Convert.ToInt32(result["WBS_ID"])))
+                                continue;
                             ProjectsItem projectItem = new ProjectsItem();
                             // A project with no calendar reports calendar id 0 and an empty
                             // calendar name, because ToString on DBNull gives an empty string.
