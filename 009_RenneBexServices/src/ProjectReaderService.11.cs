@@ -235,13 +235,13 @@ namespace RenneBex.Services
                             taskdata.TaskName = taskRow["TASK_NAME"].ToString();
                             taskdata.ActivityStatus = GetActivityStatus(taskRow["STATUS_CODE"].ToString());
                             taskdata.ProjectType = GetActivityType(taskRow["TASK_TYPE"].ToString());
-                            // Actual dates take priority over the remaining dates. Only the
-                            // fallback Start and Finish are converted with ToUniversalTime.
+                            // Actual dates take priority over the remaining dates. Start and
+                            // Finish are converted with ToUniversalTime either way.
                             // ScheduledStart and ScheduledFinish keep the database value either
                             // way.
                             if (actualStartDate != null)
                             {
-                                taskdata.Start = actualStartDate;
+                                taskdata.Start = actualStartDate?.ToUniversalTime();
                                 taskdata.ScheduledStart = actualStartDate;
                             }
                             else
@@ -251,7 +251,7 @@ namespace RenneBex.Services
                             }
                             if (actualFinishDate != null)
                             {
-                                taskdata.Finish = actualFinishDate;
+                                taskdata.Finish = actualFinishDate?.ToUniversalTime();
                                 taskdata.ScheduledFinish = actualFinishDate;
                             }
                             else

@@ -244,7 +244,7 @@ namespace RenneBex.Services
                                     // stored value.
                                     if (actStartDate.HasValue)
                                     {
-                                        extendedTask.Start = task.Start = actStartDate;
+                                        extendedTask.Start = task.Start = actStartDate.Value.ToUniversalTime();
                                         extendedTask.ActivityStartDate = task.ActivityStartDate = actStartDate;
                                     }
                                     else
@@ -255,7 +255,7 @@ namespace RenneBex.Services
 
                                     if (actEndDate.HasValue)
                                     {
-                                        extendedTask.Finish = task.Finish = actEndDate;
+                                        extendedTask.Finish = task.Finish = actEndDate.Value.ToUniversalTime();
                                         extendedTask.ActivityFinishDate = task.ActivityFinishDate = actEndDate;
                                     }
                                     else

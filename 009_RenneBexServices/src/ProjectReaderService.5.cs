@@ -267,13 +267,12 @@ namespace RenneBex.Services
                                                 pExtTask.ActivityStatus = pTask.ActivityStatus = GetActivityStatus(rw["STATUS_CODE"].ToString());
                                                 pExtTask.ProjectType = pTask.ProjectType = GetActivityType(rw["TASK_TYPE"].ToString());
                                                 // Actual dates take precedence over the remaining
-                                                // (restart/reend) dates. Only the fallback Start is
-                                                // converted to UTC. ActivityStartDate keeps the
-                                                // value as read, so the two fields can differ on
-                                                // fallback rows.
+                                                // (restart/reend) dates. Start is converted to UTC
+                                                // either way. ActivityStartDate keeps the value as
+                                                // read.
                                                 if (act_start_date != null)
                                                 {
-                                                    pExtTask.Start = pTask.Start = act_start_date;
+                                                    pExtTask.Start = pTask.Start = act_start_date.Value.ToUniversalTime();
                                                     pExtTask.ActivityStartDate = pTask.ActivityStartDate = act_start_date;
                                                 }
                                                 else
@@ -283,11 +282,11 @@ namespace RenneBex.Services
                                                 }
 
                                                 // Same rule for the finish: the actual end wins.
-                                                // Otherwise Finish is the UTC reend date, and
-                                                // ActivityFinishDate keeps the raw reend date.
+                                                // Finish is the UTC date, and ActivityFinishDate
+                                                // keeps the raw date.
                                                 if (act_end_date != null)
                                                 {
-                                                    pExtTask.Finish = pTask.Finish = act_end_date;
+                                                    pExtTask.Finish = pTask.Finish = act_end_date.Value.ToUniversalTime();
                                                     pExtTask.ActivityFinishDate = pTask.ActivityFinishDate = act_end_date;
                                                 }
                                                 else
@@ -710,20 +709,19 @@ namespace RenneBex.Services
                                                     }
 
                                                     // The query groups by task and RSRC_TYPE, so a task
-                                                    // can have several rows. Names from every row are
-                                                    // appended to ActivityResources, but the trim at 570
-                                                    // runs after each row. When a row adds no names,
-                                                    // that trim removes the first character of the names
-                                                    // already stored.
+                                                    // can have several rows. Each row's names are built
+                                                    // into a local list and, when not empty, replace
+                                                    // ActivityResources.
                                                     var resources = rw["Resources"].ToString();
+                                                    var rowResources = string.Empty;
                                                     foreach (var item in resources.Split(','))
                                                     {
                                                         if (!String.IsNullOrEmpty(item))
-                                                            taskReference.ActivityResources += "," + item;
+                                                            rowResources += "," + item;
                                                     }
-                                                    if (!String.IsNullOrEmpty(taskReference.ActivityResources))
+                                                    if (!String.IsNullOrEmpty(rowResources))
                                                     {
-                                                        taskReference.ActivityResources = taskReference.ActivityResources.Remove(0, 1);
+                                                        taskReference.ActivityResources = rowResources.Remove(0, 1);
                                                     }
                                                     // Only the first row's resource list is stored. The
                                                     // extended task's text and DataItem are copied only
