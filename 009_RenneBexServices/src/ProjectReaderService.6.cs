@@ -96,9 +96,9 @@ namespace RenneBex.Services
                 {
                     activityItem.Primary_Constraint_Type = "Start No Earlier Than";
                 }
-                else if (activityItem.Primary_Constraint_Type == AsposePrimaryConstraintType.StartLaterThan.ToString())
+                else if (activityItem.Primary_Constraint_Type == AsposePrimaryConstraintType.StartNoLaterThan.ToString())
                 {
-                    activityItem.Primary_Constraint_Type = "Start Later Than";
+                    activityItem.Primary_Constraint_Type = "Start No Later Than";
                 }
             }
             activityItem.Primary_Constraint_Date = new DateTime(0001, 01, 01, 00, 00, 00) == asposeTask.Get<DateTime>(Tsk.ConstraintDate) ? (DateTime?)null : asposeTask.Get<DateTime>(Tsk.ConstraintDate);
