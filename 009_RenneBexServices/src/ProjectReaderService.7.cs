@@ -75,11 +75,11 @@ namespace RenneBex.Services
 
                     foreach (Resource rsc in asposeProject.Resources)
                     {
-                        // This is a substring match against the trimmed resource name, so every
-                        // resource whose name appears inside the text is added. For example, the
-                        // text "Ann Lee" matches both "Ann" and "Ann Lee". The empty-name guard
-                        // keeps an empty name from matching every assignment.
-                        if (!string.IsNullOrEmpty(rsc.Get<string>(Rsc.Name)) && resources.Contains(rsc.Get<string>(Rsc.Name).ToString().Trim()))
+                        // The trimmed text is compared with the trimmed resource name, so only the
+                        // resource named in the text is added. For example, the text "Ann Lee"
+                        // matches "Ann Lee" but not "Ann". The empty-name guard keeps an empty name
+                        // from matching an assignment with empty text.
+                        if (!string.IsNullOrEmpty(rsc.Get<string>(Rsc.Name)) && resources.Trim() == rsc.Get<string>(Rsc.Name).ToString().Trim())
                         {
                             if (string.IsNullOrEmpty(model.Resource_Name))
                             {
@@ -203,7 +203,7 @@ namespace RenneBex.Services
         private List<ResourcesModel> GetResourcesDetailsForMpp(Task asposeTask, Project asposeProject, ProjectTask activityItem)
         {
             List<ResourcesModel> resources = new List<ResourcesModel>();
-            // The same split and substring rules as in CreateSuccessorPredecessorData decide which
+            // The same split and name-matching rules as in CreateSuccessorPredecessorData decide which
             // resources belong to each assignment. One assignment can add several ResourcesModel
             // entries.
             foreach (ResourceAssignment assignment in asposeTask.Assignments)
@@ -222,7 +222,7 @@ namespace RenneBex.Services
 
                 foreach (Resource rsc in asposeProject.Resources)
                 {
-                    if (!string.IsNullOrEmpty(rsc.Get<string>(Rsc.Name)) && resourceName.Contains(rsc.Get<string>(Rsc.Name).Trim()))
+                    if (!string.IsNullOrEmpty(rsc.Get<string>(Rsc.Name)) && resourceName.Trim() == rsc.Get<string>(Rsc.Name).Trim())
                     {
                         // PrimaryResourceName and ResourceID are appended to, never reset, so they
                         // also keep whatever activityItem already held before this call.
@@ -253,7 +253,7 @@ namespace RenneBex.Services
                             Employee_Code = rsc.Get<string>(Rsc.Code),
                             Standard_Rate = rsc.Get<decimal>(Rsc.StandardRate),
                             Max_Units = rsc.Get<double>(Rsc.MaxUnits),
-                            Calendar = rsc.Get<Calendar>(Rsc.Calendar).BaseCalendar.Name,
+                            Calendar = rsc.Get<Calendar>(Rsc.Calendar)?.BaseCalendar?.Name,
                             Resource_Start = rsc.Get<DateTime>(Rsc.Start),
                             Resource_Type = rsc.Get<ResourceType>(Rsc.Type).ToString(),
                             OverTime_Factor = rsc.Get<decimal>(Rsc.OvertimeRate),
