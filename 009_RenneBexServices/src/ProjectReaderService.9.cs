@@ -127,11 +127,11 @@ namespace RenneBex.Services
                 {
                     CalendarTable.PrimaryKey = new DataColumn[1] { CalendarTable.Columns["clndr_id"] };
                 }
-                // This table is keyed on rsrc_id alone, so only one rate row per resource is
-                // allowed. A resource with several rate rows throws here.
-                if (ResourcesCostTable != null && ResourcesCostTable.Columns.Contains("rsrc_id"))
+                // This table is keyed on rsrc_rate_id, so a resource may have several rate rows.
+                // Rates are looked up by rsrc_id further down.
+                if (ResourcesCostTable != null && ResourcesCostTable.Columns.Contains("rsrc_rate_id"))
                 {
-                    ResourcesCostTable.PrimaryKey = new DataColumn[1] { ResourcesCostTable.Columns["rsrc_id"] };
+                    ResourcesCostTable.PrimaryKey = new DataColumn[1] { ResourcesCostTable.Columns["rsrc_rate_id"] };
                 }
                 if (CurrencyTable != null && CurrencyTable.Columns.Contains("curr_id"))
                 {
@@ -381,7 +381,7 @@ namespace RenneBex.Services
                                                 // here, because it was set at the top of the loop.
                                                 // The rate is matched by resource id, not by the
                                                 // assignment.
-                                                var costResult = ResourcesCostTable.Rows.Find(projectGUId);
+                                                var costResult = ResourcesCostTable.AsEnumerable().Where(c => c.Field<string>("rsrc_id") == projectGUId).FirstOrDefault();
                                                 if (costResult != null)
                                                 {
                                                     resModel.Standard_Rate = string.IsNullOrEmpty(costResult["cost_per_qty"].ToString()) ? (decimal)0 : Convert.ToDecimal(costResult["cost_per_qty"], System.Globalization.CultureInfo.InvariantCulture);
@@ -563,9 +563,9 @@ namespace RenneBex.Services
                             var precTask = currTask.Predecessors.Where(t => t.From.TaskId == predecessorTask.TaskId).FirstOrDefault();
                             if (precTask == null)
                             {
-                                // Every link is added to the Gantt as finish-to-start, whatever
-                                // the link type in the row is.
-                                currTask.Predecessors.Add(predecessorTask, ProjectTaskLinkType.FinishToStart);
+                                // Each link is added to the Gantt with the link type in the row,
+                                // or as finish-to-start when the row has none.
+                                currTask.Predecessors.Add(predecessorTask, GetTaskLinkType(row.Table.Columns.Contains("pred_type") ? row["pred_type"].ToString().Split('_').Last() : null));
                                 // Codes are joined with a leading comma, which is removed in the
                                 // loop below. For example, ",A100,A110" becomes "A100,A110".
                                 currTask.PredecessorList = currTask.PredecessorList + ',' + predecessorTask.ProjectID;
