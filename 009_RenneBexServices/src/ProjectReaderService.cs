@@ -116,11 +116,11 @@ namespace RenneBex.Services
                                     SQLiteCommand cmd = new SQLiteCommand(query, conn);
                                     using (SQLiteDataReader dr = cmd.ExecuteReader())
                                     {
+                                        ProjectId = string.Empty;
                                         while (dr.Read())
                                         {
-                                            // ProjectId is appended to, not reset, so ids left
-                                            // from a call that threw before LoadSqlite cleared it
-                                            // are kept and queried again. Three top-level projects
+                                            // ProjectId is reset before reading, so only ids from
+                                            // this database are kept. Three top-level projects
                                             // give "1,2,3," here.
                                             ProjectId += dr["Proj_Id"] + ",";
                                         }
@@ -149,6 +149,7 @@ namespace RenneBex.Services
             }
             catch (Exception e)
             {
+                logger.Log(e.ToString(), Category.Exception, Priority.High);
                 return new List<ProjectsItem>();
             }
             // Null means the path was empty, missing or a zero-length file, while an empty list
@@ -200,21 +201,21 @@ namespace RenneBex.Services
                         parameterNames.Add(parameterName);
                         parameters.Add(new SQLiteParameter(parameterName, ids[i].Trim()));
                     }
-                    // GROUP BY WBS_NAME keeps one row per distinct WBS name, so two projects
-                    // sharing a name collapse into one record; the values in the other columns
-                    // then come from whichever row SQLite picks.
-                    query += " where b.ORIG_PROJ_ID is NULL AND a.PROJ_NODE_FLAG = 'Y' AND a.PROJ_ID IN (" + string.Join(",", parameterNames) + ") GROUP BY  a.WBS_NAME ORDER BY a.SEQ_NUM";
+                    // GROUP BY WBS_ID keeps one row per WBS node, so two projects sharing a name
+                    // stay separate records; joined columns with several matches still come from
+                    // whichever row SQLite picks.
+                    query += " where b.ORIG_PROJ_ID is NULL AND a.PROJ_NODE_FLAG = 'Y' AND a.PROJ_ID IN (" + string.Join(",", parameterNames) + ") GROUP BY  a.WBS_ID ORDER BY a.SEQ_NUM";
                 }
                 else if (!string.IsNullOrEmpty(ProjectName))
                 {
                     // The name is wrapped in % for a contains match, so "Bridge" also matches
                     // "North Bridge Phase 2". Any % or _ the user types acts as a wildcard too.
                     parameters.Add(new SQLiteParameter("@projectName", "%" + ProjectName + "%"));
-                    query += " where b.ORIG_PROJ_ID is NULL AND a.PROJ_NODE_FLAG = 'Y' AND a.WBS_NAME like @projectName GROUP BY  a.WBS_NAME ORDER BY a.SEQ_NUM";
+                    query += " where b.ORIG_PROJ_ID is NULL AND a.PROJ_NODE_FLAG = 'Y' AND a.WBS_NAME like @projectName GROUP BY  a.WBS_ID ORDER BY a.SEQ_NUM";
                 }
                 else
                 {
-                    query += " where b.ORIG_PROJ_ID is NULL AND a.PROJ_NODE_FLAG = 'Y' GROUP BY  a.WBS_NAME ORDER BY a.SEQ_NUM";
+                    query += " where b.ORIG_PROJ_ID is NULL AND a.PROJ_NODE_FLAG = 'Y' GROUP BY  a.WBS_ID ORDER BY a.SEQ_NUM";
                 }
 
                 SQLiteCommand command = new SQLiteCommand(query, conn);
