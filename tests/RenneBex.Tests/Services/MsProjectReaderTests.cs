@@ -91,6 +91,31 @@ namespace RenneBex.Tests.Services
         }
 
         [Fact]
+        public void AMaterialResourceANameInsideAnotherAndAStartNoLaterThanConstraintAreRead()
+        {
+            // "Cre" is a resource nobody is assigned to; Concrete is a material resource, which
+            // has no calendar.
+            string path = Path.Combine(dir, "Bridge.xml");
+            File.WriteAllText(path, Plan.Replace("<Name>Dig</Name>", "<Name>Dig</Name><ConstraintType>5</ConstraintType>")
+                .Replace("</Resources>", "<Resource><UID>2</UID><ID>2</ID><Name>Cre</Name><Type>1</Type><CalendarUID>2</CalendarUID></Resource>"
+                    + "<Resource><UID>3</UID><ID>3</ID><Name>Concrete</Name><Type>0</Type></Resource></Resources>")
+                .Replace("</Assignments>", "<Assignment><UID>2</UID><TaskUID>3</TaskUID><ResourceUID>3</ResourceUID><Units>1</Units></Assignment></Assignments>"));
+            var reader = new ProjectReaderService(new RecordingLogger());
+            ProjectsItem item = reader.GetMPPProjectDataToProjectItem(path);
+            item.Path = path;
+            item.UniqueNodeId = "node-3";
+
+            var tasks = new List<ProjectTask>();
+            reader.GetMPPActivityData(item, tasks, new List<ExtendedProjectTask>());
+
+            Assert.Equal(new[] { "Foundations", "Dig", "Pour" }, tasks.Select(t => t.TaskName));
+            Assert.Equal("Start No Later Than", tasks[1].PrimaryConstraint_Type);
+            var resources = (List<ResourcesModel>)((Dictionary<string, object>)tasks[2].DataItem)["Resources"];
+            Assert.Equal(new[] { "Concrete", "Crew" }, resources.Select(r => r.Resource_Name).OrderBy(n => n));
+            Assert.Null(resources.Single(r => r.Resource_Name == "Concrete").Calendar);
+        }
+
+        [Fact]
         public void MissingMsProjectFileGivesNoProjectAndNoTasks()
         {
             string path = Path.Combine(dir, "gone.xml");

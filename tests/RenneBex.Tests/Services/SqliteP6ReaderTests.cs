@@ -152,6 +152,30 @@ namespace RenneBex.Tests.Services
             Assert.Equal(new object[] { "Phase", "AS_Project", 101 }, new object[] { type.ActivityCode, type.ActivityScopeType, type.ProjId });
         }
 
+        [SqliteFact]
+        public void TwoProjectsOfOneNameAndATaskWithOnlyACodeAreRead()
+        {
+            string path = CreateP6File();
+            using (var conn = new SQLiteConnection("Data Source=" + path))
+            {
+                conn.Open();
+                Insert(conn, "PROJECT", "PROJ_ID, PROJ_SHORT_NAME, Project_Flag, CLNDR_ID", 102, "BRG2", "Y", 1);
+                Insert(conn, "PROJWBS", "WBS_ID, PROJ_ID, SEQ_NUM, PROJ_NODE_FLAG, WBS_SHORT_NAME, WBS_NAME, PARENT_WBS_ID, ORIG_COST", 300, 102, 2, "Y", "BRG2", "Bridge", 100, 0);
+                Insert(conn, "TASK", "TASK_ID, PROJ_ID, WBS_ID, CLNDR_ID, TASK_CODE, TASK_NAME, TASK_TYPE, STATUS_CODE", 1003, 101, 201, 1, "A120", "Cure", "TT_Task", "TK_NotStart");
+                Insert(conn, "TASKACTV", "TASK_ID, PROJ_ID, ACTV_CODE_TYPE_ID, ACTV_CODE_ID", 1003, 101, 601, 701);
+            }
+            var reader = new ProjectReaderService(new RecordingLogger());
+
+            List<ProjectsItem> projects = reader.GetSqlLiteTableData(path);
+            Assert.Equal(new[] { 101, 102 }, projects.Select(p => p.Proj_Id).OrderBy(id => id));
+            ProjectsItem item = projects.Single(p => p.Proj_Id == 101);
+            item.SQLitePath = path;
+            item.UniqueNodeId = "node-2";
+            var extended = (List<ExtendedProjectTask>)reader.GetSqliteFileActivityDataOptimized(item)[TaskTypes.ExtendedProjectTask];
+            var cure = (Dictionary<PredSucTypes, object>)extended.Single(t => t.TaskName == "Cure").DataItem;
+            Assert.Equal("Civil", Assert.Single((List<UDFActivityCodeModel>)cure[PredSucTypes.Udf]).ActivityType);
+        }
+
         [Fact]
         public void MissingSqliteFileGivesNoProjectsAndEmptyTaskLists()
         {

@@ -51,6 +51,21 @@ namespace RenneBex.Tests.Services
         }
 
         [SqliteFact]
+        public void AStoreHoldingOneTaskGivesItBackWithItsCodes()
+        {
+            var manager = new DataManager(logger);
+            var project = new ProjectsItem { UniqueNodeId = Guid.NewGuid().ToString(), ProjectType = ProjectTypes.P6_SQLite };
+            ProjectTask dig = Activity(project.UniqueNodeId, 601, "Dig");
+            dig.UDF05_CODE = "Civil";
+            dig.UDF06_CODE = "North";
+            AsyncVoid.Run(() => manager.AddTasks(new[] { dig }));
+
+            ProjectTask stored = Assert.Single((List<ProjectTask>)manager.GetTasks(project)[TaskTypes.ProjectTask]);
+            Assert.Equal("601 Dig Civil North", stored.TaskId + " " + stored.TaskName + " " + stored.UDF05_CODE + " " + stored.UDF06_CODE);
+            Assert.Equal("Dig", Assert.Single(manager.GetTasks()).ActivityName);
+        }
+
+        [SqliteFact]
         public void TheSavedAdminIsTheOrganizer()
         {
             var manager = new DataManager(logger);

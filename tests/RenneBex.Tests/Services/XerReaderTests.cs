@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Infragistics.Controls.Schedules;
@@ -153,6 +154,38 @@ namespace RenneBex.Tests.Services
             XerToDataTableMapper.XerTables.Clear();
             var type = Assert.Single(reader.GetXerActivityCode(path));
             Assert.Equal(new object[] { "Phase", "AS_Project", 101 }, new object[] { type.ActivityCode, type.ActivityScopeType, type.ProjId });
+        }
+
+        [Fact]
+        public void XerLinkTypeFractionalLagAndRateChangeAreRead()
+        {
+            // A start-to-start link with an 8.5 hour lag, read where the decimal separator is a
+            // comma, and a resource whose rate changes during the project (two rate rows).
+            var lines = TaskTables.Select(l => l.Replace("\tPR_FS\t8", "\tPR_SS\t8.5")).ToList();
+            lines.InsertRange(lines.IndexOf("%E"), new[] { "%T\tRSRCRATE", "%F\trsrc_rate_id\trsrc_id\tcost_per_qty\tmax_qty_per_hr\tstart_date",
+                "%R\t1\t301\t85\t1\t2024-01-01 00:00", "%R\t2\t301\t90\t1\t2024-06-01 00:00" });
+            string path = Path.Combine(dir, "Bridge.xer");
+            File.WriteAllLines(path, Header.Concat(lines));
+            var reader = new ProjectReaderService(new RecordingLogger());
+            ProjectsItem item = OpenNode(reader, path);
+            XerToDataTableMapper.XerTables.Clear();
+            var tasks = new List<ProjectTask>();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                reader.GetXerFileActivityData(item, tasks, new List<ExtendedProjectTask>());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            ProjectTask pour = tasks.Single(t => t.TaskName == "Pour");
+            Assert.Equal(ProjectTaskLinkType.StartToStart, Assert.Single(pour.Predecessors).Link);
+            var pourItems = (Dictionary<string, object>)pour.DataItem;
+            Assert.Equal(8.5d, Assert.Single((List<PredecessorSuccessorModel>)pourItems["Predecessors"]).Lag);
+            Assert.Equal(85m, Assert.Single((List<ResourcesModel>)pourItems["Resources"]).Standard_Rate);
         }
 
         [Fact]
