@@ -139,7 +139,7 @@ namespace RenneBex
         }
 
         /// <summary>
-        ///     Writes a message using EnterpriseEntry.Logger
+        ///     Writes a message using the Enterprise Library Logger
         /// </summary>
         public void Log(string message, Category category, Priority priority)
         {

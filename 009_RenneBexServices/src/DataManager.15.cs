@@ -17,7 +17,7 @@ namespace RenneBex.Services
     {
         /// <summary>
         /// Returns stored project rows matching the item: local portfolio items by their SQLite
-        /// path, P6 and MSProject items by their file path, PortReptLocal items by a rebuilt SQL
+        /// path, P6 and MSProject items by their file path, P6 SQL Server items by a rebuilt SQL
         /// Server connection string. On any failure the exception is logged and the rows read so
         /// far are returned, so an empty list can mean either no match or an error.
         /// </summary>
