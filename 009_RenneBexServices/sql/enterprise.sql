@@ -1,5 +1,5 @@
 -- The enterprise database on MySQL/MariaDB ("PPEnterpriseDB"): the tables and columns that DataManager's MySQL
--- methods called by the program name (DataManager.6.cs, DataManager.8.cs). Run once on an empty database.
+-- methods called by the program name (DataManager.MySqlProjects.cs, DataManager.MySqlReads.cs). Run once on an empty database.
 
 -- One row per project; the columns are those of RenneBex.Business.WebApiModels.ProjectModel.
 CREATE TABLE IF NOT EXISTS Projects (

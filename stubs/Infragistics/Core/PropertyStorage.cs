@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics property-storage types that ProjectTask.StorageProps (002,
-// ProjectTask.5-.10) is built on: maps, stores, PropInfo/TypedPropInfo, GanttStoragePropsInfo<T>.
+// ProjectTask.StoragePropKeys to ProjectTask.NestedTypes) is built on: maps, stores, PropInfo/TypedPropInfo, GanttStoragePropsInfo<T>.
 // Written from the calls in 001/002. A store reads and writes one slot; a storage is a set of stores.
 using System;
 using System.Collections;

@@ -125,7 +125,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
-#if OTHER_VERSION // Left out of the build (README): the copy in ProjectsGroupViewModel.17 is built.
+#if OTHER_VERSION // Left out of the build (README): the copy in ProjectsGroupViewModel.EnterpriseReload is built.
         /// <summary>
         /// Reloads the outdated items related to navItem across both the portfolio root tree and
         /// the Files tree. Returns false only when the service returns no projects. Once a
@@ -579,7 +579,7 @@ namespace RenneBex.Modules.Projects.Menus
             }
         }
 
-#if OTHER_VERSION // Left out of the build (README): the copy in ProjectsGroupViewModel.17 is built.
+#if OTHER_VERSION // Left out of the build (README): the copy in ProjectsGroupViewModel.EnterpriseReload is built.
         private async Task<List<ProjectModel>> GetProjects(ProjectsItem projItem)
         {
             var projectList = await Task.Run(() =>

@@ -35,7 +35,7 @@ namespace RenneBex.Modules.Activities.Views
         #region public members
 
         #region method
-#if OTHER_VERSION // other version: the kept copies are in ActivitiesView.11 (ChangeResourcesGridDateFormat, ChangeTimescaleToolTipDateFormat)
+#if OTHER_VERSION // other version: the kept copies are in ActivitiesView.DateFormats (ChangeResourcesGridDateFormat, ChangeTimescaleToolTipDateFormat)
         public async void ChangeResourcesGridDateFormat(Dictionary<string, string> dateFormatDictionary)
         {
             try
@@ -131,7 +131,7 @@ namespace RenneBex.Modules.Activities.Views
         }
 #endif
 
-#if OTHER_VERSION // other version (WbsList, GanttColumnName, XamGantt.GroupBySettings exist nowhere): ClearActivitesGridAsync in ActivitiesView.11 does this job
+#if OTHER_VERSION // other version (WbsList, GanttColumnName, XamGantt.GroupBySettings exist nowhere): ClearActivitesGridAsync in ActivitiesView.DateFormats does this job
         private async void WBSGroupByColumn(string Wbs)
         {
             try
@@ -280,7 +280,7 @@ namespace RenneBex.Modules.Activities.Views
             _eventAggregator.GetEvent<SetGroupByDataToGanttEvent>().Publish(dataGrid);
         }
 
-#if OTHER_VERSION // other version (GroupByData.HeaderText/GroupByDataItem, GanttLibraryColumns exist nowhere): ActivitiesView_SetGroupByDataSet in ActivitiesView.12 does this job
+#if OTHER_VERSION // other version (GroupByData.HeaderText/GroupByDataItem, GanttLibraryColumns exist nowhere): ActivitiesView_SetGroupByDataSet in ActivitiesView.ExpandAndGroupBy does this job
         private async void DeleteGroupByColumn(List<GroupBySettingViewModel.GroupByData> groupBydeleteRecordList)
         {
             try
@@ -408,7 +408,7 @@ namespace RenneBex.Modules.Activities.Views
         }
 #endif
 
-#if OTHER_VERSION // other version (GroupByColumnModel.ViewColumnText, GanttColumnName exist nowhere): GroupByFunction in ActivitiesView.12 does this job
+#if OTHER_VERSION // other version (GroupByColumnModel.ViewColumnText, GanttColumnName exist nowhere): GroupByFunction in ActivitiesView.ExpandAndGroupBy does this job
         private async void GroupByOnColumnName(List<RenneBex.Infrastructure.Setting.GroupByColumnModel> groupByModel)
         {
             try
@@ -524,7 +524,7 @@ namespace RenneBex.Modules.Activities.Views
             }
         }
 #endif
-#if OTHER_VERSION // other version: the kept copy is in ActivitiesView.12 (GroupByFunction)
+#if OTHER_VERSION // other version: the kept copy is in ActivitiesView.ExpandAndGroupBy (GroupByFunction)
         private async void GroupByFunction(List<RenneBex.Infrastructure.Setting.GroupByColumnModel> groupByModelList)
         {
             try
@@ -1052,7 +1052,7 @@ namespace RenneBex.Modules.Activities.Views
             taskData.UDF010_TYPE = eachTask.UDF010_TYPE;
         }
 
-#if OTHER_VERSION // other version (GanttColumnName, FieldFilter, LabelPresenter.AddChangeSizeHandler exist nowhere): ActivityGanttChartDataGrid_FilteringCellValueEvaluationCompleted in ActivitiesView.13 does this job
+#if OTHER_VERSION // other version (GanttColumnName, FieldFilter, LabelPresenter.AddChangeSizeHandler exist nowhere): ActivityGanttChartDataGrid_FilteringCellValueEvaluationCompleted in ActivitiesView.RowFilterEvents does this job
         /// <summary>
         /// To create Filter in Activity count based on Selected group by in activity view
         /// </summary>

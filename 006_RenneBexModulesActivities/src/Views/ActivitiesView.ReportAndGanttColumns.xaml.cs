@@ -109,7 +109,7 @@ namespace RenneBex.Modules.Activities.Views
         }
 #endif
 
-#if OTHER_VERSION // other version of the print preview (PrintPreviewActivitiesGantt in ActivitiesView.2 does this job); called nowhere
+#if OTHER_VERSION // other version of the print preview (PrintPreviewActivitiesGantt in ActivitiesView.PrintAndExport does this job); called nowhere
         /// <summary>
         /// Builds the report of the activity table with the given page settings and shows its preview
         /// </summary>

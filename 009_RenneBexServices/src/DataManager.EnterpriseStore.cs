@@ -302,7 +302,7 @@ namespace RenneBex.Services
             }
         }
 
-#if OTHER_VERSION // Left out of the build (README): the full copy in DataManager.12 is built.
+#if OTHER_VERSION // Left out of the build (README): the full copy in DataManager.EnterpriseSave is built.
         private async void CreateOrganizerAndUsers()
         {
         }

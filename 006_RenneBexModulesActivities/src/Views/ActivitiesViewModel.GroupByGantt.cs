@@ -115,7 +115,7 @@ namespace RenneBex.Modules.Activities.Views
             return taskCollection;
         }
 
-#if OTHER_VERSION // other version (CustomGanttView exists nowhere): CreateGroupByGanttAsync in ActivitiesViewModel.9 does this job
+#if OTHER_VERSION // other version (CustomGanttView exists nowhere): CreateGroupByGanttAsync in ActivitiesViewModel.GroupByAsync does this job
         private async Task<List<ProjectTask>> CreateGanttAfterGroupBy(List<Row> rowCollection, Dictionary<Row, GroupByRowModel> rowDict, Project project, List<ProjectTask> taskCollection)
         {
             return await new CustomGanttView(_logger).CreateGroupByGantt(rowCollection, rowDict, project, taskCollection);
@@ -228,7 +228,7 @@ namespace RenneBex.Modules.Activities.Views
             }
         }
 
-#if OTHER_VERSION // other version: the kept copy is in ActivitiesViewModel.9 (SetGanttDateFormat)
+#if OTHER_VERSION // other version: the kept copy is in ActivitiesViewModel.GroupByAsync (SetGanttDateFormat)
         /// <summary>
         /// Assign default TimeFormat to Gantt
         /// </summary>

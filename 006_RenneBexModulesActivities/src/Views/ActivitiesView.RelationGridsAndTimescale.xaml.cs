@@ -426,7 +426,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             return PredecessorSuccessorHeaderMapping.columnHeaderLookup.Where(t => t.Key.Equals(headertext)).FirstOrDefault().Value;
         }
-#if OTHER_VERSION // other version (FieldCell, DefaultColumnWidth exist nowhere): ApplyPredecessorColumnsVisibility in ActivitiesView.10 does this job
+#if OTHER_VERSION // other version (FieldCell, DefaultColumnWidth exist nowhere): ApplyPredecessorColumnsVisibility in ActivitiesView.ColumnVisibilityAndTimescale does this job
         /// <summary>
         /// The short delay lets the grid generate its cell presenters before they are walked.
         /// Columns marked No are collapsed and their width reset to the default, so they come back
@@ -464,7 +464,7 @@ namespace RenneBex.Modules.Activities.Views
         }
 #endif
 
-#if OTHER_VERSION // other version: ApplySuccessorColumnsVisibility in ActivitiesView.10 does this job
+#if OTHER_VERSION // other version: ApplySuccessorColumnsVisibility in ActivitiesView.ColumnVisibilityAndTimescale does this job
         /// <summary>
         /// Same column visibility rule as the predecessor grid, applied to the successor grid.
         /// </summary>
@@ -506,7 +506,7 @@ namespace RenneBex.Modules.Activities.Views
             return ResourcesHeaderMapping.columnHeaderLookup.Where(t => t.Key.Equals(headertext)).FirstOrDefault().Value;
         }
 
-#if OTHER_VERSION // other version: ApplyResourceColumnsVisibility in ActivitiesView.10 does this job
+#if OTHER_VERSION // other version: ApplyResourceColumnsVisibility in ActivitiesView.ColumnVisibilityAndTimescale does this job
         /// <summary>
         /// Same column visibility rule, using the resource header mapping and default width.
         /// </summary>
@@ -738,7 +738,7 @@ namespace RenneBex.Modules.Activities.Views
             ChangeGanttDateFormat(dateFormatDictionary);
         }
 
-#if OTHER_VERSION // other version (AppConstants, GanttTimeRange*Unit exist nowhere): SetTimescaleBandUnits in ActivitiesView.10 does this job
+#if OTHER_VERSION // other version (AppConstants, GanttTimeRange*Unit exist nowhere): SetTimescaleBandUnits in ActivitiesView.ColumnVisibilityAndTimescale does this job
         /// <summary>
         /// Only the first entry in the dictionary is read. The minor unit is set before the major
         /// one, with a short pause between them. An unrecognised value leaves the timescale
@@ -776,7 +776,7 @@ namespace RenneBex.Modules.Activities.Views
         }
 #endif
 
-#if OTHER_VERSION // other version: ChangeTimescaleBandDisplayFormat in ActivitiesView.10 does this job
+#if OTHER_VERSION // other version: ChangeTimescaleBandDisplayFormat in ActivitiesView.ColumnVisibilityAndTimescale does this job
         /// <summary>
         /// Only the first entry is used, and an unrecognised value leaves the compression style
         /// unchanged.
@@ -803,7 +803,7 @@ namespace RenneBex.Modules.Activities.Views
         }
 #endif
 
-#if OTHER_VERSION // other version (ModuleBasicSettingTypes exists nowhere): ChangeGanttDateFormat in ActivitiesView.10 does this job
+#if OTHER_VERSION // other version (ModuleBasicSettingTypes exists nowhere): ChangeGanttDateFormat in ActivitiesView.ColumnVisibilityAndTimescale does this job
         private async void ChangeXamganttDateFormat(Dictionary<string, string> dateFormatDictionary)
         {
             await Task.Delay(20);
@@ -866,7 +866,7 @@ namespace RenneBex.Modules.Activities.Views
             }
         }
 #endif
-#if OTHER_VERSION // other version: the kept copies are in ActivitiesView.11 (ChangePredecessor/SuccessorGridDateFormat)
+#if OTHER_VERSION // other version: the kept copies are in ActivitiesView.DateFormats (ChangePredecessor/SuccessorGridDateFormat)
         /// <summary>
         /// One binding with the chosen string format is shared by the date cells of every record.
         /// It defaults to the MM_DD_YYYY format. The major hours key is not in the list below, so

@@ -386,7 +386,7 @@ namespace RenneBex.Modules.Activities.Views
             });
         }
 #endif
-#if OTHER_VERSION // other version (Strips, IntervalType exist nowhere): SetGroupIntervals in ActivitiesViewModel.7 does this job
+#if OTHER_VERSION // other version (Strips, IntervalType exist nowhere): SetGroupIntervals in ActivitiesViewModel.ColumnAndFormatSettings does this job
         public async Task SetDateIntervalsForGroupBy()
         {
             var stopWatch = new Stopwatch();

@@ -271,7 +271,7 @@ namespace RenneBex.Modules.Activities.Views
             SetGridFieldSettingIdToWidth();
         }
 #endif
-#if OTHER_VERSION // other version (IProjectsService.UpdateGridFieldSettingAsync is missing): InsertNewTasks in ActivitiesViewModel.7 does this job
+#if OTHER_VERSION // other version (IProjectsService.UpdateGridFieldSettingAsync is missing): InsertNewTasks in ActivitiesViewModel.ColumnAndFormatSettings does this job
         private async Task InsertToDatabase()
         {
             await _projectsService.UpdateGridFieldSettingAsync();
@@ -280,7 +280,7 @@ namespace RenneBex.Modules.Activities.Views
         #endregion
         
         #region common methods
-#if OTHER_VERSION // other version (ColumnSetting.DropDownDateList, ProjectTask.StatusDate exist nowhere): SetGroupIntervals in ActivitiesViewModel.7 does this job
+#if OTHER_VERSION // other version (ColumnSetting.DropDownDateList, ProjectTask.StatusDate exist nowhere): SetGroupIntervals in ActivitiesViewModel.ColumnAndFormatSettings does this job
         /// <summary>
         /// To calculate minimum and maximum dates among our activities to be displayed in organizer dialog
         /// </summary>
@@ -599,7 +599,7 @@ namespace RenneBex.Modules.Activities.Views
         }
         #endregion common methods
 
-#if OTHER_VERSION // other version (GetHierarchy, GetHierarchicalTasks, GetPredecessorBeforeGroupBy exist nowhere): SetGroupByActivityAsync in ActivitiesViewModel.9 does this job
+#if OTHER_VERSION // other version (GetHierarchy, GetHierarchicalTasks, GetPredecessorBeforeGroupBy exist nowhere): SetGroupByActivityAsync in ActivitiesViewModel.GroupByAsync does this job
         private async void SetGroupByDataToGantt(XamGrid dataGrid)
         {
             Dictionary<Infragistics.Controls.Grids.Row, GroupByRowModel> rowDict = new Dictionary<Infragistics.Controls.Grids.Row, GroupByRowModel>();
