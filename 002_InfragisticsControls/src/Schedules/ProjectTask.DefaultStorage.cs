@@ -27,17 +27,17 @@ namespace Infragistics.Controls.Schedules
 					
 					//// Indexes
 					
-					propStores[0] = new DictionaryPropertyStore<ProjectTask, string>();
+					propStores[StorageProps.DataItemId] = new DictionaryPropertyStore<ProjectTask, string>();
 					// Slots 0 through 3 are dictionary-backed string stores that keep their values
 					// per task in a dictionary rather than in a property. They are filled first,
 					// ahead of the property-backed slots.
-					propStores[1] = new DictionaryPropertyStore<ProjectTask, string>();
-					propStores[2] = new DictionaryPropertyStore<ProjectTask, string>();
-					propStores[3] = new DictionaryPropertyStore<ProjectTask, string>();
+					propStores[StorageProps.TaskIds] = new DictionaryPropertyStore<ProjectTask, string>();
+					propStores[StorageProps.PredecessorIds] = new DictionaryPropertyStore<ProjectTask, string>();
+					propStores[StorageProps.ResourceIds] = new DictionaryPropertyStore<ProjectTask, string>();
 					
 					//// Properties
 					
-					propStores[4] = CreateDelegateStore<bool>(
+					propStores[StorageProps.IsActive] = CreateDelegateStore<bool>(
 						(i) => i.IsActive
 						, (i, v) => i.IsActive = v
 						);
@@ -45,30 +45,30 @@ namespace Infragistics.Controls.Schedules
 					// From here on, each slot wraps a getter and setter pair on ProjectTask. The
 					// generic argument must match the property's type exactly, including whether
 					// it is nullable.
-					propStores[5] = CreateDelegateStore<ProjectDuration>(
+					propStores[StorageProps.ActualDuration] = CreateDelegateStore<ProjectDuration>(
 						(i) => i.ActualDuration
 						, (i, v) => i.ActualDuration = v
 						);
 
 					// Nullable DateTime: null means no actual finish has been recorded.
-					propStores[6] = CreateDelegateStore<DateTime?>(
+					propStores[StorageProps.ActualFinish] = CreateDelegateStore<DateTime?>(
 						(i) => i.ActualFinish
 						, (i, v) => i.ActualFinish = v
 						);
 
-					propStores[7] = CreateDelegateStore<DateTime?>(
+					propStores[StorageProps.ActualStart] = CreateDelegateStore<DateTime?>(
 						(i) => i.ActualStart
 						, (i, v) => i.ActualStart = v
 						);
 
 					// Kept alongside ConstraintType in slot 9. Both are set as separate values,
 					// and nothing here ties them together.
-					propStores[8] = CreateDelegateStore<DateTime?>(
+					propStores[StorageProps.ConstraintDate] = CreateDelegateStore<DateTime?>(
 						(i) => i.ConstraintDate
 						, (i, v) => i.ConstraintDate = v
 						);
 
-					propStores[9] = CreateDelegateStore<ProjectTaskConstraintType>(
+					propStores[StorageProps.ConstraintType] = CreateDelegateStore<ProjectTaskConstraintType>(
 						(i) => i.ConstraintType
 						, (i, v) => i.ConstraintType = v
 						);
@@ -357,12 +357,12 @@ namespace Infragistics.Controls.Schedules
 						, (i, v) => i.ProjectLastUpdated = v
 						);
 
-					propStores[165] = CreateDelegateStore<DateTime?>(
+					propStores[StorageProps.ActualStartModified] = CreateDelegateStore<DateTime?>(
 												(i) => i.ActualStartModified
 												, (i, v) => i.ActualStartModified = v
 												);
 
-					propStores[166] = CreateDelegateStore<DateTime?>(
+					propStores[StorageProps.ActualFinishModified] = CreateDelegateStore<DateTime?>(
 												(i) => i.ActualFinishModified
 												, (i, v) => i.ActualFinishModified = v
 												);
@@ -404,17 +404,17 @@ namespace Infragistics.Controls.Schedules
 												, (i, v) => i.UniqueRefID = v
 												);
 
-					propStores[164] = CreateDelegateStore<string>(
+					propStores[StorageProps.ProjectName] = CreateDelegateStore<string>(
 												(i) => i.ProjectName
 												, (i, v) => i.ProjectName = v
 												);
 
-					propStores[163] = CreateDelegateStore<string>(
+					propStores[StorageProps.PredecessorTaskIdList] = CreateDelegateStore<string>(
 												(i) => i.PredecessorTaskIdList
 												, (i, v) => i.PredecessorTaskIdList = v
 												);
 
-					propStores[162] =
+					propStores[StorageProps.UniqueTaskId] =
 						CreateDelegateStore<string>(
 						  (i) => i.UniqueTaskId
 						, (i, v) => i.UniqueTaskId = v
@@ -832,32 +832,32 @@ namespace Infragistics.Controls.Schedules
 					// The user-defined code and type slots are strings. Where a numeric index is
 					// reused, the assignment that comes last determines the store held for that
 					// index.
-					propStores[152] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF01_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF01_CODE
 												, (i, v) => i.UDF01_CODE = v
 						);
 
-					propStores[153] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF02_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF02_CODE
 												, (i, v) => i.UDF02_CODE = v
 						);
 
-					propStores[154] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF03_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF03_CODE
 												, (i, v) => i.UDF03_CODE = v
 						);
 
-					propStores[155] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF04_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF04_CODE
 												, (i, v) => i.UDF04_CODE = v
 						);
 
-					propStores[156] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF05_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF05_CODE
 												, (i, v) => i.UDF05_CODE = v
 						);
 
-					propStores[157] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF06_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF06_CODE
 												, (i, v) => i.UDF06_CODE = v
 						);
@@ -872,12 +872,12 @@ namespace Infragistics.Controls.Schedules
 												, (i, v) => i.UDF08_CODE = v
 						);
 
-					propStores[160] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF09_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF09_CODE
 												, (i, v) => i.UDF09_CODE = v
 						);
 
-					propStores[161] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF010_CODE] = CreateDelegateStore<string>(
 												(i) => i.UDF010_CODE
 												, (i, v) => i.UDF010_CODE = v
 						);
@@ -923,19 +923,19 @@ namespace Infragistics.Controls.Schedules
 												, (i, v) => i.UDF08_TYPE = v
 						);
 
-					propStores[150] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF09_TYPE] = CreateDelegateStore<string>(
 												(i) => i.UDF09_TYPE
 												, (i, v) => i.UDF09_TYPE = v
 						);
 
-					propStores[151] = CreateDelegateStore<string>(
+					propStores[StorageProps.UDF010_TYPE] = CreateDelegateStore<string>(
 												(i) => i.UDF010_TYPE
 												, (i, v) => i.UDF010_TYPE = v
 						);
 
 					// This assignment runs after the UDF slots, so slot 157 ends up holding the
 					// ProjectFileType store.
-					propStores[167] = CreateDelegateStore<string>(
+					propStores[StorageProps.ProjectFileType] = CreateDelegateStore<string>(
 							(i) => i.ProjectFileType
 							, (i, v) => i.ProjectFileType = v
 							);

@@ -175,7 +175,7 @@ namespace Infragistics.Controls.Schedules
 		/// <summary>
 		/// Slot 54 holds the snapshot taken by BeginEdit. It is null when no edit is open.
 		/// </summary>
-		private IPropertyStorage<ProjectTask, Int32> BeginEditData { get { return StorageProps.Info.Instance._defaultStorage.GetValue<IPropertyStorage<ProjectTask, Int32>>(this, 54); } set { StorageProps.Info.Instance._defaultStorage.SetValue<IPropertyStorage<ProjectTask, Int32>>(this, 54, value); } }
+		private IPropertyStorage<ProjectTask, Int32> BeginEditData { get { return StorageProps.Info.Instance._defaultStorage.GetValue<IPropertyStorage<ProjectTask, Int32>>(this, StorageProps.BeginEditData); } set { StorageProps.Info.Instance._defaultStorage.SetValue<IPropertyStorage<ProjectTask, Int32>>(this, StorageProps.BeginEditData, value); } }
 
 		/// <summary>
 		/// Can be null. Reading it never creates the collection.
@@ -393,16 +393,16 @@ namespace Infragistics.Controls.Schedules
 				// IsDescendantOf excludes the task itself, so direct links between this task and
 				// its new parent are caught here instead. Once the move is done, such a link would
 				// join a task to its own parent.
-				var link2 = this.Predecessors.FromTask(newParent) ?? this.Successors.FromTask(newParent);
-				if (link2 != null)
+				var parentLink = this.Predecessors.FromTask(newParent) ?? this.Successors.FromTask(newParent);
+				if (parentLink != null)
 				{
 					if (project != null)
 					{
-						if (false == project.FireDependencyCircularityDetectedEvent(link2, DependencyCircularityType.TaskDependsOnDescendant, true, link2.To, link2.From))
+						if (false == project.FireDependencyCircularityDetectedEvent(parentLink, DependencyCircularityType.TaskDependsOnDescendant, true, parentLink.To, parentLink.From))
 						{
 							// Delete the link from both the parent and child.
-							var linksCollection = link2.To == this ? this.Predecessors : this.Successors;
-							linksCollection.Remove(link2);
+							var linksCollection = parentLink.To == this ? this.Predecessors : this.Successors;
+							linksCollection.Remove(parentLink);
 						}
 						else
 							throw new ProjectInvalidOperationException(Project.GetString("LE_InvalidLinkToDescendantTask"));
@@ -762,7 +762,7 @@ namespace Infragistics.Controls.Schedules
 				this.BeginEditData = storage = StorageProps.Info.Instance.CreateDefaultDictionaryStorage();
 				StorageProps.Info.Instance.CopyValuesHelper(this, StorageProps.Info.Instance._defaultStorage, storage, true, null);
 
-				storage.SetValue<IPropertyStorage<ProjectTask, Int32>>(this, 55, _storage);
+				storage.SetValue<IPropertyStorage<ProjectTask, Int32>>(this, StorageProps.BeginEditData_OrigStorage, _storage);
 				_storage = StorageProps.Info.Instance._defaultStorage;
 				return true;
 			}

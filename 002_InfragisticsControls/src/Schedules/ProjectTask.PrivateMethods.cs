@@ -309,7 +309,7 @@ namespace Infragistics.Controls.Schedules
                 if (cancelEdit)
                     ProjectTask.StorageProps.Info.Instance.CopyValuesHelper(this, saved, ProjectTask.StorageProps.Info.Instance._defaultStorage, true, null);
 
-                var savedStorage = saved.GetValue<IPropertyStorage<ProjectTask, int>>(this, 55);
+                var savedStorage = saved.GetValue<IPropertyStorage<ProjectTask, int>>(this, StorageProps.BeginEditData_OrigStorage);
                 if (savedStorage != null)
                     _storage = savedStorage;
 
