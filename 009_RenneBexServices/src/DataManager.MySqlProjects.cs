@@ -66,10 +66,10 @@ namespace RenneBex.Services
                                 successorList = new List<PredSuccessorModel>();
                                 udfList = new List<UDFActivityCodeModel>();
 
-                                string myTaskQuery = "SELECT * FROM TaskTables WHERE ProjGUID = @NodeId";
+                                string taskQuery = "SELECT * FROM TaskTables WHERE ProjGUID = @NodeId";
                                 string pred = "SELECT * FROM PredecessorTables WHERE ProjectID = @NodeId";
                                 string succ = "SELECT * FROM SuccessorTables WHERE ProjectID = @NodeId";
-                                string res = "SELECT * FROM ResourceTables WHERE ProjectID = @NodeId";
+                                string resourceQuery = "SELECT * FROM ResourceTables WHERE ProjectID = @NodeId";
 
                                 using (SQLiteConnection conn = new SQLiteConnection(dbContex.Database.Connection.ConnectionString))
                                 {
@@ -81,10 +81,10 @@ namespace RenneBex.Services
                                     command.Parameters.AddWithValue("@NodeId", projectItem.NodeId ?? string.Empty);
                                     conn.Open();
                                     SQLiteHelper sqLiteHelper = new SQLiteHelper(command);
-                                    DataTable taskDatatable = sqLiteHelper.Select(myTaskQuery);
+                                    DataTable taskDatatable = sqLiteHelper.Select(taskQuery);
                                     DataTable predDatatable = sqLiteHelper.Select(pred);
                                     DataTable succDatatable = sqLiteHelper.Select(succ);
-                                    DataTable resDatatable = sqLiteHelper.Select(res);
+                                    DataTable resDatatable = sqLiteHelper.Select(resourceQuery);
 
                                     foreach (DataRow currentRow in taskDatatable.Rows)
                                     {
@@ -192,10 +192,10 @@ namespace RenneBex.Services
 
                 // Only the first successor row per task is used; later rows with the same Tasks_ID
                 // are ignored.
-                var suc = successorList.Where(x => x.TaskId == activity.TaskId).FirstOrDefault();
-                if (suc != null)
+                var successorRow = successorList.Where(x => x.TaskId == activity.TaskId).FirstOrDefault();
+                if (successorRow != null)
                 {
-                    predSucTypes.Add(PredSucTypes.Successor, suc);
+                    predSucTypes.Add(PredSucTypes.Successor, successorRow);
                 }
 
                 // Only the first predecessor row per task is used; its PredIds is a

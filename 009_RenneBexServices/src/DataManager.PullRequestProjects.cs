@@ -30,16 +30,16 @@ namespace RenneBex.Services
                 {
                     await con.OpenAsync();
                     string query = string.Empty;
-                    string filePath1 = string.Empty;
+                    string filePath = string.Empty;
                     string conStr = string.Empty;
                     if (projItem.ProjectType == ProjectTypes.P6_SQLite)
                     {
-                        filePath1 = projItem.SQLitePath;
+                        filePath = projItem.SQLitePath;
                         query = "SELECT * FROM Projects WHERE FilePath = @FilePath";
                     }
                     else if (projItem.ProjectType == ProjectTypes.XER || projItem.ProjectType == ProjectTypes.MPP)
                     {
-                        filePath1 = projItem.Path;
+                        filePath = projItem.Path;
                         query = "SELECT * FROM Projects WHERE FilePath = @FilePath";
                     }
                     else if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
@@ -55,7 +55,7 @@ namespace RenneBex.Services
                     var cmd = new MySqlCommand(query, con);
                     // Both parameters are always added. Each query uses only one of them, and the
                     // other keeps its empty default.
-                    cmd.Parameters.AddWithValue("@FilePath", filePath1);
+                    cmd.Parameters.AddWithValue("@FilePath", filePath);
                     cmd.Parameters.AddWithValue("@ConnectionString", conStr);
                     using (var reader = cmd.ExecuteReader())
                     {

@@ -225,11 +225,11 @@ namespace RenneBex.Services
                                     taskRecordsList.Add(taskRecord); // no attempt to prevent duplicates
                                 }
 
-                                string sqlcmd2 = "UPDATE [TaskTables] SET [Udf01type] = @Udf01type, [Udf02type] = @Udf02type, [Udf03type] = @Udf03type,[Udf04type] = @Udf04type, [Udf05type] = @Udf05type, [Udf06type] = @Udf06type, [Udf07type] = @Udf07type, [Udf08type] = @Udf08type,[Udf09type] = @Udf09type, [Udf010type] = @Udf010type, [Udf01Code] = @Udf01Code, [Udf02Code] = @Udf02Code, [Udf03Code] = @Udf03Code,[Udf04Code] = @Udf04Code, [Udf05Code] = @Udf05Code, [Udf06Code] = @Udf06Code, [Udf07Code] = @Udf07Code, [Udf08Code] = @Udf08Code,[Udf09Code] = @Udf09Code, [Udf010Code] = @Udf010Code  WHERE [TaskId] = @TaskId AND [WbsId] = @WbsId)";
+                                string updateUdfSql = "UPDATE [TaskTables] SET [Udf01type] = @Udf01type, [Udf02type] = @Udf02type, [Udf03type] = @Udf03type,[Udf04type] = @Udf04type, [Udf05type] = @Udf05type, [Udf06type] = @Udf06type, [Udf07type] = @Udf07type, [Udf08type] = @Udf08type,[Udf09type] = @Udf09type, [Udf010type] = @Udf010type, [Udf01Code] = @Udf01Code, [Udf02Code] = @Udf02Code, [Udf03Code] = @Udf03Code,[Udf04Code] = @Udf04Code, [Udf05Code] = @Udf05Code, [Udf06Code] = @Udf06Code, [Udf07Code] = @Udf07Code, [Udf08Code] = @Udf08Code,[Udf09Code] = @Udf09Code, [Udf010Code] = @Udf010Code  WHERE [TaskId] = @TaskId AND [WbsId] = @WbsId)";
 
                                 using (var cmd = conn.CreateCommand())
                                 {
-                                    cmd.CommandText = sqlcmd2;
+                                    cmd.CommandText = updateUdfSql;
                                     updateTaskCommandParams(cmd);
 
                                     foreach (TaskTable taskRecord in taskRecordsList)

@@ -5,8 +5,8 @@ namespace RenneBex.Services
     /// </summary>
     public static class GeneralConstants
     {
-        public const int ZERO = 0;
-        public const int ONE = 1;
-        public const int SIX = 6;
+        public const int NoCommandTimeout = 0;
+        public const int ResourceNamePartIndex = 1;
+        public const int AssignmentResourceSegmentIndex = 6;
     }
 }

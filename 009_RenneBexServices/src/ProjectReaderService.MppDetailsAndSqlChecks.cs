@@ -65,8 +65,8 @@ namespace RenneBex.Services
                         // "a;b;c;d;e;f;Res: Ann" gives " Ann". If that segment is missing, the
                         // index throws and the catch leaves the text empty, so no resource
                         // matches.
-                        string assign_string = assingnmentString.Split(';')[GeneralConstants.SIX];
-                        resources = assign_string.Split(':')[GeneralConstants.ONE];
+                        string assign_string = assingnmentString.Split(';')[GeneralConstants.AssignmentResourceSegmentIndex];
+                        resources = assign_string.Split(':')[GeneralConstants.ResourceNamePartIndex];
                     }
                     catch
                     {
@@ -126,7 +126,7 @@ namespace RenneBex.Services
                 }
 
                 // Only a positive lag is scaled. Zero and negative lags keep the raw link value.
-                if (model.Lag > GeneralConstants.ZERO)
+                if (model.Lag > 0)
                 {
                     // Example: a raw lag of 28800 becomes 2 and 7200 becomes 0.5.
                     model.Lag = model.Lag / 14400d;
@@ -212,8 +212,8 @@ namespace RenneBex.Services
                 try
                 {
                     string assignmentString = assignment.ToString();
-                    string assign = assignmentString.Split(';')[GeneralConstants.SIX];
-                    resourceName = assign.Split(':')[GeneralConstants.ONE];
+                    string assign = assignmentString.Split(';')[GeneralConstants.AssignmentResourceSegmentIndex];
+                    resourceName = assign.Split(':')[GeneralConstants.ResourceNamePartIndex];
                 }
                 catch
                 {
@@ -420,7 +420,7 @@ namespace RenneBex.Services
                         using (SqlCommand cmd = new SqlCommand(query, conn))
                         {
                             // A CommandTimeout of 0 lets the command wait without limit.
-                            cmd.CommandTimeout = GeneralConstants.ZERO;
+                            cmd.CommandTimeout = GeneralConstants.NoCommandTimeout;
                             // The database name is passed as a parameter, and DB_ID resolves it on
                             // the server. An unknown name gives a NULL id, so the result is NULL.
                             cmd.Parameters.AddWithValue("@databaseName", sqlConnection.Database.ToString().Trim());
@@ -479,7 +479,7 @@ namespace RenneBex.Services
                 {
                     using (SqlCommand cmd = new SqlCommand(query, conn))
                     {
-                        cmd.CommandTimeout = GeneralConstants.ZERO;
+                        cmd.CommandTimeout = GeneralConstants.NoCommandTimeout;
 
                         // Execute the query
                         using (SqlDataReader dr = cmd.ExecuteReader())
@@ -495,7 +495,7 @@ namespace RenneBex.Services
 
                     using (SqlCommand cmd = new SqlCommand(querytask, conn))
                     {
-                        cmd.CommandTimeout = GeneralConstants.ZERO;
+                        cmd.CommandTimeout = GeneralConstants.NoCommandTimeout;
 
                         // Execute the query
                         using (SqlDataReader dr = cmd.ExecuteReader())
@@ -509,7 +509,7 @@ namespace RenneBex.Services
 
                     using (SqlCommand cmd = new SqlCommand(queryprojWBS, conn))
                     {
-                        cmd.CommandTimeout = GeneralConstants.ZERO;
+                        cmd.CommandTimeout = GeneralConstants.NoCommandTimeout;
                         using (SqlDataReader dr = cmd.ExecuteReader())
                         {
                             while (dr.Read())
@@ -521,7 +521,7 @@ namespace RenneBex.Services
 
                     using (SqlCommand cmd = new SqlCommand(queryprojCodes, conn))
                     {
-                        cmd.CommandTimeout = GeneralConstants.ZERO;
+                        cmd.CommandTimeout = GeneralConstants.NoCommandTimeout;
                         using (SqlDataReader dr = cmd.ExecuteReader())
                         {
                             while (dr.Read())
@@ -597,7 +597,7 @@ namespace RenneBex.Services
                         // connection are.
                         SqlCommand cmd = new SqlCommand(query, conn);
 
-                        cmd.CommandTimeout = GeneralConstants.ZERO;
+                        cmd.CommandTimeout = GeneralConstants.NoCommandTimeout;
 
                         // Execute the query
                         using (SqlDataReader dr = cmd.ExecuteReader())

@@ -17,8 +17,8 @@ namespace RenneBex.Services
         {
             // SUM_BASE_PROJ_ID is concatenated into the text while the task code is bound as a
             // parameter; the query looks the task up in the baseline project by code.
-            string q = "SELECT TASK_CODE, TARGET_START_DATE,TARGET_END_DATE FROM TASK where PROJ_ID =  " + SUM_BASE_PROJ_ID + " AND TASK_CODE = @taskCode";
-            DataTable DT = sh.Select(q, new Dictionary<string, object> { { "@taskCode", TaskCode } });
+            string baselineQuery = "SELECT TASK_CODE, TARGET_START_DATE,TARGET_END_DATE FROM TASK where PROJ_ID =  " + SUM_BASE_PROJ_ID + " AND TASK_CODE = @taskCode";
+            DataTable DT = sh.Select(baselineQuery, new Dictionary<string, object> { { "@taskCode", TaskCode } });
 
             foreach (DataRow row in DT.Rows)
             {
@@ -481,14 +481,14 @@ namespace RenneBex.Services
                     // no ACTVTYPE table.
                     if (fileInfo.Length > 0)
                     {
-                        using (var connaaaa = new SQLiteConnection(connectionString))
+                        using (var activityCodeConnection = new SQLiteConnection(connectionString))
                         {
                             string queryActivityCode = "Select actv_code_type, actv_code_type_scope, proj_id from ACTVTYPE";
-                            SQLiteCommand cmdd = new SQLiteCommand();
-                            cmdd.Connection = connaaaa;
-                            connaaaa.Open();
-                            SQLiteHelper shh = new SQLiteHelper(cmdd);
-                            DataTable DT = shh.Select(queryActivityCode);
+                            SQLiteCommand activityCodeCommand = new SQLiteCommand();
+                            activityCodeCommand.Connection = activityCodeConnection;
+                            activityCodeConnection.Open();
+                            SQLiteHelper activityCodeHelper = new SQLiteHelper(activityCodeCommand);
+                            DataTable DT = activityCodeHelper.Select(queryActivityCode);
 
                             foreach (DataRow row in DT.Rows)
                             {

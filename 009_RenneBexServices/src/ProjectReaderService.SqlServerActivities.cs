@@ -646,12 +646,12 @@ namespace RenneBex.Services
                                             SqlCommand cmdResources = new SqlCommand(resQuery, conn);
                                             cmdResources.CommandTimeout = 0;
 
-                                            SqlDataAdapter daResources1 = new SqlDataAdapter(cmdResources);
-                                            SqlCommandBuilder sbResources1 = new SqlCommandBuilder(daResources1);
+                                            SqlDataAdapter daTaskResources = new SqlDataAdapter(cmdResources);
+                                            SqlCommandBuilder sbTaskResources = new SqlCommandBuilder(daTaskResources);
 
-                                            DataTable dtResources1 = new DataTable();
-                                            daResources1.Fill(dtResources1);
-                                            foreach (DataRow rw in dtResources1.Rows)
+                                            DataTable dtTaskResources = new DataTable();
+                                            daTaskResources.Fill(dtTaskResources);
+                                            foreach (DataRow rw in dtTaskResources.Rows)
                                             {
                                                 Dictionary<PredSucTypes, Object> details = null;
                                                 int task_id = Convert.ToInt32(rw["TaskId"]);

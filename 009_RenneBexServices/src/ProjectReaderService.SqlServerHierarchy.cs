@@ -99,21 +99,17 @@ namespace RenneBex.Services
                             // 10.01. Actual labour units round to whole units, e.g. 12.5 becomes
                             // 13.
                             double costValue = result["ACT_WORK_COST"] == DBNull.Value ? 0 : Convert.ToDouble(result["ACT_WORK_COST"]);
-                            double TruncateValue1 = Math.Round(costValue, 2, MidpointRounding.AwayFromZero);
-                            projectItem.Actual_Labor_Cost = TruncateValue1;
+                            projectItem.Actual_Labor_Cost = Math.Round(costValue, 2, MidpointRounding.AwayFromZero);
                             double untValue = result["ACT_WORK_QTY"] == DBNull.Value ? 0 : Convert.ToDouble(result["ACT_WORK_QTY"]);
-                            double TruncateValue2 = Math.Round(untValue, 0, MidpointRounding.AwayFromZero);
-                            projectItem.Actual_Labor_Unit = TruncateValue2;
+                            projectItem.Actual_Labor_Unit = Math.Round(untValue, 0, MidpointRounding.AwayFromZero);
                             // Actual material cost and actual non-labour units are stored
                             // unrounded.
                             projectItem.Actual_material_Cost = result["ACT_MAT_COST"] == DBNull.Value ? 0 : Convert.ToDouble(result["ACT_MAT_COST"]);
                             double nonLbrCostValue = result["ACT_EQUIP_COST"] == DBNull.Value ? 0 : Convert.ToDouble(result["ACT_EQUIP_COST"]);
-                            double TruncateValue3 = Math.Round(nonLbrCostValue, 2, MidpointRounding.AwayFromZero);
-                            projectItem.Actual_Non_Labour_Cost = TruncateValue3;
+                            projectItem.Actual_Non_Labour_Cost = Math.Round(nonLbrCostValue, 2, MidpointRounding.AwayFromZero);
                             projectItem.Actual_Non_Labour_Unit = result["ACT_EQUIP_QTY"] == DBNull.Value ? 0 : Convert.ToDouble(result["ACT_EQUIP_QTY"]);
                             double expCostValue = result["ACT_EXPENSE_COST"] == DBNull.Value ? 0 : Convert.ToDouble(result["ACT_EXPENSE_COST"]);
-                            double TruncateValue4 = Math.Round(expCostValue, 2, MidpointRounding.AwayFromZero);
-                            projectItem.Actual_Expense_Cost = TruncateValue4;
+                            projectItem.Actual_Expense_Cost = Math.Round(expCostValue, 2, MidpointRounding.AwayFromZero);
 
                             DateTime? actStart = result["Act_Start_Date"] != DBNull.Value ? (DateTime?)result["Act_Start_Date"] : null;
                             DateTime? actEnd = result["Act_End_Date"] != DBNull.Value ? (DateTime?)result["Act_End_Date"] : null;

@@ -58,16 +58,16 @@ namespace RenneBex.Services
                                             ",T.DURATION_TYPE,T.REMAIN_DRTN_HR_CNT,T.CSTR_TYPE,T.CSTR_DATE,T.PHYS_COMPLETE_PCT,T.COMPLETE_PCT_TYPE,T.ACT_START_DATE,T.ACT_END_DATE,T.EARLY_START_DATE,T.EARLY_END_DATE,T.LATE_START_DATE,T.LATE_END_DATE,T.FREE_FLOAT_HR_CNT,T.TOTAL_FLOAT_HR_CNT,T.FLOAT_PATH,T.CREATE_USER,T.CREATE_DATE,C.CLNDR_NAME,T.DRIVING_PATH_FLAG,T.TARGET_WORK_QTY,T.TARGET_EQUIP_QTY,T.ACT_WORK_QTY,T.ACT_EQUIP_QTY,T.REMAIN_WORK_QTY,T.REMAIN_EQUIP_QTY " +
                                             "FROM TASK T, PROJWBS WBS, PROJECT P, CALENDAR C WHERE P.PROJ_ID = " + projectItem.Proj_Id + " AND T.PROJ_ID = P.PROJ_ID AND T.WBS_ID = WBS.WBS_ID " +
                                             " AND C.CLNDR_ID = T.CLNDR_ID AND T.DELETE_DATE is NULL";
-                            string query2 = @"SELECT TASK_ID as TASK_ID, GROUP_CONCAT(PRED_TASK_ID) AS PredecessorIDS ,GROUP_CONCAT(Pred_type) AS  PredTypes,  GROUP_CONCAT(lag_hr_cnt) AS Lags FROM TASKPRED WHERE PROJ_ID = " + projectItem.Proj_Id + @" GROUP BY  TASK_ID";
-                            string query3 = @"SELECT PRED_TASK_ID  as TASK_ID, GROUP_CONCAT((TASK_ID) ) AS SuccesorsIDS ,GROUP_CONCAT(Pred_type) AS  PredTypes,  GROUP_CONCAT(lag_hr_cnt) AS Lags FROM TASKPRED WHERE PROJ_ID = " + projectItem.Proj_Id + @" GROUP BY  PRED_TASK_ID";
-                            string query4 = "SELECT  TR.Task_Id as TaskId, GROUP_CONCAT( R.rsrc_id) as resourceId, GROUP_CONCAT( R.rsrc_name)  AS Resources FROM TASKRSRC TR, RSRC R  Where TR.Proj_ID = " + projectItem.Proj_Id + " AND  R.rsrc_id = TR.rsrc_id GROUP BY  TR.Task_Id ";
+                            string predecessorsQuery = @"SELECT TASK_ID as TASK_ID, GROUP_CONCAT(PRED_TASK_ID) AS PredecessorIDS ,GROUP_CONCAT(Pred_type) AS  PredTypes,  GROUP_CONCAT(lag_hr_cnt) AS Lags FROM TASKPRED WHERE PROJ_ID = " + projectItem.Proj_Id + @" GROUP BY  TASK_ID";
+                            string successorsQuery = @"SELECT PRED_TASK_ID  as TASK_ID, GROUP_CONCAT((TASK_ID) ) AS SuccesorsIDS ,GROUP_CONCAT(Pred_type) AS  PredTypes,  GROUP_CONCAT(lag_hr_cnt) AS Lags FROM TASKPRED WHERE PROJ_ID = " + projectItem.Proj_Id + @" GROUP BY  PRED_TASK_ID";
+                            string resourcesQuery = "SELECT  TR.Task_Id as TaskId, GROUP_CONCAT( R.rsrc_id) as resourceId, GROUP_CONCAT( R.rsrc_name)  AS Resources FROM TASKRSRC TR, RSRC R  Where TR.Proj_ID = " + projectItem.Proj_Id + " AND  R.rsrc_id = TR.rsrc_id GROUP BY  TR.Task_Id ";
 
                             string queryRsrc = "Select  RSRC_ID,RSRC_SHORT_NAME,RSRC_NAME ,EMPLOYEE_CODE,RSRC_TITLE_NAME,EMAIL_ADDR,OFFICE_PHONE,PARENT_RSRC_ID,RSRC_TYPE,UNIT_ID,COST_QTY_TYPE,OT_FACTOR,DEF_QTY_PER_HR,CLNDR_ID,ROLE_ID from RSRC";
                             string queryRsrcRate = "Select RSRC_ID, COST_PER_QTY,MAX_QTY_PER_HR,START_DATE from RSRCRATE";
                             string queryCalendar = "Select  CLNDR_ID,CLNDR_NAME From Calendar";
                             string queryRoles = "Select ROLE_ID,ROLE_NAME from ROLES";
 
-                            string query5 = "Select T.task_id, AT.actv_code_type_scope, AT.actv_code_type,AC.actv_code_name from TASKACTV T, ACTVTYPE AT,ACTVCODE AC where T.proj_id =" + projectItem.Proj_Id + " AND T.actv_code_id = AC.actv_code_id AND T.actv_code_type_id = AT.actv_code_type_id";
+                            string activityCodesQuery = "Select T.task_id, AT.actv_code_type_scope, AT.actv_code_type,AC.actv_code_name from TASKACTV T, ACTVTYPE AT,ACTVCODE AC where T.proj_id =" + projectItem.Proj_Id + " AND T.actv_code_id = AC.actv_code_id AND T.actv_code_type_id = AT.actv_code_type_id";
 
                             #endregion
 
@@ -81,7 +81,7 @@ namespace RenneBex.Services
                             reader = helper.Select(query);
                             Dictionary<int, ProjectTask> taskDictionary = new Dictionary<int, ProjectTask>();
 
-                            Dictionary<int, ExtendedProjectTask> taskDictionary2 = new Dictionary<int, ExtendedProjectTask>();
+                            Dictionary<int, ExtendedProjectTask> extendedTaskDictionary = new Dictionary<int, ExtendedProjectTask>();
 
                             DataTable rsrcRate = helper.Select(queryRsrcRate);
                             DataTable calendarData = helper.Select(queryCalendar);
@@ -94,12 +94,12 @@ namespace RenneBex.Services
                             {
                                 GetResourceDetails(modelDictionary, rsrcRate, calendarData, rolesData, resourceReader);
 
-                                string query1 = "SELECT T.WBS_ID, MIN(T.ACT_START_DATE) AS ACT_START_DATE, MIN(T.restart_date) AS TARGET_START_DATE,  MAX(T.ACT_END_DATE) AS ACT_END_DATE,  MAX(T.reend_date) AS TARGET_END_DATE " +
+                                string wbsActualDatesQuery = "SELECT T.WBS_ID, MIN(T.ACT_START_DATE) AS ACT_START_DATE, MIN(T.restart_date) AS TARGET_START_DATE,  MAX(T.ACT_END_DATE) AS ACT_END_DATE,  MAX(T.reend_date) AS TARGET_END_DATE " +
                                                 "FROM TASK T WHERE T.PROJ_ID =" + projectItem.Proj_Id + " GROUP BY T.WBS_ID";
-                                string query6 = "SELECT P.proj_short_name,WBS.SEQ_NUM,WBS.WBS_ID AS PROJWBS_WBS_ID,WBS.WBS_SHORT_NAME,WBS.WBS_NAME,WBS.PARENT_WBS_ID,WBS.PROJ_NODE_FLAG From PROJWBS WBS, Project P WHERE WBS.PROJ_ID = " + projectItem.Proj_Id + " and WBS.PROJ_ID = P.PROJ_ID";
+                                string wbsQuery = "SELECT P.proj_short_name,WBS.SEQ_NUM,WBS.WBS_ID AS PROJWBS_WBS_ID,WBS.WBS_SHORT_NAME,WBS.WBS_NAME,WBS.PARENT_WBS_ID,WBS.PROJ_NODE_FLAG From PROJWBS WBS, Project P WHERE WBS.PROJ_ID = " + projectItem.Proj_Id + " and WBS.PROJ_ID = P.PROJ_ID";
 
-                                DataTable projectWBSActualDate = helper.Select(query1);
-                                DataTable wbsdetails = helper.Select(query6);
+                                DataTable projectWBSActualDate = helper.Select(wbsActualDatesQuery);
+                                DataTable wbsdetails = helper.Select(wbsQuery);
                                 string projectName = string.Empty;
 
                                 ProjectTask projectWbsTask;
@@ -348,14 +348,14 @@ namespace RenneBex.Services
                                     // already hold the tasks added so far, and those are still
                                     // returned.
                                     taskDictionary.Add(task.TaskId, task);
-                                    taskDictionary2.Add(extendedTask.TaskId, extendedTask);
+                                    extendedTaskDictionary.Add(extendedTask.TaskId, extendedTask);
                                 }
 
                                 #region Load predecessors.
                                 /* Fetch predessor IDS from "TASKPRED" table using Task_ID of SQLite. 
                                  * Predecessor Ids are then seperated from comma, using which Infragistic's Predecessor collection is populated. 
                                  * Also a comma seperated list of Projectcodes and Activity IDS are saved to the PredecessorList property*/
-                                reader = helper.Select(query2);
+                                reader = helper.Select(predecessorsQuery);
 
                                 foreach (DataRow row in reader.Rows)
                                 {
@@ -398,8 +398,8 @@ namespace RenneBex.Services
                                                     // FS for 12 and SS for 15. The counter grows for
                                                     // every ID, including ones from other projects, so
                                                     // that the two lists stay aligned.
-                                                    string temp = predType.Split(',')[count];
-                                                    string type = temp.Split('_').LastOrDefault();
+                                                    string predTypeEntry = predType.Split(',')[count];
+                                                    string type = predTypeEntry.Split('_').LastOrDefault();
                                                     activity.Predecessors.Add(predTask, GetTaskLinkType(type));
                                                 }
 
@@ -454,10 +454,10 @@ namespace RenneBex.Services
                                         // The ExtendedProjectTask copy is kept in step, since the
                                         // two models are built side by side and sent out
                                         // separately.
-                                        if (taskDictionary2.ContainsKey(activity.TaskId))
+                                        if (extendedTaskDictionary.ContainsKey(activity.TaskId))
                                         {
-                                            taskDictionary2[activity.TaskId].PredecessorList = activity.PredecessorList;
-                                            taskDictionary2[activity.TaskId].DataItem = projectData;
+                                            extendedTaskDictionary[activity.TaskId].PredecessorList = activity.PredecessorList;
+                                            extendedTaskDictionary[activity.TaskId].DataItem = projectData;
                                         }
                                     }
                                 }
@@ -465,7 +465,7 @@ namespace RenneBex.Services
 
                                 #region Load Successors
 
-                                reader = helper.Select(query3);
+                                reader = helper.Select(successorsQuery);
 
                                 foreach (DataRow row in reader.Rows)
                                 {
@@ -527,17 +527,17 @@ namespace RenneBex.Services
                                             projectData.Add(PredSucTypes.Successor, succModel);
                                         }
                                         activity.DataItem = projectData;
-                                        if (taskDictionary2.ContainsKey(activity.TaskId))
+                                        if (extendedTaskDictionary.ContainsKey(activity.TaskId))
                                         {
-                                            taskDictionary2[activity.TaskId].SuccessorList = activity.SuccessorList;
-                                            taskDictionary2[activity.TaskId].DataItem = projectData;
+                                            extendedTaskDictionary[activity.TaskId].SuccessorList = activity.SuccessorList;
+                                            extendedTaskDictionary[activity.TaskId].DataItem = projectData;
                                         }
                                     }
                                 }
                                 #endregion
 
                                 #region Resource Info
-                                reader = helper.Select(query4);
+                                reader = helper.Select(resourcesQuery);
 
                                 // Named resources are read only when at least one task in the
                                 // project has a resource row joined to RSRC; only when there are
@@ -600,10 +600,10 @@ namespace RenneBex.Services
                                             {
                                                 projectData.Add(PredSucTypes.Resource, resources);
 
-                                                if (taskDictionary2.ContainsKey(resActivity.TaskId))
+                                                if (extendedTaskDictionary.ContainsKey(resActivity.TaskId))
                                                 {
-                                                    taskDictionary2[resActivity.TaskId].ActivityResources = resActivity.ActivityResources;
-                                                    taskDictionary2[resActivity.TaskId].DataItem = projectData;
+                                                    extendedTaskDictionary[resActivity.TaskId].ActivityResources = resActivity.ActivityResources;
+                                                    extendedTaskDictionary[resActivity.TaskId].DataItem = projectData;
                                                 }
                                             }
                                         }
@@ -651,9 +651,9 @@ namespace RenneBex.Services
                                             if (!projectData.ContainsKey(PredSucTypes.Resource))
                                             {
                                                 projectData.Add(PredSucTypes.Resource, resources);
-                                                if (taskDictionary2.ContainsKey(resActivity.TaskId))
+                                                if (extendedTaskDictionary.ContainsKey(resActivity.TaskId))
                                                 {
-                                                    taskDictionary2[resActivity.TaskId].DataItem = projectData;
+                                                    extendedTaskDictionary[resActivity.TaskId].DataItem = projectData;
                                                 }
                                             }
                                         }
@@ -662,7 +662,7 @@ namespace RenneBex.Services
                                 #endregion
 
                                 #region Udf Activity Codes
-                                reader = helper.Select(query5);
+                                reader = helper.Select(activityCodesQuery);
                                 foreach (DataRow row in reader.Rows)
                                 {
                                     Dictionary<PredSucTypes, object> projectData = null;
@@ -696,9 +696,9 @@ namespace RenneBex.Services
 
                                         udfActivityCodes.Add(udfModel);
                                         udfActivity.DataItem = projectData;
-                                        if (taskDictionary2.ContainsKey(udfActivity.TaskId))
+                                        if (extendedTaskDictionary.ContainsKey(udfActivity.TaskId))
                                         {
-                                            taskDictionary2[udfActivity.TaskId].DataItem = projectData;
+                                            extendedTaskDictionary[udfActivity.TaskId].DataItem = projectData;
                                         }
                                     }
                                 }

@@ -57,67 +57,67 @@ namespace RenneBex.Services
             model.Early_Finish = predTask.EarlyFinishDate;
             model.Early_Start = predTask.EarlyStartDate;
             model.Finish = predTask.Finish;
-            string valf = "0";
+            string freeFloatText = "0";
             // Culture names are compared exactly, so "en-AU" or "da" fall through to the plain
             // ToString branch below.
             if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "en-US" ||
                 System.Globalization.CultureInfo.CurrentCulture.ToString() == "en-GB")
             {
-                valf = predTask.FreeFloat.ToString().Replace(',', '.');
+                freeFloatText = predTask.FreeFloat.ToString().Replace(',', '.');
             }
             else if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "da-DK")
             {
-                valf = predTask.FreeFloat.ToString().Replace('.', ',');
+                freeFloatText = predTask.FreeFloat.ToString().Replace('.', ',');
             }
             else
             {
-                valf = predTask.FreeFloat.ToString();
+                freeFloatText = predTask.FreeFloat.ToString();
             }
 
             // Parses with the current culture, so the separator swap only helps where that
             // culture's decimal mark matches: en-US and en-GB read "1,5" as 15 rather than 1.5
             // after the swap, and da-DK reads "1.5" as 15 before it; other cultures get the raw
             // text.
-            model.Free_Float = Convert.ToDecimal(valf);
+            model.Free_Float = Convert.ToDecimal(freeFloatText);
             model.Late_Finish = predTask.LateFinish;
             model.Late_Start = predTask.LateStart;
             // The project id is the WBS code text before its first dot; a code without dots is
             // used whole.
             model.Project_ID = predTask.WBSCode.Split('.').First();
 
-            string valrd = "0";
+            string remainingDurationText = "0";
             if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "en-US" ||
                 System.Globalization.CultureInfo.CurrentCulture.ToString() == "en-GB")
             {
-                valrd = predTask.ProjRemainingDuration.ToString().Replace(',', '.');
+                remainingDurationText = predTask.ProjRemainingDuration.ToString().Replace(',', '.');
             }
             else if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "da-DK")
             {
-                valrd = predTask.ProjRemainingDuration.ToString().Replace('.', ',');
+                remainingDurationText = predTask.ProjRemainingDuration.ToString().Replace('.', ',');
             }
             else
             {
-                valrd = predTask.ProjRemainingDuration.ToString();
+                remainingDurationText = predTask.ProjRemainingDuration.ToString();
             }
-            model.Remaining_Duration = Convert.ToDouble(valrd);
+            model.Remaining_Duration = Convert.ToDouble(remainingDurationText);
 
             model.Resource_Name = predTask.PrimaryResourceName;
             model.Start = predTask.Start;
-            string valtf = "0";
+            string totalFloatText = "0";
             if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "en-US" ||
                 System.Globalization.CultureInfo.CurrentCulture.ToString() == "en-GB")
             {
-                valtf = predTask.TotalFloat.ToString().Replace(',', '.');
+                totalFloatText = predTask.TotalFloat.ToString().Replace(',', '.');
             }
             else if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "da-DK")
             {
-                valtf = predTask.TotalFloat.ToString().Replace('.', ',');
+                totalFloatText = predTask.TotalFloat.ToString().Replace('.', ',');
             }
             else
             {
-                valtf = predTask.TotalFloat.ToString();
+                totalFloatText = predTask.TotalFloat.ToString();
             }
-            model.Total_Float = Convert.ToDecimal(valtf);
+            model.Total_Float = Convert.ToDecimal(totalFloatText);
             model.WBS_Name = predTask.WBSName;
         }
         public List<UDFActivityCodeModel> GetXerActivityCode(string filepath)

@@ -168,8 +168,8 @@ namespace RenneBex.Infrastructure.Layout
                         {
                             // Renames the working copy to the new name, then copies it back so
                             // TempLayout.pm still exists for later saves.
-                            System.IO.FileInfo file11 = new System.IO.FileInfo(tempLayoutPath);
-                            file11.MoveTo(newFilePath);
+                            System.IO.FileInfo tempLayoutFile = new System.IO.FileInfo(tempLayoutPath);
+                            tempLayoutFile.MoveTo(newFilePath);
                             System.IO.File.Copy(newFilePath, tempLayoutPath);
                             //add item in the combo
                             LayoutSetting layoutSettingItem = new LayoutSetting { LayoutName = this._saveAsFileNameTextBox.Text.ToString() };

@@ -20,7 +20,7 @@ namespace RenneBex.Infrastructure.Setting
         /// flag is true and then reused for every later column, on every view, until a call sees
         /// Isweek true again.
         /// </summary>
-        private static int tempVal = 0;
+        private static int weekNumberingMode = 0;
 
         /// <summary>
         /// Band 1 of the source scale becomes the primary interval and band 0 the secondary. Fiscal
@@ -400,7 +400,7 @@ namespace RenneBex.Infrastructure.Setting
         /// <summary>
         /// Isweek must be true on the first header of a rendering pass. The start-based formats use
         /// it to choose the numbering mode from that first column and then clear it through ref, so
-        /// later columns keep the same mode through tempVal.
+        /// later columns keep the same mode through weekNumberingMode.
         /// </summary>
         public static void SetWeekHeaderText(ColumnHeaderInitializingEventArgs e, DateInterval interval, Project project, ref bool Isweek)
         {
@@ -437,17 +437,17 @@ namespace RenneBex.Infrastructure.Setting
                     // column end, and anything else selects numbering by column start.
                     if (weekOfStartTaskDate == 0 || weekOfStartTaskDate == -2)
                     {
-                        tempVal = 0;
+                        weekNumberingMode = 0;
                         Isweek = false;
                     }
                     else
                     {
-                        tempVal = 1;
+                        weekNumberingMode = 1;
                         Isweek = false;
                     }
                 }
 
-                if (tempVal == 0)
+                if (weekNumberingMode == 0)
                 {
                     int weekOfEndDate = Convert.ToInt32((finishDate.Date - startDateValue.Date).TotalDays / 7);
                     e.Text = String.Format("Week {0}", (weekOfEndDate >= 0) ? weekOfEndDate + 1 : weekOfEndDate);
@@ -467,16 +467,16 @@ namespace RenneBex.Infrastructure.Setting
                     int weekOfStartTaskDate = Convert.ToInt32((StartDate.Date - startDateValue.Date).TotalDays / 7);
                     if (weekOfStartTaskDate == 0 || weekOfStartTaskDate == -2)
                     {
-                        tempVal = 0;
+                        weekNumberingMode = 0;
                         Isweek = false;
                     }
                     else
                     {
-                        tempVal = 1;
+                        weekNumberingMode = 1;
                         Isweek = false;
                     }
                 }
-                if (tempVal == 0)
+                if (weekNumberingMode == 0)
                 {
                     int weekOfEndDate = Convert.ToInt32((finishDate.Date - startDateValue.Date).TotalDays / 7);
                     e.Text = String.Format("W {0}", (weekOfEndDate >= 0) ? weekOfEndDate + 1 : weekOfEndDate);
@@ -509,7 +509,7 @@ namespace RenneBex.Infrastructure.Setting
         /// <summary>
         /// Runs the mode decision only when Isweek is set. Here start is the project start, finish
         /// is the first task's end, and endDate and startDate are the column's end and start. It
-        /// compares a day-based week difference with a calendar week difference and uses tempVal 0
+        /// compares a day-based week difference with a calendar week difference and uses weekNumberingMode 0
         /// only when the two are equal.
         /// </summary>
         private static int GetFinishWeekCount(ref bool Isweek, DateTime start, DateTime finish, DateTime endDate, DateTime startDate)
@@ -547,18 +547,18 @@ namespace RenneBex.Infrastructure.Setting
                     weeksDiff = weekOfEndDate - weekOfStartDate;
                 if (dayDiff == weeksDiff)
                 {
-                    tempVal = 0;
+                    weekNumberingMode = 0;
                     Isweek = false;
                 }
                 else
                 {
-                    tempVal = 1;
+                    weekNumberingMode = 1;
                     Isweek = false;
                 }
             }
             // Mode 0 measures from the column start and mode 1 from the column end, in both cases
             // rounded to whole weeks.
-            if (tempVal == 0)
+            if (weekNumberingMode == 0)
             {
                 weekOfEndDate = Convert.ToInt32((finish.Date - startDate.Date).TotalDays / 7);
                 return weekOfEndDate;

@@ -50,9 +50,7 @@ namespace RenneBex.Modules.Activities.Views
         {
             try
             {
-                int lev = 0;
-                var project = new Project();
-                project = ActivityGanttChartDataGrid.Project;
+                var project = ActivityGanttChartDataGrid.Project;
                 var expandedTasks = new List<ProjectTask>();
                 var collapsedTasks = new List<ProjectTask>();
                 if (level < 10)
@@ -63,9 +61,8 @@ namespace RenneBex.Modules.Activities.Views
                     // from the worker thread.
                     await Task.Run(() =>
                     {
-                        lev = level;
                         var tasks = project.RootTask.Tasks;
-                        CollapseToLevel(tasks, lev, expandedTasks, collapsedTasks);
+                        CollapseToLevel(tasks, level, expandedTasks, collapsedTasks);
                     });
                     // The short delay lets the busy indicator render before the dispatcher work
                     // below ties up the UI thread.

@@ -71,8 +71,8 @@ namespace RenneBex.Modules.Activities.Views
                 var gridFilterColumns = beforeFilterTaskGrid.Columns.Where(ee => ee.Key == eachFilter.Key).FirstOrDefault() as Infragistics.Controls.Grids.Column;
 
                 Infragistics.Controls.Grids.RowsFilter rowFilter = new Infragistics.Controls.Grids.RowsFilter();
-                Infragistics.ComparisonCondition razFilterCondition = new Infragistics.ComparisonCondition();
-                razFilterCondition.Operator = Infragistics.ComparisonOperator.InOperand;
+                Infragistics.ComparisonCondition columnCondition = new Infragistics.ComparisonCondition();
+                columnCondition.Operator = Infragistics.ComparisonOperator.InOperand;
                 // Only the first operator entry of each saved column filter is reapplied here,
                 // always as an In condition; other saved operators for the same column are ignored
                 // on this path.
@@ -84,37 +84,37 @@ namespace RenneBex.Modules.Activities.Views
                     GetFilterValuesByDataType(ref filterValue, column.DataType, operatorCond);
                 }
 
-                razFilterCondition.FilterValue = filterValue;
-                rowFilter.Conditions.Add(razFilterCondition);
+                columnCondition.FilterValue = filterValue;
+                rowFilter.Conditions.Add(columnCondition);
                 rowFilter.Column = gridFilterColumns;
                 beforeFilterTaskGrid.FilteringSettings.RowFiltersCollection.Add(rowFilter);
             }
 
             // 5. Apply filter on Possibility List Gantt result
             //set filter for current edit field filtering so not based on previous filter result
-            object filterValue1 = null;
+            object editedFilterValue = null;
             // The edited column's filter is added after the saved ones of the other columns.
-            var gridFilterColumns1 = beforeFilterTaskGrid.Columns.Where(ee => ee.Key == filterParams.Key).FirstOrDefault() as Infragistics.Controls.Grids.Column;
+            var editedColumn = beforeFilterTaskGrid.Columns.Where(ee => ee.Key == filterParams.Key).FirstOrDefault() as Infragistics.Controls.Grids.Column;
 
-            Infragistics.Controls.Grids.RowsFilter rowFilter1 = new Infragistics.Controls.Grids.RowsFilter();
-            Infragistics.ComparisonCondition razFilterCondition1 = new Infragistics.ComparisonCondition();
-            razFilterCondition1.Operator = Infragistics.ComparisonOperator.InOperand;
-            var operatorCond1 = new KeyValuePair<string, List<string>>(Infragistics.ComparisonOperator.InOperand.ToString(), filterParams.Value);
-            ColumnSetting column1 = null;
+            Infragistics.Controls.Grids.RowsFilter editedRowFilter = new Infragistics.Controls.Grids.RowsFilter();
+            Infragistics.ComparisonCondition editedCondition = new Infragistics.ComparisonCondition();
+            editedCondition.Operator = Infragistics.ComparisonOperator.InOperand;
+            var editedOperatorValues = new KeyValuePair<string, List<string>>(Infragistics.ComparisonOperator.InOperand.ToString(), filterParams.Value);
+            ColumnSetting editedColumnSetting = null;
             if (ActivityGanttHeaderMapping.columnHeaderLookup.ContainsValue(filterParams.Key))
             {
                 string key = ActivityGanttHeaderMapping.columnHeaderLookup.Where(ee => ee.Value == filterParams.Key).FirstOrDefault().Key;
-                column1 = ActivityGanttColumnParameters.columnSettingLookup[key];
+                editedColumnSetting = ActivityGanttColumnParameters.columnSettingLookup[key];
             }
-            if (column1 != null)
+            if (editedColumnSetting != null)
             {
-                GetFilterValuesByDataType(ref filterValue1, column1.DataType, operatorCond1);
+                GetFilterValuesByDataType(ref editedFilterValue, editedColumnSetting.DataType, editedOperatorValues);
             }
 
-            razFilterCondition1.FilterValue = filterValue1;
-            rowFilter1.Conditions.Add(razFilterCondition1);
-            rowFilter1.Column = gridFilterColumns1;
-            beforeFilterTaskGrid.FilteringSettings.RowFiltersCollection.Add(rowFilter1);
+            editedCondition.FilterValue = editedFilterValue;
+            editedRowFilter.Conditions.Add(editedCondition);
+            editedRowFilter.Column = editedColumn;
+            beforeFilterTaskGrid.FilteringSettings.RowFiltersCollection.Add(editedRowFilter);
 
             var newProject = new Project();
             var collection = new List<ProjectTask>();
@@ -274,19 +274,19 @@ namespace RenneBex.Modules.Activities.Views
                             if (comparisonOperator == Infragistics.ComparisonOperator.InOperand)
                             {
                                 Infragistics.Controls.Grids.RowsFilter rowFilter = new Infragistics.Controls.Grids.RowsFilter();
-                                Infragistics.ComparisonCondition razFilterCondition = new Infragistics.ComparisonCondition();
+                                Infragistics.ComparisonCondition columnCondition = new Infragistics.ComparisonCondition();
                                 if (filterValue != null)
                                 {
-                                    razFilterCondition.FilterValue = filterValue;
+                                    columnCondition.FilterValue = filterValue;
                                 }
                                 else
                                 {
-                                    razFilterCondition.FilterValue = null;
+                                    columnCondition.FilterValue = null;
                                 }
 
-                                razFilterCondition.Operator = comparisonOperator;
+                                columnCondition.Operator = comparisonOperator;
                                 rowFilter.Column = gridFilterColumns;
-                                rowFilter.Conditions.Add(razFilterCondition);
+                                rowFilter.Conditions.Add(columnCondition);
                                 rowsFilterList.Add(rowFilter);
                             }
                             else if (filterValue != null)

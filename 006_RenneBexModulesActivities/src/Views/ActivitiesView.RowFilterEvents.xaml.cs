@@ -194,19 +194,19 @@ namespace RenneBex.Modules.Activities.Views
                                             if (filterValues != null)
                                             {
                                                 var enumerable = filterValues as IEnumerable;
-                                                var filter1 = new RowsFilter();
-                                                filter1.Column = gridFilterColumns;
+                                                var valuesFilter = new RowsFilter();
+                                                valuesFilter.Column = gridFilterColumns;
                                                 foreach (var val in enumerable)
                                                 {
                                                     ComparisonCondition condition = new ComparisonCondition();
                                                     condition.FilterValue = val;
                                                     condition.Operator = comparisonOperator;
-                                                    filter1.Conditions.Add(condition);
+                                                    valuesFilter.Conditions.Add(condition);
                                                 }
-                                                // filter1 is added once, after all its conditions,
+                                                // valuesFilter is added once, after all its conditions,
                                                 // and only when it holds at least one.
-                                                if (filter1.Conditions.Count > 0)
-                                                    rowsFilterList.Add(filter1);
+                                                if (valuesFilter.Conditions.Count > 0)
+                                                    rowsFilterList.Add(valuesFilter);
                                             }
                                         }
                                     }

@@ -168,17 +168,17 @@ namespace RenneBex.Modules.Activities.Views
                 }
 
 
-                object finishDate1 = row.Cells[excelColumnLookup["Finish"]].Value;
-                object durationRecord1 = null;
+                object finishValue = row.Cells[excelColumnLookup["Finish"]].Value;
+                object originalDurationValue = null;
                 if (excelColumnLookup.ContainsKey("Original Duration"))
                 {
-                    durationRecord1 = row.Cells[excelColumnLookup["Original Duration"]].Value;
+                    originalDurationValue = row.Cells[excelColumnLookup["Original Duration"]].Value;
                 }
 
-                double finishOADate1;
+                double finishOADate;
                 // There are four cases, depending on whether Finish and Original Duration are
                 // present. Durations are in hours throughout.
-                if (finishDate1 == null && durationRecord1 == null)
+                if (finishValue == null && originalDurationValue == null)
                 {
                     task.ActivityFinishDate = task.Finish = task.ActivityStartDate;
                     // With no finish and no duration, the task becomes a single point: finish
@@ -186,24 +186,24 @@ namespace RenneBex.Modules.Activities.Views
                     task.OriginalDuration = (task.ActivityFinishDate.Value.Subtract(task.ActivityStartDate.Value).TotalHours + 1);
                 }
 
-                else if (finishDate1 == null && durationRecord1 != null)
+                else if (finishValue == null && originalDurationValue != null)
                 {
-                    double original_duraiton = Convert.ToDouble(durationRecord1);
+                    double original_duraiton = Convert.ToDouble(originalDurationValue);
                     // Original Duration is taken as hours added to Start. For example, a start of
                     // 08:00 and a duration of 16 gives a finish at 00:00 the next day.
                     // OriginalDuration itself is left unset in this case.
                     task.ActivityFinishDate = task.Finish = task.ActivityStartDate.Value.AddHours(original_duraiton);
                 }
-                else if (finishDate1 != null && durationRecord1 == null)
+                else if (finishValue != null && originalDurationValue == null)
                 {
 
-                    if (Double.TryParse(finishDate1.ToString(), out finishOADate1))
+                    if (Double.TryParse(finishValue.ToString(), out finishOADate))
                     {
-                        task.ActivityFinishDate = task.Finish = DateTime.FromOADate(finishOADate1);
+                        task.ActivityFinishDate = task.Finish = DateTime.FromOADate(finishOADate);
                     }
                     else
                     {
-                        task.ActivityFinishDate = task.Finish = Convert.ToDateTime(finishDate1);
+                        task.ActivityFinishDate = task.Finish = Convert.ToDateTime(finishValue);
                     }
                     // The duration counts both ends inclusively by adding one hour. For example, a
                     // start of 08:00 and a finish of 16:00 give 8 + 1 = 9.
@@ -212,17 +212,17 @@ namespace RenneBex.Modules.Activities.Views
                 else
                 {
 
-                    if (Double.TryParse(finishDate1.ToString(), out finishOADate1))
+                    if (Double.TryParse(finishValue.ToString(), out finishOADate))
                     {
-                        task.ActivityFinishDate = task.Finish = DateTime.FromOADate(finishOADate1);
+                        task.ActivityFinishDate = task.Finish = DateTime.FromOADate(finishOADate);
                     }
                     else
                     {
-                        task.ActivityFinishDate = task.Finish = Convert.ToDateTime(finishDate1);
+                        task.ActivityFinishDate = task.Finish = Convert.ToDateTime(finishValue);
                     }
                     // When both are present, the sheet's duration is kept as given and is not
                     // recomputed from the dates.
-                    task.OriginalDuration = Convert.ToDouble(durationRecord1);
+                    task.OriginalDuration = Convert.ToDouble(originalDurationValue);
                 }
 
                 //Predecessor
@@ -365,10 +365,10 @@ namespace RenneBex.Modules.Activities.Views
 
                     if (actualStartRecord != null)
                     {
-                        double startOADate2;
-                        if (Double.TryParse(actualStartRecord.ToString(), out startOADate2))
+                        double actualStartOADate;
+                        if (Double.TryParse(actualStartRecord.ToString(), out actualStartOADate))
                         {
-                            task.ActualStart = DateTime.FromOADate(startOADate2);
+                            task.ActualStart = DateTime.FromOADate(actualStartOADate);
                         }
                         else
                         {
@@ -382,10 +382,10 @@ namespace RenneBex.Modules.Activities.Views
 
                     if (actualFinishRecord != null)
                     {
-                        double finishOADate2;
-                        if (Double.TryParse(actualFinishRecord.ToString(), out finishOADate2))
+                        double actualFinishOADate;
+                        if (Double.TryParse(actualFinishRecord.ToString(), out actualFinishOADate))
                         {
-                            task.ActualFinish = DateTime.FromOADate(finishOADate2);
+                            task.ActualFinish = DateTime.FromOADate(actualFinishOADate);
                         }
                         else
                         {
@@ -720,10 +720,10 @@ namespace RenneBex.Modules.Activities.Views
                             item.Tasks.Add(eachFolder);
                             folderDictioanry.Add(eachFolder.WbsID, eachFolder);
 
-                            List<ProjectTask> innerFolderCollection1 = folderCollection.Where(t => t.ParentWBS == eachFolder.WbsID).OrderBy(t => t.ProjID).ToList();
+                            List<ProjectTask> subFolders = folderCollection.Where(t => t.ParentWBS == eachFolder.WbsID).OrderBy(t => t.ProjID).ToList();
 
-                            if (innerFolderCollection1.Count() > 0)
-                                GetInnerFolders(folderCollection, innerFolderCollection1, eachFolder);
+                            if (subFolders.Count() > 0)
+                                GetInnerFolders(folderCollection, subFolders, eachFolder);
 
                         }
                     }

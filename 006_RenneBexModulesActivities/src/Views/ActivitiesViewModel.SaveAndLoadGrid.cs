@@ -180,7 +180,7 @@ namespace RenneBex.Modules.Activities.Views
                 // bracketed by BeginLoadData and EndLoadData, and task settings are applied before
                 // the end call.
                 var dummyProject = new Project { Visibility = Visibility.Hidden };
-                dictioanry.Clear();
+                tasksByNodeAndId.Clear();
                 taskDictionary.Clear();
                 await Task.Run(() =>
                 {
@@ -199,14 +199,14 @@ namespace RenneBex.Modules.Activities.Views
                 dataManager.SetProjectToCache(projectsItem.UniqueNodeId, dummyProject);
                 dataManager.SetProjectToCache("WBS", dummyProject);
 
-                var stopWatch1 = new Stopwatch();
-                stopWatch1.Start();
+                var leafCollectionStopwatch = new Stopwatch();
+                leafCollectionStopwatch.Start();
                 // The readers' builders have put leaves in the export list already; it is
                 // refilled from the finished tree, as after a group-by, so each leaf is in it once.
                 exportExcelLeafCollection.Clear();
                 CreateTaskCollection(dummyProject.RootTask.Tasks);
-                stopWatch1.Stop();
-                _logger.Log(string.Format("Time required to create leaf collection {0} sec.", stopWatch1.Elapsed.TotalSeconds), Category.Info, Priority.High);
+                leafCollectionStopwatch.Stop();
+                _logger.Log(string.Format("Time required to create leaf collection {0} sec.", leafCollectionStopwatch.Elapsed.TotalSeconds), Category.Info, Priority.High);
                 _eventAggregator.GetEvent<EnableGroupByRibbonItemEvent>().Publish(true);
 
                 XamGridExtendedTasks = extendedGridTasks;
@@ -266,8 +266,8 @@ namespace RenneBex.Modules.Activities.Views
                 _eventAggregator.GetEvent<ActivityFilterIconSetEvent>().Publish(string.Empty);
                 _eventAggregator.GetEvent<ActivityFilterSettingEvent>().Publish(savedFilter);
 
-                var stopWatch2 = new Stopwatch();
-                stopWatch2.Start();
+                var udfStopwatch = new Stopwatch();
+                udfStopwatch.Start();
                 var activityIdList = new List<int>();
                 var activityIdForSql = new List<int>();
                 // Ids are collected once per source and duplicates are removed. Sqlite ids go in
@@ -318,8 +318,8 @@ namespace RenneBex.Modules.Activities.Views
 
                 ClearUDFContainer();
 
-                stopWatch2.Stop();
-                _logger.Log(string.Format("Time required to set udf {0} sec.", stopWatch2.Elapsed.TotalSeconds), Category.Info, Priority.High);
+                udfStopwatch.Stop();
+                _logger.Log(string.Format("Time required to set udf {0} sec.", udfStopwatch.Elapsed.TotalSeconds), Category.Info, Priority.High);
 
                 // Task settings are applied to both projects because they can be different
                 // instances once grouping is on.

@@ -131,7 +131,7 @@ namespace RenneBex.Modules.Activities.Views
             // The outer map is keyed by RefId, the node a task was attached to. The inner map
             // resolves task ids to ProjectTask only within that node, so ids repeated across
             // projects don't cross-link.
-            var mydictionary = dictioanry.Where(t => t.Key.Equals(task.RefId)).FirstOrDefault();
+            var nodeTasks = tasksByNodeAndId.Where(t => t.Key.Equals(task.RefId)).FirstOrDefault();
 
             try
             {
@@ -146,8 +146,8 @@ namespace RenneBex.Modules.Activities.Views
                             List<PredecessorSuccessorModel> predecessorsList = dictionaryMetaData[eachKey];
                             foreach (PredecessorSuccessorModel eachPredecessor in predecessorsList)
                             {
-                                var valuedictioanry = mydictionary.Value.Where(t => t.Key.Equals(eachPredecessor.Task_id)).FirstOrDefault();
-                                var projTask = valuedictioanry.Value;
+                                var linkedTaskEntry = nodeTasks.Value.Where(t => t.Key.Equals(eachPredecessor.Task_id)).FirstOrDefault();
+                                var projTask = linkedTaskEntry.Value;
 
                                 if (projTask != null)
                                 {
@@ -166,8 +166,8 @@ namespace RenneBex.Modules.Activities.Views
                             List<PredecessorSuccessorModel> successorsList = dictionaryMetaData[eachKey];
                             foreach (PredecessorSuccessorModel eachSuccessor in successorsList)
                             {
-                                var valuedictioanry = mydictionary.Value.Where(t => t.Key.Equals(eachSuccessor.Task_id)).FirstOrDefault();
-                                var projTask = valuedictioanry.Value;
+                                var linkedTaskEntry = nodeTasks.Value.Where(t => t.Key.Equals(eachSuccessor.Task_id)).FirstOrDefault();
+                                var projTask = linkedTaskEntry.Value;
                                 if (projTask != null)
                                 {
                                     ProjectTaskDependency isalreadyPresent = task.Successors.Where(t => t.To == projTask).FirstOrDefault();

@@ -243,7 +243,7 @@ namespace RenneBex.Modules.Activities.Views
         // To get and set the Project by task id.
         // This dictionary is used for loading the activity gantt for multi projects.
         // This dictionary has all the tasks of all the project
-        public Dictionary<string, Dictionary<int, ProjectTask>> dictioanry = new Dictionary<string, Dictionary<int, ProjectTask>>();
+        public Dictionary<string, Dictionary<int, ProjectTask>> tasksByNodeAndId = new Dictionary<string, Dictionary<int, ProjectTask>>();
 
         // To get and set the Task by task id
         // This dictionary has all the tasks of all the project
@@ -459,7 +459,7 @@ namespace RenneBex.Modules.Activities.Views
         /// This function is used in the case of multiple projects.
         /// </summary>
         /// <param name="eachTask">Task which id not in the dictionary</param>
-        /// <param name="taskDict">dictioanry</param>
+        /// <param name="taskDict">tasksByNodeAndId</param>
         /// <returns>the task stored in the dictionary for the given task id</returns>
         public ProjectTask GetXamParentTask(ProjectTask eachTask, Dictionary<int, ProjectTask> taskDict)
         {

@@ -297,12 +297,12 @@ namespace RenneBex.Modules.Activities.Views
                     if (_updateNoteXamGrid.Rows[i].Cells[0].Control == null)
                         continue;
                     var xceColumn = (ComboEditorBase<ComboEditorItem, ComboEditorItemControl>)_updateNoteXamGrid.Rows[i].Cells[0].Control.Content;
-                    var dataContest = (ActivityUpdateNoteModel.UpdateNote)xceColumn.DataContext;
-                    var oldColumn = dataContest.SelectedColumn;
-                    ObservableCollection<GanttChartColumn> arraylisttemp = new ObservableCollection<GanttChartColumn>();
+                    var updateNote = (ActivityUpdateNoteModel.UpdateNote)xceColumn.DataContext;
+                    var oldColumn = updateNote.SelectedColumn;
+                    ObservableCollection<GanttChartColumn> columnChoices = new ObservableCollection<GanttChartColumn>();
                     // Each row starts from a fresh full column list, so columns released by other
                     // rows come back.
-                    arraylisttemp = _viewModel.FilterByType((int)FilterBy.ColumnSetting, "");
+                    columnChoices = _viewModel.FilterByType((int)FilterBy.ColumnSetting, "");
                     foreach (var item in selectedColumnItems)
                     {
                         // With rows on X, Y and "Select Column", the X row loses Y only; the
@@ -313,16 +313,16 @@ namespace RenneBex.Modules.Activities.Views
                             {
                                 // Removing a missing column passes null to Remove, which changes
                                 // nothing.
-                                arraylisttemp.Remove(arraylisttemp.Where(ee => ee.ColumnText == item).FirstOrDefault());
+                                columnChoices.Remove(columnChoices.Where(ee => ee.ColumnText == item).FirstOrDefault());
                             }
                         }
                     }
                     xceColumn.SelectionChanged -= _renneBexXamComboEditor_SelectionChanged;
-                    xceColumn.ItemsSource = arraylisttemp;
+                    xceColumn.ItemsSource = columnChoices;
                     // The previous choice is written back after the list swap because a new
                     // ItemsSource can clear the bound selection.
-                    dataContest.SelectedColumn = oldColumn;
-                    dataContest.ColumnItems = arraylisttemp;
+                    updateNote.SelectedColumn = oldColumn;
+                    updateNote.ColumnItems = columnChoices;
                     xceColumn.SelectionChanged += _renneBexXamComboEditor_SelectionChanged;
                 }
             }

@@ -71,10 +71,10 @@ namespace RenneBex.Modules.Activities.Views
 
             foreach (var item in predecessorSuccessorColumnListBox.ItemsSource)
             {
-                var apbcSelectorColumns = item as GanttChartColumn;
-                if (apbcSelectorColumns.IsChecked)
+                var selectorColumn = item as GanttChartColumn;
+                if (selectorColumn.IsChecked)
                 {
-                    dataContext.SelectedColumns.Add(apbcSelectorColumns.ColumnValue.ToString(), apbcSelectorColumns.ColumnText.ToString());
+                    dataContext.SelectedColumns.Add(selectorColumn.ColumnValue.ToString(), selectorColumn.ColumnText.ToString());
                 }
             }
 

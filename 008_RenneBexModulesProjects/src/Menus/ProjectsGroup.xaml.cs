@@ -1194,8 +1194,8 @@ namespace RenneBex.Modules.Projects.Menus
                         viewModel.CurrentNavigationItem = _selectedItem as NavigationItem;
                         // Drag and drop flags are recomputed on the item itself, not just on the
                         // tree node, so they hold if the tree regenerates the node.
-                        viewModel.CurrentNavigationItem.IsDraggable = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.Draggable, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
-                        viewModel.CurrentNavigationItem.IsDropTarget = (DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.DropTarget, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
+                        viewModel.CurrentNavigationItem.IsDraggable = viewModel.GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.Draggable, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
+                        viewModel.CurrentNavigationItem.IsDropTarget = viewModel.GetDragDropPropertyValues((viewModel.CurrentNavigationItem.DataItem as ProjectsItem).NodeType, DragDropType.DropTarget, (viewModel.CurrentNavigationItem.DataItem as ProjectsItem).StatusType);
                         _currentNode.IsDraggable = viewModel.CurrentNavigationItem.IsDraggable;
                         _currentNode.IsDropTarget = viewModel.CurrentNavigationItem.IsDropTarget;
                         viewModel.CurrentXamTreeNode = _currentNode;
@@ -1422,28 +1422,28 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 ProjectsGroupViewModel viewModel = DataContext as ProjectsGroupViewModel;
 
-                var cell = e.DragDropEventArgs.DropTarget as XamDataTreeNodeControl;
-                var cell2 = e.DragDropEventArgs.DragSource as XamDataTreeNodeControl;
+                var dropTargetControl = e.DragDropEventArgs.DropTarget as XamDataTreeNodeControl;
+                var dragSourceControl = e.DragDropEventArgs.DragSource as XamDataTreeNodeControl;
                 NavigationItem srcNavItem = null;
                 bool checkParent = true;
-                if (cell != null && cell2 != null)
+                if (dropTargetControl != null && dragSourceControl != null)
                 {
-                    var sourceNode = cell2.Node;
-                    var destNode = cell.Node;
+                    var sourceNode = dragSourceControl.Node;
+                    var destNode = dropTargetControl.Node;
                     if (destNode != null && sourceNode != null)
                     {
-                        var updateFlag = await (DataContext as ProjectsGroupViewModel).OnFilesClickEnterprise(sourceNode.Data as NavigationItem);
+                        var updateFlag = await viewModel.OnFilesClickEnterprise(sourceNode.Data as NavigationItem);
                         bool isDeleted = updateFlag;
                         srcNavItem = sourceNode.Data as NavigationItem; 
                         if (isDeleted)
                         {
-                            var tmpNavItem = srcNavItem.DataItem as ProjectsItem;
+                            var sourceProjectsItem = srcNavItem.DataItem as ProjectsItem;
                             // A true result with neither a reload entry nor IsDeleted set keeps
                             // the original item. That item is then moved through the node
                             // TraverseTree finds for it, if any.
-                            if (viewModel.ReloadedNavItems.ContainsKey(tmpNavItem.Proj_Id.ToString()))
-                                srcNavItem = viewModel.ReloadedNavItems[tmpNavItem.Proj_Id.ToString()];
-                            else if (tmpNavItem.IsDeleted)
+                            if (viewModel.ReloadedNavItems.ContainsKey(sourceProjectsItem.Proj_Id.ToString()))
+                                srcNavItem = viewModel.ReloadedNavItems[sourceProjectsItem.Proj_Id.ToString()];
+                            else if (sourceProjectsItem.IsDeleted)
                             {
                                 checkParent = false;
                                 srcNavItem = null;
@@ -1453,12 +1453,12 @@ namespace RenneBex.Modules.Projects.Menus
                                 _currentNode = null;
                                 TraverseTree(_xamDataTree.Nodes, srcNavItem);
                                 if (_currentNode != null)
-                                    (DataContext as ProjectsGroupViewModel).DragDropNode(_currentNode, destNode);
+                                    viewModel.DragDropNode(_currentNode, destNode);
                             }
                         }
                         else
                         {
-                            (DataContext as ProjectsGroupViewModel).DragDropNode(sourceNode, destNode);
+                            viewModel.DragDropNode(sourceNode, destNode);
                         }
                         //update empty project icon for active node.
                         if (srcNavItem != null)
@@ -1467,14 +1467,14 @@ namespace RenneBex.Modules.Projects.Menus
                 }
                 // Flags are recomputed on both ends, because the move can change what each node
                 // allows.
-                if (cell2 != null && checkParent)
+                if (dragSourceControl != null && checkParent)
                 {
-                    var sourceNode = cell2.Node;
+                    var sourceNode = dragSourceControl.Node;
                     SetDragAndDropValue(sourceNode);
                 }
-                if (cell != null && checkParent)
+                if (dropTargetControl != null && checkParent)
                 {
-                    var destNode = cell.Node;
+                    var destNode = dropTargetControl.Node;
                     SetDragAndDropValue(destNode);
 
                 }
@@ -1519,12 +1519,12 @@ namespace RenneBex.Modules.Projects.Menus
                 if (viewModel.CurrentNavigationItem != null)
                 {
                     NavigationItem srcNavItem = viewModel.CurrentNavigationItem;
-                    var updateFlag = await (DataContext as ProjectsGroupViewModel).OnFilesClickEnterprise(viewModel.CurrentNavigationItem);
+                    var updateFlag = await viewModel.OnFilesClickEnterprise(viewModel.CurrentNavigationItem);
                     if (updateFlag)
                     {
-                        var tmpNavItem = srcNavItem.DataItem as ProjectsItem;
-                        if (viewModel.ReloadedNavItems.ContainsKey(tmpNavItem.Proj_Id.ToString()))
-                            srcNavItem = viewModel.ReloadedNavItems[tmpNavItem.Proj_Id.ToString()];
+                        var sourceProjectsItem = srcNavItem.DataItem as ProjectsItem;
+                        if (viewModel.ReloadedNavItems.ContainsKey(sourceProjectsItem.Proj_Id.ToString()))
+                            srcNavItem = viewModel.ReloadedNavItems[sourceProjectsItem.Proj_Id.ToString()];
                         else
                         {
                             var tmpDataItem = srcNavItem.DataItem as ProjectsItem;
@@ -1562,8 +1562,8 @@ namespace RenneBex.Modules.Projects.Menus
         /// </summary>
         private void _xamDataTree_NodeDraggingStart(object sender, Infragistics.DragDrop.DragDropStartEventArgs e)
         {
-            var cell = e.DragDropEventArgs.DragSource as XamDataTreeNodeControl;
-            var navItem = (cell.Node.Data as NavigationItem);
+            var dragSourceControl = e.DragDropEventArgs.DragSource as XamDataTreeNodeControl;
+            var navItem = (dragSourceControl.Node.Data as NavigationItem);
             var projItem = navItem.DataItem as ProjectsItem;
             if (!(DataContext as ProjectsGroupViewModel).GetDragDropPropertyValues(projItem.NodeType, DragDropType.Draggable, projItem.StatusType))
                 e.Cancel = true;

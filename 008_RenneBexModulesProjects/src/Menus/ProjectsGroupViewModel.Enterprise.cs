@@ -87,7 +87,7 @@ namespace RenneBex.Modules.Projects.Menus
         private void CheckIfNewProjectAdded(ProjectsItem item)
         {
             var connection = CheckInternetAndDatabaseConnection(PortfolioUser.ClientWebApiUri);
-            var projs = GetProjectsAsync(item, connection);
+            var projs = GetServerProjects(item, connection);
             int projId = _projectReader.GetNewlyAddedProjectId(item);
             var projIds = projs.Select(t => t.Proj_Id).ToList();
             var isNewProjExists = false;
@@ -102,12 +102,12 @@ namespace RenneBex.Modules.Projects.Menus
         }
 
         /// <summary>
-        /// Gets the projects asynchronous.
+        /// Gets the server's stored projects for the item, waiting for the query.
         /// </summary>
         /// <param name="projItem">The proj item.</param>
         /// <param name="connectionString">The connection string.</param>
         /// <returns></returns>
-        public List<ProjectModel> GetProjectsAsync(ProjectsItem projItem, string connectionString)
+        public List<ProjectModel> GetServerProjects(ProjectsItem projItem, string connectionString)
         {
             Task<List<RenneBex.Business.WebApiModels.ProjectModel>> repository;
             // Public users never query the server and always get an empty list.

@@ -269,7 +269,7 @@ namespace RenneBex.Modules.Projects.Menus
             var existingProjectList = new List<ProjectModel>();
             foreach (var item in children)
             {
-                var projList = GetProjectsAsync(item, connectionString);
+                var projList = GetServerProjects(item, connectionString);
                 existingProjectList.AddRange(projList);
             }
 

@@ -60,7 +60,7 @@ namespace RenneBex.Modules.Projects.Menus
             try
             {
                 //get projects from enterprise
-                List<ProjectModel> projects = GetProjectsAsync(projItem, connectionString);
+                List<ProjectModel> projects = GetServerProjects(projItem, connectionString);
 
                 #region FilesLevel
 

@@ -245,28 +245,28 @@ namespace RenneBex.Modules.Projects.Menus
                             // bad data rather than imported with an empty value.
                             projItem.Project_ID = row.Cells[columnList["Activity ID"]].Value.ToString();
                             projItem.Project_Name = row.Cells[columnList["Activity Name"]].Value.ToString().Trim();
-                            var date1tocheck = row.Cells[columnList["Start"]].Value;
-                            double resDate1;
+                            var startValue = row.Cells[columnList["Start"]].Value;
+                            double startOADate;
                             // Spreadsheets store real dates as OLE Automation serial numbers, so a
                             // numeric cell is converted with FromOADate. For example, 43831
                             // becomes 1 January 2020. Text cells fall back to Convert.ToDateTime,
                             // which parses with the current culture.
-                            if (Double.TryParse(date1tocheck.ToString(), out resDate1))
+                            if (Double.TryParse(startValue.ToString(), out startOADate))
                             {
-                                projItem.Planned_Start_Date = DateTime.FromOADate(resDate1);
+                                projItem.Planned_Start_Date = DateTime.FromOADate(startOADate);
                             }
                             else
                             {
                                 projItem.Planned_Start_Date = Convert.ToDateTime(row.Cells[columnList["Start"]].Value);
                             }
-                            var date2tocheck = row.Cells[columnList["Finish"]].Value;
-                            double resDate2;
+                            var finishValue = row.Cells[columnList["Finish"]].Value;
+                            double finishOADate;
                             // The finish date uses the same rule as the start date: a serial
                             // number goes through FromOADate, anything else goes through
                             // Convert.ToDateTime.
-                            if (Double.TryParse(date2tocheck.ToString(), out resDate2))
+                            if (Double.TryParse(finishValue.ToString(), out finishOADate))
                             {
-                                projItem.Scheduled_Finish_Date = DateTime.FromOADate(resDate2);
+                                projItem.Scheduled_Finish_Date = DateTime.FromOADate(finishOADate);
                             }
                             else
                             {
