@@ -1,5 +1,5 @@
 // Stand-in for Infragistics.Documents.Excel (workbook read and write), written from the callers in
-// 006/008: Excel import, the Excel template and the Excel exports. Real work: every call hands on to
+// RenneBex.Modules.Activities and RenneBex.Modules.Projects: Excel import, the Excel template and the Excel exports. Real work: every call hands on to
 // the ClosedXML package (.xlsx). Rows and cells are 0-based as the callers use them.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for the parts of the Infragistics Gantt/schedule controls that the vendored 001/002 files
+// Stand-in for the parts of the Infragistics Gantt/schedule controls that the vendored InfragisticsWPF4.v15.2 files
 // themselves need in order to compile (compile-only UI, nothing here runs headless): the rest of
 // ScheduleControlBase and XamGantt.BindingCache, ProjectControlBase, ExpandableColumnInfoProvider and
 // the interfaces they implement. The control surface the program uses comes with the control-suite

@@ -1,7 +1,7 @@
-// Stand-in for the Infragistics Gantt Project and the scheduling-engine types ProjectTask (002) calls:
+// Stand-in for the Infragistics Gantt Project and the scheduling-engine types ProjectTask (InfragisticsWPF4.v15.2) calls:
 // Project, ProjectSettings, ProjectTaskSettings, the date calculator, the task view manager,
 // TaskValueSynchronizer, ProjectRescheduler, TaskDependencyGraph, NestedTransaction. Written from the
-// calls in 001/002 and 005-009. Project holds the task tree (RootTask), loads it between
+// calls in InfragisticsWPF4.v15.2 and the RenneBex projects. Project holds the task tree (RootTask), loads it between
 // BeginLoadData and EndLoadData and numbers the task Ids; the engine does no rescheduling here:
 // its hooks report that there is nothing to do.
 using System;

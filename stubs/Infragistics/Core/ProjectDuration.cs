@@ -1,6 +1,6 @@
 // Stand-in for the Infragistics Gantt duration and manual-value types: ProjectDuration,
 // ManualProjectDuration, ManualDateTime and ProjectDurationConverter. Written from the calls in
-// 001/002 and 006/009 (new ProjectDuration(TimeSpan, format, bool), ProjectDuration.FromFormatUnits).
+// InfragisticsWPF4.v15.2, RenneBex.Modules.Activities and RenneBex.Services (new ProjectDuration(TimeSpan, format, bool), ProjectDuration.FromFormatUnits).
 // A duration is working time: with the defaults a day is 480 minutes, a week 2400, a month 20 days.
 using System;
 using System.ComponentModel;

@@ -1,5 +1,5 @@
-// Stand-in for the Infragistics property-change plumbing that ProjectTask (002) is built on:
-// PropertyChangeNotifierExtended and its listener interfaces. Written from the calls in 001/002.
+// Stand-in for the Infragistics property-change plumbing that ProjectTask (InfragisticsWPF4.v15.2) is built on:
+// PropertyChangeNotifierExtended and its listener interfaces. Written from the calls in InfragisticsWPF4.v15.2.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,6 @@
-// Stand-in for the Infragistics property-storage types that ProjectTask.StorageProps (002,
+// Stand-in for the Infragistics property-storage types that ProjectTask.StorageProps (InfragisticsWPF4.v15.2,
 // ProjectTask.StoragePropKeys to ProjectTask.NestedTypes) is built on: maps, stores, PropInfo/TypedPropInfo, GanttStoragePropsInfo<T>.
-// Written from the calls in 001/002. A store reads and writes one slot; a storage is a set of stores.
+// Written from the calls in InfragisticsWPF4.v15.2. A store reads and writes one slot; a storage is a set of stores.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -269,7 +269,7 @@ namespace Infragistics
         }
     }
 
-    /// <summary>Metadata values of a task (slot Metadata); nothing in 001/002 fills them, so a store equals only itself.</summary>
+    /// <summary>Metadata values of a task (slot Metadata); nothing in InfragisticsWPF4.v15.2 fills them, so a store equals only itself.</summary>
     public class MetadataPropertyValueStore
     {
         public static bool HasSameValues(MetadataPropertyValueStore x, MetadataPropertyValueStore y)

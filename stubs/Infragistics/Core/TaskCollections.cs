@@ -1,6 +1,6 @@
 // Stand-in for the three Infragistics task collections behind ProjectTask.Tasks, .Predecessors/
 // .Successors and .Resources: ChildProjectTaskCollection, ProjectTaskDependencyCollection and
-// ProjectTaskResourceCollection. Written from the calls in 001/002 and 005-009.
+// ProjectTaskResourceCollection. Written from the calls in InfragisticsWPF4.v15.2 and the RenneBex projects.
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -1,7 +1,7 @@
-// Stand-in for the Infragistics helper types 001/002 call: ProjectUtilities, GetSetDatePropertyHelper,
+// Stand-in for the Infragistics helper types InfragisticsWPF4.v15.2 calls: ProjectUtilities, GetSetDatePropertyHelper,
 // ScheduleUtilities, CoreUtilities, DeferredOperation, WeakSet<T>, ListParser, DataErrorInfo,
 // CancellableEventArgs, SRDescriptionAttribute, DateRange/ItemPosition, and the namespaces the
-// vendored files name in `using` lines. Written from the calls in 001/002.
+// vendored files name in `using` lines. Written from the calls in InfragisticsWPF4.v15.2.
 using System;
 using System.Collections;
 using System.Collections.Generic;

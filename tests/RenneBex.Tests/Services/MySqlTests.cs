@@ -32,7 +32,7 @@ namespace RenneBex.Tests.Services
         }
     }
 
-    /// <summary>The enterprise database jobs on MySQL, on a test database made anew from 009's DDL.</summary>
+    /// <summary>The enterprise database jobs on MySQL, on a test database made anew from RenneBex.Services' DDL.</summary>
     [Collection("PortfolioUser")]
     public class MySqlTests
     {

@@ -1,5 +1,5 @@
 // Stand-in for the Infragistics WPF XamGantt control surface the program uses beyond the vendored
-// Gantt data core (001/002, stubs/Infragistics/Core): XamGantt's view members, ProjectTable/ProjectColumn,
+// Gantt data core (InfragisticsWPF4.v15.2, stubs/Infragistics/Core): XamGantt's view members, ProjectTable/ProjectColumn,
 // the timescale bands, GanttGridRow, GanttCommand and Primitives.ProjectTableGrid. Compile-only UI on the
 // plain WPF bases; what the code sets and reads back (Project, ActiveRow, ViewSettings, tables, columns,
 // bands, sort descriptions) is held, nothing is laid out or drawn and commands do nothing.
