@@ -98,15 +98,15 @@ namespace RenneBex.Services
                 // is logged and leaves the stored file as it was.
                 var serializedData = XMLSerializer.Serialize(root);
                 string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                var myPortFilePath = Path.Combine(appPath, "PortfolioProjectSolo", ProjectsService.fileName);
+                var portfolioFilePath = Path.Combine(appPath, "PortfolioProjectSolo", ProjectsService.fileName);
                 if (File.Exists(appPath))
                 {
-                    File.Delete(myPortFilePath);
+                    File.Delete(portfolioFilePath);
                 }
                 // WriteAllText overwrites an existing file. It needs the PortfolioProjectSolo
                 // folder to exist; that folder is created only as the parent of the Layout folder
                 // in SaveDefaultLayout.
-                File.WriteAllText(myPortFilePath, serializedData);
+                File.WriteAllText(portfolioFilePath, serializedData);
             }
             catch (Exception ex)
             {
@@ -124,13 +124,13 @@ namespace RenneBex.Services
         public bool Load()
         {
             string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var myPortFilePath = Path.Combine(appPath, "PortfolioProjectSolo", ProjectsService.fileName);
+            var portfolioFilePath = Path.Combine(appPath, "PortfolioProjectSolo", ProjectsService.fileName);
             string deSerializedData = null;
             try
             {
-                if (File.Exists(myPortFilePath))
+                if (File.Exists(portfolioFilePath))
                 {
-                    deSerializedData = File.ReadAllText(myPortFilePath);
+                    deSerializedData = File.ReadAllText(portfolioFilePath);
                     // root is replaced only after a successful deserialize, so a corrupt file
                     // never leaves a half-built tree.
                     root = XMLSerializer.Deserialize<ObservableCollection<ProjectsItem>>(deSerializedData);
@@ -421,15 +421,15 @@ namespace RenneBex.Services
                 string serializedData = XMLSerializer.Serialize(this.Settings);
                 string appPath = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
                 string directoryPath = Path.Combine(appPath, "PortfolioProjectSolo", "Layout");
-                var myPortFilePath = Path.Combine(directoryPath, "TempLayout.pm");
+                var tempLayoutPath = Path.Combine(directoryPath, "TempLayout.pm");
 
-                if (File.Exists(myPortFilePath))
+                if (File.Exists(tempLayoutPath))
                 {
-                    File.Delete(myPortFilePath);
+                    File.Delete(tempLayoutPath);
                 }
                 // The Layout folder must already exist; SaveDefaultLayout creates it on first
                 // start. Any IO failure is only logged.
-                File.WriteAllText(myPortFilePath, serializedData);
+                File.WriteAllText(tempLayoutPath, serializedData);
             }
             catch (Exception ex)
             {
@@ -447,7 +447,7 @@ namespace RenneBex.Services
         {
             string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             var directoryPath = Path.Combine(appPath, "PortfolioProjectSolo", "Layout");
-            var myPortFilePath = Path.Combine(directoryPath, "TempLayout.pm");
+            var tempLayoutPath = Path.Combine(directoryPath, "TempLayout.pm");
             string fileLocation = string.Empty;
             string fileName = String.Empty;
 
@@ -460,7 +460,7 @@ namespace RenneBex.Services
             {
                 fileLocation = Path.Combine(directoryPath, "Default_Layout.pm");
             }
-            fileLocation = myPortFilePath;
+            fileLocation = tempLayoutPath;
             string deSerializedData = null;
             try
             {
@@ -813,7 +813,7 @@ namespace RenneBex.Services
                 string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 string directoryPath = Path.Combine(appPath, "PortfolioProjectSolo", "Layout");
                 var fileLocation = Path.Combine(directoryPath, "Default_Layout.pm");
-                string temFilePath = Path.Combine(directoryPath, "TempLayout.pm");
+                string tempLayoutPath = Path.Combine(directoryPath, "TempLayout.pm");
                 // Default_Layout.pm is written only on the run that creates the folder, so later
                 // changes to these defaults do not reach an existing install.
                 if (!Directory.Exists(directoryPath))
@@ -822,13 +822,13 @@ namespace RenneBex.Services
                     if (!File.Exists(fileLocation))
                     {
                         File.WriteAllText(fileLocation, serializedData);
-                        File.Copy(fileLocation, temFilePath, true);
+                        File.Copy(fileLocation, tempLayoutPath, true);
                     }
                 }
-                else if (File.Exists(temFilePath))
+                else if (File.Exists(tempLayoutPath))
                 {
-                    File.Delete(temFilePath);
-                    File.Copy(fileLocation, temFilePath);
+                    File.Delete(tempLayoutPath);
+                    File.Copy(fileLocation, tempLayoutPath);
                 }
             }
             catch (Exception ex)
@@ -1089,12 +1089,12 @@ namespace RenneBex.Services
                 }
                 string serializedData = XMLSerializer.Serialize<UDFContainer>(UDFUpdateNoteModel);
                 string appPath = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-                var myPortFilePath = Path.Combine(appPath, "PortfolioProjectSolo", "UDFUpdateNote.PM");
+                var updateNoteFilePath = Path.Combine(appPath, "PortfolioProjectSolo", "UDFUpdateNote.PM");
                 if (File.Exists(appPath))
                 {
-                    File.Delete(myPortFilePath);
+                    File.Delete(updateNoteFilePath);
                 }
-                File.WriteAllText(myPortFilePath, serializedData);
+                File.WriteAllText(updateNoteFilePath, serializedData);
             }
             catch (Exception ex)
             {
@@ -1112,11 +1112,11 @@ namespace RenneBex.Services
             try
             {
                 string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                var myPortFilePath = Path.Combine(appPath, "PortfolioProjectSolo", "UDFUpdateNote.PM");
+                var updateNoteFilePath = Path.Combine(appPath, "PortfolioProjectSolo", "UDFUpdateNote.PM");
                 string deSerializedData = null;
-                if (File.Exists(myPortFilePath))
+                if (File.Exists(updateNoteFilePath))
                 {
-                    deSerializedData = File.ReadAllText(myPortFilePath);
+                    deSerializedData = File.ReadAllText(updateNoteFilePath);
                     UDFUpdateNoteModel = XMLSerializer.Deserialize<UDFContainer>(deSerializedData);
                 }
             }
@@ -1166,13 +1166,13 @@ namespace RenneBex.Services
         public ConfigurationModel LoadConfig()
         {
             string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var myPortFilePath = Path.Combine(appPath, "PortfolioProjectSolo", "Config");
+            var configFilePath = Path.Combine(appPath, "PortfolioProjectSolo", "Config");
             string deSerializedData = null;
             try
             {
-                if (File.Exists(myPortFilePath))
+                if (File.Exists(configFilePath))
                 {
-                    deSerializedData = File.ReadAllText(myPortFilePath);
+                    deSerializedData = File.ReadAllText(configFilePath);
                     ConfigurationModel config = XMLSerializer.Deserialize<ConfigurationModel>(deSerializedData);
                     return config;
                 }

@@ -491,8 +491,8 @@ namespace RenneBex.Modules.Projects.Views
                 }
                 File.WriteAllLines(webFilesPath, lines);
             }
-            var viewModel1 = this.DataContext as ProjectConfigurationViewModel;
-            viewModel1.GetWebLocationCollection();
+            var viewModel = this.DataContext as ProjectConfigurationViewModel;
+            viewModel.GetWebLocationCollection();
             // Subscribers are told only when a cached file for this address existed and was
             // deleted.
             if (bIsFileExists && !string.IsNullOrEmpty(destFileName))
@@ -596,9 +596,9 @@ namespace RenneBex.Modules.Projects.Views
                 }
                 File.WriteAllLines(webFilesPath, lines);
             }
-            var viewModel1 = this.DataContext as ProjectConfigurationViewModel;
+            var viewModel = this.DataContext as ProjectConfigurationViewModel;
             // Reload so the shown entries and their line numbers match the rewritten file.
-            viewModel1.GetWebLocationCollection();
+            viewModel.GetWebLocationCollection();
             if (bIsFileExists && !string.IsNullOrEmpty(destFileName))
             {
                 _EventAggregator.GetEvent<DeleteWebProjectsEvent>().Publish(destFileName);
