@@ -73,13 +73,13 @@ namespace RenneBex.Infrastructure.Setting
                 case TimescaleUnit.Years:
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Year;
                     break;
-                // A Quarter unit maps to a 6-month interval and TertileMonth to a 3-month
+                // A HalfYears unit maps to a 6-month interval and a Quarters unit to a 3-month
                 // interval.
-                case TimescaleUnit.Quarters:
+                case TimescaleUnit.HalfYears:
                     PrimaryTimeScaleValue.Interval = 6;
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Month;
                     break;
-                case TimescaleUnit.ThirdsOfMonths:
+                case TimescaleUnit.Quarters:
                     PrimaryTimeScaleValue.Interval = 3;
                     PrimaryTimeScaleValue.IntervalUnits = DateIntervalUnits.Month;
                     break;
@@ -107,9 +107,9 @@ namespace RenneBex.Infrastructure.Setting
         {
             //Set Year Text Format
             DateTime startDateValue = project.StartDate;
-            // Needs at least one task, because FirstOrDefault yields the default on an empty list
-            // and EndDateTime is read from it.
-            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault().EndDateTime;
+            // With no task yet, the project start stands in for the first task's end.
+            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault()?.EndDateTime ?? startDateValue;
+
             DateTime finishDate = e.DateTimeRange.EndDateTime;
             DateTime StartDate = e.DateTimeRange.StartDateTime;
             if (interval.HeaderTextFormat.Equals(String.Format("{0} {1}", "Year", "{start:y}")))
@@ -287,7 +287,7 @@ namespace RenneBex.Infrastructure.Setting
         public static void SetMonthHeaderText(ColumnHeaderInitializingEventArgs e, DateInterval interval, Project project)
         {
             DateTime startDateValue = project.StartDate;
-            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault().EndDateTime;
+            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault()?.EndDateTime ?? startDateValue;
             DateTime finishDate = e.DateTimeRange.EndDateTime;
             DateTime StartDate = e.DateTimeRange.StartDateTime;
             // Culture-dependent formatting info. It is fetched here but only week headers read it.
@@ -405,7 +405,7 @@ namespace RenneBex.Infrastructure.Setting
         public static void SetWeekHeaderText(ColumnHeaderInitializingEventArgs e, DateInterval interval, Project project, ref bool Isweek)
         {
             DateTime startDateValue = project.StartDate;
-            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault().EndDateTime;
+            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault()?.EndDateTime ?? startDateValue;
             DateTime finishDate = e.DateTimeRange.EndDateTime;
             DateTime StartDate = e.DateTimeRange.StartDateTime;
             System.Globalization.DateTimeFormatInfo dfi = System.Globalization.DateTimeFormatInfo.CurrentInfo;
@@ -577,7 +577,7 @@ namespace RenneBex.Infrastructure.Setting
         public static void SetDayHeaderText(ColumnHeaderInitializingEventArgs e, DateInterval interval, Project project)
         {
             DateTime startDateValue = project.StartDate;
-            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault().EndDateTime;
+            DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault()?.EndDateTime ?? startDateValue;
             DateTime finishDate = e.DateTimeRange.EndDateTime;
             DateTime StartDate = e.DateTimeRange.StartDateTime;
             //Set D Text Format
