@@ -167,10 +167,8 @@ namespace Infragistics.Controls.Schedules
 						, (i, v) => i.TaskName = v
 						);
 
-					propStores[StorageProps.Metadata] = CreateDelegateStore<string>(
-						(i) => i.TaskName
-						, (i, v) => { }
-						);
+					propStores[StorageProps.Metadata] = Props[StorageProps.Metadata].CreateStore();
+
 
 					// Collection slots pass only a getter. The list is read through the store, and
 					// the task's list reference itself is never replaced from here.
