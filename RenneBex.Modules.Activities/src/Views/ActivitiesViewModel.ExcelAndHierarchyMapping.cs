@@ -438,11 +438,11 @@ namespace RenneBex.Modules.Activities.Views
                         double baselineStartOADate;
                         if (Double.TryParse(baselingStartRecord.ToString(), out baselineStartOADate))
                         {
-                            task.LateStartDate = DateTime.FromOADate(baselineStartOADate);
+                            task.BaselineStartDate = DateTime.FromOADate(baselineStartOADate);
                         }
                         else
                         {
-                            task.LateStartDate = Convert.ToDateTime(baselingStartRecord);
+                            task.BaselineStartDate = Convert.ToDateTime(baselingStartRecord);
                         }
                         
                     }
@@ -456,12 +456,13 @@ namespace RenneBex.Modules.Activities.Views
                         double baselingFinishOADate;
                         if (Double.TryParse(baselingFinishRecord.ToString(), out baselingFinishOADate))
                         {
-                            task.LateFinishDate= DateTime.FromOADate(baselingFinishOADate);
+                            task.BaselineFinishDate= DateTime.FromOADate(baselingFinishOADate);
 
                         }
                         else
                         {
-                            task.LateFinishDate = Convert.ToDateTime(baselingFinishRecord);
+                            task.BaselineFinishDate = Convert.ToDateTime(baselingFinishRecord);
+
                         }
                         
                     }

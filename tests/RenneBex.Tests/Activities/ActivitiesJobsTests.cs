@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using Infragistics.Controls.Schedules;
+using Infragistics.Documents.Excel;
 using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using RenneBex.Infrastructure.Setting;
@@ -135,5 +137,34 @@ namespace RenneBex.Tests.Activities
             Assert.Null(pour.UDF01_TYPE);
             Assert.Null(pour.UDF01_CODE);
         }
+
+        [Fact]
+        public void AnExcelProjectKeepsItsLateAndBaselineDatesApart()
+        {
+            // A sheet in the template's columns, as CreateGridGanttActivities reads an opened Excel project.
+            var workbook = new Workbook();
+            Worksheet sheet = workbook.Worksheets.Add("Template");
+            var row = new Dictionary<string, string> { ["Activity ID"] = "1", ["Activity Name"] = "Dig", ["Start"] = "2024-03-04", ["Finish"] = "2024-03-08",
+                ["Late Start"] = "2024-03-11", ["Late Finish"] = "2024-03-15", ["Baseline Start"] = "2024-03-01", ["Baseline Finish"] = "2024-03-07" };
+            string[] headers = ImportExcelColumnParameters.columnLookup.Keys.ToArray();
+            for (int col = 0; col < headers.Length; col++)
+            {
+                sheet.Rows[0].Cells[col].Value = headers[col];
+                if (row.ContainsKey(headers[col]))
+                    sheet.Rows[1].Cells[col].Value = row[headers[col]];
+            }
+            string excel = Path.Combine(dir, "Plan.xlsx");
+            using (var stream = File.Create(excel))
+                workbook.Save(stream);
+
+            var viewModel = (ActivitiesViewModel)FormatterServices.GetUninitializedObject(typeof(ActivitiesViewModel));
+            var excelTasks = new List<ProjectTask>();
+            typeof(ActivitiesViewModel).GetMethod("CreateActivityListForExcel", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(viewModel, new object[] { new ProjectsItem { Path = excel, UniqueNodeId = "node-1" }, excelTasks, new List<ExtendedProjectTask>() });
+
+            ProjectTask dig = Assert.Single(excelTasks);
+            Assert.Equal("11 15 1 7", string.Join(" ", new[] { dig.LateStartDate, dig.LateFinishDate, dig.BaselineStartDate, dig.BaselineFinishDate }.Select(d => d?.Day)));
+        }
+
     }
 }
