@@ -61,14 +61,16 @@ namespace RenneBex.Modules.Activities.Views {
         }
 
         /// <summary>
-        /// Runs only while ApplyFilter is false and sets it to true afterwards, so a second call is
-        /// ignored until the flag is reset elsewhere. Being async void, any exception raised after
-        /// an await is not returned to the caller.
+        /// Runs only while ApplyFilter is false and sets it to true before its first await, so a
+        /// second call is ignored until the flag is reset elsewhere. Being async void, any
+        /// exception raised after an await is not returned to the caller.
+
         /// </summary>
         public async void ChangeFilter(KeyValuePair<string, List<string>> filterParams) {
             ActivitiesViewModel viewModel = ViewModel as ActivitiesViewModel;
 
             if (viewModel != null && viewModel.ApplyFilter == false) {
+                viewModel.ApplyFilter = true;
                 Dictionary<string, Dictionary<string, List<string>>> previousFilterList =
                     this.ApplyFilterProject(ViewModel.CurrentProject, filterParams);
                 this.ApplyFilterProjectTableGrid(filterParams.Key, filterParams.Value);
@@ -91,7 +93,6 @@ namespace RenneBex.Modules.Activities.Views {
                 // attaches the handler more than once.
                 viewModel.Data.Data.TaskPropertyChanged += viewModel.DataTaskPropertyChangedRecreateGantt;
 
-                viewModel.ApplyFilter = true;
 
                 KeyValuePair<string, List<string>> newFilterParams = filterParams;
                 // Removes the conditions of every previously filtered column except the one being
