@@ -148,9 +148,6 @@ namespace RenneBex.Modules.Dashboard.Views
                     // loading happens.
                     if (File.Exists(model.filePath))
                     {
-                        // Existing charts are removed first, so loaded panes do not sit beside old
-                        // ones.
-                        clearCharts();
                         var layoutString = model.dockLayoutData;
 
                         XmlDocument doc = new XmlDocument();
@@ -162,7 +159,11 @@ namespace RenneBex.Modules.Dashboard.Views
                         XmlNode _parent = doc.FirstChild;
                         if (_parent.NodeType == XmlNodeType.Element && _parent.Name == "xamDockManager")
                         {
+                            // Existing charts are removed once the layout has parsed and checked,
+                            // so loaded panes do not sit beside old ones.
+                            clearCharts();
                             foreach (XmlNode child in _parent.ChildNodes)
+
                             {
                                 if (child.NodeType == XmlNodeType.Element && child.Name == "contentPanes")
                                 {
