@@ -76,7 +76,6 @@ namespace RenneBex.Modules.Projects.Menus
             var responseMessage = new ResponseMessage();
 
             CreateProjectList(filesItemProjectsItem, projectList, null);
-            responseMessage = ProjectService.SaveProjects(projectList);         
             
             ProjectsItem parentProject = null;
             var existingProject = string.Empty;
@@ -84,9 +83,9 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 foreach (var eachProject in projectList)
                 {
-                    // The save has already run before this check, so a non-null result here marks
-                    // a project that the store already held. Its name is added to the "already
-                    // exists" message but it is still merged into the tree.
+                    // The save runs after this loop, so a non-null result here marks a project
+                    // that the store already held. Its name is added to the "already exists"
+                    // message but it is still merged into the tree.
                     var project = await ProjectService.GetProject(eachProject.NodeId);
                     if (project != null)
                     {
@@ -144,6 +143,7 @@ namespace RenneBex.Modules.Projects.Menus
                     await MergeProjectsList(filesItemProjectsItem, nodeItem);
                 }
             }
+            responseMessage = ProjectService.SaveProjects(projectList);
             // Any error text returned in data is shown first. After that, either the duplicate
             // list or the service's own message is shown, never both.
             if(responseMessage != null && !string.IsNullOrEmpty(responseMessage.data as string))
@@ -199,11 +199,11 @@ namespace RenneBex.Modules.Projects.Menus
                             {
                                 eachProject.ID = ProjectService.GetNodeId(eachProject.NodeId);
                                 eachProject.WBS = eachProject.NodeId;
-                                eachProject.FilePath = eachProject.FilePath.Trim();
+                                eachProject.FilePath = eachProject.FilePath?.Trim();
                                 eachProject.CreatedBy = PortfolioUser.UserName;
                                 eachProject.CreatedOn = DateTime.Now;
 
-                                var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(projType, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId);                                
+                                var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(projType, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath?.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId);                                
                                 mppProjectList.Add(nodeItem);
                                 SourceLocationsViewModel.Projs.Add(ProjectTemplateCreator.ToProjsObject(nodeItem));
                                 updatedProjectsList.Add(eachProject);
@@ -285,7 +285,6 @@ namespace RenneBex.Modules.Projects.Menus
             IList<ProjectsItem> childrenProjectsList = Config.SourceProjectsAll_Child_Children;
             var responseMessage = new ResponseMessage();
             CreateProjectList(filesItemProjectsItem, projectList, null);
-            responseMessage = ProjectService.SaveProjects(projectList);
 
             ProjectsItem parentProject = null;
             var existingProject = string.Empty;
@@ -301,7 +300,7 @@ namespace RenneBex.Modules.Projects.Menus
                     var con = filesItemProjectsItem.ProjectConnectionParameters.FirstOrDefault(c => c.ConnectionIdentifier == filesItemProjectsItem.Proj_Id.ToString());
                     if (filesItemProjectsItem.IsReadOnly && con != null && !string.IsNullOrEmpty(con.Password))
                         readOnlyProject = true;
-                    var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(ProjectTypes.P6_SQLite, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId, isReadOnly: readOnlyProject);
+                    var nodeItem = ProjectTemplateCreator.CreateTreeViewItem(ProjectTypes.P6_SQLite, eachProject.Project_ID, eachProject.Project_Name, eachProject.FilePath?.Trim(), eachProject.ConnectionString, parentProject, eachProject.UniqueReferenceId, eachProject.Proj_Id, eachProject.ModifiedStartDate, folderName: null, wbs_project_id: eachProject.Wbs_Project_Id, readonlyOnFlag: eachProject.ProjectFlag, nodeId: eachProject.NodeId, isReadOnly: readOnlyProject);
                     if (eachProject.ParentProjIds != "-1")
                     {
                         var parentList = eachProject.ParentProjIds.Split(new[] { ',' }).ToList();
@@ -310,9 +309,10 @@ namespace RenneBex.Modules.Projects.Menus
                         while (subparentProject && subparentProjId != null)
                         {
                             // Unlike SaveProjects, the parent here is matched on Proj_Id, with the
-                            // id converted by Convert.ToInt16. An id outside -32768..32767, or one
-                            // that is not numeric, throws instead of being skipped.
-                            var subparent = childrenProjectsList.Where(c => c.Proj_Id == Convert.ToInt16(subparentProjId)).FirstOrDefault();
+                            // id converted by Convert.ToInt32. An id that is not numeric throws
+                            // instead of being skipped.
+                            var subparent = childrenProjectsList.Where(c => c.Proj_Id == Convert.ToInt32(subparentProjId)).FirstOrDefault();
+
                             if (subparent == null)
                             {
                                 parentList.Remove(subparentProjId.ToString());
@@ -331,7 +331,9 @@ namespace RenneBex.Modules.Projects.Menus
                     await MergeProjectsList(filesItemProjectsItem, nodeItem);
                 }
             }
+            responseMessage = ProjectService.SaveProjects(projectList);
             if (responseMessage != null && !string.IsNullOrEmpty(responseMessage.data as string))
+
                 MsgBox.Show(Config.MessageBox_Exception_Error_Title, responseMessage.data as string, MessageBoxButtons.OK);
 
             if (!string.IsNullOrEmpty(existingProject))
