@@ -140,7 +140,8 @@ namespace RenneBex.Modules.Projects.Menus
         /// <summary>
         /// Builds one root folder node for a file-system folder and one file node per .db or
         /// .sqlite file found directly in it, with the projects read from each file beneath.
-        /// Returns null if any matching file has no rows.
+        /// A matching file with no rows is left out.
+
         /// </summary>
         private NavigationItem CreateSQLiteFolderItem(ProjectConfigurationViewModel.FileSystemItem item)
         {
@@ -236,18 +237,20 @@ namespace RenneBex.Modules.Projects.Menus
                     parentFolderItem.Items.Add(files);
 
                     NodeTypes childNodeType = NodeTypes.Files_SQLite_Folder;
-                    // Rows are read only after the file node is already attached, so the early
-                    // return below leaves a partial file node in the discarded tree.
+                    // Rows are read only after the file node is already attached, so a file with
+                    // no rows takes its node out again.
                     var result = this._projectReader.GetSqlLiteTableData(file.FullName);
 
                     #region Logic
-                    // Returning here abandons the whole folder: a single SQLite file with no rows
-                    // makes the method return null even if other files in the folder were already
-                    // added.
+                    // A SQLite file with no rows gets no node, as a single loaded file does; the
+                    // other files of the folder are still read.
                     if (result.Count == 0)
                     {
-                        return null;
+                        newItem.Children.Remove(fileitem);
+                        parentFolderItem.Items.Remove(files);
+                        continue;
                     }
+
 
                     // Entries with Parent_WBS of 0 are the top of the WBS tree. If none exist,
                     // every row is treated as top level, so rows may also appear again under their

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -8,6 +9,7 @@ using RenneBex.Business.Projects;
 using RenneBex.Infrastructure;
 using RenneBex.Modules.Projects;
 using RenneBex.Services;
+using RenneBex.Tests.Services;
 using Xunit;
 
 namespace RenneBex.Tests.Projects
@@ -101,8 +103,33 @@ namespace RenneBex.Tests.Projects
             return projects.Load() ? projects.ProjectRoot[1].Children.ToArray() : new ProjectsItem[0];
         }
 
+        [SqliteFact]
+        public void AFolderOfP6DatabasesShowsTheFilesThatHoldProjects()
+        {
+            var tree = Start();
+            string site = Directory.CreateDirectory(Path.Combine(Dir, "Site")).FullName;
+            using (var p6 = new SqliteP6ReaderTests())
+            {
+                string file = p6.CreateP6File();
+                File.Copy(file, Path.Combine(site, "Plant.db"));
+                File.Copy(file, Path.Combine(site, "Empty.db"));
+            }
+
+            // A P6 database that holds no project yet.
+            using (var conn = new SQLiteConnection("Data Source=" + Path.Combine(site, "Empty.db")))
+            using (var cmd = new SQLiteCommand("DELETE FROM PROJWBS; DELETE FROM PROJECT", conn.OpenAndReturn()))
+                cmd.ExecuteNonQuery();
+            Events.GetEvent<AddSQLiteFilesToFilesEvent>().Publish(Picked(site, folder: true));
+
+            NavigationItem folder
+ = Assert.Single(tree.FilesNavigationItem.Items);
+
+            Assert.Equal("Site Plant.db", folder.Caption + " " + Assert.Single(folder.Items).Caption);
+        }
+
         [Fact]
         public void TheLoadRibbonFindsAPortfolioUnderProjects()
+
         {
             var load = new LoadButton(Events, new ProjectsService(Logger), Logger);
             Assert.False(load.PortfolioExists);

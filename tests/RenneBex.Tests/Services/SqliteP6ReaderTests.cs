@@ -71,7 +71,7 @@ namespace RenneBex.Tests.Services
             return new DateTime(2024, 3, day, hour, 0, 0);
         }
 
-        private string CreateP6File()
+        internal string CreateP6File()
         {
             string path = Path.Combine(dir, "p6.db");
             using (var conn = new SQLiteConnection("Data Source=" + path))
