@@ -147,9 +147,19 @@ namespace RenneBex.Modules.Projects.Menus
             System.IO.FileInfo fileInfo = new FileInfo(filepath);
             var projItem = new ProjectsItem();
             // The sheet is read synchronously and the finished item is wrapped with
-            // Task.FromResult, so awaiting this method never yields. A missing or unreadable file
-            // throws here, before any message box is shown.
-            Workbook importWorkbook = Workbook.Load(Path.GetFullPath(filepath));
+            // Task.FromResult, so awaiting this method never yields. A missing, locked or
+            // unreadable file is reported and gives no item.
+            Workbook importWorkbook;
+            try
+            {
+                importWorkbook = Workbook.Load(Path.GetFullPath(filepath));
+            }
+            catch (Exception ex)
+            {
+                MsgBox.Show("Invalid excel file", ex.Message, MessageBoxButtons.OK);
+                return Task.FromResult<NavigationItem>(null);
+            }
+
             // This is the number of known template columns. Only that many leading header cells
             // are examined, so an extra header placed further right is never seen or rejected.
             int colCount = ImportExcelColumnParameters.columnLookup.Values.Count();
