@@ -251,9 +251,9 @@ namespace RenneBex.Services
                             projitem.Budget_Expense_Cost = Math.Round(dataReader["Budget_Expense_Cost"] == DBNull.Value ? 0 : Convert.ToDecimal(dataReader["Budget_Expense_Cost"]), 2, MidpointRounding.AwayFromZero);
                             projitem.UniqueReferenceId = dataReader["UniqueReferenceId"].ToString();
                             projitem.NodeId = dataReader["NodeId"].ToString();
-                            // This branch follows the type of the projItem argument, not the row
-                            // just read, so every row takes the same branch.
-                            if (projItem.ProjectType == ProjectTypes.P6_MSSQL)
+                            // This branch follows the type of the row just read; the row updated
+                            // above is 'MySQL' and takes none of them.
+                            if (dataReader["ProjectType"].ToString() == ProjectTypes.P6_MSSQL.ToString())
                             {
                                 string connectionString = dataReader["connectionstring"].ToString();
                                 string[] connectionObjects = connectionString.Split(';');
@@ -265,15 +265,16 @@ namespace RenneBex.Services
                                     Password = connectionObjects[4].Split('=').LastOrDefault()
                                 };
                             }
-                            else if (projItem.ProjectType == ProjectTypes.P6_SQLite)
+                            else if (dataReader["ProjectType"].ToString() == ProjectTypes.P6_SQLite.ToString())
                             {
                                 projitem.SQLitePath = dataReader["FilePath"].ToString();
                             }
-                            else if (projItem.ProjectType == ProjectTypes.MPP)
+                            else if (dataReader["ProjectType"].ToString() == ProjectTypes.MPP.ToString())
                             {
                                 projitem.Path = dataReader["FilePath"].ToString();
                             }
                             // A new client is made for each row.
+
                             HttpClient client = new HttpClient();
                             client.BaseAddress = new Uri(PortfolioUser.ClientWebApiUri);
                             client.DefaultRequestHeaders.Accept.Clear();
