@@ -205,6 +205,7 @@ namespace RenneBex.Services
             try
             {
                 List<TaskTable> taskRecordsList = new List<TaskTable>();
+                List<TaskTable> updatedRecords = new List<TaskTable>();
 
                 // upsert
                 using (var context = new ImportDBContext())
@@ -225,17 +226,22 @@ namespace RenneBex.Services
                                     taskRecordsList.Add(taskRecord); // no attempt to prevent duplicates
                                 }
 
-                                string updateUdfSql = "UPDATE [TaskTables] SET [Udf01type] = @Udf01type, [Udf02type] = @Udf02type, [Udf03type] = @Udf03type,[Udf04type] = @Udf04type, [Udf05type] = @Udf05type, [Udf06type] = @Udf06type, [Udf07type] = @Udf07type, [Udf08type] = @Udf08type,[Udf09type] = @Udf09type, [Udf010type] = @Udf010type, [Udf01Code] = @Udf01Code, [Udf02Code] = @Udf02Code, [Udf03Code] = @Udf03Code,[Udf04Code] = @Udf04Code, [Udf05Code] = @Udf05Code, [Udf06Code] = @Udf06Code, [Udf07Code] = @Udf07Code, [Udf08Code] = @Udf08Code,[Udf09Code] = @Udf09Code, [Udf010Code] = @Udf010Code  WHERE [TaskId] = @TaskId AND [WbsId] = @WbsId)";
+                                string updateUdfSql = "UPDATE [TaskTables] SET [Udf01type] = @Udf01type, [Udf02type] = @Udf02type, [Udf03type] = @Udf03type,[Udf04type] = @Udf04type, [Udf05type] = @Udf05type, [Udf06type] = @Udf06type, [Udf07type] = @Udf07type, [Udf08type] = @Udf08type,[Udf09type] = @Udf09type, [Udf010type] = @Udf010type, [Udf01Code] = @Udf01Code, [Udf02Code] = @Udf02Code, [Udf03Code] = @Udf03Code,[Udf04Code] = @Udf04Code, [Udf05Code] = @Udf05Code, [Udf06Code] = @Udf06Code, [Udf07Code] = @Udf07Code, [Udf08Code] = @Udf08Code,[Udf09Code] = @Udf09Code, [Udf010Code] = @Udf010Code  WHERE [TaskId] = @TaskId AND [WbsId] = @WbsId";
 
                                 using (var cmd = conn.CreateCommand())
                                 {
                                     cmd.CommandText = updateUdfSql;
                                     updateTaskCommandParams(cmd);
+                                    cmd.Parameters.AddWithValue("@TaskId", "");
+                                    cmd.Parameters.AddWithValue("@WbsId", "");
 
                                     foreach (TaskTable taskRecord in taskRecordsList)
                                     {
-                                        setTaskCommandParams(cmd, taskRecord);
-                                        cmd.ExecuteNonQuery();
+                                        setUpdateTaskCommandParams(cmd, taskRecord);
+                                        cmd.Parameters["@TaskId"].Value = taskRecord.TaskId;
+                                        cmd.Parameters["@WbsId"].Value = taskRecord.WbsID;
+                                        if (cmd.ExecuteNonQuery() > 0)
+                                            updatedRecords.Add(taskRecord);
                                     }
 
                                 }
@@ -253,10 +259,13 @@ namespace RenneBex.Services
                         {
                             try
                             {
+                                // Only the tasks that the update found no row for are inserted.
+                                taskRecordsList.Clear();
                                 foreach (ProjectTask activity in activityList)
                                 {
                                     TaskTable taskRecord = GetTaskTableItem(activity);
-                                    taskRecordsList.Add(taskRecord);
+                                    if (!updatedRecords.Any(u => u.TaskId == taskRecord.TaskId && u.WbsID == taskRecord.WbsID))
+                                        taskRecordsList.Add(taskRecord);
                                 }
 
                                 string sqlcmd = "INSERT INTO [TaskTables] ([ActivityCalendar] , [ActivityPercentCompleteType] , [ActivityResources] , [ActivityStatus] , [ActualDuration] , [ActualFinish] , [ActualLaborUnit] , [ActualNonLabourUnit] , [ActualStart] , [AddedBy] , [Critical] , [AtCompletionLaborUnit] ,[AtCompletionNonlaborUnit] ,[BaselineDuration] , [BaselineFinishDate] , [BaselineStartDate] , [BaselingLaborUnit] , [BaselingNonlaborUnit] , [BudgetLaborUnit] , [BudgetNonlaborUnit] , [Completion] , [DateAdded] , [DurationType] , [EarlyFinish] , [EarlyStart] , [Finish] , [FloatPath] , [FreeFloat] , [LastUpdated] , [LateFinish] , [LateStart] , [OriginalDuration] , [ParentWBS] , [PercentComplete] , [PredecessorList] , [PrimaryConstraint_Date] , [PrimaryConstraint_Type] , [PrimaryResourceName] , [ProjectFlagNode] , [ProjectID] , [ProjGUID] , [RemainingDuration] , [RemainingLaborUnit] , [RemainingNonlaborUnit] , [ResourceID] , [Start] , [SuccessorList] , [TaskId] , [TaskName] , [TaskWbsId] , [TotalFloat] , [WBSCode] , [WbsID] , [WBSName] , [ProjectType],[ScheduledStart],[ScheduledFinish],[UniqueRefID],[ProjectShortName],[ProjectName],[FilePath],[ProjectFileType],";
@@ -392,7 +401,10 @@ namespace RenneBex.Services
         private TaskTable UpdateTaskTableItem(ProjectTask activity)
         {
             TaskTable taskTable = new TaskTable();
+            taskTable.TaskId = activity.TaskId;
+            taskTable.WbsID = activity.WbsID;
             taskTable.Udf01Type = activity.UDF01_TYPE;
+
             taskTable.Udf02Type = activity.UDF02_TYPE;
             taskTable.Udf03Type = activity.UDF03_TYPE;
             taskTable.Udf04Type = activity.UDF04_TYPE;

@@ -66,7 +66,23 @@ namespace RenneBex.Tests.Services
         }
 
         [SqliteFact]
+        public void UpdatedTasksGetTheirNewCodesAndNewTasksAreAddedOnce()
+        {
+            var manager = new DataManager(logger);
+            var project = new ProjectsItem { UniqueNodeId = Guid.NewGuid().ToString(), ProjectType = ProjectTypes.P6_SQLite };
+            ProjectTask dig = Activity(project.UniqueNodeId, 701, "Dig");
+            AsyncVoid.Run(() => manager.AddTasks(new[] { dig }));
+            dig.UDF01_CODE = "Civil";
+            AsyncVoid.Run(() => manager.UpdateTasks(new[] { dig, Activity(project.UniqueNodeId, 702, "Pour") }));
+
+            var tasks = (List<ProjectTask>)manager.GetTasks(project)[TaskTypes.ProjectTask];
+            Assert.Equal(new[] { "701 Dig Civil", "702 Pour " }, tasks.Select(t => t.TaskId + " " + t.TaskName + " " + t.UDF01_CODE).OrderBy(s => s));
+            Assert.Empty(logger.Messages);
+        }
+
+        [SqliteFact]
         public void TheSavedAdminIsTheOrganizer()
+
         {
             var manager = new DataManager(logger);
             Assert.Null(manager.GetCurrentOrganizer());
