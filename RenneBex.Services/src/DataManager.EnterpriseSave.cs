@@ -603,6 +603,9 @@ namespace RenneBex.Services
                         {
                             try
                             {
+                                // A failing project is rolled back to here, so the others stay in
+                                // the one commit below.
+                                await new MySqlCommand("SAVEPOINT project", conn, trans).ExecuteNonQueryAsync();
                                 // A project with no tasks but a child list counts as a container.
                                 // Its own row is not inserted here. Its children are saved by a
                                 // recursive call, and the loop moves on to the next sibling. That
@@ -941,8 +944,9 @@ namespace RenneBex.Services
                                 // already been logged above.
                                 try
                                 {
-                                    trans.Rollback();
+                                    new MySqlCommand("ROLLBACK TO SAVEPOINT project", conn, trans).ExecuteNonQuery();
                                 }
+
                                 catch (Exception) { }
                             }
                         }
