@@ -177,8 +177,8 @@ namespace RenneBex.Services
             // The boolean argument tells the helper which direction it is building, true for
             // successors and false for predecessors. The same collections are reused from the
             // loops above.
-            activityItem.SuccessorsDetailList = CreateSuccessorPredecessorData(sucessorData, asposeProject, true);
-            activityItem.PredecessorsDetailList = CreateSuccessorPredecessorData(preDecessorData, asposeProject, false);
+            activityItem.SuccessorsDetailList = CreateSuccessorPredecessorData(sucessorData, asposeProject, true, asposeTask);
+            activityItem.PredecessorsDetailList = CreateSuccessorPredecessorData(preDecessorData, asposeProject, false, asposeTask);
 
             // Only the first baseline in the list is read; the break after its fields ends the
             // loop. With no baselines the four baseline fields are not assigned here.

@@ -33,8 +33,9 @@ namespace RenneBex.Services
         /// <param name="successorCollection">Aspose TasKCollection to conver into List.</param>
         /// <param name="asposeProject">It is a project instance.</param>
         /// <param name="isSucessor">IT is a boolean property.</param>
+        /// <param name="examinedTask">The task whose successors or predecessors the collection holds.</param>
         /// <returns>Returns a list of PredecessorSuccessrModel based on asosePredessor/Successor Collection.</returns>
-        private List<PredecessorSuccessorModel> CreateSuccessorPredecessorData(TaskCollection successorCollection, Project asposeProject, bool isSucessor)
+        private List<PredecessorSuccessorModel> CreateSuccessorPredecessorData(TaskCollection successorCollection, Project asposeProject, bool isSucessor, Task examinedTask)
         {
             List<PredecessorSuccessorModel> relationships = new List<PredecessorSuccessorModel>();
 
@@ -98,9 +99,8 @@ namespace RenneBex.Services
                 // The NullableBool is cast straight to bool, so the task's critical flag is
                 // written as "Y" or "N".
                 model.Critical = Convert.ToBoolean((bool)asposeTask.Get<NullableBool>(Tsk.IsCritical)) ? "Y" : "N";
-                // Every link in the project is scanned. When more than one link matches, the last
-                // one decides Lag and Relations. When none matches, Lag stays 0 and Relations is
-                // left unset.
+                // Every link in the project is scanned for the one between this task and the
+                // examined task. When none matches, Lag stays 0 and Relations is left unset.
                 foreach (TaskLink link in asposeProject.TaskLinks)
                 {
                     if (isSucessor)
@@ -108,7 +108,7 @@ namespace RenneBex.Services
                         Task succTask = link.SuccTask;
                         // Tasks are matched by Id, not Uid. When isSucessor is true the link's
                         // successor side is compared, otherwise its predecessor side.
-                        if (succTask.Get<int>(Tsk.Id).ToString() == asposeTask.Get<int>(Tsk.Id).ToString())
+                        if (succTask.Get<int>(Tsk.Id).ToString() == asposeTask.Get<int>(Tsk.Id).ToString() && link.PredTask.Get<int>(Tsk.Id) == examinedTask.Get<int>(Tsk.Id))
                         {
                             model.Lag = Convert.ToDouble(link.LinkLag);
                             model.Relations = GetLinkType(link);
@@ -117,7 +117,8 @@ namespace RenneBex.Services
                     else
                     {
                         Task predTask = link.PredTask;
-                        if (predTask.Get<int>(Tsk.Id).ToString() == asposeTask.Get<int>(Tsk.Id).ToString())
+                        if (predTask.Get<int>(Tsk.Id).ToString() == asposeTask.Get<int>(Tsk.Id).ToString() && link.SuccTask.Get<int>(Tsk.Id) == examinedTask.Get<int>(Tsk.Id))
+
                         {
                             model.Lag = Convert.ToDouble(link.LinkLag);
                             model.Relations = GetLinkType(link);

@@ -256,10 +256,10 @@ namespace RenneBex.Services
             extendedTask.PredecessorList = ppTask.PredecessorList;
             // The flag tells CreateSuccessorPredecessorData whether it is building successor links
             // (true) or predecessor links (false).
-            List<PredecessorSuccessorModel> SuccessorModel = this.CreateSuccessorPredecessorData(successors, asposeProject, true);
+            List<PredecessorSuccessorModel> SuccessorModel = this.CreateSuccessorPredecessorData(successors, asposeProject, true, asposeTask);
             dataItem.Add("Successors", SuccessorModel);
 
-            List<PredecessorSuccessorModel> PredecessorModel = this.CreateSuccessorPredecessorData(predecessors, asposeProject, false);
+            List<PredecessorSuccessorModel> PredecessorModel = this.CreateSuccessorPredecessorData(predecessors, asposeProject, false, asposeTask);
             dataItem.Add("Predecessors", PredecessorModel);
             // The UdfLinks key is added only when the task has extended attributes, so code that
             // reads DataItem must allow for it to be missing.

@@ -94,9 +94,11 @@ namespace RenneBex.Tests.Services
         public void AMaterialResourceANameInsideAnotherAndAStartNoLaterThanConstraintAreRead()
         {
             // "Cre" is a resource nobody is assigned to; Concrete is a material resource, which
-            // has no calendar.
+            // has no calendar. Cure follows Dig start-to-start, beside Pour's finish-to-start link.
             string path = Path.Combine(dir, "Bridge.xml");
             File.WriteAllText(path, Plan.Replace("<Name>Dig</Name>", "<Name>Dig</Name><ConstraintType>5</ConstraintType>")
+                .Replace("</Tasks>", "<Task><UID>4</UID><ID>4</ID><Name>Cure</Name><WBS>1.3</WBS><OutlineLevel>2</OutlineLevel><Start>2024-03-04T08:00:00</Start><Finish>2024-03-05T17:00:00</Finish>"
+                    + "<Duration>PT16H0M0S</Duration><PredecessorLink><PredecessorUID>2</PredecessorUID><Type>3</Type><LinkLag>0</LinkLag></PredecessorLink></Task></Tasks>")
                 .Replace("</Resources>", "<Resource><UID>2</UID><ID>2</ID><Name>Cre</Name><Type>1</Type><CalendarUID>2</CalendarUID></Resource>"
                     + "<Resource><UID>3</UID><ID>3</ID><Name>Concrete</Name><Type>0</Type></Resource></Resources>")
                 .Replace("</Assignments>", "<Assignment><UID>2</UID><TaskUID>3</TaskUID><ResourceUID>3</ResourceUID><Units>1</Units></Assignment></Assignments>"));
@@ -108,8 +110,11 @@ namespace RenneBex.Tests.Services
             var tasks = new List<ProjectTask>();
             reader.GetMPPActivityData(item, tasks, new List<ExtendedProjectTask>());
 
-            Assert.Equal(new[] { "Foundations", "Dig", "Pour" }, tasks.Select(t => t.TaskName));
+            Assert.Equal(new[] { "Foundations", "Dig", "Pour", "Cure" }, tasks.Select(t => t.TaskName));
             Assert.Equal("Start No Later Than", tasks[1].PrimaryConstraint_Type);
+            var pourPredecessor = Assert.Single((List<PredecessorSuccessorModel>)((Dictionary<string, object>)tasks[2].DataItem)["Predecessors"]);
+            Assert.Equal("Dig FS", pourPredecessor.Activity_Name + " " + pourPredecessor.Relations);
+
             var resources = (List<ResourcesModel>)((Dictionary<string, object>)tasks[2].DataItem)["Resources"];
             Assert.Equal(new[] { "Concrete", "Crew" }, resources.Select(r => r.Resource_Name).OrderBy(n => n));
             Assert.Null(resources.Single(r => r.Resource_Name == "Concrete").Calendar);
