@@ -946,7 +946,6 @@ namespace RenneBex.Services
                                 {
                                     new MySqlCommand("ROLLBACK TO SAVEPOINT project", conn, trans).ExecuteNonQuery();
                                 }
-
                                 catch (Exception) { }
                             }
                         }

@@ -274,7 +274,6 @@ namespace RenneBex.Services
                                 projitem.Path = dataReader["FilePath"].ToString();
                             }
                             // A new client is made for each row.
-
                             HttpClient client = new HttpClient();
                             client.BaseAddress = new Uri(PortfolioUser.ClientWebApiUri);
                             client.DefaultRequestHeaders.Accept.Clear();

@@ -404,7 +404,6 @@ namespace RenneBex.Services
             taskTable.TaskId = activity.TaskId;
             taskTable.WbsID = activity.WbsID;
             taskTable.Udf01Type = activity.UDF01_TYPE;
-
             taskTable.Udf02Type = activity.UDF02_TYPE;
             taskTable.Udf03Type = activity.UDF03_TYPE;
             taskTable.Udf04Type = activity.UDF04_TYPE;

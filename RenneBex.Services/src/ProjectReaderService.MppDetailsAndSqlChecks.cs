@@ -118,7 +118,6 @@ namespace RenneBex.Services
                     {
                         Task predTask = link.PredTask;
                         if (predTask.Get<int>(Tsk.Id).ToString() == asposeTask.Get<int>(Tsk.Id).ToString() && link.SuccTask.Get<int>(Tsk.Id) == examinedTask.Get<int>(Tsk.Id))
-
                         {
                             model.Lag = Convert.ToDouble(link.LinkLag);
                             model.Relations = GetLinkType(link);

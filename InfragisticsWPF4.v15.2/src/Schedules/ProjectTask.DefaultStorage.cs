@@ -169,7 +169,6 @@ namespace Infragistics.Controls.Schedules
 
 					propStores[StorageProps.Metadata] = Props[StorageProps.Metadata].CreateStore();
 
-
 					// Collection slots pass only a getter. The list is read through the store, and
 					// the task's list reference itself is never replaced from here.
 					propStores[StorageProps.Tasks] = CreateDelegateStore<IList<ProjectTask>>(

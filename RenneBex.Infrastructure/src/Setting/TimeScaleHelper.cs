@@ -109,7 +109,6 @@ namespace RenneBex.Infrastructure.Setting
             DateTime startDateValue = project.StartDate;
             // With no task yet, the project start stands in for the first task's end.
             DateTime endDateOfFirstTask = project.Tasks.FirstOrDefault()?.EndDateTime ?? startDateValue;
-
             DateTime finishDate = e.DateTimeRange.EndDateTime;
             DateTime StartDate = e.DateTimeRange.StartDateTime;
             if (interval.HeaderTextFormat.Equals(String.Format("{0} {1}", "Year", "{start:y}")))

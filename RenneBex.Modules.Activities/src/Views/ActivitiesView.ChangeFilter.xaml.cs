@@ -64,7 +64,6 @@ namespace RenneBex.Modules.Activities.Views {
         /// Runs only while ApplyFilter is false and sets it to true before its first await, so a
         /// second call is ignored until the flag is reset elsewhere. Being async void, any
         /// exception raised after an await is not returned to the caller.
-
         /// </summary>
         public async void ChangeFilter(KeyValuePair<string, List<string>> filterParams) {
             ActivitiesViewModel viewModel = ViewModel as ActivitiesViewModel;

@@ -462,7 +462,6 @@ namespace RenneBex.Modules.Activities.Views
                         else
                         {
                             task.BaselineFinishDate = Convert.ToDateTime(baselingFinishRecord);
-
                         }
                         
                     }

@@ -163,7 +163,6 @@ namespace RenneBex.Modules.Dashboard.Views
                             // so loaded panes do not sit beside old ones.
                             clearCharts();
                             foreach (XmlNode child in _parent.ChildNodes)
-
                             {
                                 if (child.NodeType == XmlNodeType.Element && child.Name == "contentPanes")
                                 {

@@ -312,7 +312,6 @@ namespace RenneBex.Modules.Projects.Menus
                             // id converted by Convert.ToInt32. An id that is not numeric throws
                             // instead of being skipped.
                             var subparent = childrenProjectsList.Where(c => c.Proj_Id == Convert.ToInt32(subparentProjId)).FirstOrDefault();
-
                             if (subparent == null)
                             {
                                 parentList.Remove(subparentProjId.ToString());
@@ -333,7 +332,6 @@ namespace RenneBex.Modules.Projects.Menus
             }
             responseMessage = ProjectService.SaveProjects(projectList);
             if (responseMessage != null && !string.IsNullOrEmpty(responseMessage.data as string))
-
                 MsgBox.Show(Config.MessageBox_Exception_Error_Title, responseMessage.data as string, MessageBoxButtons.OK);
 
             if (!string.IsNullOrEmpty(existingProject))

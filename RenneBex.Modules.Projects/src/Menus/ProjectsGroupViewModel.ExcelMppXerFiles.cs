@@ -159,7 +159,6 @@ namespace RenneBex.Modules.Projects.Menus
                 MsgBox.Show("Invalid excel file", ex.Message, MessageBoxButtons.OK);
                 return Task.FromResult<NavigationItem>(null);
             }
-
             // This is the number of known template columns. Only that many leading header cells
             // are examined, so an extra header placed further right is never seen or rejected.
             int colCount = ImportExcelColumnParameters.columnLookup.Values.Count();

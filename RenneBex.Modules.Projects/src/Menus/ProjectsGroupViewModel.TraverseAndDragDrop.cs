@@ -141,7 +141,6 @@ namespace RenneBex.Modules.Projects.Menus
         /// Builds one root folder node for a file-system folder and one file node per .db or
         /// .sqlite file found directly in it, with the projects read from each file beneath.
         /// A matching file with no rows is left out.
-
         /// </summary>
         private NavigationItem CreateSQLiteFolderItem(ProjectConfigurationViewModel.FileSystemItem item)
         {
@@ -250,7 +249,6 @@ namespace RenneBex.Modules.Projects.Menus
                         parentFolderItem.Items.Remove(files);
                         continue;
                     }
-
 
                     // Entries with Parent_WBS of 0 are the top of the WBS tree. If none exist,
                     // every row is treated as top level, so rows may also appear again under their

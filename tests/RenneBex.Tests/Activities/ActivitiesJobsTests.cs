@@ -165,6 +165,5 @@ namespace RenneBex.Tests.Activities
             ProjectTask dig = Assert.Single(excelTasks);
             Assert.Equal("11 15 1 7", string.Join(" ", new[] { dig.LateStartDate, dig.LateFinishDate, dig.BaselineStartDate, dig.BaselineFinishDate }.Select(d => d?.Day)));
         }
-
     }
 }

@@ -114,22 +114,18 @@ namespace RenneBex.Tests.Projects
                 File.Copy(file, Path.Combine(site, "Plant.db"));
                 File.Copy(file, Path.Combine(site, "Empty.db"));
             }
-
             // A P6 database that holds no project yet.
             using (var conn = new SQLiteConnection("Data Source=" + Path.Combine(site, "Empty.db")))
             using (var cmd = new SQLiteCommand("DELETE FROM PROJWBS; DELETE FROM PROJECT", conn.OpenAndReturn()))
                 cmd.ExecuteNonQuery();
             Events.GetEvent<AddSQLiteFilesToFilesEvent>().Publish(Picked(site, folder: true));
 
-            NavigationItem folder
- = Assert.Single(tree.FilesNavigationItem.Items);
-
+            NavigationItem folder = Assert.Single(tree.FilesNavigationItem.Items);
             Assert.Equal("Site Plant.db", folder.Caption + " " + Assert.Single(folder.Items).Caption);
         }
 
         [Fact]
         public void TheLoadRibbonFindsAPortfolioUnderProjects()
-
         {
             var load = new LoadButton(Events, new ProjectsService(Logger), Logger);
             Assert.False(load.PortfolioExists);

@@ -114,7 +114,6 @@ namespace RenneBex.Tests.Services
             Assert.Equal("Start No Later Than", tasks[1].PrimaryConstraint_Type);
             var pourPredecessor = Assert.Single((List<PredecessorSuccessorModel>)((Dictionary<string, object>)tasks[2].DataItem)["Predecessors"]);
             Assert.Equal("Dig FS", pourPredecessor.Activity_Name + " " + pourPredecessor.Relations);
-
             var resources = (List<ResourcesModel>)((Dictionary<string, object>)tasks[2].DataItem)["Resources"];
             Assert.Equal(new[] { "Concrete", "Crew" }, resources.Select(r => r.Resource_Name).OrderBy(n => n));
             Assert.Null(resources.Single(r => r.Resource_Name == "Concrete").Calendar);

@@ -108,13 +108,11 @@ namespace RenneBex.Tests.Services
         public async Task ASourceIsMarkedAsMySqlAndItsProjectsPostedToTheWebApi()
         {
             ProjectModel dam = AddProjects("Dam", "Weir")[0];
-
             using (var api = new WebApiServer())
             {
                 PortfolioUser.ClientWebApiUri = api.BaseUri;
                 // A SQL Server source, while the rows are SQLite projects: each row is read by its own type.
                 await manager.GetProjectsFromMySQL(new ProjectsItem { Proj_Id = dam.Proj_Id, ProjectType = ProjectTypes.P6_MSSQL }, Db);
-
                 PortfolioUser.ClientWebApiUri = null;
 
                 Assert.Equal("MySQL " + Db, Scalar("SELECT CONCAT(ProjectType, ' ', ConnectionString) FROM Projects WHERE ID = @p0", dam.ID));

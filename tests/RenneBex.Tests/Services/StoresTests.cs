@@ -82,7 +82,6 @@ namespace RenneBex.Tests.Services
 
         [SqliteFact]
         public void TheSavedAdminIsTheOrganizer()
-
         {
             var manager = new DataManager(logger);
             Assert.Null(manager.GetCurrentOrganizer());
