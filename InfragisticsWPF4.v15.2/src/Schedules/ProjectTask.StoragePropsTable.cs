@@ -55,7 +55,7 @@ namespace Infragistics.Controls.Schedules
 						new TypedPropInfo<ProjectTask, bool>(StorageProps.IsEstimated, "IsEstimated", sr, ProjectTaskProperty.IsEstimated, false, null, CopyMethod.Reference, true, null, null, false, false),
 						new TypedPropInfo<ProjectTask, DateTime?>(StorageProps.Finish, "Finish", sr, ProjectTaskProperty.Finish, false, null, CopyMethod.Reference, null, null, null, false, false),
 						new TypedPropInfo<ProjectTask, string>(StorageProps.FinishText, "FinishText", sr, ProjectTaskProperty.FinishText, false, null, CopyMethod.Reference, null, null, null, false, false),
-						new TypedPropInfo<ProjectTask, bool>(StorageProps.IsBarHidden, "IsBarHidden", sr, ProjectTaskProperty.IsBarHidden, false, null, CopyMethod.Reference, true, null, null, false, false),
+						new TypedPropInfo<ProjectTask, bool>(StorageProps.IsBarHidden, "IsBarHidden", sr, ProjectTaskProperty.IsBarHidden, false, null, CopyMethod.Reference, false, null, null, false, false),
 						new TypedPropInfo<ProjectTask, bool>(StorageProps.IsExpanded, "IsExpanded", sr, ProjectTaskProperty.IsExpanded, false, null, CopyMethod.Reference, true, null, null, false, false),
 						new TypedPropInfo<ProjectTask, bool>(StorageProps.IsManual, "IsManual", sr, ProjectTaskProperty.IsManual, false, null, CopyMethod.Reference, true, null, null, false, false),
 						new TypedPropInfo<ProjectTask, bool>(StorageProps.IsMarked, "IsMarked", sr, ProjectTaskProperty.IsMarked, false, null, CopyMethod.Reference, false, null, null, false, false),
