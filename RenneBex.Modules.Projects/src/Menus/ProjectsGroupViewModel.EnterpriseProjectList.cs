@@ -484,7 +484,7 @@ namespace RenneBex.Modules.Projects.Menus
             {
                 proj.SQLitePath = eachProject.FilePath;
             }
-            else if (proj.ProjectType == ProjectTypes.MPP)
+            else if (proj.ProjectType == ProjectTypes.MPP || proj.ProjectType == ProjectTypes.XER)
             {
                 proj.Path = eachProject.FilePath;
             }
