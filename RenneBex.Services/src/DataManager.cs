@@ -40,7 +40,7 @@ namespace RenneBex.Services
 
         #region IDataManager implementation        
 
-        public async void AddUser(User user)
+        public async System.Threading.Tasks.Task AddUser(User user)
         {
             try
             {
@@ -69,6 +69,7 @@ namespace RenneBex.Services
                             {
                                 transaction.Rollback();
                                 _logger.Log(e1.ToString(), Category.Exception, Priority.High);
+                                throw;
                             }
                         }
                         conn.Close();
@@ -78,6 +79,7 @@ namespace RenneBex.Services
             catch (System.Exception e2)
             {
                 _logger.Log(e2.ToString(), Category.Exception, Priority.High);
+                throw;
             }
         }
 
