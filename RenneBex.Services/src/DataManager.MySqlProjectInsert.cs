@@ -30,10 +30,9 @@ namespace RenneBex.Services
     public partial class DataManager : IDataManager
     {
         /// <summary>
-        /// Callers cannot await this method because it is async void, so they get no completion
-        /// signal and no exception; every failure ends in the log.
+        /// Every failure is logged and then rethrown, so a caller that awaits the task sees it.
         /// </summary>
-        public async void InsertProjectListMySQL(IEnumerable<ProjectModel> projectList, string connectionString)
+        public async Task InsertProjectListMySQL(IEnumerable<ProjectModel> projectList, string connectionString)
         {
             try
             {
@@ -89,6 +88,7 @@ namespace RenneBex.Services
                             // inserted in this call, so the table gets all of the list or none of
                             // it.
                             myTrans.Rollback();
+                            throw;
                         }
                     }
                     await conn.CloseAsync();
@@ -97,6 +97,7 @@ namespace RenneBex.Services
             catch (Exception e)
             {
                 _logger.Log(e.ToString(), Category.Exception, Priority.High);
+                throw;
             }
             return;
         }
